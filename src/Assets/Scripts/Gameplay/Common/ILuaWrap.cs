@@ -1,0 +1,4 @@
+public interface ILuaWrap
+{
+	void Register();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GUIDEBASE
+{
+    MAINBASE = 0,
+    BRANCHBASE,
+    BOTH,
+}

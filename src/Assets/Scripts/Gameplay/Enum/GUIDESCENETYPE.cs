@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GUIDESCENETYPE
+{
+    MAINSCENE = 0,
+    WORLDMAP,
+    BOTH,
+}

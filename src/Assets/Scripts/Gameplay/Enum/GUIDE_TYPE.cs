@@ -1,0 +1,10 @@
+public enum GUIDE_TYPE
+{
+    NO_GUID = 0,
+    REGIST_USER,
+    RESEARCH,
+    TRAINING,
+    KNIGHT,
+    OCCUPY_RESOURCE,
+    ASSIGN_HERO_SKILL,
+}

@@ -1,0 +1,107 @@
+public enum HELP_INFO_SRC_TYPE
+{
+    BUILDING = 1000,
+    RESEARCH = 1001,
+    SKILL = 1002,
+    CRYSTAL = 1003,
+    EQUIPMENT = 1004,
+    RESOURCE_WILD = 1005,
+    MONSTER_SKILL = 1006,
+    DRAGON_SKILL = 1007,
+    TEXT = 1008,
+
+    ALLIANCE = 0,
+    ALLIANCE_STORE = 1,
+    ALLIANCE_CATALOG = 2,
+    ALLIANCE_GIFTS = 3,
+    ALLIANCE_HELP = 4,//联盟帮助
+    DAILY_QUEST = 5,  //每日任务
+    ALLIANCE_QUEST = 6,//联盟任务
+    VIP = 7,//VIP
+    RANK = 8, //玩家排名
+    ALLIANCE_RANK = 9 ,//联盟排名
+
+	HOW_TO_PLAY = 10,//怎么玩
+
+	HERO_SKILLS = 11,
+
+	MATERIAL_LOTTERY = 12,//部族装备锻造
+	FORGE_NORMAL = 13,//普通锻造
+	FORGE_SOUL = 14,//灵魂
+	FORGE_COMPOSE = 15,//合成
+	FORGE_BAG = 16,//我的道具
+
+	BUILDING_WATCHTOWER=17,//皇宫哨塔
+
+	RESEARCH_32 = 18,//人口研究
+
+	WILD_RESOURCE_STATION = 19,
+
+	WILD_EMPTY_SPACE = 20,
+
+	ACTIVE_QUEST = 21,//活动任务
+
+	LOTTERY = 22,//宝石商店
+
+	ACTIVITY_LOTTERY = 23,//活动商店
+
+	TASK = 24,//玩家任务
+
+	THRONE_TILE = 25,//王座地块
+	THRONE_DETAIL = 26,//王座信息
+
+	PROVINCE_TILE = 27 , //省地块
+	PROVINCE_DETAIL = 28,//省信息
+
+	MONSTER = 29,//怪物信息
+	MONSTER_NEST = 30,//怪物巢穴信息
+
+	PLAYER_INFO = 31,//玩家信息
+
+	LORD = 32,//领主说明
+
+	FORGE_SCROLL_TYPE = 33,//卷轴种类
+	FORGE_SCROLL_THEME = 34,//卷轴主题
+	FORGE_FORGING = 35 ,//正在研究
+	BOOST_HELP = 36,//资源采集解释
+	FORGE_DESIGN = 38,//卷轴图纸主题 
+	REPORT_BONUS = 42,//战报加成
+	// 协助
+	RALLY_WAR = 43,//集结战
+	HERO_DESC = 44,//英雄介绍
+	ALLIANCE_INVITE = 45,//联盟邀请说明
+
+	ALLIANCE_ASSISTANCE = 46,//成员请求说明
+	BOUNTY_INFO = 47,//赏金领主
+	MYSTERY_SHOP = 48,//商店界面中的神秘商店
+	GREENSEER_SATTUS = 49 ,//萨满
+	BIG_LUCKY_BAG = 50 ,
+
+	LORD_SKILL = 51,//领主技能
+
+
+	WILD_INFO_NORMAL = 52,//野外雪地界面
+	WILD_INFO_LAKE = 53,//野外雪湖界面
+	WILD_INFO_SWAMP = 54,
+	WILD_INFO_MOUNTAIN = 55,
+
+	THRONE_RESEARCH = 56,
+
+	DRAGON_TRIAL = 57,
+
+	WILD_IDOL = 58,//怪物圣地说明
+
+	WILD_THRONE = 59,//王权召唤
+
+	DISPATCH_RULES=61,//分派规则
+
+	THEME_EVENT = 62, //主题活动
+
+	NEXT_VIP_STAGE = 63,//下级VIP差距
+
+	GEM_MINE = 64,//宝石矿区
+
+	COMBAT_MODE =65, //战术部署
+
+	IAP_SUPPORT = 66, //IAPsupport
+}

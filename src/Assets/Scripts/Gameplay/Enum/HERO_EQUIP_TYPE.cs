@@ -1,0 +1,7 @@
+public enum HERO_EQUIP_TYPE
+{
+	SELF = 0,
+	AL_MEMBER,
+	AL_REQUEST,
+	OTHER,
+}

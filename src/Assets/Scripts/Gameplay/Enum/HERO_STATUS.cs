@@ -1,0 +1,9 @@
+public enum HERO_STATUS
+{
+	NORMAL = 0,
+	MARCHING,
+	DEAD,
+    BEING_ESCORT,
+    WAIT_KILL,
+    WAIT_RELEASE,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Heuristic {
+    Manhattan,
+    DiagonalManhattan,
+    Euclidean,
+    None
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public enum ICON_BG_ID
+{
+	MANOR_BG = 1,
+	HERO_MAIN_BG = 2,
+	FORGE_NORMAL_DETAIL_TITLE = 3,
+	FORGE_SOUL_DETAIL_TITLE = 4 ,
+	FORGE_COMPOSE_TITLE = 5 ,
+	JAIL_BG = 22,//监牢背景
+	FORGE_MAIN_BG= 7,//锻造大背景
+	FORGE_DETAIL_BG= 20,
+	EVENT_BACKLIGHT = 8,//有活动背景
+	TASK_BACKLIGHT = 9,//玩家任务活动高亮
+	BROADCAST_LIGHT = 10,//跑马灯告诉就高亮
+ 	THRONE_GUIDE_BG = 11,
+	PROVINCE_GUIDE_BG = 12,
+	BOUNTY_MAIN_BG = 13, 	//集结战堡垒上buff特效
+	TROOPS_QUEUE_BG = 14,
+	MYSTERY_SHOP_ID = 15,
+	DRAGON_UNLOCK = 16,
+	FORGE_ITEM_BG = 17,
+	DRAGON_LOCKED = 18,
+	KNIGHT_ICON_BG = 19,
+	SCROLL_DETAIL_BG = 21,
+	JAIL_DECORATE = 23, //监狱装饰
+	MANOR_TITLE_KING = 24,//莽荒之地王头衔
+    MANOR_TITLE_PRO = 25,//莽荒之地属地头衔
+    UNLOCK_PACK = 26,
+    KUASHIDAI = 27,
+    LABA = 28,
+    DRAGON_TRIAL = 29, //魔龙试炼
+    DRAGON_TRIAL_VIOLENT = 30, //魔龙试炼
+    
+	BG_WINDOW_BACKGROUND = 31,//弹框背景
+    BG_BIG_FRAME = 32,//弹框背景的上部分
+    BG_RIBBON_SLICED = 33,//弹框背景的缎带部分
+    BG_SMALL_FRAME = 34,//弹框背景的下部分
+    BG_RIBBON_SIMPLE = 35,//弹框背景的缎带简单版
+    TOP_REWARD = 36,//网站链接ICON；
+    BG_NEWHAND_WINDOW_BACKGROUND = 37,//新手期弹框背景
+    BG_RIBBON_AXIS = 38,//新手期弹框背景的缎带部分
+	TOP_REWARD_BG = 39,	 //网站链接ICON背景
+    //guide
+    WINDOW_GUIDE = 40,
+	GEM_FACTORY_FRAME = 41,
+	IAP_CARD_RIBBON = 42,
+	IAP_CARD_WINDOW_BG = 43,
+}

@@ -1,0 +1,396 @@
+using UnityEngine;
+
+enum ICON_MISSING_ID
+{
+    CROSS = 1, //XP,XL
+    BUILDING_MIN_ICON = 16, //XP
+    RESEARCH_MIN_ICON = 17, //XP
+    WARING_ICON = 18, //XP
+    //古怪用这个
+    REQUIRE_ITEM_ICON = 19, //XP
+    REQUIRE_POPULATION_ICON = 20, //XP
+	IDFA_AD = 23, //XL
+	CAN_LEVEL_UP = 29,
+    //墙壁类型
+    WALL_TROOP_TYPE = 30,
+    //行军界面军队选择
+    MARCH_SEL_TROOP = 31,
+    //行军界面载重选择
+    MARCH_SEL_LOAD = 32,
+    //战报侦察图标
+    AL_REPORT_SCOUT = 34,
+    //战报攻击图标
+    AL_REPORT_ATTACK = 35,
+    //锻造主界面背景
+    FORGE_MAIN_BG = 40,
+	//军队
+	CASTLE_TROOP = 42,
+	//联盟
+	ALLIANCE = 44,
+    //英雄界面背景
+    HERO_BG = 46,
+    //城堡类别
+    CASTLE_BUILDING = 47,
+    //目前改变iphone5屏幕宽度的人物
+    LOCK_STATUS = 49,
+	//目前改变iphone5屏幕宽度的雪人
+    GIRL = 52,
+	//此坐标系表示的是新任务
+    TASK_NEW = 53,
+	//此坐标系表示的是任务达到了上限
+    TASK_LIMIT = 54,
+	//推荐任务
+    TASK_RECOMMEND = 55,
+    //信件ICON
+    MAIL = 56,
+    //联盟ICON
+    ALLIANCE_GIFT = 60,
+    //世界地图按钮
+    WORLD_MAP = 61,
+	//主界面胜利号角
+    MAIN_ALLIANCE = 62,
+	//锻造界面合成卷轴改变图片坐标
+    EQUIPMENT = 63,
+	//锻造界面材料
+    FORGE = 64,
+    ABSORB = 65,
+    MERGE = 66,
+    FORCE = 67,
+    KILL = 68,
+	WORLD_CITY = 69,
+	//锻造界面魂魄
+	ON_LINE = 70,
+	//锻造界面材料，锻造卷轴
+	OFF_LINE = 71,
+    OBSTACLE = 73,
+    HERO_ENERGY = 77,
+    HERO_COST_ENERGY = 78,
+	//金钱图标
+    MAIN_GEM = 79,
+	//神秘商店
+	MYSTERY_GIFT = 80,
+	//免费解魂
+    FREE_DISMISS_CRYSTAL = 81,
+    FORGE_SOUL_EQUIP = 82,
+    FORGE_NORMAL_EQUIP = 83,
+    FORGE_COMBINE = 84,
+	//钛背包图标
+    FORGE_PACK = 85,
+	//钛碎片图标
+    FORGE_FRAGMENT = 86,
+	//钛代币途标
+    FORGE_CRYSTAL_MATERIAL = 87,
+	//钛灵魂图标
+	FORGE_SOUL = 88,
+	//卷轴商店
+    FORGE_SOUL_MYSTERY = 89,
+    NEW_HAND_TEXT_BG = 90,
+    MANOR_MAIN_BG = 91,
+    FREE_SPEED_UP = 92,
+    RALLY_WAR_TROOP = 93,
+    UPGRADE_VIP = 94,
+	//倒计时图标
+    TIME_ICON = 98,
+	//编辑城堡icon;
+	TASK_EDIT_CITY = 99,
+	//聊天icon;
+	TASK_CHAT = 100,
+	TASK_DEFAULT = 101,
+    MYSTERY_GIFT_OPEN = 102,
+	//地图八卦图标
+	REMAIM_MISSION = 103,
+	//暗雷异度
+	HIDEN_MISSION = 104,
+	//跨服距离
+	TRADE_DISTIANCE = 105,
+	//地图商队ICON;
+	TRANSPORT_CAR_LEFT = 106,
+	TRANSPORT_CAR_RIGHT= 107,
+    //行军列表中的龙头像图标
+    MARCH_DRAGON_BG = 108,
+    //卷轴界面从道具背包看卷轴图标
+    FORGE_SCROLL_STORE = 109,
+	DRAONG_FIGHT_ICON = 110,
+    KNIGHT_EXP_ICON = 111,
+    KNIGHT_SELECT = 112,
+    DRAGON_DEAD = 113,
+    DRAGON_CAPTURE = 114,
+    SCOUT_TIP = 115,
+    RECALL_TIP = 116,
+    SMALL_LUCKY_BAG_ICON = 117,
+    //主界面上弹出框背景
+    MAIN_SCENE_POP_BG = 118,
+    BIG_LUCKY_BAG_ICON = 119,
+    //哥布林背景;
+    GOBLIN = 120,
+    //龙试炼的两个icon
+    DRAGON_TRIAL_NORMAL_CHEST = 121,
+    DRAGON_TRIAL_VIOLENT_CHEST = 122,
+    REGULARS_GIFT_CHEST = 123,
+    WORLD_MAP_POP_UP_BG = 124,
+    WORLD_MAP_POP_DOWN_BG = 125,
+    //锻造界面图标
+    FORGE_INVENTORY,
+    FORGE_MATERIAL,
+    FORGE_CRYSTAL,
+    DRAGON_SCENE_AVATAR = 129, //XP
+    REPORT_REDECE,
+    REPORT_ADD,
+    PLAYER_QUESTION_MARK,
+    ALLIANCE_EDIT_BTN,
+    MAPIDOL_BG,
+    MAP_MANOR_BG,
+    REPORT_ATTACKER,
+    REPORT_DEFENDER,
+    LOCK_KNIGHT = 139,
+	DRAGON_UNSELECTED=140,
+	THRONE_BG = 141, 
+	TROOP_INFANTRY = 150,
+	TROOP_REMOTE = 151 ,
+	TROOP_CAVALRY = 152 ,
+	TROOP_SIEGE = 154 ,
+	FORT=155 ,
+	//龙当赛场决定的访问??
+	DRAGON_SUICIDE_POSTION = 200 ,
+	//采集联盟事件等级上升
+	ALLIANCE_EVNET_LV_CHANGE_UP = 201,
+	ALLIANCE_EVNET_LV_CHANGE_DOWN = 202,
+    BG_DEFAULT = 1000, //XP,XL
+}
+
+//UI可以显示的小图任务;
+//由于这里是需要打包的ICON，在 texture packer中需要确认;
+//首先放入 magicpackage-misc;
+public enum ICON_SMALL_TEXTURE_ID
+{
+	TIP = 1,
+    ATTACK_WARNING,
+    KNIGHT_BG = 4,
+    YELLOW_ARROW,
+    TASK,
+    ACHIEVEMENT=8,
+    SKILL_MAX,
+    FREE_MAP,
+    WORLD_MAP,
+    PROMOTION,
+    PICK_UP,
+    WORLD_MAP_TOP,
+    MOVE,
+    LOST_WITH_LB=17,
+    WIN_WITH_LB=18,
+    FILTER=20,
+	EQUIP_CAN_COMPOSE = 22, // 装备可以合成提示icon
+    OUTSIDE_CITY_INFO = 25,
+    NEW_SPECIAL_BUILDING_BG,
+    NEW_SPECIAL_ITEM_BG,
+    MAIN_BOTTOM,
+    AGE_BG,
+	NEW_SPECAIL_DESC_BG = 30,
+	TOP_FRAME = 31,//弹出框的icon
+	FRAME_GORD = 32,
+	//聊天界面的图片
+	CHAT = 33,
+	SKILL = 34,
+	MAP_MONSTER_BG,
+	MAP_HERO_BG,
+    //王座
+    THRONE = 38,
+    //VIP_NEXT;
+    VIP_NEXT,
+    KNIGHT_UNDER_INFO = 40 ,
+    KNIGHT_UNDER_NO_INFO = 41 ,
+    LINE_TASK,
+    ICON_BIG_GEM = 43 ,
+    FORT_UNDER_INFO = 44 ,
+    FORT_UNDER_NO_INFO = 45 ,
+    DECRATION_TASK = 46 ,
+    BG_CORNER_BLUE = 47,    //普通界面边角
+    EXPIRED_GIFT =48,
+    DRAGON_SCENE_BG =49,
+    DRAGON_SCENE_TOP= 50,
+    RESEARCH_LEVEL_MAX,
+    RESEARCH_INFO_BG =52,
+    DRAGON_SCENE_PROGRESS = 53, //龙的培养进度条
+    MAP_GUIDE_HORSE =54, //介绍土著班　皎洁入口的ICON
+    BROADCAST_LINE = 55,
+	STRONG_BROADCAST_TOP = 56,// 高级跑马灯顶部装饰
+	STRONG_BROADCAST_DOWN = 57,// 高级跑马灯底部装饰
+	LORD_BACKGROUND =58,//领主技能的背景
+
+	ALLIANCE_THEMEEVENT = 59,
+	PERSONAL_THEMEEVENT = 60,
+	KNIGHT_EXP_BG = 61,
+    BG_GIFT = 62, //礼包图片
+	TROOP_UNDER_INFO = 63,
+	TROOP_UNDER_NO_INFO = 64 ,
+	BG_TOPBAR_NORMAL_UP = 65 ,//XP
+	GEM_FACTORY_BG = 66, //IOSIAP
+	GEM_FACTORY_FLAG = 67,//公告
+	//拍卖
+	KVK_PROGRESS_BAR_BLUE = 68,
+	KVK_PROGRESS_BAR_RED = 69,
+	KVK_PROGRESS_BAR_BG = 70,
+	KVK_VS_ICON = 71,
+	KVK_WINNER_ICON = 72,
+	KVK_THEMEEVENT = 73,
+	// 紫色的界面边角;
+	BG_CORNER_PURPLE = 74,
+	KVK_EVENT_BANNER = 75,
+	THEMEEVENT_BANNER = 76,
+	//研究闭锁效果;
+	RESEARCH_ICON_LOCK_UNDER = 77,
+	RESEARCH_ICON_LOCK_FRONT = 78,
+}
+
+public enum ICON_TYPE
+{
+    BASE_ICON = 1,
+    HERO_BIG = 2,//118
+    //兵色特征
+    TROOPS_ROLE,
+    //BUILDING
+    BUILDING,//473
+    //资源
+    RESOURCE,//129
+    RESEARCH, //359
+    //军队
+    TROOP, //314
+    //物品
+    ITEM,//214
+    BUFF_INFO,
+    CITY_WALL,
+    KNIGHT,
+
+    KNIGHT_POS,
+
+    QUEST_DEFAULT,
+	//战斗中的龙
+	DRAGON_BIG = 19,
+	HERO_SMALL = 19,
+    REPORT_ILLUST = 30,//XL
+    //军队小图标
+    MARCH_TYPE,
+	EQUIPMENT ,
+	TIP = 34,//49
+	EQUIPMENT_CRYSTAL ,
+	EQUIPMENT_MATERIAL , //368
+	MAP_ARROW = 39,
+	HERO_SKILL,//30
+	PLAYER,//472
+	ALLIANCE_FLAG_SMALL = 42,
+	ALLIANCE_FLAG_BIG,
+	ALLIANCE_POSITION,
+	ALLIANCE_RELATION = 50,
+    LANGUAGE = 52,//LAN10
+    LEVEL, 
+    MAIL_ICON = 55 ,//24
+
+	////魔龙大战战斗结果表示的小图片;
+	REPORT_RESULT  = 56 ,
+
+	//VIP等级小图;
+    VIP_SMALL,//93
+	KNIGHT_MIN_POS = 58 ,
+	BUFF_SMALL_ICON = 60,
+
+	//奖励;
+	REWARD =61 ,
+	//兵色特征;
+	TROOP_CATEGORY = 62, //XP
+	BOOKMARK_FLAG = 63, //XP
+	VIP_BIG,
+    TIME_QUEST = 65,//XP
+    VIP_BIG_UNACTIVE,//XP
+    BOOKMARK_SELECTED,
+    BOOKMARK_UNSELECT,
+    RESEARCH_CATEGORY_MIN,
+    RESEARCH_CATEGORY,
+	WILD = 71 ,
+	REWARD_BIG = 72 ,
+	IAP_TITLE = 73,//IAP
+
+	//昵称审核，建筑拆除
+	RESOURCE_MIN_ICON = 74 ,
+	EQUIPMENT_QUALITY = 75 ,
+	//霸权
+	HONOR_TITLE = 76,
+	//活动的ICON
+	EVENT_TYPE,
+	VIP_FRAME,
+	EVENT_FRAME,
+	//魂
+	EQUIPMENT_SOUL,
+	EQUIPMENT_PARTS,
+	EQUIPMENT_SPECIAL_CRYSTAL,
+	MAP_MONSTER_ICON,
+	EQUIPMENT_SERIES,
+	HERO_SMALL_MAIN,
+	NEW_HAND_GUIDE_PEOPLE,
+
+	TEXT_BOX_ICON = 87 ,
+    ALLIANCE_ICON = 88,
+    MAP_NEST_ICON = 89,
+    MAP_THRONE_ICON,
+    MAP_PROVINCE_ICON,
+    RANK_ICON,
+    MONSTER_SKILL,
+    EQUIPMENT_SUB_SERIES,
+    CITY_ICON,
+	HERO_MAIN = 96,
+    KVK_RANK_ICON,
+	REPORT_TYPE = 100,
+	ADV_BG=105,		// 次要背景纹理
+	LOADING_BG = 200,		// 背景图
+	LOADING_TITLE = 201,	// 标题图
+    PERSON_ILLUST = 202,
+    EUIPMENT_DEFAULT_TYPE = 203,
+    ATTACK_REPORT_RESULT = 204,
+    ACTION_BUTTON_TYPE,
+    ICON_MORE,
+    KNIGHT_ICON_SMALL,
+    KNIGHT_ICON_BIG,
+    TRASNSPORT_REOSURCE,
+    MAIL_CHARACTER = 211,
+    TRADE_TYPE,
+    NPC_CHAT,
+    ACTION_ICON,
+    ACTION_FOREGROUND,
+    SCROLL,//卷轴icon
+    DRAGON_SKILL,
+    THRONE_RESEARCH,//军队使用的范围的ICON;
+	DRAGON_SMALL , //龙的小ICON;
+
+    ALTAR_ACTIVE ,//祭坛
+    ALTAR_UNACTIVE ,
+
+    MANOR_MAIN,
+
+	MAIN_SCENE_POP ,//主界面上弹出框的icon
+
+	WORLD_MAP_SCENE_POP , //世界地图上弹出框的icon;
+    MAP_IDOL , //遗迹上的小ICON;
+    EVIL_DRAGON ,//Raid怪物系数大于1;
+    EVIL_KNIGHT ,//Raid骑士系数大于1;
+    EVIL_TROOP , //Raid兵种系数大于1;
+	BUFF_HONOR_TITLE,// 头衔buff图标
+    BLACK_KNIGHT_SQUARE,// 黑骑士方阵
+    IAP_GEM_NUM,
+    DECORATION = 233,
+    DECORATION_SERIES,
+
+	GIFT = 232,
+    VIP_CHAT_NUM = 238,
+    VIP_NUM = 235, // Vip等级数字本地化
+    VIP_CHAT = 237,
+	VIP_STAGE = 236,
+	GEM_FACTORY_FRONT = 240,
+    ALLIANCE_EVENT_LV,
+	EXP = 6000 , //经验的图片;
+	EQUIPMENT_MATERIAL_TYPE = 37,
+
+    ICON_MISSING = 1000,
+    ICON_BG = 1001,
+
+	//小ICON使用texture packer打包的;
+	ICON_SMALL_TEXTURE = 1002,
+}

@@ -1,0 +1,9 @@
+public static class MaskModel {
+	static bool m_is_weak_mask;
+
+	static MaskModel() {}
+
+	public static void Init() {
+		m_is_weak_mask = false;
+	}
+}
