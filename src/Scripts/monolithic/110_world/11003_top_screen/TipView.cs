@@ -1,57 +1,36 @@
 using System.Collections;
-using System.Collections.Generic;
+using UnityEngine;
 
-public class TipCtl : WindowBaseCtl
+// The tip at the top of the screen.
+public class TipView : WindowBaseView
 {
-    private bool m_is_showing = false;
+    private UIPlayTween m_play_tween;
 
-    public override IEnumerator action_init(Hashtable map)
+    public override void view_init(Hashtable map)
     {
-        yield return StartCoroutine(base.action_init(map));
-        m_is_showing = false;
+        m_play_tween = m_trans.GetComponent<UIPlayTween>();
     }
 
-    public override IEnumerator action_open(Hashtable map)
+    // a tip that is already up only changes its text; a new one plays in
+    void pre_view_open(Hashtable map)
     {
-        StopCoroutine("DelayCloseSelf"); // 刷新后的重新倒计时关闭
+        if (!(bool)map["showing"])
+            m_play_tween.Play(true);
+    }
 
-        map.Add("close_sound", true);        
-        yield return StartCoroutine(base.action_open(map));
-
+    public override IEnumerator view_open(Hashtable map)
+    {
         TipDetail tip_detail = (TipDetail)map["tip_detail"];
-        
-        AddParam(map, "tip_detail", tip_detail);
-        AddParam(map, "showing", m_is_showing);
-
-        PreRenderView(map);
-        m_is_showing = true;
-        RenderView(map);
-
-        StartCoroutine("DelayCloseSelf", tip_detail.m_stay_time);
-    }
-
-    public override IEnumerator action_close(Hashtable map)
-    {
-        if (map.Contains("immedate"))
-        {
-            AddParam(map, "immedate", (bool)map["immedate"]);
-        }
-
-        m_is_showing = false;
-        RenderView(map);
+        m_ui_container["tip_lb"].text = tip_detail.m_content;
         yield break;
     }
 
-    IEnumerator action_background(Hashtable map)
+    public override IEnumerator view_close(Hashtable map)
     {
-        StopCoroutine("DelayCloseSelf");
-        MsgManager.Broadcast(MsgHelper.Action("Tip", "action_close"), new Hashtable() );
+        if (map.Contains("immedate") && (bool)map["immedate"])
+            m_trans.gameObject.SetActive(false);
+        else
+            m_play_tween.Play(false);
         yield break;
-    }
-
-    IEnumerator DelayCloseSelf(float time)
-    {
-        yield return new UnityEngine.WaitForSeconds(time);
-        MsgManager.Broadcast(MsgHelper.Action("Tip", "action_close"), new Hashtable());
     }
 }

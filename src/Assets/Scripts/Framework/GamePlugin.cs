@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+// The plugins (windows) of the game: each one's name, Ctl and View.
+public class GamePlugin
+{
+    public class PluginInfo
+    {
+        public string m_name;
+        public Type m_ctl;
+        public Type m_view;
+    }
+
+    private static Dictionary<string, PluginInfo> s_plugins = new Dictionary<string, PluginInfo>();
+
+    public static PluginInfo GetPlugin(string name)
+    {
+        PluginInfo info;
+        s_plugins.TryGetValue(name, out info);
+        return info;
+    }
+
+    private static void Register(string name, Type ctl, Type view)
+    {
+        PluginInfo info = new PluginInfo();
+        info.m_name = name;
+        info.m_ctl = ctl;
+        info.m_view = view;
+        s_plugins[name] = info;
+
+        MethodInfo init = ctl.GetMethod("Init", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+        if (init != null)
+            init.Invoke(null, null);
+    }
+
+    public static void PluginRegister()
+    {
+        s_plugins.Clear();
+        Register("Error", typeof(ErrorCtl), typeof(ErrorView));
+        Register("PromptInfo", typeof(ErrorCtl), typeof(ErrorView));
+        Register("Tip", typeof(TipCtl), typeof(TipView));
+        Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+    }
+}

@@ -1,0 +1,22 @@
+// Namespaces that files name in `using` but whose contents the code does not use.
+namespace DataCenter {}
+namespace DefineProtocol {}
+namespace Engine {}
+namespace Engine.Console {}
+namespace Engine.Drawing {}
+namespace Engine.Utility {}
+namespace Excel {}
+namespace GarsaRen {}
+namespace KBN {}
+namespace Language {}
+namespace MarchingBytes {}
+namespace Mellario {}
+namespace Mellario.UILoader {}
+namespace Mobilizer {}
+namespace Model {}
+namespace Protocol {}
+namespace Rennolia.Game {}
+namespace SPack {}
+namespace SimpleJson {}
+namespace UnityEngine.Profiling {}
+namespace UnityEngine.UI {}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using UnityEngine;
+
+// The game socket: Init keeps the address (the developer menu's, where it is set); Connect
+// opens a TCP connection to it.
+public class SocketNet
+{
+    private static string s_host = string.Empty;
+    private static int s_port;
+    private static TcpClient s_client;
+
+    public static void Init(string host, int port)
+    {
+        s_host = host;
+        s_port = port;
+        if (Meau.USE_MEAU_PARAM && Meau.s_socket_url.Contains(":"))
+        {
+            string[] parts = Meau.s_socket_url.Split(':');
+            s_host = parts[0];
+            s_port = int.Parse(parts[1]);
+        }
+    }
+
+    public static bool IsConnected()
+    {
+        return s_client != null && s_client.Connected;
+    }
+
+    public static IEnumerator Connect(string host, int port, bool is_login)
+    {
+        if (!string.IsNullOrEmpty(host))
+        {
+            s_host = host;
+            s_port = port;
+        }
+        if (s_client != null)
+            s_client.Close();
+        s_client = new TcpClient();
+        Task task = s_client.ConnectAsync(s_host, s_port);
+        while (!task.IsCompleted)
+            yield return null;
+        if (task.IsFaulted)
+            Debuger.LogWarning("[SocketNet] connect " + s_host + ":" + s_port + " failed: " + task.Exception.GetBaseException().Message);
+        else
+            Debuger.Log("[SocketNet] connected " + s_host + ":" + s_port);
+    }
+}

@@ -1,0 +1,48 @@
+// Replacement for NGUI's UIInput: a text field that keeps its value and tells its listeners
+// when the value changes.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    public delegate void OnChange();
+
+    public static UIInput current;
+
+    private string m_value = string.Empty;
+    public string defaultText = string.Empty;
+    public bool isSelected;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    public string value
+    {
+        get { return m_value; }
+        set
+        {
+            if (m_value == value) return;
+            m_value = value ?? string.Empty;
+            current = this;
+            foreach (EventDelegate d in onChange.ToArray()) d.Execute();
+            current = null;
+        }
+    }
+
+    /// <summary>The player touches the field: it takes the focus.</summary>
+    public void OnClick() { isSelected = true; }
+
+    protected override void OnCloned() { base.OnCloned(); onChange = new List<EventDelegate>(); }
+}
+
+/// <summary>Replacement for NGUI's EventDelegate: a callback kept in a widget's list.</summary>
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    private readonly Callback m_callback;
+
+    public EventDelegate(Callback callback) { m_callback = callback; }
+
+    public void Execute() { if (m_callback != null) m_callback(); }
+
+    public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
+}

@@ -1,0 +1,56 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("game")]
+    public class StartTests
+    {
+        private readonly GameFixture m_game;
+
+        public StartTests(GameFixture game) { m_game = game; }
+
+        [Fact]
+        public void StartRegistersPluginsAndReloadRunsTheStartAgain()
+        {
+            Assert.NotNull(GamePlugin.GetPlugin("Tip"));
+            Assert.Equal(-1, CoordJumpModel.m_kindom_k);
+            Assert.True(DG.Tweening.DOTween.s_initialized);
+
+            CoordJumpModel.m_kindom_k = 7;
+            m_game.Run("send IapDelayPurchase:action_open {\"gem\":1}");
+            int clears = DG.Tweening.DOTween.s_clear_count;
+
+            MsgManager.Broadcast(MsgHelper.Action("system", "reload"), null);
+            EngineLoop.RunUntilIdle();
+
+            Assert.Equal(-1, CoordJumpModel.m_kindom_k);          // managers initialised again
+            Assert.Null(WindowManager.GetWindow("IapDelayPurchase")); // and their windows gone
+            Assert.Equal(clears + 1, DG.Tweening.DOTween.s_clear_count);
+        }
+
+        [Fact]
+        public void PauseAndReturnBroadcastBackgroundThenReturn()
+        {
+            List<string> seen = new List<string>();
+            MsgManager.AddListener("system:game_background", new Callback<Hashtable>(h => seen.Add("background")));
+            MsgManager.AddListener("system:game_return", new Callback<Hashtable>(h => seen.Add("return")));
+
+            EngineLoop.ApplicationPause(true);
+            EngineLoop.ApplicationPause(false);
+
+            Assert.Equal(new[] { "background", "return" }, seen);
+            Assert.True(Prime31.GoogleCloudMessaging.s_cancel_count > 0);
+        }
+
+        [Fact]
+        public void LoggedExceptionIsSentToTheLogServer()
+        {
+            int before = LogManager.s_cb_logs.Count;
+            Debug.LogException(new System.InvalidOperationException("boom"));
+            Assert.Contains(LogManager.s_cb_logs.GetRange(before, LogManager.s_cb_logs.Count - before), l => l.Contains("boom"));
+        }
+    }
+}
