@@ -52,5 +52,14 @@ namespace Game.Tests
             Debug.LogException(new System.InvalidOperationException("boom"));
             Assert.Contains(LogManager.s_cb_logs.GetRange(before, LogManager.s_cb_logs.Count - before), l => l.Contains("boom"));
         }
+
+        [Fact]
+        public void ConversionIsReportedToBothTrackers()
+        {
+            ExportFunction.s_conversions.Clear();
+            GoogleConversionTracking.TrackAction(MATEvent.BUY_50_GEMS);
+            Assert.Equal(new[] { "YOUR_TRACKING_ID|YOUR_LABEL_05|4.99|True", "YOUR_TRACKING_ID_NEW|YOUR_LABEL_NEW_05|4.99|True" },
+                ExportFunction.s_conversions);
+        }
     }
 }

@@ -6,7 +6,7 @@ public class Const
     public static bool IS_RELEASE = false;
     public static bool WITH_ENCRYPT = true;
     public static bool WITH_GAME_CENTER = true;
-    public static bool WITH_GOOGLECONVERSION = false;
+    public static bool WITH_GOOGLECONVERSION = true;
     public static bool LOG_CLOSE = false;
     public static bool WRITE_PROTOCOL = false;
 
