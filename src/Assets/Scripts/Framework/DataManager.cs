@@ -17,16 +17,11 @@ public class DataManager
         return table;
     }
 
-    // data null: the table was parsed and its JSON is no longer kept
-    public static void SetTable(string name, JSONObject data, string md5, long? seq_num)
+    public static void SetTable(string name, JSONObject data)
     {
-        DataTable table = GetTable(name) ?? new DataTable();
+        DataTable table = new DataTable();
         table.m_name = name;
         table.m_data = data;
-        if (md5 != null)
-            table.m_md5 = md5;
-        if (seq_num != null)
-            table.m_seq_num = (long)seq_num;
         s_tables[name] = table;
         MsgManager.Broadcast(MsgHelper.Action("data", "action_" + name + "_update"), new Hashtable());
     }
