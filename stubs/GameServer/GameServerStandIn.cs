@@ -1,6 +1,7 @@
-// Stand-in for the game server: HTTP on 127.0.0.1 and a free port, in-process. It records the
-// requests it gets and answers each with success (or with the error code a test set for the
-// next answer).
+// Stand-in for the game server: HTTP on 127.0.0.1 and a free port, in-process. It serves the
+// static modules (getdata key0=module) and the player's tables (svr_*) from the JSON files in
+// data/, answers every other command with success and the player's tables, records the requests
+// it gets, and lets a test set the error code of its next answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,11 +56,43 @@ namespace GameServer
                     error = m_next_error;
                     m_next_error = 0;
                 }
-                byte[] data = Encoding.UTF8.GetBytes("{\"ret\":" + error + "}");
+                byte[] data = Encoding.UTF8.GetBytes(Answer(body, error));
                 ctx.Response.ContentType = "application/json";
                 ctx.Response.OutputStream.Write(data, 0, data.Length);
                 ctx.Response.Close();
             }
+        }
+
+        private static string Table(string name)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "data", name + ".json");
+            return File.Exists(file) ? "\"" + name + "\":" + File.ReadAllText(file) : null;
+        }
+
+        private static string Answer(string body, int error)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (string pair in body.Split('&'))
+            {
+                string[] kv = pair.Split(new[] { '=' }, 2);
+                if (kv.Length == 2) form[WebUtility.UrlDecode(kv[0])] = WebUtility.UrlDecode(kv[1]);
+            }
+            List<string> tables = new List<string>();
+            string command;
+            form.TryGetValue("command", out command);
+            if (error == 0 && command == "getdata")
+            {
+                string module;
+                string table = form.TryGetValue("key0", out module) && !module.Contains("/") && !module.Contains("..") ? Table(module) : null;
+                if (table != null) tables.Add(table);
+            }
+            else if (error == 0)
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "svr_*.json"))
+                    tables.Add(Table(Path.GetFileNameWithoutExtension(file)));
+            }
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return "{\"ret\":" + error + ",\"svr_time\":" + now + ",\"data\":{" + string.Join(",", tables) + "}}";
         }
 
         public void Dispose()

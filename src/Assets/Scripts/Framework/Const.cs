@@ -10,6 +10,9 @@ public class Const
     public static bool LOG_CLOSE = false;
     public static bool WRITE_PROTOCOL = false;
 
+    // prefix of a static table's extension table (doc_x -> sub_doc_x)
+    public static string SUB_PREFIX = "sub_";
+
     public static int CLIENT_AD_VERSION = 1;
     public static string BUGLY_APP_ID = string.Empty;
 

@@ -17,11 +17,16 @@ public class DataManager
         return table;
     }
 
-    public static void SetTable(string name, JSONObject data)
+    // data null: the table was parsed and its JSON is no longer kept
+    public static void SetTable(string name, JSONObject data, string md5, long? seq_num)
     {
-        DataTable table = new DataTable();
+        DataTable table = GetTable(name) ?? new DataTable();
         table.m_name = name;
         table.m_data = data;
+        if (md5 != null)
+            table.m_md5 = md5;
+        if (seq_num != null)
+            table.m_seq_num = (long)seq_num;
         s_tables[name] = table;
         MsgManager.Broadcast(MsgHelper.Action("data", "action_" + name + "_update"), new Hashtable());
     }

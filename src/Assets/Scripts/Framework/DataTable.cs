@@ -3,4 +3,6 @@ public class DataTable
 {
     public string m_name = string.Empty;
     public JSONObject m_data;
+    public string m_md5 = string.Empty;
+    public long m_seq_num = -1;
 }

@@ -37,6 +37,7 @@ public class GamePlugin
     public static void PluginRegister()
     {
         s_plugins.Clear();
+        Register("Login_uiwindow", typeof(LoginCtl), null);
         Register("Error", typeof(ErrorCtl), typeof(ErrorView));
         Register("PromptInfo", typeof(ErrorCtl), typeof(ErrorView));
         Register("Tip", typeof(TipCtl), typeof(TipView));

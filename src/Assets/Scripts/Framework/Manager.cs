@@ -5,6 +5,8 @@ public class Manager
     {
         CoordJumpModel.Init();
         MaskModel.Init();
+        Md5Model.Init();
+        MsgManager.Broadcast(MsgHelper.Action("Login_uiwindow", "action_open"), null);
     }
 
     public static void ManagerUnInit()

@@ -1,0 +1,35 @@
+// The static text data: labels and error descriptions, from the doc_ tables (DocmBaseData).
+public class DocmData
+{
+    private static DocmBaseData s_data = new DocmBaseData();
+
+    public static DocmBaseData GetData()
+    {
+        return s_data;
+    }
+
+    public static string GetLabel(int id)
+    {
+        DocmBaseData.Label label;
+        if (s_data.InitBaseData("doc_label") && s_data.doc_label.TryGetValue(id, out label))
+            return label.info;
+        return string.Empty;
+    }
+
+    // the label with its escapes ({0}, {1}, ...) replaced by the values
+    public static string GetEscLabel(int id, params string[] values)
+    {
+        string label = GetLabel(id);
+        for (int i = 0; i < values.Length; i++)
+            label = label.Replace("{" + i + "}", values[i]);
+        return label;
+    }
+
+    public static string GetErrorDesc(int err_code)
+    {
+        DocmBaseData.ErrInfo err_info;
+        if (s_data.InitBaseData("doc_err_info") && s_data.doc_err_info.TryGetValue(err_code, out err_info))
+            return err_info.info;
+        return err_code.ToString();
+    }
+}

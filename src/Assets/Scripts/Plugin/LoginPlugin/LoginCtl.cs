@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+
+// The login window: it loads the static modules and the player's tables from the server, then
+// closes (GameStart removes it when its close ends).
+public class LoginCtl : WindowBaseCtl
+{
+    // the static modules the client reads from the start
+    private static string[] s_static_modules = new string[] { "doc_label", "doc_err_info" };
+
+    public override IEnumerator action_open(Hashtable hash_param)
+    {
+        yield return StartCoroutine(base.action_open(hash_param));
+        DataManager.LoginOver = false;
+        foreach (string module in s_static_modules)
+        {
+            MdNetParam get_data = Md5Model.RequestGetData(module);
+            yield return StartCoroutine(NetProtocol.SyncRequest(get_data));
+            if (NetProtocol.GetErrCode(get_data, false) != 0)
+                Debug.LogError("[Login] the module " + module + " failed");
+        }
+
+        MdNetParam login = new MdNetParam(Const.s_server_url, "login");
+        yield return StartCoroutine(NetProtocol.SyncRequest(login));
+        if (NetProtocol.GetErrCode(login) != 0)
+            yield break;
+
+        DataManager.LoginOver = true;
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+    }
+}
