@@ -59,10 +59,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>True while it waits on a frame or an operation, not on the clock or another coroutine.</summary>
+        /// <summary>True while it waits on a frame or an operation, or can go on; not while it waits on
+        /// the clock or on a coroutine that is still running.</summary>
         internal bool IsBusy
         {
-            get { return !m_done && m_wait_coroutine == null && (m_wait_operation != null || m_wait_until < 0f || Time.time >= m_wait_until); }
+            get
+            {
+                if (m_done) return false;
+                if (m_wait_coroutine != null) return m_wait_coroutine.m_done;
+                return m_wait_operation != null || m_wait_until < 0f || Time.time >= m_wait_until;
+            }
         }
 
         internal float WaitUntil { get { return m_wait_coroutine == null && m_wait_operation == null ? m_wait_until : -1f; } }
