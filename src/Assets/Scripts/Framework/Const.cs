@@ -31,6 +31,11 @@ public class Const
     public static string s_socket_url = string.Empty;
     public static string s_blog_url = string.Empty;
 
+    public static bool IsRleaseOrEditor()
+    {
+        return IS_RELEASE || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor;
+    }
+
     // the platform's content: its crash-report app and its ad version
     public static void SetContent()
     {

@@ -25,6 +25,17 @@ public class DocmData
         return label;
     }
 
+    public static bool TryItemById(int id, out DocmBaseData.Item item)
+    {
+        item = new DocmBaseData.Item();
+        return s_data.InitBaseData("doc_item") && s_data.doc_item.TryGetValue(id, out item);
+    }
+
+    public static bool TryMoreById(int id, ref DocmBaseData.More more)
+    {
+        return s_data.InitBaseData("doc_more") && s_data.doc_more.TryGetValue(id, out more);
+    }
+
     public static string GetErrorDesc(int err_code)
     {
         DocmBaseData.ErrInfo err_info;

@@ -16,6 +16,13 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("uid") ? player["uid"].l : 0;
     }
 
+    // the blog's posts: {"timestamp": [time, ...]}
+    public static JSONObject GetBlogTimeJson()
+    {
+        DataTable table = DataManager.GetTable("svr_blog");
+        return table == null ? null : table.m_data;
+    }
+
     // -1: choose again at the next login
     public static void SwitchServer(int server_id)
     {

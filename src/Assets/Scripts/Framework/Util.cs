@@ -23,6 +23,26 @@ public class Util
         return list;
     }
 
+    public const int NAME_MAX_LEN = 16;
+
+    // a name the player typed: at least min_len and at most NAME_MAX_LEN letters, digits,
+    // spaces or underscores
+    public static EnumErrType CheckInputName(string name, int min_len)
+    {
+        if (string.IsNullOrEmpty(name))
+            return EnumErrType.empty;
+        if (name.Length < min_len)
+            return EnumErrType.too_short;
+        if (name.Length > NAME_MAX_LEN)
+            return EnumErrType.too_long;
+        foreach (char c in name)
+        {
+            if (!char.IsLetterOrDigit(c) && c != ' ' && c != '_')
+                return EnumErrType.invalid_char;
+        }
+        return EnumErrType.none;
+    }
+
     public static void SetActive(Transform trans, bool active)
     {
         if (trans != null)

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+// Helpers that turn the game's data into what the windows show.
+public class DataUtil
+{
+    // an icon's sprite name: its kind and id ("icon_more_3")
+    public static string GetIconName(int type, int id)
+    {
+        string kind = System.Enum.IsDefined(typeof(ICON_TYPE), type) ? ((ICON_TYPE)type).ToString().ToLower() : "icon" + type;
+        return kind + "_" + id;
+    }
+
+    public static string GetIconName(ICON_TYPE type, int id)
+    {
+        return GetIconName((int)type, id);
+    }
+
+    // lays a button's inner info (icon, label, ...) out in a row centred on the button,
+    // each part as wide as its widget
+    public static void SetBtnInnerInfo(Transform info)
+    {
+        float total = 0f;
+        for (int i = 0; i < info.childCount; i++)
+        {
+            if (info.GetChild(i).gameObject.activeSelf)
+                total += Width(info.GetChild(i));
+        }
+        float x = -total / 2f;
+        for (int i = 0; i < info.childCount; i++)
+        {
+            Transform part = info.GetChild(i);
+            if (!part.gameObject.activeSelf)
+                continue;
+            float width = Width(part);
+            part.localPosition = new Vector3(x + width / 2f, part.localPosition.y, part.localPosition.z);
+            x += width;
+        }
+    }
+
+    private static float Width(Transform trans)
+    {
+        UIWidget widget = trans.gameObject.GetComponents<UIWidget>().Length > 0 ? trans.gameObject.GetComponents<UIWidget>()[0] : null;
+        return widget == null ? 0f : widget.width;
+    }
+}

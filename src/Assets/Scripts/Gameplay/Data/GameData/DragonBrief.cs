@@ -1,0 +1,5 @@
+public struct DragonBrief
+{
+    public int m_level;
+    public string m_name;
+}

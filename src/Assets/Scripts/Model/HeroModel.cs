@@ -1,0 +1,14 @@
+// The requests about the player's hero (the dragon).
+public class HeroModel
+{
+    // is_buy 1: the rename item is bought with gem_cost gems; 0: the owned item_id is used
+    public static MdNetParam RequestChangeHeroName(string name, int is_buy, int gem_cost, int item_id = 0)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "change_dragon_name");
+        mdnp.AddParam("key0", name);
+        mdnp.AddParam("key1", is_buy);
+        mdnp.AddParam("key2", gem_cost);
+        mdnp.AddParam("key3", item_id);
+        return mdnp;
+    }
+}
