@@ -92,5 +92,22 @@ namespace Game.Tests
             Assert.Null(MsgManager.Broadcast("Nope:action_open", new Hashtable()));
             Assert.Null(WindowManager.GetWindow("Nope"));
         }
+
+        [Fact]
+        public void HelpInfoShowsTheHelpOfItsSourceType()
+        {
+            m_game.Run("send HelpInfo:action_open {\"src_type\":13}");
+            string shown = m_game.Run("show HelpInfo");
+            Assert.Contains("title_lb \"Forge\"", shown);
+            Assert.Contains("content_lb \"Better materials give better quality.\"", shown);
+
+            m_game.Run("send HelpInfo:action_open {\"src_type\":1000,\"id\":1}"); // a building's help
+            shown = m_game.Run("show HelpInfo");
+            Assert.Contains("content_lb \"Upgrade the castle to unlock buildings.\"", shown);
+            Assert.DoesNotContain("Forge", shown);
+
+            m_game.Run("click HelpInfo close_btn");
+            Assert.False(WindowManager.GetAtive("HelpInfo"));
+        }
     }
 }

@@ -36,6 +36,18 @@ public class DocmData
         return s_data.InitBaseData("doc_more") && s_data.doc_more.TryGetValue(id, out more);
     }
 
+    public static bool TryHelpById(int id, out DocmBaseData.Help help)
+    {
+        help = new DocmBaseData.Help();
+        return s_data.InitBaseData("doc_help") && s_data.doc_help.TryGetValue(id, out help);
+    }
+
+    public static bool TryBuildingById(int id, out DocmBaseData.Building building)
+    {
+        building = new DocmBaseData.Building();
+        return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
+    }
+
     public static string GetErrorDesc(int err_code)
     {
         DocmBaseData.ErrInfo err_info;

@@ -40,6 +40,7 @@ public class GamePlugin
         Register("Login_uiwindow", typeof(LoginCtl), null);
         Register("Error", typeof(ErrorCtl), typeof(ErrorView));
         Register("PromptInfo", typeof(ErrorCtl), typeof(ErrorView));
+        Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
     }
