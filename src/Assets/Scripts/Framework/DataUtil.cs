@@ -1,8 +1,29 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // Helpers that turn the game's data into what the windows show.
 public class DataUtil
 {
+    // rewards: [{"type": t, "id": id, "num": n}, ...], named from doc_rewards ("type_id")
+    public static List<Reward> ParseRewardList(JSONObject json)
+    {
+        List<Reward> reward_list = new List<Reward>();
+        if (!JSONObject.IsValid(json))
+            return reward_list;
+        for (int i = 0; i < json.list_count; i++)
+        {
+            JSONObject item = json[i];
+            Reward reward = new Reward();
+            reward.m_type = item["type"].i;
+            reward.m_id = item["id"].i;
+            reward.m_num = item["num"].l;
+            reward.m_name = DocmData.GetRewardName(reward.m_type, reward.m_id);
+            reward.m_icon_name = GetIconName(ICON_TYPE.REWARD, reward.m_id);
+            reward_list.Add(reward);
+        }
+        return reward_list;
+    }
+
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {

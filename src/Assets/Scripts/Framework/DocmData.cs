@@ -48,6 +48,15 @@ public class DocmData
         return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
     }
 
+    // a reward's name: doc_rewards {"type_id": name}
+    public static string GetRewardName(int type, int id)
+    {
+        string name;
+        if (s_data.InitBaseData("doc_rewards") && s_data.doc_rewards.TryGetValue(type + "_" + id, out name))
+            return name;
+        return string.Empty;
+    }
+
     public static string GetErrorDesc(int err_code)
     {
         DocmBaseData.ErrInfo err_info;

@@ -78,7 +78,7 @@ public class ObjInstantian
         List<Transform> copy_list = new List<Transform>();
         foreach (Transform child in m_root)
         {
-            if (child != template && StripParam(child.name) == kind.m_name)
+            if (child != template && Util.GetNameWithoutParam(child.name) == kind.m_name)
                 copy_list.Add(child);
         }
         Fill(template, copy_list, count, kind.m_height, 0f, kind.m_line_num, false, false, trans_list);
@@ -168,13 +168,6 @@ public class ObjInstantian
         }
         for (int i = count; i < copy_list.Count; i++)
             copy_list[i].gameObject.SetActive(false);
-    }
-
-    // "3_d_7_d_item" -> "item"
-    internal static string StripParam(string name)
-    {
-        int split = name.LastIndexOf(Util.PARAM_SPLIT);
-        return split < 0 ? name : name.Substring(split + Util.PARAM_SPLIT.Length);
     }
 
     // the template a root holds: its first child; for missing art a blank one named after the

@@ -3,24 +3,39 @@ using UnityEngine;
 
 public class Util
 {
-    // the marker between a list item's parameters and its name: "3_d_7_d_item"
-    public const string PARAM_SPLIT = "_d_";
-
     public static string GetDeviceId()
     {
         return SystemInfo.deviceUniqueIdentifier;
     }
 
+    // a list item's name carries its parameters before its name: "[3][7]item"
     public static string AddParam(object param)
     {
-        return param + PARAM_SPLIT;
+        return "[" + param + "]";
     }
 
     public static List<string> GetParamList(string name)
     {
-        List<string> list = new List<string>(name.Split(new string[] { PARAM_SPLIT }, System.StringSplitOptions.None));
-        list.RemoveAt(list.Count - 1);
+        List<string> list = new List<string>();
+        int pos = 0;
+        while (pos < name.Length && name[pos] == '[')
+        {
+            int end = name.IndexOf(']', pos);
+            if (end < 0)
+                break;
+            list.Add(name.Substring(pos + 1, end - pos - 1));
+            pos = end + 1;
+        }
         return list;
+    }
+
+    // "[3][7]item" -> "item"
+    public static string GetNameWithoutParam(string name)
+    {
+        int end = 0;
+        while (end < name.Length && name[end] == '[' && name.IndexOf(']', end) > 0)
+            end = name.IndexOf(']', end) + 1;
+        return name.Substring(end);
     }
 
     public const int NAME_MAX_LEN = 16;
@@ -41,6 +56,12 @@ public class Util
                 return EnumErrType.invalid_char;
         }
         return EnumErrType.none;
+    }
+
+    // whole days in a number of seconds
+    public static int SecToDayTime(long sec)
+    {
+        return sec <= 0 ? 0 : (int)(sec / 86400);
     }
 
     public static void SetActive(Transform trans, bool active)

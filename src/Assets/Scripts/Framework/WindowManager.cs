@@ -28,7 +28,7 @@ public class WindowManager
     }
 
     // a click on object N of window P: P:action_N, or P:action__d_N for a list item named
-    // "params_d_N"; with the button, and the text of the window's input where it has one
+    // "[params]N"; with the button, and the text of the window's input where it has one
     private static void OnClick(GameObject go)
     {
         Transform window = go.transform;
@@ -38,8 +38,8 @@ public class WindowManager
             return;
 
         string name = go.name;
-        int split = name.LastIndexOf(Util.PARAM_SPLIT);
-        string action = split < 0 ? "action_" + name : "action_" + Util.PARAM_SPLIT + name.Substring(split + Util.PARAM_SPLIT.Length);
+        string plain_name = Util.GetNameWithoutParam(name);
+        string action = plain_name == name ? "action_" + name : "action__d_" + plain_name;
         Hashtable hash = new Hashtable();
         hash.Add("button", go.transform);
         UIInput input = window.GetComponentInChildren<UIInput>();

@@ -1,0 +1,5 @@
+// Error codes of the server's answers.
+public enum enErrorCode
+{
+    ErrSucceed = 0,
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The effects shown when rewards are collected.
+public class EffectModel
+{
+    // whether a collect effect is flying now
+    public static bool m_is_playing_tween = false;
+
+    // rewards flying from these screen positions
+    public static CollectEffectParam GetSimpleCollectParam(List<Vector3> pos_list, List<Reward> reward_list)
+    {
+        CollectEffectParam param = new CollectEffectParam();
+        param.m_pos_list = pos_list;
+        param.m_reward_list = reward_list;
+        return param;
+    }
+}

@@ -1,0 +1,24 @@
+// The player, from the server's svr_ tables.
+public class PlayerModel
+{
+    // the weekly or monthly card, from svr_iap_card
+    public static IapCardInfo GetIapCardInfo()
+    {
+        IapCardInfo info = new IapCardInfo();
+        info.m_reward_list = new System.Collections.Generic.List<Reward>();
+        DataTable table = DataManager.GetTable("svr_iap_card");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return info;
+        JSONObject card = table.m_data;
+        info.m_type = card["type"].i;
+        info.m_end_time = card["end_time"].l;
+        info.m_can_collect = card["can_collect"].i == 1 && info.m_end_time > TimerManager.GameTime();
+        info.m_reward_list = DataUtil.ParseRewardList(card["reward"]);
+        return info;
+    }
+
+    public static MdNetParam RequestCollectIapCard()
+    {
+        return new MdNetParam(Const.s_server_url, "collect_iap_card");
+    }
+}
