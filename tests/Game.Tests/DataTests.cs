@@ -37,19 +37,67 @@ namespace Game.Tests
             Assert.False(data.InitBaseData("doc_chat")); // a row id that is not a number
         }
 
+        private int Sent(string command)
+        {
+            return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command)).Count;
+        }
+
+        [Fact]
+        public void RenameReachesTheServerWithTheNewNameAndClosesTheWindow()
+        {
+            m_game.Run("send HeroChangeName:action_open {}");
+            m_game.Run("input HeroChangeName change_name_input Smaug");
+            Assert.Contains("use_status", m_game.Run("show HeroChangeName")); // the owned rename card is used
+            m_game.Run("click HeroChangeName use_btn");
+
+            Assert.Contains(Host.GameHost.Server.Requests, r => r.Contains("command=change_dragon_name") && r.Contains("key0=Smaug") && r.Contains("key3=208"));
+            Assert.False(WindowManager.GetAtive("HeroChangeName"));
+        }
+
+        [Theory]
+        [InlineData("")]      // empty
+        [InlineData("Ember")] // unchanged
+        public void BadNameOpensTheErrorAndSendsNothing(string name)
+        {
+            int before = Sent("change_dragon_name");
+            m_game.Run("send HeroChangeName:action_open {}");
+            m_game.Run("input HeroChangeName change_name_input " + name);
+            m_game.Run("click HeroChangeName use_btn");
+
+            Assert.Equal(before, Sent("change_dragon_name"));
+            Assert.True(WindowManager.GetAtive("Error"));
+            Assert.True(WindowManager.GetAtive("HeroChangeName"));
+            m_game.Run("click Error ok_btn");
+            m_game.Run("click HeroChangeName topright_button");
+        }
+
         [Fact]
         public void ServerErrorCodeReachesGetErrCodeAndTheErrorWindow()
         {
+            m_game.Run("send HeroChangeName:action_open {}");
+            m_game.Run("input HeroChangeName change_name_input Smaug");
             Host.GameHost.Server.SetNextError(20001);
-            MdNetParam mdnp = new MdNetParam(Const.s_server_url, "buy");
-            MonoBehaviour runner = WindowManager.GetUIRoot().GetComponent<UICamera>();
-            runner.StartCoroutine(NetProtocol.SyncRequest(mdnp));
-            EngineLoop.RunUntilIdle();
+            m_game.Run("click HeroChangeName use_btn");
 
-            Assert.Equal(20001, NetProtocol.GetErrCode(mdnp));
-            EngineLoop.RunUntilIdle();
             Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
+            Assert.True(WindowManager.GetAtive("HeroChangeName")); // stays open after the error
             m_game.Run("click Error ok_btn");
+            m_game.Run("click HeroChangeName topright_button");
+        }
+
+        [Fact]
+        public void IapCardShowsTheCardAndCollectsIt()
+        {
+            m_game.Run("send IapCard:action_open {}");
+            string shown = m_game.Run("show IapCard");
+            Assert.Contains("info_desc \"7-day card: collect your gems every day.\"", shown);
+            Assert.Contains("reward_num \"100\"", shown);
+            Assert.Contains("reward_num \"x5\"", shown);
+
+            int before = Sent("collect_iap_card");
+            m_game.Run("click IapCard collect_btn");
+            Assert.Equal(before + 1, Sent("collect_iap_card"));
+            Assert.False(WindowManager.GetAtive("IapCard"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Replacement for NGUI's UICamera event system: a click on an object sends it OnClick and
-// raises the global onClick event, as NGUI's own click path does.
+// raises the global onClick event, as NGUI's own click path does; an object whose collider is
+// disabled takes no click.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -14,6 +15,9 @@ public class UICamera : MonoBehaviour
     public static void Click(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return;
+        // NGUI's touches hit colliders: an object whose collider is disabled takes no click
+        foreach (Collider c in go.GetComponents<Collider>())
+            if (!c.enabled) return;
         selectedObject = go;
         hoveredObject = go;
         go.SendMessage("OnClick");

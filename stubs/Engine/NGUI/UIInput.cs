@@ -1,5 +1,5 @@
 // Replacement for NGUI's UIInput: a text field that keeps its value and tells its listeners
-// when the value changes.
+// when the value changes (not again for a change they make themselves, as in NGUI).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,9 +21,17 @@ public class UIInput : MonoBehaviour
         {
             if (m_value == value) return;
             m_value = value ?? string.Empty;
+            // as in NGUI, a change made while an input's listeners run tells no listener again
+            if (current != null) return;
             current = this;
-            foreach (EventDelegate d in onChange.ToArray()) d.Execute();
-            current = null;
+            try
+            {
+                foreach (EventDelegate d in onChange.ToArray()) d.Execute();
+            }
+            finally
+            {
+                current = null;
+            }
         }
     }
 
@@ -45,4 +53,11 @@ public class EventDelegate
     public void Execute() { if (m_callback != null) m_callback(); }
 
     public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
+
+    /// <summary>Makes callback the list's only listener; null leaves it with none.</summary>
+    public static void Set(List<EventDelegate> list, Callback callback)
+    {
+        list.Clear();
+        if (callback != null) Add(list, callback);
+    }
 }

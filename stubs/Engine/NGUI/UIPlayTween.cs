@@ -15,6 +15,8 @@ public class UIPlayTween : MonoBehaviour
     public GameObject tweenTarget;
     public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
     public AnimationOrTween.DisableCondition disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+    /// <summary>Whether each play starts the tweens again from their beginning.</summary>
+    public bool resetOnPlay;
 
     /// <summary>Whether the last play went forward.</summary>
     public bool playedForward;
@@ -30,7 +32,11 @@ public class UIPlayTween : MonoBehaviour
             if (ifDisabledOnPlay != AnimationOrTween.EnableCondition.EnableThenPlay) return;
             target.SetActive(true);
         }
-        foreach (UITweener tw in target.GetComponentsInChildren<UITweener>(true)) tw.Play(forward);
+        foreach (UITweener tw in target.GetComponentsInChildren<UITweener>(true))
+        {
+            if (resetOnPlay) tw.ResetToBeginning();
+            tw.Play(forward);
+        }
         if ((int)disableWhenFinished == (forward ? 1 : -1)) target.SetActive(false);
     }
 }

@@ -1,5 +1,5 @@
 // Replacement for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture): they keep their state
-// (text, sprite, colour, size); nothing is drawn.
+// (text, font size and style, sprite, colour, size, depth); nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -15,6 +15,8 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string text = string.Empty;
+    public int fontSize = 16;
+    public FontStyle fontStyle = FontStyle.Normal;
 }
 
 public class UISprite : UIWidget

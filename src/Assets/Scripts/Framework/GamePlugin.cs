@@ -40,6 +40,8 @@ public class GamePlugin
         Register("Login_uiwindow", typeof(LoginCtl), null);
         Register("Error", typeof(ErrorCtl), typeof(ErrorView));
         Register("PromptInfo", typeof(ErrorCtl), typeof(ErrorView));
+        Register("HeroChangeName", typeof(HeroChangeNameCtl), typeof(HeroChangeNameView));
+        Register("IapCard", typeof(IapCardCtl), typeof(IapCardView));
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));

@@ -18,13 +18,19 @@ public class UIContainer
         get { return new UITransform(m_root); }
     }
 
-    // looks the named objects up once, so later lookups are quick
+    // looks the named objects that are there up once, so later lookups are quick (a
+    // placeholder's are made where the View first asks for them)
     public void Prepare(string[] names)
     {
         foreach (string name in names)
-            m_cache[name] = new UITransform(m_root).Child(name);
+        {
+            Transform found = UITransform.FindDeep(m_root, name);
+            if (found != null)
+                m_cache[name] = new UITransform(found);
+        }
     }
 
+    // the named object under the window; null when it is not there
     public UITransform this[string name]
     {
         get
@@ -33,7 +39,10 @@ public class UIContainer
             if (m_cache.TryGetValue(name, out found) && found.transform != null)
                 return found;
             found = new UITransform(m_root).Child(name);
-            m_cache[name] = found;
+            if (found != null)
+                m_cache[name] = found;
+            else
+                m_cache.Remove(name);
             return found;
         }
     }
@@ -41,5 +50,10 @@ public class UIContainer
     public UITransform this[Transform trans]
     {
         get { return new UITransform(trans); }
+    }
+
+    public UITransform this[GameObject go]
+    {
+        get { return new UITransform(go.transform); }
     }
 }
