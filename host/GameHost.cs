@@ -3,7 +3,6 @@
 // GameObject with GameStart, runs the frame loop, and carries out the player's commands.
 using System;
 using System.Collections;
-using System.IO;
 using System.Text;
 using System.Text.Json;
 using GameServer;
@@ -83,14 +82,22 @@ namespace Host
             return output;
         }
 
-        // "Plugin path/to/object": the object under the window, by path or else by its name; a
+        // "Plugin path/to/object": the object under the window, by path (whose first name may be
+        // anywhere in the window); a
         // placeholder window (missing art) has every object that is asked for
         private static GameObject FindObject(string spec)
         {
             string[] args = spec.Split(new[] { ' ' }, 2);
             WindowBaseCtl ctl = WindowManager.GetWindow(args[0]);
             if (ctl == null || args.Length < 2) return null;
-            Transform t = ctl.transform.FindExisting(args[1]) ?? FindDeep(ctl.transform, Path.GetFileName(args[1])) ?? ctl.transform.Find(args[1]);
+            Transform t = ctl.transform.FindExisting(args[1]);
+            if (t == null)
+            {
+                string[] path = args[1].Split(new[] { '/' }, 2);
+                Transform first = FindDeep(ctl.transform, path[0]);
+                t = first == null || path.Length == 1 ? first : first.FindExisting(path[1]);
+            }
+            if (t == null) t = ctl.transform.Find(args[1]);
             return t == null ? null : t.gameObject;
         }
 

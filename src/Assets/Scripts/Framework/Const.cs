@@ -3,6 +3,22 @@ using UnityEngine;
 // The client's build flags, addresses and intervals. SetHost (GameStart) fills the addresses.
 public class Const
 {
+    // the kinds of action (ActionDetail.m_action_type)
+    public enum ACTION_ENUM
+    {
+        MARCH = 1,
+        SPECIAL_REINFORCE = 2, // 增援
+        ALLIANCE_MASS_ATTACK = 5, // 共同作战
+    }
+
+    // where a march is (ActionDetail.m_action_status)
+    public enum ACTION_STATUS
+    {
+        MARCHING = 1,
+        RETURNING = 2,
+        CONSULATE = 3, // 驻扎在领馆
+    }
+
     public static bool IS_RELEASE = false;
     public static bool WITH_ENCRYPT = true;
     public static bool WITH_GAME_CENTER = true;

@@ -42,6 +42,7 @@ public class GamePlugin
         Register("PromptInfo", typeof(ErrorCtl), typeof(ErrorView));
         Register("HeroChangeName", typeof(HeroChangeNameCtl), typeof(HeroChangeNameView));
         Register("IapCard", typeof(IapCardCtl), typeof(IapCardView));
+        Register("Consulate", typeof(ConsulateCtl), typeof(ConsulateView));
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));

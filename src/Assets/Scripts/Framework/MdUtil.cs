@@ -1,3 +1,5 @@
+using System.Collections;
+
 // Rules the windows share.
 public class MdUtil
 {
@@ -5,5 +7,34 @@ public class MdUtil
     public static bool CanPopIapWindow()
     {
         return DataManager.LoginOver && !GuideModel.IsGuideing();
+    }
+
+    // asks the player to confirm a spending: the dialog's right button broadcasts callback with
+    // callback_param
+    public static void ConsumeRemind(string callback, string content, Hashtable callback_param, string title, string left_btn_lb, string right_btn_lb)
+    {
+        Hashtable param = new Hashtable();
+        param.Add("title", title);
+        param.Add("content", content);
+        param.Add("button_num", 2);
+        param.Add("left_btn_lb", string.IsNullOrEmpty(left_btn_lb) ? DocmData.GetLabel(2) : left_btn_lb);
+        param.Add("right_btn_lb", string.IsNullOrEmpty(right_btn_lb) ? DocmData.GetLabel(1) : right_btn_lb);
+        param.Add("right_callback", callback);
+        param.Add("callback_param", callback_param);
+        MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), param);
+    }
+
+    // goes to the world map; with need_jump, at the coordinate (x, y)
+    public static void SwitchToWorldMap(int x, int y, bool need_jump, bool is_kindom, bool is_force)
+    {
+        if (need_jump)
+        {
+            CoordJumpModel.m_kindom_x = x;
+            CoordJumpModel.m_kindom_y = y;
+        }
+        Hashtable param = new Hashtable();
+        param.Add("is_kindom", is_kindom);
+        param.Add("is_force", is_force);
+        MsgManager.Broadcast(MsgHelper.Action("system", "action_switch_to_world_map"), param);
     }
 }

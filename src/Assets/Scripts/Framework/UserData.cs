@@ -16,6 +16,27 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("uid") ? player["uid"].l : 0;
     }
 
+    public static string GetCityName()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("city_name") ? player["city_name"].str : string.Empty;
+    }
+
+    // the player's city: svr_player's "city_id", "city_name" and "coord": [x, y]
+    public static BaseBasic GetBaseBasic()
+    {
+        BaseBasic city = new BaseBasic();
+        JSONObject player = Player();
+        if (!JSONObject.IsValid(player))
+            return city;
+        city.m_name = GetCityName();
+        if (player.HasField("city_id"))
+            city.m_id = player["city_id"].i;
+        if (player.HasField("coord"))
+            city.m_coord = new Coord(player["coord"][0].i, player["coord"][1].i);
+        return city;
+    }
+
     // the blog's posts: {"timestamp": [time, ...]}
     public static JSONObject GetBlogTimeJson()
     {

@@ -58,6 +58,12 @@ public class Util
         return EnumErrType.none;
     }
 
+    // 1234567 -> "1,234,567"
+    public static string LongValueToCommaString(long value)
+    {
+        return value.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     // whole days in a number of seconds
     public static int SecToDayTime(long sec)
     {

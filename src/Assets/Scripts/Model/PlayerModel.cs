@@ -1,6 +1,25 @@
 // The player, from the server's svr_ tables.
 public class PlayerModel
 {
+    public static PlayerDetail GetSelfPlayerDetail()
+    {
+        PlayerDetail detail = new PlayerDetail();
+        detail.m_alliance_name = string.Empty;
+        DataTable table = DataManager.GetTable("svr_player");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return detail;
+        JSONObject player = table.m_data;
+        if (player.HasField("alliance_id"))
+            detail.m_alliance_id = player["alliance_id"].l;
+        if (player.HasField("alliance_name"))
+            detail.m_alliance_name = player["alliance_name"].str;
+        if (player.HasField("newhand_alliance_status"))
+            detail.m_newhand_alliance_status = player["newhand_alliance_status"].i;
+        if (player.HasField("kindom_id"))
+            detail.m_kindom_id = player["kindom_id"].i;
+        return detail;
+    }
+
     // the weekly or monthly card, from svr_iap_card
     public static IapCardInfo GetIapCardInfo()
     {

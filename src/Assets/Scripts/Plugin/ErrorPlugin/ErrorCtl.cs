@@ -2,7 +2,8 @@ using System.Collections;
 
 // The message and confirmation dialog, for the plugins "Error" and "PromptInfo". Its buttons
 // close it and broadcast the callback the opener passed: ok_btn ok_callback (or confirm),
-// left_btn left_callback, right_btn right_callback (or ok_callback, confirm).
+// left_btn left_callback, right_btn right_callback (or ok_callback, confirm), with the
+// opener's callback_param.
 public class ErrorCtl : WindowBaseCtl
 {
     private Hashtable m_param = new Hashtable();
@@ -28,7 +29,8 @@ public class ErrorCtl : WindowBaseCtl
             string callback = m_param[key] as string;
             if (!string.IsNullOrEmpty(callback))
             {
-                yield return MsgManager.Broadcast(callback, new Hashtable());
+                Hashtable callback_param = m_param["callback_param"] as Hashtable;
+                yield return MsgManager.Broadcast(callback, callback_param != null ? callback_param : new Hashtable());
                 yield break;
             }
         }

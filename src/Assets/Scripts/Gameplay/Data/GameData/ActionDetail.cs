@@ -1,0 +1,17 @@
+// An action of the player or the alliance (a march, a forge, a research, ...) with its time.
+public struct ActionDetail
+{
+    public const long INVALID_ACTION_ID = -1;
+
+    public long m_action_id;
+    public int m_action_type; // Const.ACTION_ENUM
+    public int m_action_status; // Const.ACTION_STATUS
+    public long m_time_begin;
+    public long m_time_end;
+    public long m_time_cost;
+    public string m_source_user_name;
+    public Coord m_source_crood;
+    public long m_source_alliance_id;
+    public int m_total_can_help;
+    public object m_param; // ActionParamMarch for a march
+}

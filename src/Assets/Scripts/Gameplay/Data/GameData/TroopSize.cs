@@ -1,0 +1,5 @@
+public struct TroopSize
+{
+    public int m_id; // 兵种id
+    public long m_num;
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+
+// The actions: the player's (svr_p_action_list, list_type 1) and the alliance's
+// (svr_al_action_list, list_type 0), each {action_id: {"type", "status", "begin", "end", "cost",
+// "src_name", "src_coord": [x, y], "src_aid", "can_help", "param": {"total", "troops": [{"id", "num"}]}}}.
+public class ActionModel
+{
+    private static JSONObject GetActionList(int list_type)
+    {
+        DataTable table = DataManager.GetTable(list_type == 1 ? "svr_p_action_list" : "svr_al_action_list");
+        return table == null ? null : table.m_data;
+    }
+
+    private static ActionDetail ParseActionDetail(string id, JSONObject json)
+    {
+        ActionDetail detail = new ActionDetail();
+        detail.m_action_id = long.Parse(id);
+        detail.m_action_type = json["type"].i;
+        detail.m_action_status = json["status"].i;
+        detail.m_time_begin = json["begin"].l;
+        detail.m_time_end = json["end"].l;
+        detail.m_time_cost = json["cost"].l;
+        detail.m_source_user_name = json["src_name"].str;
+        detail.m_source_crood = new Coord(json["src_coord"][0].i, json["src_coord"][1].i);
+        detail.m_source_alliance_id = json["src_aid"].l;
+        detail.m_total_can_help = json["can_help"].i;
+        JSONObject param = json["param"];
+        if (JSONObject.IsValid(param) && param.HasField("troops"))
+        {
+            ActionParamMarch march = new ActionParamMarch();
+            march.m_total_num = param["total"].i;
+            for (int i = 0; i < param["troops"].list_count; i++)
+            {
+                TroopSize troop = new TroopSize();
+                troop.m_id = param["troops"][i]["id"].i;
+                troop.m_num = param["troops"][i]["num"].l;
+                march.m_troop_list.Add(troop);
+            }
+            detail.m_param = march;
+        }
+        return detail;
+    }
+
+    public static List<ActionDetail> GetActionDetailList(int action_type, int list_type)
+    {
+        List<ActionDetail> detail_list = new List<ActionDetail>();
+        JSONObject action_list = GetActionList(list_type);
+        if (!JSONObject.IsValid(action_list))
+            return detail_list;
+        for (int i = 0; i < action_list.keys.Count; i++)
+        {
+            JSONObject json = action_list[action_list.keys[i]];
+            if (json["type"].i == action_type)
+                detail_list.Add(ParseActionDetail(action_list.keys[i], json));
+        }
+        return detail_list;
+    }
+
+    public static ActionDetail GetActionDetail(long action_id, int list_type)
+    {
+        JSONObject action_list = GetActionList(list_type);
+        if (JSONObject.IsValid(action_list) && action_list.HasField(action_id.ToString()))
+            return ParseActionDetail(action_id.ToString(), action_list[action_id.ToString()]);
+        ActionDetail invalid = new ActionDetail();
+        invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
+        return invalid;
+    }
+}
