@@ -3,11 +3,6 @@ public class DocmData
 {
     private static DocmBaseData s_data = new DocmBaseData();
 
-    public static DocmBaseData GetData()
-    {
-        return s_data;
-    }
-
     public static string GetLabel(int id)
     {
         DocmBaseData.Label label;

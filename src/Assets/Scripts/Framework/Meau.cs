@@ -25,4 +25,14 @@ public class Meau
 
     // host:port of the game socket, and of the log server (UDP)
     public static string s_socket_url { get { return Field(ConfigType.MEAU_SOCKET_URL); } }
+
+    // the menu's socket address in place of host and port, where it is set
+    public static void GetSocketAddress(ref string host, ref int port)
+    {
+        if (!USE_MEAU_PARAM || !s_socket_url.Contains(":"))
+            return;
+        string[] parts = s_socket_url.Split(':');
+        host = parts[0];
+        port = int.Parse(parts[1]);
+    }
 }

@@ -16,17 +16,7 @@ public class SocketNet
     {
         s_host = host;
         s_port = port;
-        if (Meau.USE_MEAU_PARAM && Meau.s_socket_url.Contains(":"))
-        {
-            string[] parts = Meau.s_socket_url.Split(':');
-            s_host = parts[0];
-            s_port = int.Parse(parts[1]);
-        }
-    }
-
-    public static bool IsConnected()
-    {
-        return s_client != null && s_client.Connected;
+        Meau.GetSocketAddress(ref s_host, ref s_port);
     }
 
     public static IEnumerator Connect(string host, int port, bool is_login)

@@ -12,12 +12,7 @@ public class UDPSender
     {
         string host = s_log_host;
         int port = s_log_port;
-        if (Meau.USE_MEAU_PARAM && Meau.s_socket_url.Contains(":"))
-        {
-            string[] parts = Meau.s_socket_url.Split(':');
-            host = parts[0];
-            port = int.Parse(parts[1]);
-        }
+        Meau.GetSocketAddress(ref host, ref port);
         try
         {
             using (UdpClient client = new UdpClient())
