@@ -6,7 +6,18 @@ using UnityEngine;
 public class LoginCtl : WindowBaseCtl
 {
     // the static modules the client reads from the start
-    private static string[] s_static_modules = new string[] { "doc_label", "doc_err_info", "doc_item", "doc_more", "doc_help", "doc_building", "game_item", "game_more_interface" };
+    private static string[] s_static_modules = new string[]
+    {
+        "doc_label",
+        "doc_err_info",
+        "doc_item",
+        "doc_more",
+        "doc_help",
+        "doc_building",
+        "game_item",
+        "game_more_interface",
+        "game_basic_factor",
+    };
 
     public override IEnumerator action_open(Hashtable hash_param)
     {
