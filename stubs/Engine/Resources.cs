@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources and the assets it loads. Text assets are read from the
 // game's Resources folder copied beside the build output (any extension). A path with no file
-// is missing art: a prefab gives a blank placeholder GameObject.
+// is missing art: a prefab gives a blank placeholder GameObject, a sound a blank AudioClip.
 using System;
 using System.IO;
 
@@ -73,6 +73,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            // sounds are not read: a clip is a blank one named as its file
+            if (type == typeof(AudioClip))
+                return new AudioClip { name = Path.GetFileName(path) };
             Object o = Load(path);
             if (type.IsInstanceOfType(o)) return o;
             if (o is GameObject) ((GameObject)o).DestroySelf();

@@ -7,6 +7,8 @@ namespace UnityEngine
 {
     public static class SystemInfo
     {
+        public static string deviceModel { get { return Environment.OSVersion.Platform + " " + Environment.MachineName; } }
+
         public static string deviceUniqueIdentifier
         {
             get

@@ -70,7 +70,13 @@ namespace UnityEngine
 
         public int childCount { get { return m_children.Count; } }
 
-        public Transform GetChild(int index) { return m_children[index]; }
+        // in a placeholder, a missing child is grown blank, as Find does
+        public Transform GetChild(int index)
+        {
+            while (gameObject.m_placeholder && index >= m_children.Count)
+                GameObject.CreatePlaceholder("child" + m_children.Count).transform.SetParent(this, false);
+            return m_children[index];
+        }
 
         public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 

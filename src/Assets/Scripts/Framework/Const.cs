@@ -8,6 +8,8 @@ public class Const
     {
         MARCH = 1,
         SPECIAL_REINFORCE = 2, // 增援
+        ACTION_RESEARCH = 3,
+        EQUIP_FORGE = 4,
         ALLIANCE_MASS_ATTACK = 5, // 共同作战
     }
 

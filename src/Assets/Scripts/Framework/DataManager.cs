@@ -25,8 +25,8 @@ public class DataManager
         table.m_data = data;
         if (md5 != null)
             table.m_md5 = md5;
-        if (seq_num != null)
-            table.m_seq_num = (long)seq_num;
+        // each new content is a new version of the table
+        table.m_seq_num = seq_num != null ? (long)seq_num : table.m_seq_num + 1;
         s_tables[name] = table;
         MsgManager.Broadcast(MsgHelper.Action("data", "action_" + name + "_update"), new Hashtable());
     }

@@ -11,10 +11,13 @@ public class DocmData
         return string.Empty;
     }
 
-    // the label with its escapes ({0}, {1}, ...) replaced by the values
+    // the label with its escapes ({0}, {1}, ...) replaced by the values; one value may carry
+    // several joined with '&' ("3&10": {0} is 3, {1} is 10)
     public static string GetEscLabel(int id, params string[] values)
     {
         string label = GetLabel(id);
+        if (values.Length == 1 && values[0] != null)
+            values = values[0].Split('&');
         for (int i = 0; i < values.Length; i++)
             label = label.Replace("{" + i + "}", values[i]);
         return label;

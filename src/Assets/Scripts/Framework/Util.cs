@@ -70,6 +70,82 @@ public class Util
         return sec <= 0 ? 0 : (int)(sec / 86400);
     }
 
+    // 1234567 with the unit level MILLION -> "1.23M"; a value below the unit stays whole: "1,234"
+    public static string LongValueToString(long value, ValueToChinese.CHINESE_UNIT_LEVEL unit_level)
+    {
+        long unit = 1;
+        for (int i = 0; i < (int)unit_level; i++)
+            unit *= 10;
+        if (System.Math.Abs(value) < unit)
+            return LongValueToCommaString(value);
+        return ((double)value / unit).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + ValueToChinese.GetUnitName(unit_level);
+    }
+
+    // "1,234" -> 1234; a text that is not a number is 0
+    public static long CommaStringToLongValue(string value)
+    {
+        long result;
+        long.TryParse((value ?? string.Empty).Replace(",", string.Empty).Trim(), out result);
+        return result;
+    }
+
+    // 93784 -> "1d 02:03:04"; under a day "02:03:04"
+    public static string SecToDHMS(long sec)
+    {
+        if (sec < 0)
+            sec = 0;
+        string hms = SecToHMS(sec % 86400);
+        return sec >= 86400 ? (sec / 86400) + "d " + hms : hms;
+    }
+
+    // 3724 -> "01:02:04" (the hours are not cut at a day)
+    public static string SecToHMS(long sec)
+    {
+        if (sec < 0)
+            sec = 0;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", sec / 3600, sec / 60 % 60, sec % 60);
+    }
+
+    // a unix time as the date and time of day (UTC): "2026-12-10 19:25:09"
+    public static string SecToYMDHMS(long unix_time)
+    {
+        return System.DateTimeOffset.FromUnixTimeSeconds(unix_time).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    // 3724 -> "1h 2m 4s": the parts that are not 0, days first
+    public static string SecToString(long sec)
+    {
+        if (sec <= 0)
+            return "0s";
+        string text = string.Empty;
+        long[] units = new long[] { 86400, 3600, 60, 1 };
+        string[] names = new string[] { "d", "h", "m", "s" };
+        for (int i = 0; i < units.Length; i++)
+        {
+            if (sec >= units[i])
+            {
+                text += (text.Length > 0 ? " " : string.Empty) + (sec / units[i]) + names[i];
+                sec %= units[i];
+            }
+        }
+        return text;
+    }
+
+    public static bool IsIpad()
+    {
+        return Application.platform == RuntimePlatform.IPhonePlayer && SystemInfo.deviceModel.StartsWith("iPad");
+    }
+
+    public static string GetPlatform()
+    {
+        switch (Application.platform)
+        {
+            case RuntimePlatform.IPhonePlayer: return "ios";
+            case RuntimePlatform.Android: return "android";
+            default: return Application.platform.ToString().ToLowerInvariant();
+        }
+    }
+
     public static void SetActive(Transform trans, bool active)
     {
         if (trans != null)

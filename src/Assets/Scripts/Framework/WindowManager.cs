@@ -28,7 +28,8 @@ public class WindowManager
     }
 
     // a click on object N of window P: P:action_N, or P:action__d_N for a list item named
-    // "[params]N"; with the button, and the text of the window's input where it has one
+    // "[param]N" (one "_d_" a parameter: "[a][b]N" is P:action__d__d_N); with the button, and
+    // the text of the window's input where it has one
     private static void OnClick(GameObject go)
     {
         Transform window = go.transform;
@@ -39,7 +40,10 @@ public class WindowManager
 
         string name = go.name;
         string plain_name = Util.GetNameWithoutParam(name);
-        string action = plain_name == name ? "action_" + name : "action__d_" + plain_name;
+        string action = "action_";
+        for (int i = 0; i < Util.GetParamList(name).Count; i++)
+            action += "_d_";
+        action += plain_name;
         Hashtable hash = new Hashtable();
         hash.Add("button", go.transform);
         UIInput input = window.GetComponentInChildren<UIInput>();
@@ -142,6 +146,7 @@ public class WindowManager
         IEnumerator routine = CallAction(ctl, method, action, hash);
         if (routine != null)
             yield return ctl.StartCoroutine(routine);
+        hash["plugin"] = ctl.m_cur_plugin;
         MsgManager.Broadcast(msg + ":end", hash);
     }
 

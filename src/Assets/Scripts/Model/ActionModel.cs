@@ -1,13 +1,15 @@
 using System.Collections.Generic;
 
-// The actions: the player's (svr_p_action_list, list_type 1) and the alliance's
-// (svr_al_action_list, list_type 0), each {action_id: {"type", "status", "begin", "end", "cost",
-// "src_name", "src_coord": [x, y], "src_aid", "can_help", "param": {"total", "troops": [{"id", "num"}]}}}.
+// The actions: the player's own (svr_p_action_list) and the alliance's (svr_al_action_list),
+// each {action_id: {"type", "status", "begin", "end", "cost", "src_name", "src_coord": [x, y],
+// "src_aid", "can_help", "param": {"total", "troops": [{"id", "num"}]}}}.
 public class ActionModel
 {
-    private static JSONObject GetActionList(int list_type)
+    private static string[] s_action_tables = new string[] { "svr_p_action_list", "svr_al_action_list" };
+
+    private static JSONObject GetActionList(string table_name)
     {
-        DataTable table = DataManager.GetTable(list_type == 1 ? "svr_p_action_list" : "svr_al_action_list");
+        DataTable table = DataManager.GetTable(table_name);
         return table == null ? null : table.m_data;
     }
 
@@ -41,28 +43,48 @@ public class ActionModel
         return detail;
     }
 
+    // the actions of a kind (Const.ACTION_ENUM): the player's own (list_type 0), also the
+    // alliance's (list_type 1)
     public static List<ActionDetail> GetActionDetailList(int action_type, int list_type)
     {
         List<ActionDetail> detail_list = new List<ActionDetail>();
-        JSONObject action_list = GetActionList(list_type);
-        if (!JSONObject.IsValid(action_list))
-            return detail_list;
-        for (int i = 0; i < action_list.keys.Count; i++)
+        for (int t = 0; t <= list_type && t < s_action_tables.Length; t++)
         {
-            JSONObject json = action_list[action_list.keys[i]];
-            if (json["type"].i == action_type)
-                detail_list.Add(ParseActionDetail(action_list.keys[i], json));
+            JSONObject action_list = GetActionList(s_action_tables[t]);
+            if (!JSONObject.IsValid(action_list))
+                continue;
+            for (int i = 0; i < action_list.keys.Count; i++)
+            {
+                JSONObject json = action_list[action_list.keys[i]];
+                if (json["type"].i == action_type)
+                    detail_list.Add(ParseActionDetail(action_list.keys[i], json));
+            }
         }
         return detail_list;
     }
 
-    public static ActionDetail GetActionDetail(long action_id, int list_type)
+    public static List<ActionDetail> GetActionDetailList(Const.ACTION_ENUM action_type, int list_type)
     {
-        JSONObject action_list = GetActionList(list_type);
-        if (JSONObject.IsValid(action_list) && action_list.HasField(action_id.ToString()))
-            return ParseActionDetail(action_id.ToString(), action_list[action_id.ToString()]);
+        return GetActionDetailList((int)action_type, list_type);
+    }
+
+    public static ActionDetail GetActionDetail(long action_id)
+    {
+        foreach (string table_name in s_action_tables)
+        {
+            JSONObject action_list = GetActionList(table_name);
+            if (JSONObject.IsValid(action_list) && action_list.HasField(action_id.ToString()))
+                return ParseActionDetail(action_id.ToString(), action_list[action_id.ToString()]);
+        }
         ActionDetail invalid = new ActionDetail();
         invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
         return invalid;
+    }
+
+    // action_type: the kind (Const.ACTION_ENUM) the caller holds; an action id is one in all
+    // kinds and lists, so the id alone finds it
+    public static ActionDetail GetActionDetail(long action_id, int action_type)
+    {
+        return GetActionDetail(action_id);
     }
 }
