@@ -17,6 +17,7 @@ public class LoginCtl : WindowBaseCtl
         "game_item",
         "game_more_interface",
         "game_basic_factor",
+        "game_server",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
