@@ -75,4 +75,32 @@ public class Util
         if (trans != null)
             trans.gameObject.SetActive(active);
     }
+
+    // the first descendant of root (root itself too) named name; null when there is none
+    public static Transform GetTrans(Transform root, string name)
+    {
+        if (root == null)
+            return null;
+        if (root.name == name)
+            return root;
+        for (int i = 0; i < root.childCount; i++)
+        {
+            Transform found = GetTrans(root.GetChild(i), name);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    // the camera that draws trans: the nearest one above it (a list's own camera), else the UI's
+    public static Camera FindListCamera(Transform trans)
+    {
+        for (Transform cur = trans; cur != null; cur = cur.parent)
+        {
+            Camera[] cameras = cur.gameObject.GetComponents<Camera>();
+            if (cameras.Length > 0)
+                return cameras[0];
+        }
+        return UICameraManeger.GetInstance().GetUICamera();
+    }
 }

@@ -38,6 +38,12 @@ public class ActionModel
             }
             detail.m_param = march;
         }
+        else if (JSONObject.IsValid(param) && param.HasField("game_id")) // a forge: {"game_id"}
+        {
+            ActionParamEquip equip = new ActionParamEquip();
+            equip.m_game_id = param["game_id"].i;
+            detail.m_param = equip;
+        }
         return detail;
     }
 
@@ -64,5 +70,29 @@ public class ActionModel
         ActionDetail invalid = new ActionDetail();
         invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
         return invalid;
+    }
+
+    // finishes an action at once for gems
+    public static MdNetParam RequestGemSpeedUp(long action_id, int gem_cost)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "gem_speed_up");
+        mdnp.AddParam("key0", action_id);
+        mdnp.AddParam("key1", gem_cost);
+        return mdnp;
+    }
+
+    // finishes an action whose time left is within the free time
+    public static MdNetParam RequestFreeSpeedUp(long action_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "free_speed_up");
+        mdnp.AddParam("key0", action_id);
+        return mdnp;
+    }
+
+    public static MdNetParam RequestCancel(long action_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "cancel_action");
+        mdnp.AddParam("key0", action_id);
+        return mdnp;
     }
 }

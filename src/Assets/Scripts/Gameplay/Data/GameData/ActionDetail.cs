@@ -13,5 +13,5 @@ public struct ActionDetail
     public Coord m_source_crood;
     public long m_source_alliance_id;
     public int m_total_can_help;
-    public object m_param; // ActionParamMarch for a march
+    public object m_param; // ActionParamMarch for a march, ActionParamEquip for a forge
 }

@@ -1,0 +1,6 @@
+// What a piece of equipment is (GameEquipment.m_category): a normal equipment or a soul sword.
+public enum EquipType
+{
+    EQUIP = 0,
+    SWORD = 1,
+}

@@ -1,0 +1,5 @@
+// The resources of svr_resource.
+public enum ResourceType
+{
+    GOLD = 0,
+}
