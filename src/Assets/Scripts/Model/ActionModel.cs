@@ -40,6 +40,12 @@ public class ActionModel
             }
             detail.m_param = march;
         }
+        else if (JSONObject.IsValid(param) && param.HasField("game_id")) // a forge: {"game_id"}
+        {
+            ActionParamEquip equip = new ActionParamEquip();
+            equip.m_game_id = param["game_id"].i;
+            detail.m_param = equip;
+        }
         return detail;
     }
 
@@ -81,6 +87,28 @@ public class ActionModel
         return invalid;
     }
 
+    // finishes an action at once for gems
+    public static MdNetParam RequestGemSpeedUp(long action_id, int gem_cost)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "gem_speed_up");
+        mdnp.AddParam("key0", action_id);
+        mdnp.AddParam("key1", gem_cost);
+        return mdnp;
+    }
+
+    // finishes an action whose time left is within the free time
+    public static MdNetParam RequestFreeSpeedUp(long action_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "free_speed_up");
+        mdnp.AddParam("key0", action_id);
+        return mdnp;
+    }
+
+    public static MdNetParam RequestCancel(long action_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "cancel_action");
+        mdnp.AddParam("key0", action_id);
+        return mdnp;
     // action_type: the kind (Const.ACTION_ENUM) the caller holds; an action id is one in all
     // kinds and lists, so the id alone finds it
     public static ActionDetail GetActionDetail(long action_id, int action_type)
