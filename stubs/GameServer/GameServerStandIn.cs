@@ -1,7 +1,8 @@
 // Stand-in for the game server: HTTP on 127.0.0.1 and a free port, in-process. It serves the
 // static modules (getdata key0=module) and the player's tables (svr_*) from the JSON files in
-// data/, answers every other command with success and the player's tables, records the requests
-// it gets, and lets a test set the error code of its next answer.
+// data/, the downloadable assets (GET ...?asset=<pkg>/<name>) from data/assets/, answers every
+// other command with success and the player's tables, records the requests it gets, and lets a
+// test set the error code of its next answer (an asset's answer then fails).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,11 +57,33 @@ namespace GameServer
                     error = m_next_error;
                     m_next_error = 0;
                 }
+                string asset = ctx.Request.QueryString["asset"];
+                if (asset != null)
+                {
+                    ServeAsset(ctx.Response, asset, error);
+                    continue;
+                }
                 byte[] data = Encoding.UTF8.GetBytes(Answer(body, error));
                 ctx.Response.ContentType = "application/json";
                 ctx.Response.OutputStream.Write(data, 0, data.Length);
                 ctx.Response.Close();
             }
+        }
+
+        // a downloadable asset (asset=<pkg>/<name>) from data/assets/; 404 if missing, 500 when an error was set
+        private static void ServeAsset(HttpListenerResponse response, string asset, int error)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "data", "assets", asset);
+            if (error != 0)
+                response.StatusCode = 500;
+            else if (asset.Contains("..") || !File.Exists(file))
+                response.StatusCode = 404;
+            else
+            {
+                byte[] data = File.ReadAllBytes(file);
+                response.OutputStream.Write(data, 0, data.Length);
+            }
+            response.Close();
         }
 
         private static string Table(string name)

@@ -21,6 +21,9 @@ public class Const
         CONSULATE = 3, // 驻扎在领馆
     }
 
+    // the depth of the windows' base layer
+    public const int LAYER_BASIC = 0;
+
     public static bool IS_RELEASE = false;
     public static bool WITH_ENCRYPT = true;
     public static bool WITH_GAME_CENTER = true;

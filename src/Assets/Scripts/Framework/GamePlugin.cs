@@ -46,5 +46,7 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("Iap", typeof(IapCtl), typeof(IapView));
+        Register("Cloud", typeof(CloudCtl), typeof(CloudView));
     }
 }

@@ -86,7 +86,7 @@ public class IapView : WindowBaseView
     private void ResetIapGemsNum(Hashtable map)
     {
         m_ipd_dict = (Dictionary<int, IapPromoteDetail>)map["ipd_dict"];
-        IapPromoteDetail ipd = m_ipd_dict[(int)IapFromModel.PROMOTE_TYPE.THEME_TYPE];
+        IapPromoteDetail ipd = m_ipd_dict[(int)IAP_PROMOTE_TYPE.THEME_PROMOTE];
         if (ipd.m_ipb_list.Count > 0)
         {
             m_theme_iap_gem_num = ipd.m_ipb_list[0].m_get_gems;
@@ -115,7 +115,7 @@ public class IapView : WindowBaseView
         bool is_re_pos_value = (bool)map["re_pos"];
         List<string> name_list = new List<string>();
         m_data_list = new List<object>();
-        int type = (int)IapFromModel.PROMOTE_TYPE.THEME_TYPE;
+        int type = (int)IAP_PROMOTE_TYPE.THEME_PROMOTE;
         string device_end;
         if (Util.IsIpad())
         {
@@ -159,7 +159,7 @@ public class IapView : WindowBaseView
         }
 
 
-        type = (int)IapFromModel.PROMOTE_TYPE.NORMAL_TYPE;
+        type = (int)IAP_PROMOTE_TYPE.NORMAL_PROMOTE;
         ipd = m_ipd_dict[type];
         if (ipd.m_is_available)
         {
@@ -237,7 +237,7 @@ public class IapView : WindowBaseView
         IapPromoteBrief ipb = (IapPromoteBrief)m_data_list[index];
         trans.name = Util.AddParam(ipb.m_instant_id) + Util.AddParam(ipb.m_project_id) + Util.AddParam(ipb.m_end_time) + Util.AddParam(ipb.m_product_id) + trans.name;
         m_ui_container[trans]["win_title"].text = ipb.m_name;
-        if (ipb.m_iap_type == (int)IapFromModel.IAP_PROMOTE_TYPE.NORMAL)
+        if (ipb.m_iap_type == (int)IAP_TYPE.NORMAL)
         {
             m_ui_container[trans]["description"].text = DocmData.GetEscLabel(37027, Util.LongValueToCommaString(ipb.m_present_gems));
         }
@@ -493,7 +493,7 @@ public class IapView : WindowBaseView
         m_download_list.Remove(name);
         List<string> str_list = new List<string>();
         m_data_list = new List<object>();
-        int type = (int)IapFromModel.PROMOTE_TYPE.THEME_TYPE;
+        int type = (int)IAP_PROMOTE_TYPE.THEME_PROMOTE;
         string device_end;
         if (Util.IsIpad())
         {
@@ -524,7 +524,7 @@ public class IapView : WindowBaseView
 
             }
         }
-        type = (int)IapFromModel.PROMOTE_TYPE.NORMAL_TYPE;
+        type = (int)IAP_PROMOTE_TYPE.NORMAL_PROMOTE;
         ipd = m_ipd_dict[type];
         if (ipd.m_is_available)
         {

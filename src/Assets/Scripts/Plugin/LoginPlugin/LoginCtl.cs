@@ -18,6 +18,9 @@ public class LoginCtl : WindowBaseCtl
         "game_more_interface",
         "game_basic_factor",
         "game_server",
+        "game_iap",
+        "game_asset",
+        "doc_rewards",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)

@@ -1,0 +1,5 @@
+// The main kinds of a scene's resources (the first part of a resource's name).
+public enum RESOURCE_MAIN_TYPE
+{
+    THRONE = 1,
+}
