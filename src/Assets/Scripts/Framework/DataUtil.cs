@@ -63,4 +63,25 @@ public class DataUtil
         UIWidget widget = trans.gameObject.GetComponents<UIWidget>().Length > 0 ? trans.gameObject.GetComponents<UIWidget>()[0] : null;
         return widget == null ? 0f : widget.width;
     }
+
+    // an action whose time left is within this many seconds is finished for free
+    public static int GetFreeInstantTime()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.FREE_INSTANT_TIME);
+    }
+
+    // a spending of at least this many gems is confirmed by the player first
+    public static int GetConsumeRemind()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.CONSUME_GEM_REMIND);
+    }
+
+    // the gems that finish a time at once: one gem a started MAX_INSTANT_GEM seconds
+    public static int TimeToGem(int time)
+    {
+        int sec_per_gem = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.MAX_INSTANT_GEM);
+        if (time <= 0 || sec_per_gem <= 0)
+            return 0;
+        return (time + sec_per_gem - 1) / sec_per_gem;
+    }
 }

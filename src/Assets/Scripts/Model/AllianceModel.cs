@@ -6,4 +6,12 @@ public class AllianceModel
         DataTable table = DataManager.GetTable("svr_player");
         return table != null && JSONObject.IsValid(table.m_data) && table.m_data.HasField("alliance_id") && table.m_data["alliance_id"].l > 0;
     }
+
+    // asks the alliance to help with one of the player's actions
+    public static MdNetParam RequestHelpSelf(long action_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "alliance_help_self");
+        mdnp.AddParam("key0", action_id);
+        return mdnp;
+    }
 }
