@@ -62,4 +62,10 @@ public class DocmData
             return err_info.info;
         return err_code.ToString();
     }
+
+    public static bool TryEquipmentById(int id, out DocmBaseData.Equipment equipment)
+    {
+        equipment = new DocmBaseData.Equipment();
+        return s_data.InitBaseData("doc_equipment") && s_data.doc_equipment.TryGetValue(id, out equipment);
+    }
 }
