@@ -168,7 +168,7 @@ public class ForgeForgingDetailsView : WindowBaseView
 
         m_ui_container["forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_baisc.m_name;
         m_ui_container["forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_baisc.m_icon_name;
-        m_ui_container["forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)FOURTH_TITLE_BG_ICON.FORGING);
+        m_ui_container["forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.FORGE_NORMAL_DETAIL_TITLE);
         m_ui_container["forging_details_page"]["gold_require_root"]["gold_sp"].icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, (int)ResourceType.GOLD);
         m_ui_container["forging_details_page"]["gold_require_root"]["gold_num_desc"].text = Util.LongValueToCommaString(equip.m_cost_gold);
 
@@ -476,7 +476,11 @@ public class ForgeForgingDetailsView : WindowBaseView
         }
 
         /// 唯一特殊的界面(其他窗口都关了再打开自动成为最上层界面)
-        m_ui_container["forging_details_page"]["forging_footer_status"].active = false;
+        bool is_forging = hash_param.ContainsKey("status") && (int)hash_param["status"] == 1;
+        m_ui_container[forge_footer_status].active = !is_forging;
+        m_ui_container["forging_details_page"]["forging_footer_status"].active = is_forging;
+        if (is_forging)
+            SetFooterForgingStatus((ActionDetail)hash_param["action_detail"]);
     }
 
     // 事件：addResource点击回调
@@ -727,7 +731,7 @@ public class ForgeForgingDetailsView : WindowBaseView
 
         m_ui_container["soul_forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_baisc.m_name;
         m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_baisc.m_icon_name;
-        m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)FOURTH_TITLE_BG_ICON.FORGING);
+        m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.FORGE_NORMAL_DETAIL_TITLE);
         m_ui_container["soul_forging_details_page"]["gold_require_root"]["gold_sp"].icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, (int)ResourceType.GOLD);
         m_ui_container["soul_forging_details_page"]["gold_require_root"]["gold_num_desc"].text = Util.LongValueToCommaString(equip.m_cost_gold);
 

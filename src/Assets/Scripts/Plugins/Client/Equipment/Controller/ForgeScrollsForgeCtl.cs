@@ -131,7 +131,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
         m_scrolls_equip_brief = EquipmentModel.GetScrollsEquipBriefById(id, true);
         if (EquipmentModel.HasSmeltingEquip())
         {
-            List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ActionType.EQUIP_FORGE, 0);
+            List<ActionDetail> ad_list = ActionModel.GetActionDetailList(Const.ACTION_ENUM.EQUIP_FORGE, 0);
             if (ad_list.Count > 0)
             {
                 long time_left = ad_list[0].m_time_end - TimerManager.GameTime();
@@ -206,7 +206,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
 
     public IEnumerator action_speed_up_real_callback(Hashtable hash_param)
     {
-        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ActionType.EQUIP_FORGE, 0);
+        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(Const.ACTION_ENUM.EQUIP_FORGE, 0);
         if (ad_list.Count > 0)
         {
             ActionDetail ad = ad_list[0];
@@ -235,7 +235,9 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
             param.Add("status", 0);//0 need add 1 not need add
             param.Add("scrolls_equip_brief", m_scrolls_equip_brief);
             param.Add("callback", MsgHelper.Action(m_cur_plugin, "action_refresh"));
-            MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
+            int lv = m_select_quality_dic[m_scrolls_equip_brief.m_sb.m_id];
+            param.Add("soul_id", EquipmentModel.LevelTypelToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
+            MsgManager.Broadcast(MsgHelper.Action("ForgeForgingDetails", "action_open"), param);
         }
     }
 
@@ -355,7 +357,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
     public IEnumerator action_help_info_btn(Hashtable hash_param) // reserve
     {
         Hashtable param = new Hashtable();
-        param.Add("src_type", (int)ForgeNpcControl.CampaignNPCType.SCROLL_FORGE);
+        param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_NORMAL);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), param);
         RenderView(hash_param);
         yield break;

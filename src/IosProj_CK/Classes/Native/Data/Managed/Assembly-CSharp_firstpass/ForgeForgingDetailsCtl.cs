@@ -52,7 +52,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	private int m_select_fragment_id;
 
-	protected override IEnumerator action_init(Hashtable hash_param)
+	public override IEnumerator action_init(Hashtable hash_param)
 	{
 		yield return StartCoroutine(base.action_init(hash_param));
 	}
@@ -69,6 +69,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		}
 		m_callback = ((!hash_param.ContainsKey("callback")) ? string.Empty : ((string)hash_param["callback"]));
 		m_is_forge = false;
+		m_forge_status = hash_param.ContainsKey("status") ? (int)hash_param["status"] : 0;
 		RenderView(hash_param);
 	}
 
@@ -87,7 +88,11 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_forging_details_page(Hashtable hash_param)
 	{
-		m_scrolls_equip_brief = (ScrollsEquipBrief)hash_param["scrolls_equip_brief"];
+		m_scrolls_equip_brief = hash_param.ContainsKey("scrolls_equip_brief") ? (ScrollsEquipBrief)hash_param["scrolls_equip_brief"] : m_scrolls_equip_brief;
+		m_action_detail = hash_param.ContainsKey("action_detail") ? (ActionDetail)hash_param["action_detail"] : m_action_detail;
+		m_forge_status = hash_param.ContainsKey("status") ? (int)hash_param["status"] : m_forge_status;
+		AddParam(hash_param, "action_detail", m_action_detail);
+		AddParam(hash_param, "status", m_forge_status);
 		m_equip_cost = m_scrolls_equip_brief.m_equip_cost;
 		AddParam(hash_param, "equip_cost", m_equip_cost);
 		m_game_equip = m_scrolls_equip_brief.m_ge;

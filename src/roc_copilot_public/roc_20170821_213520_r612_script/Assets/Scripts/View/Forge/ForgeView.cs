@@ -152,18 +152,18 @@ public class ForgeView : BuildingBaseView
 			m_ui_container ["forging_equip_info_root"] ["speed_up_status"].active = false;
 			m_ui_container ["forging_equip_info_root"] ["free_status"].active = true;
 			m_ui_container ["forging_equip_info_root"] ["help_status"].active = false;
-			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.WIDGETS, 0);
+			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.ACTION_FOREGROUND, 0);
 		}
 		else if (AllianceModel.HasJoin () && m_forging_action.m_total_can_help == 0 && m_forging_action.m_source_alliance_id == 0)
 		{
-			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.WIDGETS, 1);
+			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.ACTION_FOREGROUND, 1);
 			m_ui_container ["forging_equip_info_root"] ["speed_up_status"].active = false;
 			m_ui_container ["forging_equip_info_root"] ["free_status"].active = false;
 			m_ui_container ["forging_equip_info_root"] ["help_status"].active = true;
 		}
 		else
 		{
-			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.WIDGETS, 2);
+			m_ui_container ["forging_equip_info_root"] ["forging_progress_bar"] ["fg_sp"].icon = DataUtil.GetIconName (ICON_TYPE.ACTION_FOREGROUND, 2);
 			m_ui_container ["forging_equip_info_root"] ["speed_up_status"].active = true;
 			m_ui_container ["forging_equip_info_root"] ["free_status"].active = false;
 			m_ui_container ["forging_equip_info_root"] ["help_status"].active = false;
