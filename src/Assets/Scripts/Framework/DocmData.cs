@@ -62,4 +62,28 @@ public class DocmData
             return err_info.info;
         return err_code.ToString();
     }
+
+    // a research's texts: doc_research [{"id", "name", "desc", "short_desc"}]
+    public static bool TryResearchById(int id, out DocmBaseData.Research research)
+    {
+        research = new DocmBaseData.Research();
+        if (!s_data.InitBaseData("doc_research"))
+            return false;
+        foreach (DocmBaseData.Research row in s_data.doc_research)
+        {
+            if (row.id == id.ToString())
+            {
+                research = row;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    // a research category's name: doc_research_tree {category: {"name"}}
+    public static bool TryResearchTreeById(int id, out DocmBaseData.ResearchTree research_tree)
+    {
+        research_tree = new DocmBaseData.ResearchTree();
+        return s_data.InitBaseData("doc_research_tree") && s_data.doc_research_tree.TryGetValue(id, out research_tree);
+    }
 }

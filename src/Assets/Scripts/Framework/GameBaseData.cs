@@ -20,4 +20,116 @@ public class GameBaseData
             return true;
         }
     }
+
+    // a kind of building (game_building): its category (BUILDING_TYPE), the area it stands in,
+    // how many the player may build and the castle level it needs
+    public struct Building : BaseData
+    {
+        public int category;
+        public int area;
+        public int limit;
+        public int castle_level;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            category = json["category"].AsInt();
+            area = json["area"].AsInt();
+            limit = json["limit"].AsInt();
+            castle_level = json["castle_level"].AsInt();
+            return true;
+        }
+    }
+
+    // an area of the city (game_building_area): how many plots it has
+    public struct BuildingArea : BaseData
+    {
+        public int plots;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            plots = json["plots"].AsInt();
+            return true;
+        }
+    }
+
+    // a research (game_research): its category (tree), its node there (RESEARCH_NODE_STATUS),
+    // the buff it gives (percent: shown as a percent) and its levels
+    public struct Research : BaseData
+    {
+        public int category;
+        public int node;
+        public int buff_id;
+        public int percent;
+        public System.Collections.Generic.List<ResearchLevel> levels;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            category = json["category"].AsInt();
+            node = json["node"].AsInt();
+            buff_id = json["buff_id"].AsInt();
+            percent = json["percent"].AsInt();
+            return BaseDataUtil.TryParse(json["levels"], out levels);
+        }
+    }
+
+    // a level of a research: its time (seconds), the gems that finish it at once, the buff's
+    // value at this level, what it needs and what it rewards
+    public struct ResearchLevel : BaseData
+    {
+        public int time;
+        public int gem;
+        public int buff;
+        public System.Collections.Generic.List<Require> require;
+        public JSONObject reward;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            time = json["time"].AsInt();
+            gem = json["gem"].AsInt();
+            buff = json["buff"].AsInt();
+            reward = json["reward"];
+            return BaseDataUtil.TryParse(json["require"], out require);
+        }
+    }
+
+    // a need: type 1 a building (id: its kind, num: its level), 2 a research (num: its level),
+    // 3 a resource (num: the amount)
+    public struct Require : BaseData
+    {
+        public int type;
+        public int id;
+        public int num;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            type = json["type"].AsInt();
+            id = json["id"].AsInt();
+            num = json["num"].AsInt();
+            return true;
+        }
+    }
+
+    // a category of researches (game_research_tree): the castle level it needs
+    public struct ResearchTree : BaseData
+    {
+        public int castle_level;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            castle_level = json["castle_level"].AsInt();
+            return true;
+        }
+    }
 }

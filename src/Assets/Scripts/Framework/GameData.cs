@@ -20,4 +20,37 @@ public class GameData
             dict = new Dictionary<int, GameBaseData.MoreInterface>();
         return dict;
     }
+
+    private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
+    {
+        Dictionary<int, T> dict;
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
+            dict = new Dictionary<int, T>();
+        return dict;
+    }
+
+    // the kinds of building (game_building), by kind
+    public static Dictionary<int, GameBaseData.Building> GetBuildingDict()
+    {
+        return GetDict<GameBaseData.Building>("game_building");
+    }
+
+    // the areas of the city (game_building_area), by area
+    public static Dictionary<int, GameBaseData.BuildingArea> GetBuildingAreaDict()
+    {
+        return GetDict<GameBaseData.BuildingArea>("game_building_area");
+    }
+
+    // the researches (game_research), by id
+    public static Dictionary<int, GameBaseData.Research> GetResearchDict()
+    {
+        return GetDict<GameBaseData.Research>("game_research");
+    }
+
+    // the categories of researches (game_research_tree), by category
+    public static Dictionary<int, GameBaseData.ResearchTree> GetResearchTreeDict()
+    {
+        return GetDict<GameBaseData.ResearchTree>("game_research_tree");
+    }
 }

@@ -54,4 +54,11 @@ public class UserData
     {
         s_kindom_id = kindom_id;
     }
+
+    // the player's gems (svr_player's "gems")
+    public static int GetGems()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("gems") ? player["gems"].i : 0;
+    }
 }

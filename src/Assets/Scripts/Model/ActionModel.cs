@@ -46,6 +46,12 @@ public class ActionModel
             equip.m_game_id = param["game_id"].i;
             detail.m_param = equip;
         }
+        else if (JSONObject.IsValid(param) && param.HasField("id")) // a research: {"id"}
+        {
+            ActionParamResearch research = new ActionParamResearch();
+            research.m_id = param["id"].i;
+            detail.m_param = research;
+        }
         return detail;
     }
 
@@ -109,6 +115,8 @@ public class ActionModel
         MdNetParam mdnp = new MdNetParam(Const.s_server_url, "cancel_action");
         mdnp.AddParam("key0", action_id);
         return mdnp;
+    }
+
     // action_type: the kind (Const.ACTION_ENUM) the caller holds; an action id is one in all
     // kinds and lists, so the id alone finds it
     public static ActionDetail GetActionDetail(long action_id, int action_type)

@@ -18,6 +18,13 @@ public class LoginCtl : WindowBaseCtl
         "game_more_interface",
         "game_basic_factor",
         "game_server",
+        "game_building",
+        "game_building_area",
+        "game_research",
+        "game_research_tree",
+        "doc_research",
+        "doc_research_tree",
+        "doc_rewards",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
