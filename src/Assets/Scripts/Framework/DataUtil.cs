@@ -63,4 +63,57 @@ public class DataUtil
         UIWidget widget = trans.gameObject.GetComponents<UIWidget>().Length > 0 ? trans.gameObject.GetComponents<UIWidget>()[0] : null;
         return widget == null ? 0f : widget.width;
     }
+
+    // the time left (seconds) within which a build or a research finishes free
+    public static int GetFreeInstantTime()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.FREE_INSTANT_TIME);
+    }
+
+    // fills a list of needs: each item's icon, name and what the player has of what it needs,
+    // with its met or unmet mark; sort_unmet_first: the unmet ones at the top
+    public static void SetRequireListValues(List<Transform> items, List<Requirement> require_list, bool sort_unmet_first)
+    {
+        List<Requirement> sorted = new List<Requirement>(require_list);
+        if (sort_unmet_first)
+        {
+            List<Requirement> unmet = sorted.FindAll(r => !r.m_meeted);
+            unmet.AddRange(sorted.FindAll(r => r.m_meeted));
+            sorted = unmet;
+        }
+        for (int i = 0; i < items.Count && i < sorted.Count; i++)
+        {
+            Requirement requirement = sorted[i];
+            UITransform item = new UITransform(items[i]);
+            item["icon"].icon = requirement.m_icon_name;
+            item["name_desc"].text = requirement.m_name;
+            item["num_desc"].text = requirement.m_desc;
+            item["meet_sp"].active = requirement.m_meeted;
+            item["not_meet_sp"].active = !requirement.m_meeted;
+        }
+    }
+
+    // fills a list of an upgrade's rewards: first the buffs (a percent for type not 0), then the
+    // rewards (their number)
+    public static void SetUpgradeRewardsListValues(List<Transform> items, List<BuffReward> buff_list, List<Reward> reward_list)
+    {
+        for (int i = 0; i < items.Count && i < buff_list.Count + reward_list.Count; i++)
+        {
+            UITransform item = new UITransform(items[i]);
+            if (i < buff_list.Count)
+            {
+                BuffReward buff = buff_list[i];
+                item["icon"].icon = GetIconName(ICON_TYPE.BUFF_SMALL_ICON, buff.m_id);
+                item["name_desc"].text = buff.m_name;
+                item["num_desc"].text = "+" + (buff.m_type != 0 ? DocmData.GetEscLabel(5, buff.m_val.ToString()) : buff.m_val.ToString());
+            }
+            else
+            {
+                Reward reward = reward_list[i - buff_list.Count];
+                item["icon"].icon = reward.m_icon_name;
+                item["name_desc"].text = reward.m_name;
+                item["num_desc"].text = DocmData.GetEscLabel(107, Util.LongValueToCommaString(reward.m_num));
+            }
+        }
+    }
 }

@@ -43,6 +43,8 @@ public class GamePlugin
         Register("HeroChangeName", typeof(HeroChangeNameCtl), typeof(HeroChangeNameView));
         Register("IapCard", typeof(IapCardCtl), typeof(IapCardView));
         Register("Consulate", typeof(ConsulateCtl), typeof(ConsulateView));
+        Register("CreateBuilding", typeof(CreateBuildingCtl), typeof(CreateBuildingView));
+        Register("Research", typeof(ResearchCtl), typeof(ResearchView));
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));

@@ -179,4 +179,12 @@ public class Util
         }
         return UICameraManeger.GetInstance().GetUICamera();
     }
+
+    // puts the object and all below it on the layer
+    public static void SetLayer(GameObject go, int layer)
+    {
+        go.layer = layer;
+        for (int i = 0; i < go.transform.childCount; i++)
+            SetLayer(go.transform.GetChild(i).gameObject, layer);
+    }
 }
