@@ -63,4 +63,25 @@ public class DataUtil
         UIWidget widget = trans.gameObject.GetComponents<UIWidget>().Length > 0 ? trans.gameObject.GetComponents<UIWidget>()[0] : null;
         return widget == null ? 0f : widget.width;
     }
+
+    // a small variant of an icon's sprite ("equipment_quality_3_small")
+    public static string GetIconName(ICON_TYPE type, int id, bool is_small)
+    {
+        return GetIconName((int)type, id) + (is_small ? "_small" : string.Empty);
+    }
+
+    // a crystal's sprite: drawn for a kind of equipment (EquipType), by the crystal's type and level
+    public static string GetCrystalIconName(int equip_type, int type, int level)
+    {
+        return GetIconName(ICON_TYPE.EQUIPMENT_CRYSTAL, type) + "_" + equip_type + "_" + level;
+    }
+
+    // a buff's value as shown: display type 1 is in hundredths, shown as a percent; the buff's
+    // number text (doc_buff_info's "num_desc", {0} the value) when it has one
+    public static string GetBuffNumDesc(int buff_id, int type, int num)
+    {
+        string value = type == 1 ? (num / 100f).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "%" : num.ToString();
+        string num_desc = DocmData.GetBuffNumDescFormat(buff_id);
+        return string.IsNullOrEmpty(num_desc) ? value : num_desc.Replace("{0}", value);
+    }
 }

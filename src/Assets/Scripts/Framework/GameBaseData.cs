@@ -132,4 +132,48 @@ public class GameBaseData
             return true;
         }
     }
+
+    // a buff's numbers: [_, min, max, display type]
+    public struct Buff : BaseData
+    {
+        public System.Collections.Generic.List<int> list;
+
+        public bool TryParse(JSONObject json)
+        {
+            list = new System.Collections.Generic.List<int>();
+            if (json == null || json.type != JSONObject.Type.ARRAY)
+                return false;
+            for (int i = 0; i < json.list_count; i++)
+                list.Add(json[i].AsInt());
+            return true;
+        }
+    }
+
+    // buffs by id: {buff_id: [_, min, max, display type], ...}
+    public struct BuffDict : BaseData
+    {
+        public System.Collections.Generic.Dictionary<int, Buff> dict;
+
+        public bool TryParse(JSONObject json)
+        {
+            return BaseDataUtil.TryParse(json, out dict);
+        }
+    }
+
+    // a buff (game_buff_info): the equipment attribute it belongs to and its display type (1: in
+    // hundredths)
+    public struct BuffInfo : BaseData
+    {
+        public int equip_attr;
+        public int display;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            equip_attr = json["equip_attr"].AsInt();
+            display = json["display"].AsInt();
+            return true;
+        }
+    }
 }

@@ -53,4 +53,10 @@ public class GameData
     {
         return GetDict<GameBaseData.ResearchTree>("game_research_tree");
     }
+
+    // the buffs (game_buff_info), by id
+    public static Dictionary<int, GameBaseData.BuffInfo> GetBuffInfoDict()
+    {
+        return GetDict<GameBaseData.BuffInfo>("game_buff_info");
+    }
 }

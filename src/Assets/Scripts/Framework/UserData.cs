@@ -61,4 +61,60 @@ public class UserData
         JSONObject player = Player();
         return JSONObject.IsValid(player) && player.HasField("gems") ? player["gems"].i : 0;
     }
+
+    private static JSONObject Table(string name)
+    {
+        DataTable table = DataManager.GetTable(name);
+        return table == null ? null : table.m_data;
+    }
+
+    // the player's equipment: svr_equip {svr_equip_id: {"id", "level", "status", ...}}
+    public static JSONObject GetEquipListJson()
+    {
+        return Table("svr_equip");
+    }
+
+    // one piece of the player's equipment; null when the player has no such
+    public static JSONObject GetEquipJson(long svr_equip_id)
+    {
+        JSONObject equip_list = GetEquipListJson();
+        if (!JSONObject.IsValid(equip_list) || !equip_list.HasField(svr_equip_id.ToString()))
+            return null;
+        return equip_list[svr_equip_id.ToString()];
+    }
+
+    // the forging matters the player owns: {id: num}
+    public static JSONObject GetMaterialJson()
+    {
+        return Table("svr_material");
+    }
+
+    public static JSONObject GetCrystalJson()
+    {
+        return Table("svr_crystal");
+    }
+
+    public static JSONObject GetSoulJson()
+    {
+        return Table("svr_soul");
+    }
+
+    public static JSONObject GetFragmentJson()
+    {
+        return Table("svr_fragment");
+    }
+
+    // the equipment pack's grids (svr_player's "equip_grid")
+    public static int GetEquipGrid()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid") ? player["equip_grid"].i : 0;
+    }
+
+    // the gems the pack's next grid costs (svr_player's "equip_grid_gem")
+    public static int GetEquipGridGem()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid_gem") ? player["equip_grid_gem"].i : 0;
+    }
 }

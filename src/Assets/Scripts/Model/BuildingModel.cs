@@ -187,4 +187,10 @@ public class BuildingModel
         }
         return false;
     }
+
+    // the top level of the player's buildings of this function (kind); 0 when there is none
+    public static int GetMaxLevelByFunction(int function)
+    {
+        return GetMaxLevelByType(function);
+    }
 }

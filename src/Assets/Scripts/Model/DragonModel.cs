@@ -16,4 +16,18 @@ public class DragonModel
         }
         return brief;
     }
+
+    public static int GetSelfDragonLevel()
+    {
+        return GetSelfDragonBrief().m_level;
+    }
+
+    // what the dragon is doing (HERO_STATUS): svr_dragon's "status"
+    public static int GetSelfDragonStatus()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("status"))
+            return (int)HERO_STATUS.NORMAL;
+        return table.m_data["status"].i;
+    }
 }
