@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 // The forge's static number data: the matters (game_equipment_material, _soul, _parts and
 // _crystal), the equipment (game_equipment) and the research that opens an equipment's special
-// crystal slot (game_equip_slot).
+// crystal slot (game_equip_slot); the forging scrolls (game_scroll) and the researches soul
+// forging needs (game_soul_forge).
 public class EquipData
 {
     // a matter: b [type, level, _, display order, upgrade id, crystal type or series, pos],
@@ -34,6 +35,13 @@ public class EquipData
         public int pos;
         public int require_level;
         public List<GameBaseData.BuffDict> buff;
+        // forging it: gold, seconds, the types of the four materials of a normal equipment, the
+        // soul type of a soul equipment's core, and its place in the scrolls' list
+        public int gold;
+        public long time;
+        public List<int> mats;
+        public int soul_type;
+        public int order;
 
         public bool TryParse(JSONObject json)
         {
@@ -42,8 +50,29 @@ public class EquipData
             category = json["category"].AsInt();
             pos = json["pos"].AsInt();
             require_level = json["require_level"].AsInt();
+            gold = json.HasField("gold") ? json["gold"].AsInt() : 0;
+            time = json.HasField("time") ? json["time"].AsInt() : 0;
+            mats = json.HasField("mats") ? IntList(json["mats"]) : new List<int>();
+            soul_type = json.HasField("soul_type") ? json["soul_type"].AsInt() : 0;
+            order = json.HasField("order") ? json["order"].AsInt() : 0;
             buff = new List<GameBaseData.BuffDict>();
             return !json.HasField("buff") || BaseDataUtil.TryParse(json["buff"], out buff);
+        }
+    }
+
+    // a forging scroll: the equipment it forges and the gems another one costs
+    public struct Scroll : BaseData
+    {
+        public int equip;
+        public int gem;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            equip = json["equip"].AsInt();
+            gem = json["gem"].AsInt();
+            return true;
         }
     }
 
@@ -121,6 +150,22 @@ public class EquipData
     public static bool TryEquipmentById(int id, ref Equipment data)
     {
         return TryById("game_equipment", id, ref data);
+    }
+
+    public static bool TryScrollById(int id, ref Scroll data)
+    {
+        return TryById("game_scroll", id, ref data);
+    }
+
+    // the research that opens a soul forging's level ("lv") or fragment slot ("slot", from 0):
+    // game_soul_forge {"lv": {lv: research_id}, "slot": {idx: research_id}}; 0 when none is needed
+    public static int GetSoulForgeResearchId(string kind, int idx)
+    {
+        DataTable table = DataManager.GetTable("game_soul_forge");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(kind))
+            return 0;
+        JSONObject research = table.m_data[kind];
+        return research.HasField(idx.ToString()) ? research[idx.ToString()].AsInt() : 0;
     }
 
     // the research that opens the special crystal slot of an equipment of this category worn

@@ -48,5 +48,10 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("Forge", typeof(ForgeCtl), typeof(ForgeView));
+        Register("ForgeScrollsForge", typeof(ForgeScrollsForgeCtl), typeof(ForgeScrollsForgeView));
+        Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
+        Register("ForgeScrollsDetail", typeof(ForgeScrollsDetailCtl), typeof(ForgeScrollsDetailView));
+        Register("ForgeForgingDetails", typeof(ForgeForgingDetailsCtl), typeof(ForgeForgingDetailsView));
     }
 }

@@ -104,6 +104,12 @@ public class UserData
         return Table("svr_fragment");
     }
 
+    // the forging scrolls the player owns: svr_scroll {scroll_id: num}
+    public static JSONObject GetScrollJson()
+    {
+        return Table("svr_scroll");
+    }
+
     // the equipment pack's grids (svr_player's "equip_grid")
     public static int GetEquipGrid()
     {

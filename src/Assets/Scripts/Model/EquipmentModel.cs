@@ -112,6 +112,12 @@ public class EquipmentModel
         ge.m_category = data.category;
         ge.m_pos = data.pos;
         ge.m_require_level = data.require_level;
+        ge.m_forge_level = data.require_level;
+        ge.m_cost_gold = data.gold;
+        ge.m_base_time = data.time;
+        ge.m_soul_type = data.soul_type;
+        ge.m_display_order = data.order;
+        ge.m_require_list = new List<Requirement>();
         foreach (GameBaseData.BuffDict buff in data.buff)
             ge.m_buff_list.Add(ParseGameEquipBuffBriefList(buff.dict));
         DocmBaseData.Equipment doc_equip;
@@ -268,6 +274,339 @@ public class EquipmentModel
     public static string GetEquipmentQualityName(int level)
     {
         return DocmData.GetEquipmentQualityName(level);
+    }
+
+    // the kinds of scrolls: all of them, those of normal equipment, those of soul equipment (the
+    // equipment's category)
+    public enum ScrollsType
+    {
+        NONE = -1,
+        NORMAL = 0,
+        SOUL = 1,
+    }
+
+    // the requirement kinds of a forging (Requirement.m_type)
+    private const int REQUIRE_TYPE_GOLD = 3;
+    private const int REQUIRE_TYPE_MATERIAL = 50;
+    private const int REQUIRE_TYPE_SOUL = 56;
+
+    // the number of scrolls the player owns
+    public static int GetForgeSrollsNum()
+    {
+        int num = 0;
+        JSONObject scroll_json = UserData.GetScrollJson();
+        if (!JSONObject.IsValid(scroll_json))
+            return num;
+        for (int i = 0; i < scroll_json.keys.Count; i++)
+            num += scroll_json[scroll_json.keys[i]].i;
+        return num;
+    }
+
+    // the scrolls the player owns of a kind (ScrollsType)
+    public static List<ScrollsEquipBrief> GetOwnScrollsEquipBriefList(int scroll_type)
+    {
+        List<ScrollsEquipBrief> seb_list = new List<ScrollsEquipBrief>();
+        JSONObject scroll_json = UserData.GetScrollJson();
+        if (!JSONObject.IsValid(scroll_json))
+            return seb_list;
+        for (int i = 0; i < scroll_json.keys.Count; i++)
+        {
+            int scroll_id;
+            if (!int.TryParse(scroll_json.keys[i], out scroll_id) || scroll_json[scroll_json.keys[i]].i <= 0)
+                continue;
+            ScrollsEquipBrief seb = GetScrollsEquipBriefById(scroll_id, true);
+            if (seb.m_ge.m_id == -1)
+                continue;
+            if (scroll_type == (int)ScrollsType.NONE || seb.m_ge.m_category == scroll_type)
+                seb_list.Add(seb);
+        }
+        return seb_list;
+    }
+
+    // those that can be forged first, then by the equipment's order, then by the scroll's id
+    public static int SortForgeScrollsEquipList(ScrollsEquipBrief seb1, ScrollsEquipBrief seb2)
+    {
+        if (seb1.m_can_forge != seb2.m_can_forge)
+            return seb1.m_can_forge ? -1 : 1;
+        if (seb1.m_ge.m_display_order != seb2.m_ge.m_display_order)
+            return seb1.m_ge.m_display_order.CompareTo(seb2.m_ge.m_display_order);
+        return seb1.m_sb.m_id.CompareTo(seb2.m_sb.m_id);
+    }
+
+    // a scroll with its equipment as it would be forged now: a normal equipment with the player's
+    // materials in its four slots (is_best_mats: the highest levels he owns, else the lowest), a
+    // soul equipment with his best core of its soul type; m_ge.m_id -1 when there is no such scroll
+    public static ScrollsEquipBrief GetScrollsEquipBriefById(int id, bool is_best_mats)
+    {
+        ScrollsEquipBrief seb = new ScrollsEquipBrief();
+        seb.m_mat_list = new List<Matter>();
+        seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
+        seb.m_max_chance_index = 1;
+        EquipData.Scroll scroll = new EquipData.Scroll();
+        EquipData.Equipment data = new EquipData.Equipment();
+        seb.m_ge = GetGameEquipment(EquipData.TryScrollById(id, ref scroll) ? scroll.equip : -1);
+        if (seb.m_ge.m_id == -1 || !EquipData.TryEquipmentById(seb.m_ge.m_id, ref data))
+            return seb;
+
+        GameEquipment ge = seb.m_ge;
+        ge.m_scroll_id = id;
+        seb.m_sb.m_id = id;
+        seb.m_sb.m_name = ge.m_baisc.m_name;
+        seb.m_sb.m_icon_name = DataUtil.GetIconName(ICON_TYPE.SCROLL, id);
+        JSONObject scroll_json = UserData.GetScrollJson();
+        seb.m_sb.m_own_num = JSONObject.IsValid(scroll_json) && scroll_json.HasField(id.ToString()) ? scroll_json[id.ToString()].l : 0;
+        seb.m_sb.m_cost_gem = scroll.gem;
+        ge.m_is_dragon_lv_meeted = DragonModel.GetSelfDragonLevel() >= ge.m_forge_level;
+        if (ge.m_category == EQUIP_CATEGORY.SOUL)
+        {
+            Matter core = MatterModel.GetMaxLevelMatterByType(MatterType.Soul, ge.m_soul_type);
+            ge.m_is_soul_meeted = core.m_id != -1;
+            ge.m_is_fragment_meeted = MatterModel.GetMatterList(MatterType.Parts).Count > 0;
+            ge.m_is_meeted = ge.m_is_dragon_lv_meeted && ge.m_is_soul_meeted && ge.m_is_fragment_meeted;
+            seb.m_ge = ge;
+            seb.m_max_chance_index = core.m_id != -1 ? core.m_level : 1;
+            ProcessSoulRequirementByLv(ref seb, seb.m_max_chance_index);
+        }
+        else
+        {
+            seb.m_mat_list = SelectForgeMats(data.mats, is_best_mats);
+            ge.m_is_mat_meeted = seb.m_mat_list.TrueForAll(mat => mat.m_id != -1);
+            ge.m_is_meeted = ge.m_is_dragon_lv_meeted && ge.m_is_mat_meeted;
+            seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
+            seb.m_max_chance_index = GetMaxChanceIndex(seb.m_forge_chance_list);
+            seb.m_ge = ge;
+            seb.m_ge.m_require_list = GetRequireList(ge.m_id, seb.m_mat_list, REQUIRE_TYPE_MATERIAL);
+        }
+        seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
+        seb.m_can_forge = seb.m_ge.m_is_meeted;
+        return seb;
+    }
+
+    // the player's materials for the slots of these types, each used no more times than he has it;
+    // a type he has none left of gets an empty one (m_id -1)
+    private static List<Matter> SelectForgeMats(List<int> type_list, bool is_best_mats)
+    {
+        List<Matter> mat_list = new List<Matter>();
+        for (int i = 0; i < type_list.Count; i++)
+        {
+            List<Matter> own_list = MatterModel.GetMatterListByType(MatterType.Matter, type_list[i], true);
+            if (is_best_mats)
+                own_list.Reverse();
+            Matter select = new Matter();
+            select.m_id = -1;
+            select.m_matter_type = MatterType.Matter;
+            select.m_type = type_list[i];
+            select.m_name = MatterModel.GetMaterialName(type_list[i]);
+            select.m_icon_name = MatterModel.GetMatterIcon(MatterType.Matter, type_list[i]);
+            select.m_ebb_list = new List<EquipBuffBrief>();
+            foreach (Matter own in own_list)
+            {
+                if (own.m_num > mat_list.FindAll(mat => mat.m_id == own.m_id).Count)
+                {
+                    select = own;
+                    break;
+                }
+            }
+            mat_list.Add(select);
+        }
+        return mat_list;
+    }
+
+    // what a forging needs: its gold, then each matter (REQUIRE_TYPE_MATERIAL or _SOUL)
+    private static List<Requirement> GetRequireList(int equip_id, List<Matter> mat_list, int mat_require_type)
+    {
+        List<Requirement> require_list = new List<Requirement>();
+        EquipCost equip_cost = GetEquipCost(mat_list, equip_id);
+        Requirement gold = new Requirement(false);
+        gold.m_type = REQUIRE_TYPE_GOLD;
+        gold.m_id = (int)ResourceType.GOLD;
+        gold.m_require = (int)equip_cost.m_cost_gold;
+        gold.m_own = ResourceModel.GetTotalResourceById((int)ResourceType.GOLD);
+        gold.m_icon_name = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, (int)ResourceType.GOLD);
+        gold.m_meeted = equip_cost.m_is_gold_meeted;
+        require_list.Add(gold);
+        foreach (Matter mat in mat_list)
+        {
+            Requirement require = new Requirement(false);
+            require.m_type = mat_require_type;
+            require.m_id = mat.m_id;
+            require.m_name = mat.m_name;
+            require.m_icon_name = mat.m_icon_name;
+            require.m_require = 1;
+            require.m_own = mat.m_id == -1 ? 0 : mat.m_num;
+            require.m_meeted = mat.m_id != -1 && mat.m_num > 0;
+            require_list.Add(require);
+        }
+        return require_list;
+    }
+
+    // a soul equipment forged at quality lv: the core of that level is what it needs
+    public static void ProcessSoulRequirementByLv(ref ScrollsEquipBrief seb, int lv)
+    {
+        if (seb.m_ge.m_category != EQUIP_CATEGORY.SOUL)
+            return;
+        Matter core = MatterModel.GetMatterById(MatterType.Soul, LevelTypelToId(seb.m_ge.m_soul_type, lv));
+        seb.m_mat_list = new List<Matter>();
+        seb.m_mat_list.Add(core);
+        seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
+        seb.m_ge.m_require_list = GetRequireList(seb.m_ge.m_id, seb.m_mat_list, REQUIRE_TYPE_SOUL);
+    }
+
+    // each quality's chance (index 1..6, in percent): every matter gives its share to its level's
+    public static List<float> GetEquipForgeChance(List<Matter> mat_list)
+    {
+        List<float> chance_list = new List<float>();
+        for (int i = 0; i <= (int)ForgeQualityType.SHEN; i++)
+            chance_list.Add(0f);
+        List<Matter> valid_list = mat_list.FindAll(mat => mat.m_id != -1 && mat.m_level >= (int)ForgeQualityType.WU && mat.m_level <= (int)ForgeQualityType.SHEN);
+        foreach (Matter mat in valid_list)
+            chance_list[mat.m_level] += 100f / valid_list.Count;
+        for (int i = 0; i < chance_list.Count; i++)
+            chance_list[i] = (float)System.Math.Round(chance_list[i], 1);
+        return chance_list;
+    }
+
+    // the likeliest quality, the higher on a tie; the lowest when nothing is chosen
+    private static int GetMaxChanceIndex(List<float> chance_list)
+    {
+        int max_index = (int)ForgeQualityType.WU;
+        for (int i = (int)ForgeQualityType.WU; i < chance_list.Count; i++)
+        {
+            if (chance_list[i] > 0 && chance_list[i] >= chance_list[max_index])
+                max_index = i;
+        }
+        return max_index;
+    }
+
+    // what forging the equipment with these matters costs: its gold and time and the matters',
+    // the gems that finish that time, and whether the player has the gold
+    public static EquipCost GetEquipCost(List<Matter> mat_list, int equip_id)
+    {
+        GameEquipment ge = GetGameEquipment(equip_id);
+        EquipCost equip_cost = new EquipCost();
+        equip_cost.m_cost_gold = ge.m_cost_gold;
+        equip_cost.m_cost_time = ge.m_base_time;
+        foreach (Matter mat in mat_list)
+        {
+            if (mat.m_id == -1)
+                continue;
+            equip_cost.m_cost_gold += mat.m_cost_gold;
+            equip_cost.m_cost_time += mat.m_cost_time;
+        }
+        equip_cost.m_cost_gem = DataUtil.TimeToGem((int)equip_cost.m_cost_time);
+        equip_cost.m_is_gold_meeted = ResourceModel.GetTotalResourceById((int)ResourceType.GOLD) >= equip_cost.m_cost_gold;
+        return equip_cost;
+    }
+
+    // the widths of the six quality buttons (index 1..6) in total_width: each 90 and 3 apart,
+    // what is left shared by their chances
+    public static List<int> GetQualityBgSize(List<float> chance_list, int total_width)
+    {
+        const int min_width = 90;
+        const int space = 3;
+        int quality_num = (int)ForgeQualityType.SHEN;
+        int extra_width = total_width - quality_num * min_width - (quality_num - 1) * space;
+        List<int> size_list = new List<int>();
+        size_list.Add(0);
+        for (int i = 1; i <= quality_num; i++)
+        {
+            float chance = chance_list != null && i < chance_list.Count ? chance_list[i] : 0f;
+            size_list.Add(min_width + (int)(extra_width * chance / 100f));
+        }
+        return size_list;
+    }
+
+    // an equipment is being forged: the player has a forging action
+    public static bool HasSmeltingEquip()
+    {
+        return ActionModel.GetActionDetailList(Const.ACTION_ENUM.EQUIP_FORGE, 0).Count > 0;
+    }
+
+    // a soul equipment can be forged at quality lv once the research of that level is done
+    public static bool CanSoulEquipForgeByLv(int lv)
+    {
+        int research_id = GetSoulEquipForgeLvResearchId(lv);
+        return research_id == 0 || ResearchModel.GetLevel(research_id) > 0;
+    }
+
+    public static int GetSoulEquipForgeLvResearchId(int lv)
+    {
+        return EquipData.GetSoulForgeResearchId("lv", lv);
+    }
+
+    // the fragment slots of a soul forging that are open: those in order whose research is done
+    public static int GetFragmentSlotNum()
+    {
+        const int max_slot_num = 6;
+        int slot_num = 0;
+        while (slot_num < max_slot_num)
+        {
+            int research_id = EquipData.GetSoulForgeResearchId("slot", slot_num);
+            if (research_id != 0 && ResearchModel.GetLevel(research_id) <= 0)
+                break;
+            slot_num++;
+        }
+        return slot_num;
+    }
+
+    // the buffs of the same id added up into one, in the order they first come
+    public static List<EquipBuffBrief> CombineSameTypeBuffList(List<EquipBuffBrief> ebb_list)
+    {
+        List<EquipBuffBrief> combine_list = new List<EquipBuffBrief>();
+        foreach (EquipBuffBrief ebb in ebb_list)
+        {
+            int index = combine_list.FindIndex(item => item.m_id == ebb.m_id);
+            if (index < 0)
+            {
+                combine_list.Add(ebb);
+                continue;
+            }
+            EquipBuffBrief combine = combine_list[index];
+            combine.m_min_num += ebb.m_min_num;
+            combine.m_max_num += ebb.m_max_num;
+            combine_list[index] = combine;
+        }
+        return combine_list;
+    }
+
+    private static string MatterIdList(List<Matter> mat_list)
+    {
+        List<string> id_list = new List<string>();
+        foreach (Matter mat in mat_list)
+            id_list.Add(mat.m_id.ToString());
+        return string.Join(",", id_list.ToArray());
+    }
+
+    // forges a normal equipment from its scroll with these materials; is_instant: at once, for gems
+    public static MdNetParam RequestComposeEquip(GameEquipment ge, List<Matter> mat_list, EquipCost equip_cost, bool is_instant)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "compose_equip");
+        mdnp.AddParam("key0", ge.m_scroll_id);
+        mdnp.AddParam("key1", MatterIdList(mat_list));
+        mdnp.AddParam("key2", is_instant ? 1 : 0);
+        mdnp.AddParam("key3", is_instant ? equip_cost.m_cost_gem : 0);
+        return mdnp;
+    }
+
+    // forges a soul equipment from its scroll with the core soul_id and these fragments
+    public static MdNetParam RequestComposeSoulEquip(GameEquipment ge, List<Matter> fragment_list, EquipCost equip_cost, int soul_id, bool is_instant)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "compose_soul_equip");
+        mdnp.AddParam("key0", ge.m_scroll_id);
+        mdnp.AddParam("key1", soul_id);
+        mdnp.AddParam("key2", MatterIdList(fragment_list));
+        mdnp.AddParam("key3", is_instant ? 1 : 0);
+        mdnp.AddParam("key4", is_instant ? equip_cost.m_cost_gem : 0);
+        return mdnp;
+    }
+
+    // buys one more of a scroll for its gems
+    public static MdNetParam RequestBuyScrolls(int scroll_id, long cost_gem)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "buy_scroll");
+        mdnp.AddParam("key0", scroll_id);
+        mdnp.AddParam("key1", cost_gem);
+        return mdnp;
     }
 
     // opens one more grid of the pack (with the item, else with gems)

@@ -25,6 +25,19 @@ public class LoginCtl : WindowBaseCtl
         "doc_research",
         "doc_research_tree",
         "doc_rewards",
+        "game_equipment",
+        "game_equipment_material",
+        "game_equipment_soul",
+        "game_equipment_parts",
+        "game_buff_info",
+        "doc_equipment",
+        "doc_equipment_material",
+        "doc_equipment_soul",
+        "doc_equipment_pieces",
+        "doc_equipment_quality",
+        "doc_buff_info",
+        "game_scroll",
+        "game_soul_forge",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)

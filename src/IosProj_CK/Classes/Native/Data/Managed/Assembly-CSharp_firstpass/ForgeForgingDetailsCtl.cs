@@ -319,7 +319,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		int err_code = NetProtocol.GetErrCode(mdnp, true);
 		if (err_code != 0)
 		{
-			TipModel.AddDelayTipsContentType(58);
+			TipModel.DeleteDelayTipsContentType(58);
 			UnityEngine.Debug.LogError("the equip forge failed");
 			yield break;
 		}
@@ -371,7 +371,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		if (err_code != 0)
 		{
 			UnityEngine.Debug.LogError("the equip forge failed");
-			TipModel.AddDelayTipsContentType(34);
+			TipModel.DeleteDelayTipsContentType(34);
 			yield break;
 		}
 		Hashtable mask_param = new Hashtable();
