@@ -1,0 +1,386 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("game")]
+    public class ScrollsTests
+    {
+        private const string ITEM = "[1001]scrolls_equip_item";
+        private const string SOUL_ITEM = "[1002]scrolls_equip_item";
+        private readonly GameFixture m_game;
+
+        public ScrollsTests(GameFixture game) { m_game = game; }
+
+        private static int Sent(string command, string key = "")
+        {
+            return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command) && Uri.UnescapeDataString(r).Contains(key)).Count;
+        }
+
+        // runs body with a table's content changed, and gives the table back its own after
+        private static void WithTable(string name, string json, Action body)
+        {
+            JSONObject saved = DataManager.GetTable(name).m_data;
+            JSONObject changed = new JSONObject(saved.ToString());
+            JSONObject add = new JSONObject(json);
+            for (int i = 0; i < add.keys.Count; i++)
+                changed.SetField(add.keys[i], add[add.keys[i]]);
+            DataManager.SetTable(name, changed, null, null);
+            try { body(); }
+            finally { DataManager.SetTable(name, saved, null, null); }
+        }
+
+        private static string ForgeAction(long time_left, int can_help = 0)
+        {
+            long now = TimerManager.GameTime();
+            return "{\"9401\":{\"type\":4,\"status\":1,\"begin\":" + (now - 1000) + ",\"end\":" + (now + time_left) + ",\"cost\":" + (1000 + time_left)
+                + ",\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":" + can_help + ",\"param\":{\"game_id\":2001}}}";
+        }
+
+        private void Broadcast(string msg, Hashtable hash)
+        {
+            MsgManager.Broadcast(msg, hash);
+            UnityEngine.EngineLoop.RunUntilIdle();
+        }
+
+        private void CloseAll()
+        {
+            foreach (string plugin in new[] { "ForgeForgingDetails", "ForgeScrollsDetail", "ForgeScrollsDesign", "ForgeScrollsForge", "Forge", "PromptInfo", "Error" })
+            {
+                if (WindowManager.GetAtive(plugin))
+                    m_game.Run("send " + plugin + ":action_close {}");
+            }
+        }
+
+        private string OpenDetails(string item = ITEM, int quality = 0)
+        {
+            m_game.Run("send ForgeScrollsForge:action_open {}");
+            if (quality > 0)
+                m_game.Run("click ForgeScrollsForge " + item + "/equip_quality_root/quality_grid/[" + quality + "]equip_item_quality_btn");
+            m_game.Run("click ForgeScrollsForge " + item + "/equip_base_root/can_forge_status/normal_can_forge_btn");
+            return m_game.Run("show ForgeForgingDetails");
+        }
+
+        [Fact]
+        public void ForgeShowsItsBuildingAndTheForgingWithItsTimeLeft()
+        {
+            WithTable("svr_p_action_list", ForgeAction(1000), () =>
+            {
+                m_game.Run("send Forge:action_open {\"building_pos\": 9}");
+                string shown = m_game.Run("show Forge");
+                Assert.Contains("building_name_lb \"Forge\"", shown);
+                Assert.Contains("building_level_lb \"5\"", shown);
+                Assert.Contains("equip_icon [equipment_2001]", shown);
+                Assert.Contains("action_desc \"Forging Iron Helm\"", shown);
+                Assert.Contains("desc \"00:16:4", shown);
+                Assert.Contains("speed_up_status", shown);
+                m_game.Run("click Forge back_btn");
+                Assert.False(WindowManager.GetAtive("Forge"));
+            });
+        }
+
+        [Fact]
+        public void ForgingBarOffersFreeWithinTheFreeTimeAndHelpInAnAlliance()
+        {
+            WithTable("svr_p_action_list", ForgeAction(100), () =>
+            {
+                m_game.Run("send Forge:action_open {\"building_pos\": 9}");
+                string shown = m_game.Run("show Forge");
+                Assert.Contains("free_status", shown);
+                Assert.Contains("fg_sp [action_foreground_0]", shown);
+            });
+            WithTable("svr_p_action_list", ForgeAction(1000), () => WithTable("svr_player", "{\"alliance_id\": 5}", () =>
+            {
+                m_game.Run("send Forge:action_forge_main_page {}");
+                string shown = m_game.Run("show Forge");
+                Assert.Contains("help_status", shown);
+                Assert.Contains("fg_sp [action_foreground_1]", shown);
+            }));
+            m_game.Run("send Forge:action_forge_main_page {}");
+            Assert.DoesNotContain("forging_equip_info_root", m_game.Run("show Forge"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ScrollsForgeListsTheScrollsByGroupAndAQualityShowsItsBuffs()
+        {
+            m_game.Run("send ForgeScrollsForge:action_open {}");
+            string shown = m_game.Run("show ForgeScrollsForge");
+            Assert.Contains(ITEM, shown);
+            Assert.Contains(SOUL_ITEM, shown);
+            Assert.Contains("name_desc \"Iron Helm\"", shown);
+            Assert.Contains("pos_desc \"Head\"", shown);
+            Assert.Contains("desc \"50%\"", shown);              // two of the four materials are level 1
+            Assert.Contains("num_desc \"+10~+20\"", shown);
+
+            // the list's items (a clicked button missing from the art is made under the window)
+            m_game.Run("click ForgeScrollsForge soul_group_btn");
+            shown = m_game.Run("show ForgeScrollsForge");
+            Assert.DoesNotContain("    " + ITEM, shown);
+            Assert.Contains("    " + SOUL_ITEM, shown);
+            m_game.Run("click ForgeScrollsForge normal_group_btn");
+            shown = m_game.Run("show ForgeScrollsForge");
+            Assert.DoesNotContain("    " + SOUL_ITEM, shown);
+            m_game.Run("click ForgeScrollsForge all_group_btn");
+            Assert.Contains("    " + SOUL_ITEM, m_game.Run("show ForgeScrollsForge"));
+
+            m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_quality_root/quality_grid/[3]equip_item_quality_btn");
+            shown = m_game.Run("show ForgeScrollsForge");
+            Assert.Contains("num_desc \"+30~+60\"", shown);
+            Assert.Contains("num_lb \"Rare\"", shown);
+
+            m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/detail_btn");
+            Assert.Contains("name_desc \"Iron Helm\"", m_game.Run("show ForgeScrollsDetail"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ForgeButtonOpensTheForgingDetailsWithTheScrollsMaterials()
+        {
+            string shown = OpenDetails();
+            Assert.Contains("title_desc \"Iron Helm\"", shown);
+            Assert.Contains("gold_num_desc \"5,000\"", shown);
+            Assert.Contains("[1102]material_item", shown);
+            Assert.Contains("time_desc \"00:10:00\"", shown);
+            Assert.Contains("gem_num_desc \"10\"", shown);
+            CloseAll();
+        }
+
+        [Fact]
+        public void WhileForgingTheForgeButtonOffersToFinishItForGems()
+        {
+            Hashtable finish = null;
+            int sent = 0;
+            Callback<Hashtable> listener = h => finish = h;
+            MsgManager.AddListener("ForgeForgingFinish:action_open", listener);
+            try
+            {
+                sent = Sent("gem_speed_up", "key0=9401");
+                WithTable("svr_p_action_list", ForgeAction(1000), () =>
+                {
+                    m_game.Run("send ForgeScrollsForge:action_open {}");
+                    m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/can_forge_status/normal_can_forge_btn");
+                    Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+                    Assert.NotNull(finish);
+                    Assert.Equal(17, (int)finish["gem_cost"]);
+                    Broadcast((string)finish["action_callback"], new Hashtable());
+                });
+            }
+            finally
+            {
+                MsgManager.RemoveListener("ForgeForgingFinish:action_open", listener);
+            }
+            Assert.Equal(sent + 1, Sent("gem_speed_up", "key0=9401"));
+            m_game.Run("wait 1");
+            // the forge has ended: the scroll's forging opens
+            Assert.Contains("title_desc \"Iron Helm\"", m_game.Run("show ForgeForgingDetails"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ASoulQualityNotResearchedAsksForTheResearch()
+        {
+            // the best core owned is level 2, whose research is not done
+            OpenDetails(SOUL_ITEM);
+            Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+            Assert.Contains("content_lb \"Research this soul level first.\"", m_game.Run("show PromptInfo"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ScrollsDesignFiltersByPositionShowsDetailsAndBuysAScroll()
+        {
+            m_game.Run("send ForgeScrollsDesign:action_open {\"title_desc\": \"Designs\"}");
+            string shown = m_game.Run("show ForgeScrollsDesign");
+            Assert.Contains("title \"Designs\"", shown);
+            Assert.Contains(ITEM, shown);
+            Assert.Contains("gem_num_desc \"80\"", shown);
+
+            m_game.Run("click ForgeScrollsDesign [5]pos_tab_btn");
+            shown = m_game.Run("show ForgeScrollsDesign");
+            Assert.DoesNotContain("Iron Helm", shown);
+            Assert.Contains("name_desc \"Soul Blade\"", shown);
+
+            m_game.Run("click ForgeScrollsDesign " + SOUL_ITEM + "/equip_base_root/scrolls_detail_btn");
+            Assert.Contains("name_desc \"Soul Blade\"", m_game.Run("show ForgeScrollsDetail"));
+            m_game.Run("click ForgeScrollsDetail close_btn");
+
+            int sent = Sent("buy_scroll", "key0=1002&key1=80");
+            m_game.Run("click ForgeScrollsDesign " + SOUL_ITEM + "/equip_base_root/can_get_status/get_scrolls_btn");
+            Assert.Equal(sent + 1, Sent("buy_scroll", "key0=1002&key1=80"));
+            Assert.Contains("Soul Blade", m_game.Run("show ForgeScrollsDesign"));
+            m_game.Run("click ForgeScrollsDesign scrolls_design_page_back_btn");
+            Assert.False(WindowManager.GetAtive("ForgeScrollsDesign"));
+        }
+
+        [Fact]
+        public void ScrollsDetailQualityChangesTheBuffsAndASoulsCore()
+        {
+            m_game.Run("send ForgeScrollsForge:action_open {}");
+            m_game.Run("click ForgeScrollsForge " + SOUL_ITEM + "/equip_base_root/detail_btn");
+            string shown = m_game.Run("show ForgeScrollsDetail");
+            Assert.Contains("[56][3102]require_item", shown);   // the best core owned: level 2
+            Assert.Contains("num_desc \"+60\"", shown);
+
+            m_game.Run("click ForgeScrollsDetail [3]equip_item_quality_btn");
+            shown = m_game.Run("show ForgeScrollsDetail");
+            Assert.Contains("[56][3103]require_item", shown);
+            Assert.Contains("num_desc \"+90\"", shown);
+            Assert.Contains("num_lb \"Rare\"", shown);
+
+            m_game.Run("click ForgeScrollsDetail close_btn");
+            Assert.False(WindowManager.GetAtive("ForgeScrollsDetail"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void AMaterialAlreadyChosenOrUsedUpChangesNothingAnotherChangesTheChances()
+        {
+            OpenDetails();
+            m_game.Run("click ForgeForgingDetails [1102]material_item");          // slot 0 has it
+            m_game.Run("click ForgeForgingDetails [1]forge_material_btn");
+            m_game.Run("click ForgeForgingDetails [1102]material_item");          // its only one is in slot 0
+            string shown = m_game.Run("show ForgeForgingDetails");
+            Assert.Contains("desc \"50%\"", shown);
+
+            m_game.Run("click ForgeForgingDetails [0]forge_material_btn");
+            m_game.Run("click ForgeForgingDetails [1101]material_item");          // a second one is left
+            shown = m_game.Run("show ForgeForgingDetails");
+            Assert.Contains("desc \"75%\"", shown);
+            Assert.DoesNotContain("desc \"50%\"", shown);
+
+            m_game.Run("click ForgeForgingDetails [3]equip_quality_btn");
+            Assert.Contains("num_desc \"+30~+60\"", m_game.Run("show ForgeForgingDetails"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ForgingNeedsAFreeGridAndTheGoldAndAnErrorKeepsTheWindow()
+        {
+            OpenDetails();
+            int sent = Sent("compose_equip");
+            bool unlock = false;
+            Callback<Hashtable> listener = h => unlock = true;
+            MsgManager.AddListener("ForgeUnlockEquipGride:action_open", listener);
+            WithTable("svr_player", "{\"equip_grid\": 0}", () => m_game.Run("click ForgeForgingDetails forging_btn"));
+            MsgManager.RemoveListener("ForgeUnlockEquipGride:action_open", listener);
+            Assert.True(unlock);
+
+            m_game.Run("click ForgeForgingDetails forging_btn");
+            Assert.Contains("content_lb \"Not enough gold\"", m_game.Run("show PromptInfo"));
+            Assert.Equal(sent, Sent("compose_equip"));
+            m_game.Run("click PromptInfo left_btn");
+
+            WithTable("svr_resource", "{\"0\": 9000}", () =>
+            {
+                Host.GameHost.Server.SetNextError(20001);
+                m_game.Run("click ForgeForgingDetails forging_btn");
+            });
+            Assert.Equal(sent + 1, Sent("compose_equip"));
+            Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void ForgingHoldsItsTipsAndAfterTwoSecondsClosesTheForgeWindows()
+        {
+            m_game.Run("send Forge:action_open {\"building_pos\": 9}");
+            OpenDetails();
+            const string forging = "key0=1001&key1=1102,1101,1203,1201&key2=0";
+            int sent = Sent("compose_equip", forging);
+            WithTable("svr_resource", "{\"0\": 9000}", () => m_game.Run("click ForgeForgingDetails forging_btn"));
+            Assert.Equal(sent + 1, Sent("compose_equip", forging));
+            TipModel.AddTips("Iron Helm is being forged", 58);
+            Assert.False(WindowManager.GetAtive("Tip"));
+            Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
+
+            m_game.Run("wait 2");
+            Assert.Contains("closed", m_game.Run("show ForgeForgingDetails"));
+            Assert.Contains("closed", m_game.Run("show ForgeScrollsForge"));
+            Assert.Contains("closed", m_game.Run("show Forge"));
+            Assert.Contains("Iron Helm is being forged", m_game.Run("show Tip"));
+            m_game.Run("send Tip:action_close {}");
+        }
+
+        [Fact]
+        public void InstantForgingAsksFirstAboveTheConsumeReminder()
+        {
+            OpenDetails();
+            int sent = Sent("compose_equip", "key2=1");
+            WithTable("game_basic_factor", "{\"82\": 5}", () =>
+            {
+                m_game.Run("click ForgeForgingDetails instant_forging_btn");
+                Assert.Contains("content_lb \"Spend gems to finish at once?\"", m_game.Run("show PromptInfo"));
+                Assert.Equal(sent, Sent("compose_equip", "key2=1"));
+                m_game.Run("click PromptInfo right_btn");
+            });
+            Assert.Equal(sent + 1, Sent("compose_equip", "key2=1&key3=10"));
+            m_game.Run("wait 2");
+            Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void CancellingAForgingThatHasEndedSaysSo()
+        {
+            OpenDetails();
+            m_game.Run("click ForgeForgingDetails cancel_btn");
+            int sent = Sent("cancel_action");
+            m_game.Run("click Error right_btn");
+            Assert.Equal(sent, Sent("cancel_action"));
+            Assert.Contains("The forging has already ended.", m_game.Run("show Error"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void HelpAndSpeedUpCallbacksShowTheForgingFooter()
+        {
+            OpenDetails();
+            int sent = Sent("alliance_help_self", "key0=9401");
+            WithTable("svr_p_action_list", ForgeAction(1000), () =>
+            {
+                Hashtable page = new Hashtable();
+                page.Add("action_detail", ActionModel.GetActionDetail(9401));
+                page.Add("status", 1);
+                Broadcast("ForgeForgingDetails:action_forging_details_page", page);
+                string shown = m_game.Run("show ForgeForgingDetails");
+                Assert.Contains("forging_footer_status", shown);
+                Assert.Contains("title_desc \"Iron Helm\"", shown);     // the brief is kept
+                m_game.Run("click ForgeForgingDetails forge_help_btn");
+            });
+            Assert.Equal(sent + 1, Sent("alliance_help_self", "key0=9401"));
+            CloseAll();
+        }
+
+        [Fact]
+        public void SoulForgingFiltersFragmentsAndFillsOnlyOpenFreeSlots()
+        {
+            OpenDetails(SOUL_ITEM, 1);
+            string shown = m_game.Run("show ForgeForgingDetails");
+            Assert.Contains("title_desc \"Soul Blade\"", shown);
+            Assert.Contains("[4201]fragment_item", shown);
+
+            m_game.Run("click ForgeForgingDetails ground_tab_btn");
+            shown = m_game.Run("show ForgeForgingDetails");
+            Assert.Contains("[4301]fragment_item", shown);
+            Assert.DoesNotContain("[4201]fragment_item", shown);
+            m_game.Run("click ForgeForgingDetails range_tab_btn");
+            Assert.Contains("[4201]fragment_item", m_game.Run("show ForgeForgingDetails"));
+            m_game.Run("click ForgeForgingDetails all_tab_btn");
+
+            m_game.Run("click ForgeForgingDetails [2]forge_fragment_btn");
+            Assert.Contains("This slot is locked.", m_game.Run("show Error"));
+            m_game.Run("send Error:action_close {}");
+
+            m_game.Run("click ForgeForgingDetails [4101]fragment_item");
+            m_game.Run("click ForgeForgingDetails [4201]fragment_item");
+            shown = m_game.Run("show ForgeForgingDetails");
+            Assert.Contains("num_desc \"+100\"", shown);                  // the fragments' buffs join the core's
+            m_game.Run("click ForgeForgingDetails [4301]fragment_item");
+            Assert.Contains("Every slot is taken.", m_game.Run("show Error"));
+            CloseAll();
+        }
+    }
+}
