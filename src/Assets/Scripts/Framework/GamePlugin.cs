@@ -46,5 +46,12 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
+        Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
+        Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
+        Register("ForgeMatterDetails", typeof(ForgeMatterDetailsCtl), typeof(ForgeMatterDetailsView));
+        Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
+        Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
+        Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
     }
 }

@@ -25,6 +25,21 @@ public class LoginCtl : WindowBaseCtl
         "doc_research",
         "doc_research_tree",
         "doc_rewards",
+        "doc_equipment",
+        "doc_equipment_material",
+        "doc_equipment_crystal",
+        "doc_equipment_soul",
+        "doc_equipment_pieces",
+        "doc_equipment_quality",
+        "doc_buff_equip_func",
+        "doc_buff_info",
+        "game_equipment",
+        "game_equipment_material",
+        "game_equipment_crystal",
+        "game_equipment_soul",
+        "game_equipment_parts",
+        "game_buff_info",
+        "game_equip_slot",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
