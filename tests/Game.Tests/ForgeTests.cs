@@ -126,7 +126,9 @@ namespace Game.Tests
             Assert.Contains("unlock_slot_btn", shown);
             m_game.Run("click ForgePack unlock_slot_btn");
             Assert.Contains("content_lb \"Research to open this slot.\"", m_game.Run("show PromptInfo"));
-            Close("PromptInfo", "ForgePack");
+            m_game.Run("click PromptInfo right_btn"); // the academy stands: its research opens
+            Assert.True(WindowManager.GetAtive("Research"));
+            Close("Research", "ForgePack");
 
             // the mail's opens with research 103, only a facade in its tree
             OpenEquipDetails(5002);
