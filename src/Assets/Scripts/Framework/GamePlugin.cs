@@ -53,5 +53,12 @@ public class GamePlugin
         Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
         Register("ForgeScrollsDetail", typeof(ForgeScrollsDetailCtl), typeof(ForgeScrollsDetailView));
         Register("ForgeForgingDetails", typeof(ForgeForgingDetailsCtl), typeof(ForgeForgingDetailsView));
+        Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
+        Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
+        Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
+        Register("ForgeMatterDetails", typeof(ForgeMatterDetailsCtl), typeof(ForgeMatterDetailsView));
+        Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
+        Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
+        Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
     }
 }

@@ -38,6 +38,10 @@ public class LoginCtl : WindowBaseCtl
         "doc_buff_info",
         "game_scroll",
         "game_soul_forge",
+        "doc_equipment_crystal",
+        "doc_buff_equip_func",
+        "game_equipment_crystal",
+        "game_equip_slot",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
