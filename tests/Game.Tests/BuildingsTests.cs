@@ -236,7 +236,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RunningResearchWithinTheFreeTimeIsFreeAndItsEndRefreshesTheList()
+        public void RunningResearchIsFreeWithinTheFreeTimeElseHelpedInAnAllianceAndItsEndRefreshesTheList()
         {
             WithTable("svr_p_action_list", ResearchEndsIn(3), () =>
             {
@@ -247,6 +247,16 @@ namespace Game.Tests
 
                 m_game.Run("wait 4");
                 Assert.DoesNotContain("researching_info_root", m_game.Run("show Research"));
+                m_game.Run("click Research back_btn");
+            });
+
+            // past the free time, a player in an alliance asks it for help first
+            WithTable("svr_player", t => t.SetField("alliance_id", new JSONObject(5)), () =>
+            {
+                m_game.Run("send Research:action_open {\"building_pos\":8,\"page_status\":0}");
+                string shown = m_game.Run("show Research");
+                Assert.Contains("help_status", shown);
+                Assert.DoesNotContain("speed_up_status", shown);
                 m_game.Run("click Research back_btn");
             });
         }
