@@ -27,8 +27,14 @@ public class DataUtil
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {
+        return GetIconName(type, id.ToString());
+    }
+
+    // an icon's sprite name: its kind and name
+    public static string GetIconName(int type, string name)
+    {
         string kind = System.Enum.IsDefined(typeof(ICON_TYPE), type) ? ((ICON_TYPE)type).ToString().ToLower() : "icon" + type;
-        return kind + "_" + id;
+        return kind + "_" + name;
     }
 
     public static string GetIconName(ICON_TYPE type, int id)

@@ -11,6 +11,13 @@ public class DocmData
         return string.Empty;
     }
 
+    // the label of an id written as text ("65057")
+    public static string GetLabel(string id)
+    {
+        int label_id;
+        return int.TryParse(id, out label_id) ? GetLabel(label_id) : string.Empty;
+    }
+
     // the label with its escapes ({0}, {1}, ...) replaced by the values
     public static string GetEscLabel(int id, params string[] values)
     {

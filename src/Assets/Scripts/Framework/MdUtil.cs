@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
 
 // Rules the windows share.
 public class MdUtil
@@ -36,5 +38,19 @@ public class MdUtil
         param.Add("is_kindom", is_kindom);
         param.Add("is_force", is_force);
         MsgManager.Broadcast(MsgHelper.Action("system", "action_switch_to_world_map"), param);
+    }
+
+    // closes every open window but keep (the window that is opening)
+    public static void CloseAllWindow(string keep = "")
+    {
+        Transform ui_root = WindowManager.GetUIRoot().transform;
+        List<string> open_list = new List<string>();
+        foreach (Transform window in ui_root)
+        {
+            if (window.gameObject.activeSelf && window.name != keep)
+                open_list.Add(window.name);
+        }
+        foreach (string name in open_list)
+            MsgManager.Broadcast(MsgHelper.Action(name, "action_close"), null);
     }
 }

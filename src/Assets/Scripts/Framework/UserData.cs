@@ -22,6 +22,20 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("city_name") ? player["city_name"].str : string.Empty;
     }
 
+    // the kingdom (server) the player's city is in
+    public static int GetKindomId()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("kindom_id") ? player["kindom_id"].i : 0;
+    }
+
+    // the start of the events the player has seen (the event histories are asked from it)
+    public static string GetEventInfo()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("event_info") ? player["event_info"].AsString() : string.Empty;
+    }
+
     // the player's city: svr_player's "city_id", "city_name" and "coord": [x, y]
     public static BaseBasic GetBaseBasic()
     {

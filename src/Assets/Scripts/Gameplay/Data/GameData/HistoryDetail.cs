@@ -9,6 +9,6 @@ public struct HistoryDetail
 	public long m_end_time;
 	public string m_start_str;
 	public string m_end_str;
-	public List<SelfResult> m_result;
-	public List<EventReward> m_even_reward;
+	public List<UserResult> m_result;
+	public List<ThemeEventReward> m_even_reward;
 }

@@ -1,0 +1,7 @@
+public enum ThemeEventStatus
+{
+    INVAILD = -1,
+    PREVIEW,
+    GOING,
+    END,
+}

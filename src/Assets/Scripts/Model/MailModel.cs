@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+
+// The player's mails.
+public class MailModel
+{
+    // the mails of a type from a sender (page: from 1), into svr_second_mail_list
+    public static MdNetParam RequestSecondMailList(int type, long sender_id, long uid, long mail_id, int page)
+    {
+        MdNetParam param = new MdNetParam(Const.s_server_url, "second_mail_list_get");
+        param.AddParam("key0", type);
+        param.AddParam("key1", sender_id);
+        param.AddParam("key2", uid);
+        param.AddParam("key3", mail_id);
+        param.AddParam("key4", page);
+        return param;
+    }
+
+    // the mails of the type in svr_second_mail_list: [{"type": t, "event_type": e}, ...]
+    public static DetailMailList GetDetailMailList(int type)
+    {
+        DetailMailList detail_mail_list = new DetailMailList();
+        detail_mail_list.m_mail_detail_list = new List<MailDetail>();
+        DataTable table = DataManager.GetTable("svr_second_mail_list");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return detail_mail_list;
+        for (int i = 0; i < table.m_data.list_count; i++)
+        {
+            JSONObject mail = table.m_data[i];
+            if (mail["type"].i != type)
+                continue;
+            MailDetail detail = new MailDetail();
+            detail.m_type = type;
+            if (mail.HasField("event_type"))
+                detail.m_event_type = mail["event_type"].i;
+            detail_mail_list.m_mail_detail_list.Add(detail);
+        }
+        return detail_mail_list;
+    }
+
+    public static MailBrief ParseMailBrief(MailDetail detail)
+    {
+        MailBrief brief = new MailBrief();
+        brief.m_type = detail.m_type;
+        brief.m_event_type = detail.m_event_type;
+        return brief;
+    }
+}
