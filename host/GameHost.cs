@@ -112,13 +112,15 @@ namespace Host
             return null;
         }
 
-        // the window's active objects, with their label texts and sprite names
+        // the window's active objects, with their label and input texts and sprite names
         private static void Show(Transform t, int depth, StringBuilder sb)
         {
             if (!t.gameObject.activeSelf) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name);
             UILabel label = t.gameObject.GetComponents<UILabel>().Length > 0 ? t.gameObject.GetComponents<UILabel>()[0] : null;
             if (label != null) sb.Append(" \"").Append(label.text).Append('"');
+            UIInput input = t.gameObject.GetComponents<UIInput>().Length > 0 ? t.gameObject.GetComponents<UIInput>()[0] : null;
+            if (input != null) sb.Append(" \"").Append(input.value).Append('"');
             UISprite sprite = t.gameObject.GetComponents<UISprite>().Length > 0 ? t.gameObject.GetComponents<UISprite>()[0] : null;
             if (sprite != null && sprite.spriteName.Length > 0) sb.Append(" [").Append(sprite.spriteName).Append(']');
             sb.Append('\n');

@@ -18,7 +18,6 @@ public class DocmData
         return int.TryParse(id, out label_id) ? GetLabel(label_id) : string.Empty;
     }
 
-    // the label with its escapes ({0}, {1}, ...) replaced by the values
     // the label with its escapes ({0}, {1}, ...) replaced by the values; one value may carry
     // several joined with '&' ("3&10": {0} is 3, {1} is 10)
     public static string GetEscLabel(int id, params string[] values)

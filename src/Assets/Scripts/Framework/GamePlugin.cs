@@ -46,5 +46,9 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
+        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
+        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
+        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
     }
 }

@@ -6,6 +6,9 @@ public class Manager
         CoordJumpModel.Init();
         MaskModel.Init();
         Md5Model.Init();
+        ThemeEventModel.Init();
+        MsgManager.AddListener(MsgHelper.Action("data", "action_svr_kvk_event_list_update"), ThemeEventModel.SetKvkStatus);
+        MsgManager.AddListener(MsgHelper.Action("data", "action_svr_kvk_event_list_update"), ThemeEventModel.SetKvkKindomIdList);
         MsgManager.Broadcast(MsgHelper.Action("Login_uiwindow", "action_open"), null);
     }
 

@@ -18,6 +18,7 @@ public class LoginCtl : WindowBaseCtl
         "game_more_interface",
         "game_basic_factor",
         "game_server",
+        "doc_rewards",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
