@@ -353,9 +353,11 @@ namespace Game.Tests
         [Fact]
         public void GoToClaimOpensTheAllianceOrFetchesTheRewardMail()
         {
+            m_game.Run("send ThemeEventRankRewards:action_open {\"theme_reward_type\":1}");
             OpenTips(Tip(1000, 0, 1));
-            m_game.Run("click ThemeEventRewardTip go_to_claim_btn");
+            m_game.Run("click ThemeEventRewardTip go_to_claim_btn");   // to the alliance: the other windows close
             Assert.Contains("closed", m_game.Run("show ThemeEventRewardTip"));
+            Assert.Contains("closed", m_game.Run("show ThemeEventRankRewards"));
 
             int sent = Count(MAIL_REQUEST);
             OpenTips(Tip(999, 1, 3));
