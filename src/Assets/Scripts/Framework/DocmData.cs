@@ -13,6 +13,13 @@ public class DocmData
         return string.Empty;
     }
 
+    // the label of an id written as text ("65057")
+    public static string GetLabel(string id)
+    {
+        int label_id;
+        return int.TryParse(id, out label_id) ? GetLabel(label_id) : string.Empty;
+    }
+
     // the label with its escapes ({0}, {1}, ...) replaced by the values; one value may carry
     // several joined with '&' ("3&10": {0} is 3, {1} is 10)
     public static string GetEscLabel(int id, params string[] values)
