@@ -1,6 +1,7 @@
 // The frame loop that Unity runs and that the host and the tests drive instead: Step runs one
 // frame (Start, Update, coroutines, Invoke timers); RunUntilIdle steps until only waits on the
-// virtual clock are left; Advance moves the clock forward, running what falls due on the way.
+// virtual clock are left (an animation that runs frame after frame moves the clock a frame's time
+// each); Advance moves the clock forward, running what falls due on the way.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -86,14 +87,22 @@ namespace UnityEngine
             return false;
         }
 
+        // frames in a row with no request pending after which what still runs each frame is an
+        // animation: from then on each frame takes its time on the clock, as on a device
+        private const int ANIMATION_FRAMES = 300;
+        private const float FRAME_TIME = 1f / 30f;
+
         /// <summary>Steps frames until only waits on the clock are left (or the limits are reached).</summary>
         public static void RunUntilIdle(int max_frames = 20000, double max_seconds = 30)
         {
             Stopwatch watch = Stopwatch.StartNew();
+            int frames_without_io = 0;
             for (int i = 0; i < max_frames && HasWork(); i++)
             {
                 if (watch.Elapsed.TotalSeconds > max_seconds) break;
                 bool waiting_io = s_coroutines.Exists(co => co.IsBusy && !co.IsReady);
+                frames_without_io = waiting_io ? 0 : frames_without_io + 1;
+                if (frames_without_io > ANIMATION_FRAMES) Time.Move(Time.time + FRAME_TIME);
                 Step();
                 if (waiting_io) Thread.Sleep(1);
             }
