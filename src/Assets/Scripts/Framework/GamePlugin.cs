@@ -60,5 +60,9 @@ public class GamePlugin
         Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
         Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
         Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
+        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
+        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
+        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
+        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
     }
 }
