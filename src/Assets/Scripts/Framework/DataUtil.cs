@@ -27,8 +27,14 @@ public class DataUtil
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {
+        return GetIconName(type, id.ToString());
+    }
+
+    // an icon's sprite name: its kind and name
+    public static string GetIconName(int type, string name)
+    {
         string kind = System.Enum.IsDefined(typeof(ICON_TYPE), type) ? ((ICON_TYPE)type).ToString().ToLower() : "icon" + type;
-        return kind + "_" + id;
+        return kind + "_" + name;
     }
 
     public static string GetIconName(ICON_TYPE type, int id)
@@ -62,5 +68,94 @@ public class DataUtil
     {
         UIWidget widget = trans.gameObject.GetComponents<UIWidget>().Length > 0 ? trans.gameObject.GetComponents<UIWidget>()[0] : null;
         return widget == null ? 0f : widget.width;
+    }
+
+    // a small variant of an icon's sprite ("equipment_quality_3_small")
+    public static string GetIconName(ICON_TYPE type, int id, bool is_small)
+    {
+        return GetIconName((int)type, id) + (is_small ? "_small" : string.Empty);
+    }
+
+    // a crystal's sprite: drawn for a kind of equipment (EquipType), by the crystal's type and level
+    public static string GetCrystalIconName(int equip_type, int type, int level)
+    {
+        return GetIconName(ICON_TYPE.EQUIPMENT_CRYSTAL, type) + "_" + equip_type + "_" + level;
+    }
+
+    // a buff's value as shown: display type 1 is in hundredths, shown as a percent; the buff's
+    // number text (doc_buff_info's "num_desc", {0} the value) when it has one
+    public static string GetBuffNumDesc(int buff_id, int type, int num)
+    {
+        string value = type == 1 ? (num / 100f).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "%" : num.ToString();
+        string num_desc = DocmData.GetBuffNumDescFormat(buff_id);
+        return string.IsNullOrEmpty(num_desc) ? value : num_desc.Replace("{0}", value);
+    }
+
+    // the time left (seconds) within which a build or a research finishes free
+    public static int GetFreeInstantTime()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.FREE_INSTANT_TIME);
+    }
+
+    // a spending of at least this many gems is confirmed by the player first
+    public static int GetConsumeRemind()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.CONSUME_GEM_REMIND);
+    }
+
+    // the gems that finish a time at once: one gem a started MAX_INSTANT_GEM seconds
+    public static int TimeToGem(int time)
+    {
+        int sec_per_gem = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.MAX_INSTANT_GEM);
+        if (time <= 0 || sec_per_gem <= 0)
+            return 0;
+        return (time + sec_per_gem - 1) / sec_per_gem;
+    }
+
+    // fills a list of needs: each item's icon, name and what the player has of what it needs,
+    // with its met or unmet mark; sort_unmet_first: the unmet ones at the top
+    public static void SetRequireListValues(List<Transform> items, List<Requirement> require_list, bool sort_unmet_first)
+    {
+        List<Requirement> sorted = new List<Requirement>(require_list);
+        if (sort_unmet_first)
+        {
+            List<Requirement> unmet = sorted.FindAll(r => !r.m_meeted);
+            unmet.AddRange(sorted.FindAll(r => r.m_meeted));
+            sorted = unmet;
+        }
+        for (int i = 0; i < items.Count && i < sorted.Count; i++)
+        {
+            Requirement requirement = sorted[i];
+            UITransform item = new UITransform(items[i]);
+            item["icon"].icon = requirement.m_icon_name;
+            item["name_desc"].text = requirement.m_name;
+            item["num_desc"].text = requirement.m_desc;
+            item["meet_sp"].active = requirement.m_meeted;
+            item["not_meet_sp"].active = !requirement.m_meeted;
+        }
+    }
+
+    // fills a list of an upgrade's rewards: first the buffs (a percent for type not 0), then the
+    // rewards (their number)
+    public static void SetUpgradeRewardsListValues(List<Transform> items, List<BuffReward> buff_list, List<Reward> reward_list)
+    {
+        for (int i = 0; i < items.Count && i < buff_list.Count + reward_list.Count; i++)
+        {
+            UITransform item = new UITransform(items[i]);
+            if (i < buff_list.Count)
+            {
+                BuffReward buff = buff_list[i];
+                item["icon"].icon = GetIconName(ICON_TYPE.BUFF_SMALL_ICON, buff.m_id);
+                item["name_desc"].text = buff.m_name;
+                item["num_desc"].text = "+" + (buff.m_type != 0 ? DocmData.GetEscLabel(5, buff.m_val.ToString()) : buff.m_val.ToString());
+            }
+            else
+            {
+                Reward reward = reward_list[i - buff_list.Count];
+                item["icon"].icon = reward.m_icon_name;
+                item["name_desc"].text = reward.m_name;
+                item["num_desc"].text = DocmData.GetEscLabel(107, Util.LongValueToCommaString(reward.m_num));
+            }
+        }
     }
 }

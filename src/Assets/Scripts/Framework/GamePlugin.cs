@@ -43,10 +43,28 @@ public class GamePlugin
         Register("HeroChangeName", typeof(HeroChangeNameCtl), typeof(HeroChangeNameView));
         Register("IapCard", typeof(IapCardCtl), typeof(IapCardView));
         Register("Consulate", typeof(ConsulateCtl), typeof(ConsulateView));
+        Register("CreateBuilding", typeof(CreateBuildingCtl), typeof(CreateBuildingView));
+        Register("Research", typeof(ResearchCtl), typeof(ResearchView));
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
         Register("Iap", typeof(IapCtl), typeof(IapView));
         Register("Cloud", typeof(CloudCtl), typeof(CloudView));
+        Register("Forge", typeof(ForgeCtl), typeof(ForgeView));
+        Register("ForgeScrollsForge", typeof(ForgeScrollsForgeCtl), typeof(ForgeScrollsForgeView));
+        Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
+        Register("ForgeScrollsDetail", typeof(ForgeScrollsDetailCtl), typeof(ForgeScrollsDetailView));
+        Register("ForgeForgingDetails", typeof(ForgeForgingDetailsCtl), typeof(ForgeForgingDetailsView));
+        Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
+        Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
+        Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
+        Register("ForgeMatterDetails", typeof(ForgeMatterDetailsCtl), typeof(ForgeMatterDetailsView));
+        Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
+        Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
+        Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
+        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
+        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
+        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
+        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
     }
 }

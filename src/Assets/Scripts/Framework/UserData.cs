@@ -22,6 +22,20 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("city_name") ? player["city_name"].str : string.Empty;
     }
 
+    // the kingdom (server) the player's city is in
+    public static int GetKindomId()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("kindom_id") ? player["kindom_id"].i : 0;
+    }
+
+    // the start of the events the player has seen (the event histories are asked from it)
+    public static string GetEventInfo()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("event_info") ? player["event_info"].AsString() : string.Empty;
+    }
+
     // the player's city: svr_player's "city_id", "city_name" and "coord": [x, y]
     public static BaseBasic GetBaseBasic()
     {
@@ -53,5 +67,74 @@ public class UserData
     public static void SwitchKindom(int kindom_id)
     {
         s_kindom_id = kindom_id;
+    }
+
+    // the player's gems (svr_player's "gems")
+    public static int GetGems()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("gems") ? player["gems"].i : 0;
+    }
+
+    private static JSONObject Table(string name)
+    {
+        DataTable table = DataManager.GetTable(name);
+        return table == null ? null : table.m_data;
+    }
+
+    // the player's equipment: svr_equip {svr_equip_id: {"id", "level", "status", ...}}
+    public static JSONObject GetEquipListJson()
+    {
+        return Table("svr_equip");
+    }
+
+    // one piece of the player's equipment; null when the player has no such
+    public static JSONObject GetEquipJson(long svr_equip_id)
+    {
+        JSONObject equip_list = GetEquipListJson();
+        if (!JSONObject.IsValid(equip_list) || !equip_list.HasField(svr_equip_id.ToString()))
+            return null;
+        return equip_list[svr_equip_id.ToString()];
+    }
+
+    // the forging matters the player owns: {id: num}
+    public static JSONObject GetMaterialJson()
+    {
+        return Table("svr_material");
+    }
+
+    public static JSONObject GetCrystalJson()
+    {
+        return Table("svr_crystal");
+    }
+
+    public static JSONObject GetSoulJson()
+    {
+        return Table("svr_soul");
+    }
+
+    public static JSONObject GetFragmentJson()
+    {
+        return Table("svr_fragment");
+    }
+
+    // the forging scrolls the player owns: svr_scroll {scroll_id: num}
+    public static JSONObject GetScrollJson()
+    {
+        return Table("svr_scroll");
+    }
+
+    // the equipment pack's grids (svr_player's "equip_grid")
+    public static int GetEquipGrid()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid") ? player["equip_grid"].i : 0;
+    }
+
+    // the gems the pack's next grid costs (svr_player's "equip_grid_gem")
+    public static int GetEquipGridGem()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid_gem") ? player["equip_grid_gem"].i : 0;
     }
 }
