@@ -71,6 +71,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>True while it waits on an operation (a web request) that is not done yet.</summary>
+        internal bool IsWaitingOperation
+        {
+            get { return !m_done && m_wait_coroutine == null && m_wait_operation != null && !m_wait_operation.isDone; }
+        }
+
         internal float WaitUntil { get { return m_wait_coroutine == null && m_wait_operation == null ? m_wait_until : -1f; } }
 
         internal void Stop() { m_done = true; }

@@ -100,7 +100,7 @@ namespace UnityEngine
             for (int i = 0; i < max_frames && HasWork(); i++)
             {
                 if (watch.Elapsed.TotalSeconds > max_seconds) break;
-                bool waiting_io = s_coroutines.Exists(co => co.IsBusy && !co.IsReady);
+                bool waiting_io = s_coroutines.Exists(co => co.IsWaitingOperation);
                 frames_without_io = waiting_io ? 0 : frames_without_io + 1;
                 if (frames_without_io > ANIMATION_FRAMES) Time.Move(Time.time + FRAME_TIME);
                 Step();
