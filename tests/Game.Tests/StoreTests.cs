@@ -1,0 +1,283 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("game")]
+    public class StoreTests
+    {
+        private const string c_to_world_map = "send Cloud:action_open {\"action_param\":{\"action_list\":[\"IapCard:action_open\"],"
+            + "\"action_close_list\":[\"Iap:action_close\"],\"new_scene\":\"WorldMap\"}}";
+        private const string c_lake_asset = "asset=static_files/op_3_all_lake.bytes.txt";
+        private const string c_world_map_asset = "asset=asset_bundle/prefab/scene/WorldMap/Prefab/WorldMap";
+
+        private readonly GameFixture m_game;
+
+        public StoreTests(GameFixture game) { m_game = game; }
+
+        private static int Sent(string text)
+        {
+            return Host.GameHost.Server.Requests.FindAll(r => r.Contains(text)).Count;
+        }
+
+        private static void EmptyAssetCache()
+        {
+            foreach (string pkg in new[] { "static_files", "asset_bundle" })
+            {
+                string dir = Path.Combine(Application.persistentDataPath, pkg);
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
+        }
+
+        // the errors logged while the commands run
+        private List<string> RunCatchingErrors(params string[] commands)
+        {
+            List<string> errors = new List<string>();
+            Application.LogCallback catcher = (condition, stack, type) => { if (type == LogType.Error) errors.Add(condition); };
+            Application.logMessageReceived += catcher;
+            try { foreach (string command in commands) m_game.Run(command); }
+            finally { Application.logMessageReceived -= catcher; }
+            return errors;
+        }
+
+        private static Transform Find(string window, string name)
+        {
+            return WindowManager.GetWindow(window).transform.FindExisting(name);
+        }
+
+        private static void SetTable(string name, string json)
+        {
+            DataManager.SetTable(name, new JSONObject(json), null, null);
+        }
+
+        // ---- Iap ----
+
+        [Fact]
+        public void IapShowsThePacksAndTheRunningPromotionsWithTheirTimeLeft()
+        {
+            m_game.Run("send Iap:action_open {}");
+            m_game.Run("wait 1");
+            string shown = m_game.Run("show Iap");
+            foreach (string pack in new[] { "10gems", "50gems", "100gems", "240gems", "665gems", "1600gems" })
+                Assert.Contains("[" + pack + "]iap_item", shown);
+            Assert.Contains("buy_btn_desc \"0.99\"", shown);
+            Assert.Contains("buy_btn_desc \"99.99\"", shown);
+            Assert.Contains("win_title \"Dragon Festival\"", shown);               // the running theme
+            Assert.Contains("[102][8][3000000000]normal_item", shown);            // the running normal one
+            Assert.DoesNotContain("[103]", shown);                                // ended
+            Assert.Contains("iap_onsale_name_lb \"Rename Card\"", shown);          // a bonus
+            Assert.Matches("time_left_desc \"Ends in \\d+", shown);
+            m_game.Run("click Iap close_btn");
+            Assert.False(WindowManager.GetAtive("Iap"));
+        }
+
+        [Fact]
+        public void BuyingAPackAsksTheStoreWhichAnswersUnpaidSoNothingIsSent()
+        {
+            string gems = DataManager.GetTable("svr_player").m_data["gems"].ToString();
+            int checks = Sent("command=purchase_check");
+            m_game.Run("send Iap:action_open {}");
+            m_game.Run("click Iap [50gems]iap_item/iap_buy_btn");
+
+            Assert.Equal("50gems", AppStore.s_purchases[AppStore.s_purchases.Count - 1]);
+            Assert.Equal(checks, Sent("command=purchase_check"));
+            Assert.Equal(gems, DataManager.GetTable("svr_player").m_data["gems"].ToString());
+            m_game.Run("send Iap:action_close {}");
+        }
+
+        [Fact]
+        public void APaidPurchaseIsCheckedWithItsReceiptAndReported()
+        {
+            ExportFunction.s_conversions.Clear();
+            m_game.Run("send Iap:action_open {}");
+            AppStore.PayNextPurchase("receipt-50");
+            m_game.Run("click Iap [50gems]iap_item/iap_buy_btn");
+
+            Assert.Equal(1, Sent("command=purchase_check&uid=10001&key0=50gems&key1=receipt-50"));
+            Assert.Contains(ExportFunction.s_conversions, c => c.Contains("YOUR_LABEL_05|4.99"));  // BUY_50_GEMS
+            Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
+            m_game.Run("send Iap:action_close {}");
+        }
+
+        [Fact]
+        public void AFailedCheckTellsThePlayerTheGemsComeLater()
+        {
+            ExportFunction.s_conversions.Clear();
+            m_game.Run("send Iap:action_open {}");
+            AppStore.PayNextPurchase("receipt-late");
+            Host.GameHost.Server.SetNextError(9);
+            m_game.Run("click Iap [50gems]iap_item/iap_buy_btn");
+
+            Assert.Empty(ExportFunction.s_conversions);
+            Assert.Contains("gem_lb \"50\"", m_game.Run("show IapDelayPurchase"));
+            m_game.Run("click IapDelayPurchase ok_btn");
+            m_game.Run("send Iap:action_close {}");
+        }
+
+        [Fact]
+        public void APromotionsBuyButtonBuysItsProduct()
+        {
+            m_game.Run("send Iap:action_open {}");
+            m_game.Run("click Iap [101][7][3000000000][theme_1600gems]defaultdefaultiphone_theme_item/promote_buy_btn");
+            Assert.Equal("theme_1600gems", AppStore.s_purchases[AppStore.s_purchases.Count - 1]);
+            m_game.Run("click Iap [102][8][3000000000]normal_item/promote_buy_btn");
+            Assert.Equal("normal_240gems", AppStore.s_purchases[AppStore.s_purchases.Count - 1]);
+            m_game.Run("send Iap:action_close {}");
+        }
+
+        [Fact]
+        public void ABlackUserIsShownNoPacks()
+        {
+            DataTable table = DataManager.GetTable("svr_iap_promote");
+            JSONObject saved = table.m_data;
+            JSONObject black = new JSONObject(saved.ToString());
+            black.SetField("black_user", new JSONObject(1));
+            DataManager.SetTable("svr_iap_promote", black, null, null);
+            try
+            {
+                m_game.Run("send Iap:action_open {}");
+                string shown = m_game.Run("show Iap");
+                Assert.DoesNotContain("iap_item", shown);
+                Assert.Contains("win_title \"Dragon Festival\"", shown);
+            }
+            finally
+            {
+                DataManager.SetTable("svr_iap_promote", saved, null, null);
+                m_game.Run("send Iap:action_close {}");
+            }
+        }
+
+        [Fact]
+        public void APromotionThatEndsWhileShownIsTakenAway()
+        {
+            DataTable table = DataManager.GetTable("svr_iap_promote");
+            JSONObject saved = table.m_data;
+            JSONObject ending = new JSONObject(saved.ToString());
+            ending["promote"][1].SetField("end_time", new JSONObject(TimerManager.GameTime() + 3));
+            DataManager.SetTable("svr_iap_promote", ending, null, null);
+            try
+            {
+                m_game.Run("send Iap:action_open {}");
+                Assert.Contains("normal_item", m_game.Run("show Iap"));
+                m_game.Run("wait 5");
+                string shown = m_game.Run("show Iap");
+                Assert.DoesNotContain("normal_item", shown);
+                Assert.Contains("win_title \"Dragon Festival\"", shown);
+            }
+            finally
+            {
+                DataManager.SetTable("svr_iap_promote", saved, null, null);
+                m_game.Run("send Iap:action_close {}");
+            }
+        }
+
+        // ---- Cloud ----
+
+        [Fact]
+        public void CloudToTheWorldMapDownloadsItsAssetsThenRunsItsActions()
+        {
+            EmptyAssetCache();
+            int fetched = Sent(c_world_map_asset);
+            m_game.Run("send Iap:action_open {}");
+            m_game.Run(c_to_world_map);
+            m_game.Run("wait 1");
+
+            Assert.False(WindowManager.GetAtive("Iap"));                       // action_close_list
+            Assert.Equal(fetched + 1, Sent(c_world_map_asset));
+            Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
+            Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
+            Assert.StartsWith("Loading 100%", Find("Cloud", "load_progress_root").GetComponent<UILabel>().text);
+            Assert.Equal(3, DataManager.GetTable("op_3_all_lake").m_data["lakes"].list_count);
+            Assert.True(WindowManager.GetAtive("IapCard"));                    // action_list, after the downloads
+            Assert.False(WindowManager.GetAtive("Cloud"));                     // after IapCard:action_open:end
+            m_game.Run("send IapCard:action_close {}");
+        }
+
+        [Fact]
+        public void CloudWithoutItsListsClosesAtOnce()
+        {
+            m_game.Run("send Cloud:action_open {}");
+            Assert.False(WindowManager.GetAtive("Cloud"));
+            m_game.Run("send Cloud:action_open {\"action_param\":{\"action_close_list\":[\"Iap:action_close\"],\"new_scene\":\"WorldMap\"}}");
+            Assert.False(WindowManager.GetAtive("Cloud"));
+            m_game.Run("send Cloud:action_open {\"action_param\":{\"action_list\":[\"IapCard:action_open\"],\"new_scene\":\"WorldMap\"}}");
+            Assert.False(WindowManager.GetAtive("Cloud"));
+            Assert.False(WindowManager.GetAtive("IapCard"));
+        }
+
+        [Fact]
+        public void AResourceTheManifestDoesNotListIsLoggedAndSkipped()
+        {
+            EmptyAssetCache();
+            DataTable table = DataManager.GetTable("game_asset");
+            JSONObject saved = table.m_data;
+            SetTable("game_asset", "{\"static_files\":{\"op_3_all_lake.bytes.txt\":41}}");
+            int fetched = Sent(c_world_map_asset);
+            try
+            {
+                List<string> errors = RunCatchingErrors(c_to_world_map, "wait 1");
+                Assert.Contains(errors, e => e.Contains("PreAssetDownload Error:asset_bundle, prefab/scene/WorldMap/Prefab/WorldMap"));
+                Assert.Equal(fetched, Sent(c_world_map_asset));
+                Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
+                Assert.True(WindowManager.GetAtive("IapCard"));
+            }
+            finally
+            {
+                DataManager.SetTable("game_asset", saved, null, null);
+                m_game.Run("send IapCard:action_close {}");
+            }
+        }
+
+        [Fact]
+        public void ACachedAssetIsNotFetchedAgain()
+        {
+            EmptyAssetCache();
+            string cached = AssetUpdateManager.GetAssetPath("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap");
+            Directory.CreateDirectory(Path.GetDirectoryName(cached));
+            File.WriteAllText(cached, "cached");
+            int fetched = Sent(c_world_map_asset);
+            int lake_fetched = Sent(c_lake_asset);
+
+            m_game.Run(c_to_world_map);
+            m_game.Run("wait 1");
+            Assert.Equal(fetched, Sent(c_world_map_asset));
+            Assert.Equal(lake_fetched + 1, Sent(c_lake_asset));
+            Assert.Equal("cached", File.ReadAllText(cached));
+            Assert.True(WindowManager.GetAtive("IapCard"));
+            m_game.Run("send IapCard:action_close {}");
+        }
+
+        [Fact]
+        public void AFailedDownloadIsLoggedAndFetchedAgain()
+        {
+            EmptyAssetCache();
+            int fetched = Sent(c_world_map_asset);
+            Host.GameHost.Server.SetNextError(1);   // the first asset request fails
+
+            List<string> errors = RunCatchingErrors(c_to_world_map, "wait 2");
+            Assert.Contains(errors, e => e.Contains("[AssetUpdateManager] asset_bundle/prefab/scene/WorldMap/Prefab/WorldMap failed"));
+            Assert.Equal(fetched + 2, Sent(c_world_map_asset));
+            Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
+            Assert.True(WindowManager.GetAtive("IapCard"));
+            m_game.Run("send IapCard:action_close {}");
+        }
+
+        // ---- the guided buttons' requests ----
+
+        [Fact]
+        public void CleaningTheWaitingAnimationsRemovesOneTypeOrAll()
+        {
+            Dictionary<BUTTON_TYPE, GameObject> load_list = new Dictionary<BUTTON_TYPE, GameObject>();
+            GameObject anim = new GameObject("wait_anim");
+            load_list.Add(BUTTON_TYPE.DRAGON_SHARD_BUY, anim);
+
+            NetParamCtlModel.CleanLoadAnim(load_list, BUTTON_TYPE.NONE);
+            Assert.Empty(load_list);
+            Assert.True(anim == null);
+            Assert.False(NetParamCtlModel.IsWaitingForReq(BUTTON_TYPE.DRAGON_SHARD_BUY));
+        }
+    }
+}
