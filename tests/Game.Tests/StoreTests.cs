@@ -151,6 +151,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUpdateOfThePromotionsRefreshesTheShownStore()
+        {
+            DataTable table = DataManager.GetTable("svr_iap_promote");
+            JSONObject saved = table.m_data;
+            JSONObject more_gems = new JSONObject(saved.ToString());
+            more_gems["promote"][0].SetField("get_gems", new JSONObject(2000));
+            try
+            {
+                m_game.Run("send Iap:action_open {}");
+                Transform gems_icon = Find("Iap", "iap_list_panel/iap_list_root/[101][7][3000000000][theme_1600gems]defaultdefaultiphone_theme_item/gems_icon");
+                Assert.Equal(1600, gems_icon.GetComponent<GemTextureUtil>().m_gem_num);
+                DataManager.SetTable("svr_iap_promote", more_gems, null, null);   // data:action_svr_iap_promote_update
+                EngineLoop.RunUntilIdle();
+                Assert.Equal(2000, gems_icon.GetComponent<GemTextureUtil>().m_gem_num);
+            }
+            finally
+            {
+                DataManager.SetTable("svr_iap_promote", saved, null, null);
+                m_game.Run("send Iap:action_close {}");
+            }
+        }
+
+        [Fact]
         public void APromotionThatEndsWhileShownIsTakenAway()
         {
             DataTable table = DataManager.GetTable("svr_iap_promote");
