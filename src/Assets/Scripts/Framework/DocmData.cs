@@ -62,6 +62,26 @@ public class DocmData
         return string.Empty;
     }
 
+    public static System.Collections.Generic.List<DocmBaseData.SupportMail> GetSupportMailList()
+    {
+        if (s_data.InitBaseData("doc_support_mail"))
+            return s_data.doc_support_mail;
+        return new System.Collections.Generic.List<DocmBaseData.SupportMail>();
+    }
+
+    // the first (lowest id) row of doc_support_mail_body
+    public static bool TryFirstSupportMailBody(out DocmBaseData.SupportMailBody body)
+    {
+        body = new DocmBaseData.SupportMailBody();
+        if (!s_data.InitBaseData("doc_support_mail_body") || s_data.doc_support_mail_body.Count == 0)
+            return false;
+        int first_id = int.MaxValue;
+        foreach (int id in s_data.doc_support_mail_body.Keys)
+            first_id = System.Math.Min(first_id, id);
+        body = s_data.doc_support_mail_body[first_id];
+        return true;
+    }
+
     public static string GetErrorDesc(int err_code)
     {
         DocmBaseData.ErrInfo err_info;

@@ -20,4 +20,25 @@ public class GameBaseData
             return true;
         }
     }
+
+    // a lord level (game_lord_exp): the exp it needs, the force it gives, the skill points and
+    // rewards of reaching it
+    public struct LordExp : BaseData
+    {
+        public long m_exp;
+        public int m_force;
+        public int m_skill_point;
+        public JSONObject m_reward;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            m_exp = json["exp"].l;
+            m_force = json["force"].AsInt();
+            m_skill_point = json["skill_point"].AsInt();
+            m_reward = json["reward"];
+            return true;
+        }
+    }
 }

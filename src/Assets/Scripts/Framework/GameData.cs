@@ -12,6 +12,16 @@ public class GameData
         return table.m_data[id.ToString()].i;
     }
 
+    // a lord level's row of game_lord_exp {level: {"exp", "force", "skill_point", "reward"}}
+    public static bool TryGetLordExpById(int level, out GameBaseData.LordExp lord_exp)
+    {
+        lord_exp = new GameBaseData.LordExp();
+        DataTable table = DataManager.GetTable("game_lord_exp");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(level.ToString()))
+            return false;
+        return lord_exp.TryParse(table.m_data[level.ToString()]);
+    }
+
     public static Dictionary<int, GameBaseData.MoreInterface> GetMoreInterfaceDict()
     {
         Dictionary<int, GameBaseData.MoreInterface> dict;

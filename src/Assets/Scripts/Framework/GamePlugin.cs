@@ -50,5 +50,7 @@ public class GamePlugin
         Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
         Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
         Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
+        Register("HeroUpgrade", typeof(HeroUpgradeCtl), typeof(HeroUpgradeView));
+        Register("HeroSettingContact", typeof(HeroSettingContactCtl), typeof(HeroSettingContactView));
     }
 }

@@ -16,6 +16,40 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("uid") ? player["uid"].l : 0;
     }
 
+    public static string GetUserName()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("name") ? player["name"].str : string.Empty;
+    }
+
+    // the lord's level
+    public static int GetUserLevel()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("level") ? player["level"].i : 0;
+    }
+
+    // the server the player plays on
+    public static int GetServerId()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("server_id") ? player["server_id"].i : 0;
+    }
+
+    // the player's key level (svr_player "key_lv"), told to the support
+    public static int GetPlayerKeyLv()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("key_lv") ? player["key_lv"].i : 0;
+    }
+
+    // the lord's skill points not spent yet
+    public static int GetLordRemainPoint()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("skill_point") ? player["skill_point"].i : 0;
+    }
+
     public static string GetCityName()
     {
         JSONObject player = Player();

@@ -1,6 +1,13 @@
 // The requests about the player's hero (the dragon).
 public class HeroModel
 {
+    // the skill points given on reaching the level after level (game_lord_exp)
+    public static int GetNextLevelSkillPoint(int level)
+    {
+        GameBaseData.LordExp lord_exp;
+        return GameData.TryGetLordExpById(level + 1, out lord_exp) ? lord_exp.m_skill_point : 0;
+    }
+
     // is_buy 1: the rename item is bought with gem_cost gems; 0: the owned item_id is used
     public static MdNetParam RequestChangeHeroName(string name, int is_buy, int gem_cost, int item_id = 0)
     {

@@ -37,6 +37,33 @@ public class MailModel
         return detail_mail_list;
     }
 
+    // the support's mail address for the server: doc_support_mail [{"a0": sid, "a1": address}]
+    public static string GetSupportMailAddress(int sid)
+    {
+        List<DocmBaseData.SupportMail> mail_list = DocmData.GetSupportMailList();
+        for (int i = 0; i < mail_list.Count; i++)
+        {
+            if (mail_list[i].a0 == sid.ToString())
+                return mail_list[i].a1;
+        }
+        return string.Empty;
+    }
+
+    // the subject and the text a mail to the support starts with (doc_support_mail_body)
+    public static HelpItem GetSupportMailInfo()
+    {
+        HelpItem help_item = new HelpItem();
+        help_item.m_title = string.Empty;
+        help_item.m_content = string.Empty;
+        DocmBaseData.SupportMailBody body;
+        if (DocmData.TryFirstSupportMailBody(out body))
+        {
+            help_item.m_title = body.title;
+            help_item.m_content = body.content;
+        }
+        return help_item;
+    }
+
     public static MailBrief ParseMailBrief(MailDetail detail)
     {
         MailBrief brief = new MailBrief();

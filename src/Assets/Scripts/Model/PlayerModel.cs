@@ -1,6 +1,9 @@
 // The player, from the server's svr_ tables.
 public class PlayerModel
 {
+    // the level-up window (HeroUpgrade) is shown
+    public static bool UpgradeShowing = false;
+
     public static PlayerDetail GetSelfPlayerDetail()
     {
         PlayerDetail detail = new PlayerDetail();
@@ -34,6 +37,44 @@ public class PlayerModel
         info.m_can_collect = card["can_collect"].i == 1 && info.m_end_time > TimerManager.GameTime();
         info.m_reward_list = DataUtil.ParseRewardList(card["reward"]);
         return info;
+    }
+
+    // the rewards of reaching the next lord level (game_lord_exp); empty when there are none
+    public static System.Collections.Generic.List<Reward> GetLevelUpReward()
+    {
+        GameBaseData.LordExp next_level;
+        if (!GameData.TryGetLordExpById(UserData.GetUserLevel() + 1, out next_level))
+            return new System.Collections.Generic.List<Reward>();
+        return DataUtil.ParseRewardList(next_level.m_reward);
+    }
+
+    // the player's exp (svr_player "exp") reaches the next lord level
+    public static bool CanLevelUp()
+    {
+        return HasExpForLevel(UserData.GetUserLevel() + 1);
+    }
+
+    // the exp reaches the level after the next one too
+    public static bool CanLevelUpMoreTimes()
+    {
+        return HasExpForLevel(UserData.GetUserLevel() + 2);
+    }
+
+    private static bool HasExpForLevel(int level)
+    {
+        GameBaseData.LordExp lord_exp;
+        if (!GameData.TryGetLordExpById(level, out lord_exp))
+            return false;
+        DataTable table = DataManager.GetTable("svr_player");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("exp"))
+            return false;
+        return table.m_data["exp"].l >= lord_exp.m_exp;
+    }
+
+    // takes the next level's rewards: the server raises the level
+    public static MdNetParam RequestCollectLevelUpReward()
+    {
+        return new MdNetParam(Const.s_server_url, "collect_level_up_reward");
     }
 
     public static MdNetParam RequestCollectIapCard()

@@ -82,7 +82,7 @@ public class HeroSettingContactCtl : WindowBaseCtl
     public IEnumerator action_iap_btn(Hashtable map)
     {
         Hashtable hash_table = new Hashtable();
-        hash_table.Add("src_type", HELP_INFO_TYPE.S_HELP_INFO_PAYMENT_IAP);
+        hash_table.Add("src_type", HELP_INFO_SRC_TYPE.IAP_SUPPORT);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hash_table);
         yield break;
     }

@@ -19,6 +19,9 @@ public class LoginCtl : WindowBaseCtl
         "game_basic_factor",
         "game_server",
         "doc_rewards",
+        "game_lord_exp",
+        "doc_support_mail",
+        "doc_support_mail_body",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
