@@ -22,6 +22,13 @@ public class LoginCtl : WindowBaseCtl
         "game_lord_exp",
         "doc_support_mail",
         "doc_support_mail_body",
+        "game_building",
+        "game_building_area",
+        "game_research",
+        "game_research_tree",
+        "doc_research",
+        "doc_research_tree",
+        "doc_rewards",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
