@@ -52,5 +52,7 @@ public class GamePlugin
         Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
         Register("HeroUpgrade", typeof(HeroUpgradeCtl), typeof(HeroUpgradeView));
         Register("HeroSettingContact", typeof(HeroSettingContactCtl), typeof(HeroSettingContactView));
+        Register("Iap", typeof(IapCtl), typeof(IapView));
+        Register("Cloud", typeof(CloudCtl), typeof(CloudView));
     }
 }

@@ -28,6 +28,8 @@ public class LoginCtl : WindowBaseCtl
         "game_research_tree",
         "doc_research",
         "doc_research_tree",
+        "game_iap",
+        "game_asset",
         "doc_rewards",
     };
 
