@@ -17,6 +17,13 @@ namespace Game.Tests
             return Host.GameHost.Server.Requests.FindAll(r => r.Contains(text)).Count;
         }
 
+        // the last request of the command, "" when none was sent
+        private static string Last(string command)
+        {
+            List<string> requests = Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command + "&"));
+            return requests.Count == 0 ? string.Empty : requests[requests.Count - 1];
+        }
+
         // sets one field of a player table until the next answer of the server brings it back
         private static void SetField(string table_name, string field, string json_value)
         {
@@ -181,6 +188,133 @@ namespace Game.Tests
             Assert.Equal(120, coord.m_x);
             Assert.Equal(245, coord.m_y);
             Assert.Equal(7, CityModel.CoordToId(new Coord(7, 0)));
+        }
+        // ---- DragonSuicidePotionList ----
+
+        [Fact]
+        public void AnOwnedPotionIsUsedAfterItsConfirmation()
+        {
+            m_game.Run("send DragonSuicidePotionList:action_open {}");
+            string shown = m_game.Run("show DragonSuicidePotionList");
+            Assert.Contains("item_name \"Draught of Ashes\"", shown);
+            Assert.Contains("need_lb \"300\"", shown);   // the potion not owned
+
+            int before = Count("command=dragon_suicide&");
+            m_game.Run("click DragonSuicidePotionList [1101]potion_list_item/have_item_status/btn_root/use_item_btn");
+            Assert.Contains("content_lb \"Your dragon drinks the draught and comes home. Go on?\"", m_game.Run("show Error"));
+            Assert.Equal(before, Count("command=dragon_suicide&"));
+
+            m_game.Run("click Error right_btn");
+            Assert.Contains("key0=1101&key1=0", Last("dragon_suicide"));
+            Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+        }
+
+        [Fact]
+        public void APotionNotOwnedIsBoughtForItsPriceAndAWarning()
+        {
+            m_game.Run("send DragonSuicidePotionList:action_open {}");
+            m_game.Run("click DragonSuicidePotionList [1102]potion_list_item/buy_item_status/btn_root/buy_use_item_btn");
+            Assert.Contains("content_lb \"Your dragon will die and come home. Go on?\"", m_game.Run("show Error"));
+            m_game.Run("click Error right_btn");
+            Assert.Contains("key0=1102&key1=300", Last("dragon_suicide"));
+            Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+        }
+
+        [Fact]
+        public void ARefusedPotionShowsTheErrorAndClosesTheList()
+        {
+            List<Hashtable> refreshed = new List<Hashtable>();
+            Callback<Hashtable> on_refresh = h => refreshed.Add(h);
+            MsgManager.AddListener("Hero:action_refresh_hero_status", on_refresh);
+            try
+            {
+                m_game.Run("send DragonSuicidePotionList:action_open {}");
+                m_game.Run("click DragonSuicidePotionList [1101]potion_list_item/have_item_status/btn_root/use_item_btn");
+                Host.GameHost.Server.SetNextError(20001);
+                m_game.Run("click Error right_btn");
+                Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
+                Assert.Empty(refreshed);
+                Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+                m_game.Run("click Error ok_btn");
+
+                m_game.Run("send DragonSuicidePotionList:action_open {}");
+                m_game.Run("click DragonSuicidePotionList [1101]potion_list_item/have_item_status/btn_root/use_item_btn");
+                m_game.Run("click Error right_btn");
+                Assert.Single(refreshed);
+            }
+            finally
+            {
+                MsgManager.RemoveListener("Hero:action_refresh_hero_status", on_refresh);
+            }
+        }
+
+        // ---- DragonShardBuy ----
+
+        [Fact]
+        public void DragonShardBuyListsTheShardItemsAndUsesOne()
+        {
+            m_game.Run("send DragonShardBuy:action_open {}");
+            string shown = m_game.Run("show DragonShardBuy");
+            Assert.Contains("owner_desc \"Shards: 120\"", shown);
+            Assert.Contains("[1201]dragonshard_list_item", shown);
+            Assert.Contains("item_own_desc \"Own: 2\"", shown);
+            Assert.Contains("need_lb \"50\"", shown);
+
+            List<Hashtable> resets = new List<Hashtable>();
+            Callback<Hashtable> on_reset = h => resets.Add(h);
+            MsgManager.AddListener("DragonShardBuy:action_reset_btn", on_reset);
+            m_game.Run("click DragonShardBuy [1201]dragonshard_list_item/have_item_status/use_btn");
+            MsgManager.RemoveListener("DragonShardBuy:action_reset_btn", on_reset);
+            Assert.Contains("key0=1201&key1=0", Last("use_item"));
+            Assert.Single(resets);
+            Assert.Equal(BUTTON_TYPE.DRAGON_SHARD_BUY, ((SeqType)resets[0]["type"]).m_type);
+            Assert.False(NetParamCtlModel.IsWaitingForReq(BUTTON_TYPE.DRAGON_SHARD_BUY));
+            Assert.True(WindowManager.GetAtive("DragonShardBuy"));
+            m_game.Run("click DragonShardBuy close_btn");
+            Assert.False(WindowManager.GetAtive("DragonShardBuy"));
+        }
+
+        [Fact]
+        public void AShardItemNotOwnedIsBoughtAtOnceBelowTheReminderElseAfterAConfirmation()
+        {
+            m_game.Run("send DragonShardBuy:action_open {}");
+            m_game.Run("click DragonShardBuy [1202]dragonshard_list_item/buy_item_status/buy_use_btn");
+            Assert.Contains("key0=1202&key1=50", Last("use_item"));
+
+            JSONObject saved = Save("game_item");
+            try
+            {
+                JSONObject items = Save("game_item");
+                items["1202"].SetField("price", new JSONObject("100"));   // the reminder: 100 gems
+                DataManager.SetTable("game_item", items, null, null);
+                int before = Count("command=use_item&");
+                m_game.Run("click DragonShardBuy [1202]dragonshard_list_item/buy_item_status/buy_use_btn");
+                Assert.Equal(before, Count("command=use_item&"));
+                Assert.Contains("content_lb \"Spend gems on this?\"", m_game.Run("show PromptInfo"));
+                m_game.Run("click PromptInfo right_btn");
+                Assert.Contains("key0=1202&key1=100", Last("use_item"));
+            }
+            finally
+            {
+                Restore("game_item", saved);
+                m_game.Run("send DragonShardBuy:action_close {}");
+            }
+        }
+
+        [Fact]
+        public void ARefusedShardUseKeepsTheListAsItWas()
+        {
+            m_game.Run("send DragonShardBuy:action_open {}");
+            List<Hashtable> opened = new List<Hashtable>();
+            Callback<Hashtable> on_open = h => opened.Add(h);
+            MsgManager.AddListener("DragonShardBuy:action_open", on_open);
+            Host.GameHost.Server.SetNextError(20001);
+            m_game.Run("click DragonShardBuy [1201]dragonshard_list_item/have_item_status/use_btn");
+            MsgManager.RemoveListener("DragonShardBuy:action_open", on_open);
+            Assert.Empty(opened);
+            Assert.False(NetParamCtlModel.IsWaitingForReq(BUTTON_TYPE.DRAGON_SHARD_BUY));
+            m_game.Run("click Error ok_btn");
+            m_game.Run("send DragonShardBuy:action_close {}");
         }
     }
 }

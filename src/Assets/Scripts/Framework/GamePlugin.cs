@@ -54,6 +54,8 @@ public class GamePlugin
         Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
         Register("HeroUpgrade", typeof(HeroUpgradeCtl), typeof(HeroUpgradeView));
         Register("HeroSettingContact", typeof(HeroSettingContactCtl), typeof(HeroSettingContactView));
+        Register("DragonShardBuy", typeof(DragonShardBuyCtl), typeof(DragonShardBuyView));
+        Register("DragonSuicidePotionList", typeof(DragonSuicidePotionListCtl), typeof(DragonSuicidePotionListView));
         Register("Iap", typeof(IapCtl), typeof(IapView));
         Register("Cloud", typeof(CloudCtl), typeof(CloudView));
     }

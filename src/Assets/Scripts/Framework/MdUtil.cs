@@ -26,6 +26,12 @@ public class MdUtil
         MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), param);
     }
 
+    // asks to confirm a spending with the dialog's own title and buttons
+    public static void ConsumeRemind(string callback, string content, Hashtable callback_param)
+    {
+        ConsumeRemind(callback, content, callback_param, string.Empty, string.Empty, string.Empty);
+    }
+
     // goes to the world map; with need_jump, at the coordinate (x, y)
     public static void SwitchToWorldMap(int x, int y, bool need_jump, bool is_kindom, bool is_force)
     {

@@ -17,6 +17,25 @@ public class DragonModel
         return brief;
     }
 
+    // the dragon shards the player holds: svr_dragon's "shard"
+    public static long GetSelfDragonShard()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("shard"))
+            return 0;
+        return table.m_data["shard"].l;
+    }
+
+    // the captured dragon takes a potion to die and come home; gems: the potion's price when it is
+    // bought for this, else 0
+    public static MdNetParam RequestDragonSuicide(int item_id, int gems)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "dragon_suicide");
+        mdnp.AddParam("key0", item_id);
+        mdnp.AddParam("key1", gems);
+        return mdnp;
+    }
+
     public static int GetSelfDragonLevel()
     {
         return GetSelfDragonBrief().m_level;

@@ -54,6 +54,25 @@ public class ItemModel
         return item;
     }
 
+    // an item whose use the player confirms first: game_item's "confirm" is the label asking it
+    public static bool NeedConfirm(int id, ref string notice_str)
+    {
+        JSONObject game_item = GetGameItem(id);
+        if (game_item == null || !game_item.HasField("confirm"))
+            return false;
+        notice_str = DocmData.GetLabel(game_item["confirm"].i);
+        return true;
+    }
+
+    // uses an item; gems: its price when it is bought for the use, else 0
+    public static MdNetParam RequestUseItem(int id, int gems)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "use_item");
+        mdnp.AddParam("key0", id);
+        mdnp.AddParam("key1", gems);
+        return mdnp;
+    }
+
     // the items that do this (game_item's "function"), in id order: those the player owns, and
     // the others too when show_all; only those on sale (with a price) when only_on_sale
     public static List<Item> GetItemsByFunction(int function, bool show_all, bool only_on_sale)

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,18 @@ public class NetParamCtlModel
     public static bool IsWaitingForReq(BUTTON_TYPE type)
     {
         return s_wait_list.Exists(seq => seq.m_type == type);
+    }
+
+    // sends a request from a guided button: it waits (IsWaitingForReq) until the answer, then
+    // its window hears "action_reset_btn" {"type": seq}
+    public static IEnumerator SyncRequest(SeqType seq, MdNetParam mdnp)
+    {
+        s_wait_list.Add(seq);
+        yield return NetProtocol.SyncRequest(mdnp);
+        s_wait_list.Remove(seq);
+        Hashtable param = new Hashtable();
+        param.Add("type", seq);
+        MsgManager.Broadcast(MsgHelper.Action(seq.m_window_name, "action_reset_btn"), param);
     }
 
     // destroys and forgets the waiting animation of a button type (all of them for NONE)
