@@ -43,6 +43,18 @@ public class DocmData
         return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
     }
 
+    public static bool TryDragonSkillById(int id, out DocmBaseData.DragonSkill skill)
+    {
+        skill = new DocmBaseData.DragonSkill();
+        return s_data.InitBaseData("doc_dragon_skill") && s_data.doc_dragon_skill.TryGetValue(id, out skill);
+    }
+
+    public static bool TryDragonMonsterSkillById(int id, out DocmBaseData.DragonMonsterSkill skill)
+    {
+        skill = new DocmBaseData.DragonMonsterSkill();
+        return s_data.InitBaseData("doc_dragon_monster_skill") && s_data.doc_dragon_monster_skill.TryGetValue(id, out skill);
+    }
+
     // a reward's name: doc_rewards {"type_id": name}
     public static string GetRewardName(int type, int id)
     {

@@ -20,4 +20,18 @@ public class GameBaseData
             return true;
         }
     }
+
+    // a dragon (or monster) skill shown at a place of the skill page: {"skill_id": id}
+    public struct ShowSkill : BaseData
+    {
+        public int m_skill_id;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            m_skill_id = json["skill_id"].AsInt();
+            return true;
+        }
+    }
 }

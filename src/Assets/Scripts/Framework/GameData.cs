@@ -11,4 +11,25 @@ public class GameData
             dict = new Dictionary<int, GameBaseData.MoreInterface>();
         return dict;
     }
+
+    // the dragon skills by the place they are shown at (0, 1, ...): game_dragon_show_skill
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillDict()
+    {
+        return GetShowSkillDict("game_dragon_show_skill");
+    }
+
+    // the monster skills by the place they are shown at: game_dragon_show_skill_monster
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillMonsterDict()
+    {
+        return GetShowSkillDict("game_dragon_show_skill_monster");
+    }
+
+    private static Dictionary<int, GameBaseData.ShowSkill> GetShowSkillDict(string module)
+    {
+        Dictionary<int, GameBaseData.ShowSkill> dict;
+        DataTable table = DataManager.GetTable(module);
+        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
+            dict = new Dictionary<int, GameBaseData.ShowSkill>();
+        return dict;
+    }
 }

@@ -44,6 +44,65 @@ public class UserData
         return table == null ? null : table.m_data;
     }
 
+    // the dragon's combat plans, svr_dragon_plan: {plan_id: {"name", "equip": {pos: svr_equip_id},
+    // "dragon_skill": {skill_id: point}, "monster_skill": {...}, "dragon_point", "monster_point"}}
+    public static JSONObject GetDragonPlanJson(int plan_id)
+    {
+        DataTable table = DataManager.GetTable("svr_dragon_plan");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return null;
+        return table.m_data[plan_id.ToString()];
+    }
+
+    private static JSONObject GetPlanField(int plan_id, string field)
+    {
+        JSONObject plan_info = GetDragonPlanJson(plan_id);
+        return JSONObject.IsValid(plan_info) ? plan_info[field] : null;
+    }
+
+    // the plan's dragon skills: {skill_id: point}
+    public static JSONObject GetHeroPlanSkillJson(int plan_id)
+    {
+        return GetPlanField(plan_id, "dragon_skill");
+    }
+
+    // the plan's monster skills: {skill_id: point}
+    public static JSONObject GetHeroPlanMonsterSkillJson(int plan_id)
+    {
+        return GetPlanField(plan_id, "monster_skill");
+    }
+
+    private static int GetSkillPoint(JSONObject skill_json, int skill_id)
+    {
+        if (!JSONObject.IsValid(skill_json) || !skill_json.HasField(skill_id.ToString()))
+            return 0;
+        return skill_json[skill_id.ToString()].i;
+    }
+
+    public static int GetDragonSkillPointByPlanId(int plan_id, int skill_id)
+    {
+        return GetSkillPoint(GetHeroPlanSkillJson(plan_id), skill_id);
+    }
+
+    public static int GetMonsterSkillPointByPlanId(int plan_id, int skill_id)
+    {
+        return GetSkillPoint(GetHeroPlanMonsterSkillJson(plan_id), skill_id);
+    }
+
+    // the plan's dragon skill points not spent yet
+    public static int GetPlanDragonRemainPoint(int plan_id)
+    {
+        JSONObject point = GetPlanField(plan_id, "dragon_point");
+        return point == null ? 0 : point.i;
+    }
+
+    // the plan's monster skill points not spent yet
+    public static int GetPlanMonsterRemainPoint(int plan_id)
+    {
+        JSONObject point = GetPlanField(plan_id, "monster_point");
+        return point == null ? 0 : point.i;
+    }
+
     // -1: choose again at the next login
     public static void SwitchServer(int server_id)
     {

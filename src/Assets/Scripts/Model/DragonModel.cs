@@ -16,4 +16,36 @@ public class DragonModel
         }
         return brief;
     }
+
+    private static JSONObject GetSelfDragonJson()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        return table == null ? null : table.m_data;
+    }
+
+    // the combat plan the dragon uses; 0: none
+    public static int GetDragonPlanId()
+    {
+        JSONObject dragon = GetSelfDragonJson();
+        if (!JSONObject.IsValid(dragon) || !dragon.HasField("plan_id"))
+            return 0;
+        return dragon["plan_id"].i;
+    }
+
+    // the dragon can be dressed and planned unless it is dead, escorted or held (HERO_STATUS 2-5)
+    public static bool CanOperateDragon()
+    {
+        JSONObject dragon = GetSelfDragonJson();
+        int status = JSONObject.IsValid(dragon) && dragon.HasField("status") ? dragon["status"].i : (int)HERO_STATUS.NORMAL;
+        switch (status)
+        {
+            case (int)HERO_STATUS.DEAD:
+            case (int)HERO_STATUS.BEING_ESCORT:
+            case (int)HERO_STATUS.WAIT_KILL:
+            case (int)HERO_STATUS.WAIT_RELEASE:
+                return false;
+            default:
+                return true;
+        }
+    }
 }

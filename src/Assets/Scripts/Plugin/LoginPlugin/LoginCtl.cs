@@ -14,9 +14,15 @@ public class LoginCtl : WindowBaseCtl
         "doc_more",
         "doc_help",
         "doc_building",
+        "doc_dragon_skill",
+        "doc_dragon_monster_skill",
         "game_item",
         "game_more_interface",
         "game_basic_factor",
+        "game_dragon_skill",
+        "game_dragon_skill_monster",
+        "game_dragon_show_skill",
+        "game_dragon_show_skill_monster",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
