@@ -36,6 +36,57 @@ public class DataUtil
         return GetIconName((int)type, id);
     }
 
+    // a buff's value as shown: display type 1 is in hundredths
+    public static float GetBuffRewardRealVal(int display_type, int value)
+    {
+        if (display_type == 1)
+            return value / 100f;
+        return value;
+    }
+
+    // the needs of the point after cur_point (require[cur_point + level_offset]), each with what
+    // the plan has; m_check_result counts the needs not met
+    public static CheckRequirement ParseRequireList(List<GameBaseData.PointRequire> require, int cur_point, int level_offset, int plan_id)
+    {
+        CheckRequirement check = new CheckRequirement(0);
+        int idx = cur_point + level_offset;
+        if (require == null || idx < 0 || idx >= require.Count)
+            return check;
+        List<List<int>> need_list = require[idx].list;
+        for (int i = 0; i < need_list.Count; i++)
+        {
+            Requirement need = new Requirement(false);
+            need.m_type = need_list[i][0];
+            need.m_id = need_list[i][1];
+            need.m_require = need_list[i][2];
+            if (need.m_type == (int)REQUIRE_TYPE.DRAGON_SKILL)
+            {
+                need.m_own = UserData.GetDragonSkillPointByPlanId(plan_id, need.m_id);
+                DocmBaseData.DragonSkill skill_docm;
+                if (DocmData.TryDragonSkillById(need.m_id, out skill_docm))
+                    need.m_name = skill_docm.name;
+            }
+            else if (need.m_type == (int)REQUIRE_TYPE.MONSTER_SKILL)
+            {
+                need.m_own = UserData.GetMonsterSkillPointByPlanId(plan_id, need.m_id);
+                DocmBaseData.DragonMonsterSkill skill_docm;
+                if (DocmData.TryDragonMonsterSkillById(need.m_id, out skill_docm))
+                    need.m_name = skill_docm.name;
+            }
+            need.m_meeted = need.m_own >= need.m_require;
+            if (!need.m_meeted)
+                check.m_check_result++;
+            check.m_require_list.Add(need);
+        }
+        return check;
+    }
+
+    // whether the plan meets every need of the point after cur_point
+    public static bool IsPlanRequireMeeted(List<GameBaseData.PointRequire> require, int cur_point, int level_offset, int plan_id)
+    {
+        return ParseRequireList(require, cur_point, level_offset, plan_id).m_check_result == 0;
+    }
+
     // lays a button's inner info (icon, label, ...) out in a row centred on the button,
     // each part as wide as its widget
     public static void SetBtnInnerInfo(Transform info)

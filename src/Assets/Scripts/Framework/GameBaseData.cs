@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 // The static number data's rows (game_ tables).
 public class GameBaseData
 {
@@ -31,6 +33,29 @@ public class GameBaseData
             if (json == null || !json.IsTable())
                 return false;
             m_skill_id = json["skill_id"].AsInt();
+            return true;
+        }
+    }
+
+    // the needs to reach one point of a skill: [[type (REQUIRE_TYPE), id, value], ...]
+    public struct PointRequire : BaseData
+    {
+        public List<List<int>> list;
+
+        public bool TryParse(JSONObject json)
+        {
+            list = new List<List<int>>();
+            if (json == null || json.type != JSONObject.Type.ARRAY)
+                return false;
+            for (int i = 0; i < json.list_count; i++)
+            {
+                List<int> need = new List<int>();
+                for (int j = 0; j < json[i].list_count; j++)
+                    need.Add(json[i][j].AsInt());
+                if (need.Count < 3)
+                    return false;
+                list.Add(need);
+            }
             return true;
         }
     }
