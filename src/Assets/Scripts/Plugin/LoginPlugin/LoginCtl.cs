@@ -23,6 +23,7 @@ public class LoginCtl : WindowBaseCtl
         "game_dragon_skill_monster",
         "game_dragon_show_skill",
         "game_dragon_show_skill_monster",
+        "game_server",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
