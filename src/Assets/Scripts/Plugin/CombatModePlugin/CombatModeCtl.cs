@@ -153,7 +153,7 @@ public class CombatModeCtl : WindowBaseCtl
     public IEnumerator action_help_btn(Hashtable hash_param)
     {
         Hashtable hash_table = new Hashtable();
-        hash_table.Add("src_type", (int)HELP_INFO.COMBATMODE);
+        hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.COMBAT_MODE);
 
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hash_table);
 

@@ -77,7 +77,7 @@ public class CombatModeView : WindowBaseView
 
     void SetModeDetailScrollView()
     {
-        int max_brief_num = GameData.GetBasicFactor((int)DRAGON_PLAN_FIELD.MAX_SAVE_NUM);
+        int max_brief_num = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.HERO_PLAN_MAX_NUM);
 
         m_mode_slot_item.Instantiate(m_hero_plan_detail.m_plan_brief_list.Count, ref m_mode_slot_tran_list);
 
@@ -151,7 +151,7 @@ public class CombatModeView : WindowBaseView
                 ut["lock_status"].active = false;
 
                 ut["equipment_status"]["item_icon"].icon = equip_info.m_baisc.m_icon_name;
-                ut["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIP_QUALITY, svr_equip.m_level);
+                ut["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, svr_equip.m_level);
 
                 for (int i = 0, imax = Mathf.Min(svr_equip.m_crystal_list.Count, 4); i < imax; i++)
                 {

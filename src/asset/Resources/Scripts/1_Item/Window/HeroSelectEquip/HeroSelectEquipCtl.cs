@@ -256,7 +256,7 @@ public class HeroSelectEquipCtl : WindowBaseCtl
     public IEnumerator action_soul_help_info_btn(Hashtable hash_param)
     {
         Hashtable param = new Hashtable();
-        param.Add("src_type", (int)EnumHelpInfoSrcType.EQUIP_SPIRIT);
+        param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_SOUL);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), param);
         yield break;
     }
