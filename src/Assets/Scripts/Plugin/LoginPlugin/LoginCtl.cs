@@ -24,6 +24,13 @@ public class LoginCtl : WindowBaseCtl
         "game_dragon_show_skill",
         "game_dragon_show_skill_monster",
         "game_server",
+        "game_building",
+        "game_building_area",
+        "game_research",
+        "game_research_tree",
+        "doc_research",
+        "doc_research_tree",
+        "doc_rewards",
     };
 
     public override IEnumerator action_open(Hashtable hash_param)
