@@ -382,7 +382,7 @@ public class CombatModeModel
             }
             else
             {
-                equip.m_svr_equip = new DragonSvrEquipment();
+                equip.m_svr_equip = new HeroSvrEquipment();
                 equip.m_svr_equip.m_svr_equip_id = -1;
                 equip.m_svr_equip.m_buff_list = new List<EquipBuffBrief>();
                 equip.m_svr_equip.m_mystery_buff_list = new List<EquipBuffBrief>();

@@ -87,6 +87,38 @@ public class DataUtil
         return ParseRequireList(require, cur_point, level_offset, plan_id).m_check_result == 0;
     }
 
+    // the buffs a skill gives at a point (level: 0 for the first point), with their texts
+    public static List<BuffReward> ParseBuffRewardListByLevel(List<GameBaseData.BuffDict> buff_dict_list, int level)
+    {
+        List<BuffReward> buff_list = new List<BuffReward>();
+        if (buff_dict_list == null || level < 0 || level >= buff_dict_list.Count || buff_dict_list[level].dict == null)
+            return buff_list;
+        foreach (KeyValuePair<int, GameBaseData.Buff> kv in buff_dict_list[level].dict)
+        {
+            BuffReward reward = BuffInfoModel.GetBuffRewardInfo(kv.Key, kv.Value.list[1]);
+            reward.m_type = kv.Value.list[3];
+            buff_list.Add(reward);
+        }
+        return buff_list;
+    }
+
+    // what the next point adds: each buff of next_point less its value at cur_point (points
+    // from 1; 0 has no buff)
+    public static List<BuffReward> ParseBuffRewardMinus(List<GameBaseData.BuffDict> buff_dict_list, int cur_point, int next_point)
+    {
+        List<BuffReward> next_list = ParseBuffRewardListByLevel(buff_dict_list, next_point - 1);
+        List<BuffReward> cur_list = ParseBuffRewardListByLevel(buff_dict_list, cur_point - 1);
+        for (int i = 0; i < next_list.Count; i++)
+        {
+            BuffReward reward = next_list[i];
+            BuffReward cur = cur_list.Find(r => r.m_id == reward.m_id);
+            if (cur.m_id == reward.m_id)
+                reward.m_val -= cur.m_val;
+            next_list[i] = reward;
+        }
+        return next_list;
+    }
+
     // lays a button's inner info (icon, label, ...) out in a row centred on the button,
     // each part as wide as its widget
     public static void SetBtnInnerInfo(Transform info)

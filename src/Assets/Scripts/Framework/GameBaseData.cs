@@ -187,12 +187,13 @@ public class GameBaseData
         }
     }
 
-    // a buff (game_buff_info): the equipment attribute it belongs to and its display type (1: in
-    // hundredths)
+    // a buff (game_buff_info): the equipment attribute it belongs to, its display type (1: in
+    // hundredths) and its place in buff lists
     public struct BuffInfo : BaseData
     {
         public int equip_attr;
         public int display;
+        public int order;
 
         public bool TryParse(JSONObject json)
         {
@@ -200,7 +201,53 @@ public class GameBaseData
                 return false;
             equip_attr = json["equip_attr"].AsInt();
             display = json["display"].AsInt();
+            order = json.HasField("order") ? json["order"].AsInt() : 0;
             return true;
+        }
+    }
+
+    // a dragon (or monster) skill (game_dragon_skill, game_dragon_skill_monster): its top point,
+    // what each point needs and the buffs each point gives
+    public struct Skill : BaseData
+    {
+        public SkillLevel m_level;
+        public List<PointRequire> m_require;
+        public SkillBuffReward m_buff_reward;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            m_level = new SkillLevel();
+            m_buff_reward = new SkillBuffReward();
+            return m_level.TryParse(json["level"])
+                && BaseDataUtil.TryParse(json["require"], out m_require)
+                && m_buff_reward.TryParse(json["buff_reward"]);
+        }
+    }
+
+    // a skill's levels: {"level_limit": its top point}
+    public struct SkillLevel : BaseData
+    {
+        public int m_level_limit;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            m_level_limit = json["level_limit"].AsInt();
+            return true;
+        }
+    }
+
+    // a skill's buffs, a BuffDict a point: [{buff_id: [_, value, _, display type]}, ...]
+    public struct SkillBuffReward : BaseData
+    {
+        public List<BuffDict> m_buff_dict_list;
+
+        public bool TryParse(JSONObject json)
+        {
+            return BaseDataUtil.TryParse(json, out m_buff_dict_list);
         }
     }
 }

@@ -24,23 +24,15 @@ public class GameData
     // the dragon skills by the place they are shown at (0, 1, ...): game_dragon_show_skill
     public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillDict()
     {
-        return GetShowSkillDict("game_dragon_show_skill");
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill");
     }
 
     // the monster skills by the place they are shown at: game_dragon_show_skill_monster
     public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillMonsterDict()
     {
-        return GetShowSkillDict("game_dragon_show_skill_monster");
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill_monster");
     }
 
-    private static Dictionary<int, GameBaseData.ShowSkill> GetShowSkillDict(string module)
-    {
-        Dictionary<int, GameBaseData.ShowSkill> dict;
-        DataTable table = DataManager.GetTable(module);
-        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
-            dict = new Dictionary<int, GameBaseData.ShowSkill>();
-        return dict;
-    }
     private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
     {
         Dictionary<int, T> dict;
@@ -78,5 +70,27 @@ public class GameData
     public static Dictionary<int, GameBaseData.BuffInfo> GetBuffInfoDict()
     {
         return GetDict<GameBaseData.BuffInfo>("game_buff_info");
+    }
+
+    // the dragon skills (game_dragon_skill), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill");
+    }
+
+    public static bool TryGetDragonSkillById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillDict().TryGetValue(id, out skill);
+    }
+
+    // the monster skills (game_dragon_skill_monster), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillMonsterDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill_monster");
+    }
+
+    public static bool TryGetDragonSkillMonsterById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillMonsterDict().TryGetValue(id, out skill);
     }
 }

@@ -48,5 +48,9 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("CombatMode", typeof(CombatModeCtl), typeof(CombatModeView));
+        Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
+        Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
+        Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
     }
 }

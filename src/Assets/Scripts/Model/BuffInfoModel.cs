@@ -44,4 +44,30 @@ public class BuffInfoModel
     {
         return DocmData.GetBuffName(buff_id);
     }
+
+    // a buff of this value with its name, display type and order (game_buff_info)
+    public static BuffReward GetBuffRewardInfo(int buff_id, long value)
+    {
+        BuffReward reward = new BuffReward();
+        reward.m_id = buff_id;
+        reward.m_val = value;
+        reward.m_name = GetBuffName(buff_id);
+        GameBaseData.BuffInfo info;
+        if (GameData.GetBuffInfoDict().TryGetValue(buff_id, out info))
+        {
+            reward.m_type = info.display;
+            reward.m_display_order = info.order;
+        }
+        return reward;
+    }
+
+    // the title buffs of a display category are listed under: its equipment attribute's name
+    // (doc_buff_equip_func)
+    public static string GetBuffTitleNameByDisplayCategory(int display_category)
+    {
+        DocmBaseData.BuffEquipFunc func;
+        if (DocmData.GetBuffEquipFuncDict().TryGetValue(display_category, out func))
+            return func.name;
+        return string.Empty;
+    }
 }

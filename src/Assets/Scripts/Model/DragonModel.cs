@@ -62,4 +62,10 @@ public class DragonModel
             return (int)HERO_STATUS.NORMAL;
         return table.m_data["status"].i;
     }
+
+    // a piece of equipment the dragon (or a plan of it) wears, from its svr_equip data
+    public static HeroSvrEquipment ParseDragonSvrEquipment(JSONObject json, long svr_equip_id)
+    {
+        return EquipmentModel.ParseSvrEquipment(json, svr_equip_id);
+    }
 }

@@ -305,4 +305,166 @@ public class EquipmentModel
         mdnp.AddParam("key2", num);
         return mdnp;
     }
+
+    // the slots of the dragon: the last (the second widget) opens at the dragon level of the basic
+    // factor EQUIPMENT_UNLOCK_LEVEL_WIDGET2; pos_idx counts from 0
+    private const int WIDGET2_POS_IDX = 6;
+
+    public static bool IsEquipPosUnlock(int pos_idx)
+    {
+        if (pos_idx != WIDGET2_POS_IDX)
+            return true;
+        return DragonModel.GetSelfDragonLevel() >= GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.EQUIPMENT_UNLOCK_LEVEL_WIDGET2);
+    }
+
+    // the slot a piece of equipment takes in a combat plan (svr_dragon_plan's "equip" {pos: id});
+    // plan 0 is the dragon itself: the slot of what it wears; -1: none
+    private static int GetPlanEquipPos(HeroSvrEquipment svr_equip, int plan_id)
+    {
+        if (svr_equip.m_svr_equip_id == -1)
+            return -1;
+        if (plan_id == 0)
+            return svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR ? svr_equip.m_pos : -1;
+        JSONObject plan_info = UserData.GetDragonPlanJson(plan_id);
+        JSONObject equip_json = JSONObject.IsValid(plan_info) ? plan_info["equip"] : null;
+        if (!JSONObject.IsValid(equip_json))
+            return -1;
+        for (int i = 0; i < equip_json.keys.Count; i++)
+        {
+            int pos;
+            if (equip_json[equip_json.keys[i]].l == svr_equip.m_svr_equip_id && int.TryParse(equip_json.keys[i], out pos))
+                return pos;
+        }
+        return -1;
+    }
+
+    // a piece of the player's equipment with the slot it takes in the plan (m_plan_pos)
+    public static HeroSvrEquipment GetSvrPlanEquipment(long svr_equip_id, int plan_id)
+    {
+        HeroSvrEquipment svr_equip = GetSvrEquipment(svr_equip_id);
+        svr_equip.m_plan_pos = GetPlanEquipPos(svr_equip, plan_id);
+        return svr_equip;
+    }
+
+    // the player's equipment worn at pos, each with the slot it takes in the plan
+    public static List<HeroSvrEquipment> GetPlanEquipPackageList(int pos, int plan_id)
+    {
+        List<HeroSvrEquipment> svr_equip_list = GetEquipPackageList(pos);
+        for (int i = 0; i < svr_equip_list.Count; i++)
+        {
+            HeroSvrEquipment svr_equip = svr_equip_list[i];
+            svr_equip.m_plan_pos = GetPlanEquipPos(svr_equip, plan_id);
+            svr_equip_list[i] = svr_equip;
+        }
+        return svr_equip_list;
+    }
+
+    // what the plan wears in the slot pos; m_id and m_svr_equip_id -1 when nothing
+    public static HeroSvrEquipment GetDressPlanEquip(int pos, int plan_id)
+    {
+        List<HeroSvrEquipment> svr_equip_list = GetPlanEquipPackageList(pos, plan_id);
+        for (int i = 0; i < svr_equip_list.Count; i++)
+        {
+            if (svr_equip_list[i].m_plan_pos == pos)
+                return svr_equip_list[i];
+        }
+        HeroSvrEquipment none = ParseSvrEquipment(null, -1);
+        none.m_id = -1;
+        return none;
+    }
+
+    // whether there is equipment for the slot pos that the plan does not wear
+    public static bool HasMorePlanEquipByType(int pos, int plan_id)
+    {
+        List<HeroSvrEquipment> svr_equip_list = GetPlanEquipPackageList(pos, plan_id);
+        for (int i = 0; i < svr_equip_list.Count; i++)
+        {
+            if (svr_equip_list[i].m_plan_pos == -1)
+                return true;
+        }
+        return false;
+    }
+
+    // the buffs an equipment gives (its own and its mystery buffs), one a buff id, each under its
+    // equipment attribute's title (display category) in game_buff_info's order
+    private static List<EquipBuffBrief> GetEquipBuffList(HeroSvrEquipment svr_equip)
+    {
+        List<EquipBuffBrief> ebb_list = new List<EquipBuffBrief>();
+        List<EquipBuffBrief> all_list = new List<EquipBuffBrief>();
+        if (svr_equip.m_buff_list != null)
+            all_list.AddRange(svr_equip.m_buff_list);
+        if (svr_equip.m_mystery_buff_list != null)
+            all_list.AddRange(svr_equip.m_mystery_buff_list);
+        Dictionary<int, GameBaseData.BuffInfo> info_dict = GameData.GetBuffInfoDict();
+        for (int i = 0; i < all_list.Count; i++)
+        {
+            int idx = ebb_list.FindIndex(e => e.m_id == all_list[i].m_id);
+            if (idx >= 0)
+            {
+                EquipBuffBrief same = ebb_list[idx];
+                same.m_min_num += all_list[i].m_min_num;
+                same.m_max_num += all_list[i].m_max_num;
+                ebb_list[idx] = same;
+                continue;
+            }
+            EquipBuffBrief ebb = all_list[i];
+            ebb.m_display_category = ebb.m_buff_equip_attr;
+            GameBaseData.BuffInfo info;
+            if (info_dict.TryGetValue(ebb.m_id, out info))
+                ebb.m_buff_equip_attr_order = info.order;
+            ebb_list.Add(ebb);
+        }
+        return ebb_list;
+    }
+
+    // the buffs of select_equip compared with what the plan wears at pos, under the worn
+    // equipment's id (-1: nothing worn): each of its buffs 0 the same, 1 more (or new), 2 less;
+    // the worn one's buffs it lacks, 2
+    public static Dictionary<int, List<EquipBuffBrief>> CompareTwoEquipBuffChange(HeroSvrEquipment select_equip, int pos, int plan_id)
+    {
+        HeroSvrEquipment dressed_equip = GetDressPlanEquip(pos, plan_id);
+        List<EquipBuffBrief> select_list = GetEquipBuffList(select_equip);
+        List<EquipBuffBrief> dressed_list = dressed_equip.m_svr_equip_id == select_equip.m_svr_equip_id ? select_list : GetEquipBuffList(dressed_equip);
+        List<EquipBuffBrief> cmp_list = new List<EquipBuffBrief>();
+        for (int i = 0; i < select_list.Count; i++)
+        {
+            EquipBuffBrief ebb = select_list[i];
+            int idx = dressed_list.FindIndex(e => e.m_id == ebb.m_id);
+            if (idx < 0 || ebb.m_max_num > dressed_list[idx].m_max_num)
+                ebb.m_cmp_status = 1;
+            else if (ebb.m_max_num < dressed_list[idx].m_max_num)
+                ebb.m_cmp_status = 2;
+            else
+                ebb.m_cmp_status = 0;
+            cmp_list.Add(ebb);
+        }
+        for (int i = 0; i < dressed_list.Count; i++)
+        {
+            EquipBuffBrief ebb = dressed_list[i];
+            if (select_list.FindIndex(e => e.m_id == ebb.m_id) >= 0)
+                continue;
+            ebb.m_cmp_status = 2;
+            cmp_list.Add(ebb);
+        }
+        Dictionary<int, List<EquipBuffBrief>> compare_dic = new Dictionary<int, List<EquipBuffBrief>>();
+        compare_dic[dressed_equip.m_id] = cmp_list;
+        return compare_dic;
+    }
+
+    // the dragon puts on a piece of equipment at pos, or takes it off
+    public static MdNetParam RequestPutOnEquip(long svr_equip_id, int pos)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "put_on_equip");
+        mdnp.AddParam("key0", svr_equip_id);
+        mdnp.AddParam("key1", pos);
+        return mdnp;
+    }
+
+    public static MdNetParam RequestPutOffEquip(long svr_equip_id, int pos)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "put_off_equip");
+        mdnp.AddParam("key0", svr_equip_id);
+        mdnp.AddParam("key1", pos);
+        return mdnp;
+    }
 }

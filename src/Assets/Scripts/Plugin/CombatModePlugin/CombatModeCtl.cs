@@ -93,7 +93,7 @@ public class CombatModeCtl : WindowBaseCtl
             case (int)DOC_EQUIP_STATUS_TYPE.EMPTY:
             case (int)DOC_EQUIP_STATUS_TYPE.HAVE:
                 //请求数据
-                List<SvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
+                List<HeroSvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
                 if (m_svr_equip_list.Count <= 0)
                 {
                     Hashtable info_param = new Hashtable();
