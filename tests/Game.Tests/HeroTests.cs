@@ -255,7 +255,7 @@ namespace Game.Tests
         {
             m_game.Run("send DragonShardBuy:action_open {}");
             string shown = m_game.Run("show DragonShardBuy");
-            Assert.Contains("owner_desc \"Shards: 120\"", shown);
+            Assert.Contains("owner_desc \"Own: 120\"", shown);
             Assert.Contains("[1201]dragonshard_list_item", shown);
             Assert.Contains("item_own_desc \"Own: 2\"", shown);
             Assert.Contains("need_lb \"50\"", shown);
@@ -290,7 +290,7 @@ namespace Game.Tests
                 int before = Count("command=use_item&");
                 m_game.Run("click DragonShardBuy [1202]dragonshard_list_item/buy_item_status/buy_use_btn");
                 Assert.Equal(before, Count("command=use_item&"));
-                Assert.Contains("content_lb \"Spend gems on this?\"", m_game.Run("show PromptInfo"));
+                Assert.Contains("content_lb \"Buy and use the reset item?\"", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
                 Assert.Contains("key0=1202&key1=100", Last("use_item"));
             }

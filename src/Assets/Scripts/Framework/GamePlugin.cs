@@ -58,5 +58,16 @@ public class GamePlugin
         Register("DragonSuicidePotionList", typeof(DragonSuicidePotionListCtl), typeof(DragonSuicidePotionListView));
         Register("Iap", typeof(IapCtl), typeof(IapView));
         Register("Cloud", typeof(CloudCtl), typeof(CloudView));
+        Register("CombatMode", typeof(CombatModeCtl), typeof(CombatModeView));
+        Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
+        Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
+        Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
+        Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
+        Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
+        Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
+        Register("ForgeMatterDetails", typeof(ForgeMatterDetailsCtl), typeof(ForgeMatterDetailsView));
+        Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
+        Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
+        Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
     }
 }
