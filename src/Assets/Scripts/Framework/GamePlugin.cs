@@ -62,6 +62,11 @@ public class GamePlugin
         Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
         Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
         Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
+        Register("Forge", typeof(ForgeCtl), typeof(ForgeView));
+        Register("ForgeScrollsForge", typeof(ForgeScrollsForgeCtl), typeof(ForgeScrollsForgeView));
+        Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
+        Register("ForgeScrollsDetail", typeof(ForgeScrollsDetailCtl), typeof(ForgeScrollsDetailView));
+        Register("ForgeForgingDetails", typeof(ForgeForgingDetailsCtl), typeof(ForgeForgingDetailsView));
         Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
         Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
         Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));

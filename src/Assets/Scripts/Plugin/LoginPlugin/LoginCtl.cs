@@ -46,10 +46,12 @@ public class LoginCtl : WindowBaseCtl
         "doc_buff_info",
         "game_equipment",
         "game_equipment_material",
-        "game_equipment_crystal",
         "game_equipment_soul",
         "game_equipment_parts",
         "game_buff_info",
+        "game_scroll",
+        "game_soul_forge",
+        "game_equipment_crystal",
         "game_equip_slot",
     };
 
