@@ -109,6 +109,8 @@ public class ActionModel
         MdNetParam mdnp = new MdNetParam(Const.s_server_url, "cancel_action");
         mdnp.AddParam("key0", action_id);
         return mdnp;
+    }
+
     // action_type: the kind (Const.ACTION_ENUM) the caller holds; an action id is one in all
     // kinds and lists, so the id alone finds it
     public static ActionDetail GetActionDetail(long action_id, int action_type)
