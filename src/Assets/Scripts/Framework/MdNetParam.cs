@@ -1,8 +1,13 @@
+using System.Collections.Generic;
+
 // A request to a module of the server, with how it is sent.
 public class MdNetParam : NetParam
 {
     public int m_timeout;
     public bool m_show_loading;
+    // the tables as they were before the request's change was applied at once (AsyncRequest
+    // puts them back when the server refuses it)
+    public Dictionary<string, JSONObject> m_backup_tables = new Dictionary<string, JSONObject>();
 
     public MdNetParam(string url, string command)
         : this(url, command, 10, true, false, false, false, false)

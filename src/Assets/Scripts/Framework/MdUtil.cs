@@ -17,7 +17,7 @@ public class MdUtil
         param.Add("title", title);
         param.Add("content", content);
         param.Add("button_num", 2);
-        param.Add("left_btn_lb", string.IsNullOrEmpty(left_btn_lb) ? DocmData.GetLabel(2) : left_btn_lb);
+        param.Add("left_btn_lb", string.IsNullOrEmpty(left_btn_lb) ? DocmData.GetLabel(17) : left_btn_lb);
         param.Add("right_btn_lb", string.IsNullOrEmpty(right_btn_lb) ? DocmData.GetLabel(1) : right_btn_lb);
         param.Add("right_callback", callback);
         param.Add("callback_param", callback_param);

@@ -3,10 +3,40 @@ using UnityEngine;
 
 // Sends a request to the server and keeps the reply: {"ret": code, "svr_time": t, "data": {table: json}}.
 // The reply's tables go into DataManager.
-public class NetProtocol
+public class NetProtocol : MonoBehaviour
 {
     // error code of a request that got no answer
     public const int ERR_NO_ANSWER = -1;
+
+    // the behaviour that runs the requests nobody waits for
+    private static NetProtocol s_instance;
+
+    private static NetProtocol GetInstance()
+    {
+        if (s_instance == null)
+            s_instance = new GameObject("NetProtocol").AddComponent<NetProtocol>();
+        return s_instance;
+    }
+
+    // sends the request and returns at once: the caller has already applied what it asks
+    // (its tables as they were are in mdnp.m_backup_tables). On an error or no answer, the
+    // error is shown, the tables are put back and data:action_<table>_update_fail is broadcast.
+    public static void AsyncRequest(MdNetParam mdnp)
+    {
+        GetInstance().StartCoroutine(GetInstance().AsyncRequestCoroutine(mdnp));
+    }
+
+    private IEnumerator AsyncRequestCoroutine(MdNetParam mdnp)
+    {
+        yield return StartCoroutine(SyncRequest(mdnp));
+        if (GetErrCode(mdnp) == 0)
+            yield break;
+        foreach (var backup in mdnp.m_backup_tables)
+        {
+            DataManager.SetTable(backup.Key, backup.Value, null, null);
+            MsgManager.Broadcast(MsgHelper.Action("data", "action_" + backup.Key + "_update_fail"), new Hashtable());
+        }
+    }
 
     public static IEnumerator SyncRequest(MdNetParam mdnp)
     {

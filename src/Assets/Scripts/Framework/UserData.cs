@@ -44,6 +44,24 @@ public class UserData
         return table == null ? null : table.m_data;
     }
 
+    // the dragon's skill points not spent yet: svr_dragon's "skill_point"
+    public static int GetDragonRemainPoint()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("skill_point"))
+            return 0;
+        return table.m_data["skill_point"].i;
+    }
+
+    // the monster skill points not spent yet: svr_dragon's "monster_skill_point"
+    public static int GetMonsterRemainPoint()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("monster_skill_point"))
+            return 0;
+        return table.m_data["monster_skill_point"].i;
+    }
+
     // -1: choose again at the next login
     public static void SwitchServer(int server_id)
     {

@@ -168,6 +168,19 @@ public class Util
         return null;
     }
 
+    // every descendant of root (root itself too) named name, inactive ones too
+    public static List<Transform> GetAllTrans(Transform root, string name)
+    {
+        List<Transform> trans_list = new List<Transform>();
+        if (root == null)
+            return trans_list;
+        if (root.name == name)
+            trans_list.Add(root);
+        for (int i = 0; i < root.childCount; i++)
+            trans_list.AddRange(GetAllTrans(root.GetChild(i), name));
+        return trans_list;
+    }
+
     // the camera that draws trans: the nearest one above it (a list's own camera), else the UI's
     public static Camera FindListCamera(Transform trans)
     {

@@ -11,4 +11,15 @@ public class HeroModel
         mdnp.AddParam("key3", item_id);
         return mdnp;
     }
+
+    // resets the lord's skill tree: is_buy 1 buys the reset item (item_id) for gem_cost gems,
+    // 0 uses an owned one
+    public static MdNetParam RequestResetSkill(int is_buy, int gem_cost, int item_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "reset_lord_skill");
+        mdnp.AddParam("key0", is_buy);
+        mdnp.AddParam("key1", gem_cost);
+        mdnp.AddParam("key2", item_id);
+        return mdnp;
+    }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class DragonSkillCtl : WindowBaseCtl
 {
     private int m_cur_plan_id = 0;
-    private int m_skill_tree_tab = (int)SkillTreeTab.DRAGON_TAB;
+    private int m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 
     new public static void Init()
     {
@@ -53,7 +53,7 @@ public class DragonSkillCtl : WindowBaseCtl
         }
         else
         {
-            m_skill_tree_tab = (int)SkillTreeTab.DRAGON_TAB;
+            m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 
             AddParam(hash_param, "hero_skill_brief", dragon_skill_brief);
             bool has_dragon_point = false;
@@ -62,7 +62,7 @@ public class DragonSkillCtl : WindowBaseCtl
                 HeroSkillBrief brief = dragon_skill_brief[0];
                 if(brief.m_remain_point > 0)
                 {
-                    m_skill_tree_tab = (int)SkillTreeTab.DRAGON_TAB;
+                    m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
                     AddParam(hash_param, "hero_skill_brief", dragon_skill_brief);
 
                     has_dragon_point = true;
@@ -74,7 +74,7 @@ public class DragonSkillCtl : WindowBaseCtl
                 HeroSkillBrief brief = monster_skill_brief[0];
                 if(brief.m_remain_point > 0)
                 {
-                    m_skill_tree_tab = (int)SkillTreeTab.MONSTER_TAB;
+                    m_skill_tree_tab = (int)HeroSkillModel.SkillType.MONSTER;
                     AddParam(hash_param, "hero_skill_brief", monster_skill_brief);
                 }
             }
@@ -116,11 +116,11 @@ public class DragonSkillCtl : WindowBaseCtl
 
     IEnumerator action_refresh_skill_tree_tab(Hashtable hash_param)
     {
-        if(m_skill_tree_tab == (int)SkillTreeTab.DRAGON_TAB)
+        if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.DRAGON)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_skill_tab_btn"), null);
         }
-        else if(m_skill_tree_tab == (int)SkillTreeTab.MONSTER_TAB)
+        else if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.MONSTER)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_monster_skill_tab_btn"), null);
         }
@@ -133,11 +133,11 @@ public class DragonSkillCtl : WindowBaseCtl
         yield return new WaitForSeconds(1.0f);
 
         MsgManager.Broadcast(MsgHelper.Action("HeroSkillAdd", "action_close"), null);
-        if(m_skill_tree_tab == (int)SkillTreeTab.DRAGON_TAB)
+        if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.DRAGON)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_skill_tab_btn"), null);
         }
-        else if(m_skill_tree_tab == (int)SkillTreeTab.MONSTER_TAB)
+        else if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.MONSTER)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_monster_skill_tab_btn"), null);
         }
@@ -148,7 +148,7 @@ public class DragonSkillCtl : WindowBaseCtl
         int id = (int)hash_param["id"];
         int show_id = (int)hash_param["show_id"];
         HeroSkillBrief brief;
-        if(m_skill_tree_tab == (int)SkillTreeTab.DRAGON_TAB)
+        if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.DRAGON)
         {
             if(m_cur_plan_id == 0)
             {
@@ -199,7 +199,7 @@ public class DragonSkillCtl : WindowBaseCtl
             hero_skill_brief = CombatModeModel.GetDragonSkillBriefListByPlanId(m_cur_plan_id);
         }
 
-        m_skill_tree_tab = (int)SkillTreeTab.DRAGON_TAB;
+        m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 
         if(hash_param.ContainsKey("re_pos"))
         {
@@ -224,7 +224,7 @@ public class DragonSkillCtl : WindowBaseCtl
             monster_skill_brief = CombatModeModel.GetMonsterSkillBriefListByPlanId(m_cur_plan_id);
         }
 
-        m_skill_tree_tab = (int)SkillTreeTab.MONSTER_TAB;
+        m_skill_tree_tab = (int)HeroSkillModel.SkillType.MONSTER;
 
         if(hash_param.ContainsKey("re_pos"))
         {
@@ -243,7 +243,7 @@ public class DragonSkillCtl : WindowBaseCtl
         int item_id = int.Parse(Util.GetParamList(button.transform.name)[0]);
         HeroSkillDetail skill_detail = new HeroSkillDetail();
 
-        if(m_skill_tree_tab == (int)SkillTreeTab.DRAGON_TAB)
+        if(m_skill_tree_tab == (int)HeroSkillModel.SkillType.DRAGON)
         {
             if(m_cur_plan_id == 0)
             {
@@ -288,7 +288,7 @@ public class DragonSkillCtl : WindowBaseCtl
     IEnumerator action_help_btn(Hashtable hash_param)
     {
         Hashtable hash_table = new Hashtable();
-        hash_table.Add("src_type", (int)HEL_SRC_TYPE.DESC_DRAGON_SKILL);
+        hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.HERO_SKILLS);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hash_table);
         yield break;
     }

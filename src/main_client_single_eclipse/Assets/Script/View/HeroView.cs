@@ -731,7 +731,7 @@ public class HeroView : WindowBaseView
                 m_ui_container["hero_skill_root"].active = false;
             }
             m_ui_container["skill_point_desc"].text = DocmData.GetEscLabel(47077, hero_skill_brief.m_remain_point.ToString());
-            if (HeroSkillModel.GetHeroConsumedSkillPoint() == 0)
+            if (HeroSkillModel.GetDragonConsumedSkillPoint() == 0)
             {
                 m_ui_container[item_root]["reset_skill_btn"].active = false;
             }
@@ -949,7 +949,7 @@ public class HeroView : WindowBaseView
             m_ui_container["hero_skill_root"].active = false;
         }
 
-        if (HeroSkillModel.GetHeroConsumedSkillPoint() == 0)
+        if (HeroSkillModel.GetDragonConsumedSkillPoint() == 0)
         {
             m_ui_container[item_root]["reset_skill_btn"].active = false;
         }
