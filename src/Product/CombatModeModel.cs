@@ -26,7 +26,7 @@ public class CombatModeModel
             brief.m_desc = skill_docm.desc;
         }
 
-        brief.m_icon_name = DataUtil.GetIconName((int)ImageData.HEAD_IMG_TYPE.SKILL, brief.m_id);
+        brief.m_icon_name = DataUtil.GetIconName((int)ICON_TYPE.DRAGON_SKILL, brief.m_id);
         brief.m_show_id = show_id;
         if (brief.m_cur_point < brief.m_top_point) //技能还必能升级
         {
@@ -123,7 +123,7 @@ public class CombatModeModel
             brief.m_name = skill_docm.name;
             brief.m_desc = skill_docm.desc;
         }
-        brief.m_icon_name = DataUtil.GetIconName((int)ImageData.HEAD_IMG_TYPE.MONSTER_SKILL, brief.m_id);
+        brief.m_icon_name = DataUtil.GetIconName((int)ICON_TYPE.MONSTER_SKILL, brief.m_id);
         brief.m_show_id = show_id;
         if (brief.m_cur_point < brief.m_top_point) //技能还必能升级
         {
@@ -382,7 +382,7 @@ public class CombatModeModel
             }
             else
             {
-                equip.m_svr_equip = new DragonSvrEquipment();
+                equip.m_svr_equip = new HeroSvrEquipment();
                 equip.m_svr_equip.m_svr_equip_id = -1;
                 equip.m_svr_equip.m_buff_list = new List<EquipBuffBrief>();
                 equip.m_svr_equip.m_mystery_buff_list = new List<EquipBuffBrief>();

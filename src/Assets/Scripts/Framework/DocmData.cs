@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 // The static text data: labels and error descriptions, from the doc_ tables (DocmBaseData).
 public class DocmData
 {
@@ -46,6 +48,18 @@ public class DocmData
         return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
     }
 
+    public static bool TryDragonSkillById(int id, out DocmBaseData.DragonSkill skill)
+    {
+        skill = new DocmBaseData.DragonSkill();
+        return s_data.InitBaseData("doc_dragon_skill") && s_data.doc_dragon_skill.TryGetValue(id, out skill);
+    }
+
+    public static bool TryDragonMonsterSkillById(int id, out DocmBaseData.DragonMonsterSkill skill)
+    {
+        skill = new DocmBaseData.DragonMonsterSkill();
+        return s_data.InitBaseData("doc_dragon_monster_skill") && s_data.doc_dragon_monster_skill.TryGetValue(id, out skill);
+    }
+
     // a reward's name: doc_rewards {"type_id": name}
     public static string GetRewardName(int type, int id)
     {
@@ -61,5 +75,92 @@ public class DocmData
         if (s_data.InitBaseData("doc_err_info") && s_data.doc_err_info.TryGetValue(err_code, out err_info))
             return err_info.info;
         return err_code.ToString();
+    }
+
+    // a research's texts: doc_research [{"id", "name", "desc", "short_desc"}]
+    public static bool TryResearchById(int id, out DocmBaseData.Research research)
+    {
+        research = new DocmBaseData.Research();
+        if (!s_data.InitBaseData("doc_research"))
+            return false;
+        foreach (DocmBaseData.Research row in s_data.doc_research)
+        {
+            if (row.id == id.ToString())
+            {
+                research = row;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    // a research category's name: doc_research_tree {category: {"name"}}
+    public static bool TryResearchTreeById(int id, out DocmBaseData.ResearchTree research_tree)
+    {
+        research_tree = new DocmBaseData.ResearchTree();
+        return s_data.InitBaseData("doc_research_tree") && s_data.doc_research_tree.TryGetValue(id, out research_tree);
+    }
+
+    // the forge's texts by type: doc_equipment_material, _crystal, _soul and _pieces (the parts)
+    public static bool TryEquipmentMaterialById(int type, ref DocmBaseData.EquipmentMaterial material)
+    {
+        return s_data.InitBaseData("doc_equipment_material") && s_data.doc_equipment_material.TryGetValue(type, out material);
+    }
+
+    public static bool TryEquipmentCrystalById(int type, ref DocmBaseData.EquipmentCrystal crystal)
+    {
+        return s_data.InitBaseData("doc_equipment_crystal") && s_data.doc_equipment_crystal.TryGetValue(type, out crystal);
+    }
+
+    public static bool TryEquipmentSoulById(int type, ref DocmBaseData.EquipmentSoul soul)
+    {
+        return s_data.InitBaseData("doc_equipment_soul") && s_data.doc_equipment_soul.TryGetValue(type, out soul);
+    }
+
+    public static bool TryEquipmentPartsById(int type, ref DocmBaseData.EquipmentParts parts)
+    {
+        return s_data.InitBaseData("doc_equipment_pieces") && s_data.doc_equipment_parts.TryGetValue(type, out parts);
+    }
+
+    // an equipment's name and description (doc_equipment)
+    public static bool TryEquipmentById(int id, out DocmBaseData.Equipment equipment)
+    {
+        equipment = new DocmBaseData.Equipment();
+        return s_data.InitBaseData("doc_equipment") && s_data.doc_equipment.TryGetValue(id, out equipment);
+    }
+
+    // a quality's name (doc_equipment_quality {level: name})
+    public static string GetEquipmentQualityName(int level)
+    {
+        string name;
+        if (s_data.InitBaseData("doc_equipment_quality") && s_data.doc_equipment_quality.TryGetValue(level, out name))
+            return name;
+        return string.Empty;
+    }
+
+    // the equipment attributes the buff filter offers (doc_buff_equip_func), by id
+    public static Dictionary<int, DocmBaseData.BuffEquipFunc> GetBuffEquipFuncDict()
+    {
+        if (!s_data.InitBaseData("doc_buff_equip_func"))
+            return new Dictionary<int, DocmBaseData.BuffEquipFunc>();
+        return s_data.doc_buff_equip_func;
+    }
+
+    // a buff's name (doc_buff_info)
+    public static string GetBuffName(int buff_id)
+    {
+        DocmBaseData.BuffInfo info;
+        if (s_data.InitBaseData("doc_buff_info") && s_data.doc_buff_info.TryGetValue(buff_id, out info))
+            return info.name;
+        return string.Empty;
+    }
+
+    // a buff's number text, {0} its value (doc_buff_info's "num_desc")
+    public static string GetBuffNumDescFormat(int buff_id)
+    {
+        DocmBaseData.BuffInfo info;
+        if (s_data.InitBaseData("doc_buff_info") && s_data.doc_buff_info.TryGetValue(buff_id, out info))
+            return info.num_desc;
+        return string.Empty;
     }
 }

@@ -20,4 +20,77 @@ public class GameData
             dict = new Dictionary<int, GameBaseData.MoreInterface>();
         return dict;
     }
+
+    // the dragon skills by the place they are shown at (0, 1, ...): game_dragon_show_skill
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill");
+    }
+
+    // the monster skills by the place they are shown at: game_dragon_show_skill_monster
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillMonsterDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill_monster");
+    }
+
+    private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
+    {
+        Dictionary<int, T> dict;
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
+            dict = new Dictionary<int, T>();
+        return dict;
+    }
+
+    // the kinds of building (game_building), by kind
+    public static Dictionary<int, GameBaseData.Building> GetBuildingDict()
+    {
+        return GetDict<GameBaseData.Building>("game_building");
+    }
+
+    // the areas of the city (game_building_area), by area
+    public static Dictionary<int, GameBaseData.BuildingArea> GetBuildingAreaDict()
+    {
+        return GetDict<GameBaseData.BuildingArea>("game_building_area");
+    }
+
+    // the researches (game_research), by id
+    public static Dictionary<int, GameBaseData.Research> GetResearchDict()
+    {
+        return GetDict<GameBaseData.Research>("game_research");
+    }
+
+    // the categories of researches (game_research_tree), by category
+    public static Dictionary<int, GameBaseData.ResearchTree> GetResearchTreeDict()
+    {
+        return GetDict<GameBaseData.ResearchTree>("game_research_tree");
+    }
+
+    // the buffs (game_buff_info), by id
+    public static Dictionary<int, GameBaseData.BuffInfo> GetBuffInfoDict()
+    {
+        return GetDict<GameBaseData.BuffInfo>("game_buff_info");
+    }
+
+    // the dragon skills (game_dragon_skill), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill");
+    }
+
+    public static bool TryGetDragonSkillById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillDict().TryGetValue(id, out skill);
+    }
+
+    // the monster skills (game_dragon_skill_monster), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillMonsterDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill_monster");
+    }
+
+    public static bool TryGetDragonSkillMonsterById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillMonsterDict().TryGetValue(id, out skill);
+    }
 }

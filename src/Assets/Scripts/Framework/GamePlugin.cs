@@ -43,8 +43,21 @@ public class GamePlugin
         Register("HeroChangeName", typeof(HeroChangeNameCtl), typeof(HeroChangeNameView));
         Register("IapCard", typeof(IapCardCtl), typeof(IapCardView));
         Register("Consulate", typeof(ConsulateCtl), typeof(ConsulateView));
+        Register("CreateBuilding", typeof(CreateBuildingCtl), typeof(CreateBuildingView));
+        Register("Research", typeof(ResearchCtl), typeof(ResearchView));
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("CombatMode", typeof(CombatModeCtl), typeof(CombatModeView));
+        Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
+        Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
+        Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
+        Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
+        Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
+        Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
+        Register("ForgeMatterDetails", typeof(ForgeMatterDetailsCtl), typeof(ForgeMatterDetailsView));
+        Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
+        Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
+        Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
     }
 }

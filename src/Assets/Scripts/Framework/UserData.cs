@@ -62,6 +62,65 @@ public class UserData
         return table.m_data["monster_skill_point"].i;
     }
 
+    // the dragon's combat plans, svr_dragon_plan: {plan_id: {"name", "equip": {pos: svr_equip_id},
+    // "dragon_skill": {skill_id: point}, "monster_skill": {...}, "dragon_point", "monster_point"}}
+    public static JSONObject GetDragonPlanJson(int plan_id)
+    {
+        DataTable table = DataManager.GetTable("svr_dragon_plan");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return null;
+        return table.m_data[plan_id.ToString()];
+    }
+
+    private static JSONObject GetPlanField(int plan_id, string field)
+    {
+        JSONObject plan_info = GetDragonPlanJson(plan_id);
+        return JSONObject.IsValid(plan_info) ? plan_info[field] : null;
+    }
+
+    // the plan's dragon skills: {skill_id: point}
+    public static JSONObject GetHeroPlanSkillJson(int plan_id)
+    {
+        return GetPlanField(plan_id, "dragon_skill");
+    }
+
+    // the plan's monster skills: {skill_id: point}
+    public static JSONObject GetHeroPlanMonsterSkillJson(int plan_id)
+    {
+        return GetPlanField(plan_id, "monster_skill");
+    }
+
+    private static int GetSkillPoint(JSONObject skill_json, int skill_id)
+    {
+        if (!JSONObject.IsValid(skill_json) || !skill_json.HasField(skill_id.ToString()))
+            return 0;
+        return skill_json[skill_id.ToString()].i;
+    }
+
+    public static int GetDragonSkillPointByPlanId(int plan_id, int skill_id)
+    {
+        return GetSkillPoint(GetHeroPlanSkillJson(plan_id), skill_id);
+    }
+
+    public static int GetMonsterSkillPointByPlanId(int plan_id, int skill_id)
+    {
+        return GetSkillPoint(GetHeroPlanMonsterSkillJson(plan_id), skill_id);
+    }
+
+    // the plan's dragon skill points not spent yet
+    public static int GetPlanDragonRemainPoint(int plan_id)
+    {
+        JSONObject point = GetPlanField(plan_id, "dragon_point");
+        return point == null ? 0 : point.i;
+    }
+
+    // the plan's monster skill points not spent yet
+    public static int GetPlanMonsterRemainPoint(int plan_id)
+    {
+        JSONObject point = GetPlanField(plan_id, "monster_point");
+        return point == null ? 0 : point.i;
+    }
+
     // -1: choose again at the next login
     public static void SwitchServer(int server_id)
     {
@@ -71,5 +130,68 @@ public class UserData
     public static void SwitchKindom(int kindom_id)
     {
         s_kindom_id = kindom_id;
+    }
+
+    // the player's gems (svr_player's "gems")
+    public static int GetGems()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("gems") ? player["gems"].i : 0;
+    }
+
+    private static JSONObject Table(string name)
+    {
+        DataTable table = DataManager.GetTable(name);
+        return table == null ? null : table.m_data;
+    }
+
+    // the player's equipment: svr_equip {svr_equip_id: {"id", "level", "status", ...}}
+    public static JSONObject GetEquipListJson()
+    {
+        return Table("svr_equip");
+    }
+
+    // one piece of the player's equipment; null when the player has no such
+    public static JSONObject GetEquipJson(long svr_equip_id)
+    {
+        JSONObject equip_list = GetEquipListJson();
+        if (!JSONObject.IsValid(equip_list) || !equip_list.HasField(svr_equip_id.ToString()))
+            return null;
+        return equip_list[svr_equip_id.ToString()];
+    }
+
+    // the forging matters the player owns: {id: num}
+    public static JSONObject GetMaterialJson()
+    {
+        return Table("svr_material");
+    }
+
+    public static JSONObject GetCrystalJson()
+    {
+        return Table("svr_crystal");
+    }
+
+    public static JSONObject GetSoulJson()
+    {
+        return Table("svr_soul");
+    }
+
+    public static JSONObject GetFragmentJson()
+    {
+        return Table("svr_fragment");
+    }
+
+    // the equipment pack's grids (svr_player's "equip_grid")
+    public static int GetEquipGrid()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid") ? player["equip_grid"].i : 0;
+    }
+
+    // the gems the pack's next grid costs (svr_player's "equip_grid_gem")
+    public static int GetEquipGridGem()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("equip_grid_gem") ? player["equip_grid_gem"].i : 0;
     }
 }

@@ -14,6 +14,15 @@ public class Util
         return "[" + param + "]";
     }
 
+    // "[a][b]" for the parameters a, b
+    public static string AddParamList(List<object> param_list)
+    {
+        string name = string.Empty;
+        for (int i = 0; i < param_list.Count; i++)
+            name += AddParam(param_list[i]);
+        return name;
+    }
+
     public static List<string> GetParamList(string name)
     {
         List<string> list = new List<string>();
@@ -191,5 +200,13 @@ public class Util
                 return cameras[0];
         }
         return UICameraManeger.GetInstance().GetUICamera();
+    }
+
+    // puts the object and all below it on the layer
+    public static void SetLayer(GameObject go, int layer)
+    {
+        go.layer = layer;
+        for (int i = 0; i < go.transform.childCount; i++)
+            SetLayer(go.transform.GetChild(i).gameObject, layer);
     }
 }

@@ -44,6 +44,16 @@ public class WindowBaseCtl : MonoBehaviour
         m_param_keys.Clear();
     }
 
+    // the parameters of the View's method being called
+    private Hashtable m_render_param;
+
+    // the View's ClearParam: drops what this Ctl added from the parameters it is showing
+    public void ClearRenderParam()
+    {
+        if (m_render_param != null)
+            ClearParam(m_render_param);
+    }
+
     private void CallView(string prefix, Hashtable hash_param)
     {
         string action = hash_param[WindowManager.ACTION_KEY] as string;
@@ -56,6 +66,7 @@ public class WindowBaseCtl : MonoBehaviour
                 null, new System.Type[] { typeof(Hashtable) }, null);
             if (m == null)
                 continue;
+            m_render_param = hash_param;
             object ret = m.Invoke(m_view, new object[] { hash_param });
             if (ret is IEnumerator)
                 m_view.StartCoroutine((IEnumerator)ret);

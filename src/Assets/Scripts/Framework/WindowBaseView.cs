@@ -24,4 +24,12 @@ public class WindowBaseView : MonoBehaviour
         m_trans.gameObject.SetActive(false);
         yield break;
     }
+
+    // drops from the parameters being shown what its Ctl added
+    protected void ClearParam()
+    {
+        WindowBaseCtl ctl = GetComponent<WindowBaseCtl>();
+        if (ctl != null)
+            ctl.ClearRenderParam();
+    }
 }

@@ -46,6 +46,12 @@ public class ActionModel
             equip.m_game_id = param["game_id"].i;
             detail.m_param = equip;
         }
+        else if (JSONObject.IsValid(param) && param.HasField("id")) // a research: {"id"}
+        {
+            ActionParamResearch research = new ActionParamResearch();
+            research.m_id = param["id"].i;
+            detail.m_param = research;
+        }
         return detail;
     }
 

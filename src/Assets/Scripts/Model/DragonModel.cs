@@ -37,4 +37,56 @@ public class DragonModel
         mdnp.AddParam("key2", item_id);
         return mdnp;
     }
+
+    private static JSONObject GetSelfDragonJson()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        return table == null ? null : table.m_data;
+    }
+
+    // the combat plan the dragon uses; 0: none
+    public static int GetDragonPlanId()
+    {
+        JSONObject dragon = GetSelfDragonJson();
+        if (!JSONObject.IsValid(dragon) || !dragon.HasField("plan_id"))
+            return 0;
+        return dragon["plan_id"].i;
+    }
+
+    // the dragon can be dressed and planned unless it is dead, escorted or held (HERO_STATUS 2-5)
+    public static bool CanOperateDragon()
+    {
+        JSONObject dragon = GetSelfDragonJson();
+        int status = JSONObject.IsValid(dragon) && dragon.HasField("status") ? dragon["status"].i : (int)HERO_STATUS.NORMAL;
+        switch (status)
+        {
+            case (int)HERO_STATUS.DEAD:
+            case (int)HERO_STATUS.BEING_ESCORT:
+            case (int)HERO_STATUS.WAIT_KILL:
+            case (int)HERO_STATUS.WAIT_RELEASE:
+                return false;
+            default:
+                return true;
+        }
+    }
+
+    public static int GetSelfDragonLevel()
+    {
+        return GetSelfDragonBrief().m_level;
+    }
+
+    // what the dragon is doing (HERO_STATUS): svr_dragon's "status"
+    public static int GetSelfDragonStatus()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("status"))
+            return (int)HERO_STATUS.NORMAL;
+        return table.m_data["status"].i;
+    }
+
+    // a piece of equipment the dragon (or a plan of it) wears, from its svr_equip data
+    public static HeroSvrEquipment ParseDragonSvrEquipment(JSONObject json, long svr_equip_id)
+    {
+        return EquipmentModel.ParseSvrEquipment(json, svr_equip_id);
+    }
 }

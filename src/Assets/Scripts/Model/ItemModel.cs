@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+
 // The items: their text from doc_item, their numbers from game_item ({id: {"price", "icon"}}),
-// and what the player owns from svr_item ({id: num}).
+// and what the player owns from svr_item ({id: num}). game_item's "function" is what an item
+// does, "display_rely" [[min, max], ...] the levels it is shown for.
 public class ItemModel
 {
     private static JSONObject GetGameItem(int id)
@@ -36,6 +39,47 @@ public class ItemModel
         item.m_icon_name = game_item != null && game_item.HasField("icon") ? game_item["icon"].str : string.Empty;
         item.m_price = GetItemNowPrice(id);
         item.m_own = GetItemOwn(id);
+        item.m_display_rely_list = new List<DisplayRely>();
+        if (game_item != null && game_item.HasField("display_rely"))
+        {
+            JSONObject rely_list = game_item["display_rely"];
+            for (int i = 0; i < rely_list.list_count; i++)
+            {
+                DisplayRely rely = new DisplayRely();
+                rely.m_min_num = rely_list[i][0].i;
+                rely.m_max_num = rely_list[i][1].i;
+                item.m_display_rely_list.Add(rely);
+            }
+        }
         return item;
+    }
+
+    // the items that do this (game_item's "function"), in id order: those the player owns, and
+    // the others too when show_all; only those on sale (with a price) when only_on_sale
+    public static List<Item> GetItemsByFunction(int function, bool show_all, bool only_on_sale)
+    {
+        List<Item> item_list = new List<Item>();
+        DataTable table = DataManager.GetTable("game_item");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+            return item_list;
+        List<int> id_list = new List<int>();
+        for (int i = 0; i < table.m_data.keys.Count; i++)
+        {
+            int id;
+            JSONObject game_item = table.m_data[table.m_data.keys[i]];
+            if (int.TryParse(table.m_data.keys[i], out id) && game_item.HasField("function") && game_item["function"].i == function)
+                id_list.Add(id);
+        }
+        id_list.Sort();
+        foreach (int id in id_list)
+        {
+            Item item = GetItemById(id);
+            if (!show_all && item.m_own <= 0)
+                continue;
+            if (only_on_sale && item.m_price <= 0)
+                continue;
+            item_list.Add(item);
+        }
+        return item_list;
     }
 }

@@ -11,7 +11,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     // 分身
     int m_soul_pos_type;
-    int m_soul_parts_mat_type = (int)MatterModel.MatType.MT_SOUL_SCULPTURE;
+    int m_soul_parts_mat_type = (int)MatterType.Soul;
     List<Matter> m_soul_parts_mat_list = new List<Matter>();
 
     // 词条
@@ -97,7 +97,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     // 灵魂标签
     public IEnumerator action_soul_tab(Hashtable hash_param)
     {
-        m_soul_parts_mat_type = (int)MatterModel.MatType.MT_SOUL_SCULPTURE;
+        m_soul_parts_mat_type = (int)MatterType.Soul;
         m_soul_parts_mat_list = MatterModel.GetSoulMatterListByPos(m_soul_pos_type);
 
         AddParam(hash_param, "soul_pos_type", m_soul_pos_type);
@@ -129,7 +129,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             is_filter_on = false;
         }
 
-        m_soul_parts_mat_type = (int)MatterModel.MatType.MT_BUFF;
+        m_soul_parts_mat_type = (int)MatterType.Parts;
         m_soul_parts_mat_list = MatterModel.GetMatterList(m_soul_parts_mat_type);
         m_soul_parts_mat_list = MatterModel.FilterMatterList(m_soul_parts_mat_list, m_fc_list);
         AddParam(hash_param, "soul_parts_mat_list", m_soul_parts_mat_list);
@@ -205,7 +205,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_crystal_material_page(Hashtable hash_param)
     {
-        m_crystal_material_mat_type = (int)MatterModel.MatType.MT_MATERIAL;
+        m_crystal_material_mat_type = (int)MatterType.Matter;
         m_crystal_material_mat_list = MatterModel.GetMatterList(m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_type", m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_list", m_crystal_material_mat_list);
@@ -242,7 +242,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             is_filter_on = false;
         }
 
-        m_crystal_material_mat_type = (int)MatterModel.MatType.MT_MATERIAL_CRYSTAL;
+        m_crystal_material_mat_type = (int)MatterType.Crystal;
         m_crystal_material_mat_list = MatterModel.GetCrystalListByType(m_crystal_type);
         m_crystal_material_mat_list = MatterModel.FilterMatterList(m_crystal_material_mat_list, m_fc_list);
 
@@ -277,7 +277,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     public IEnumerator action_help_info_btn(Hashtable hash_param)
     {
         Hashtable param = new Hashtable();
-        param.Add("src_type", (int)HelpInfoModel.HelpSrcType.HST_PACK_BUFF_LIST);
+        param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_BAG);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), param);
         yield break;
     }
@@ -294,7 +294,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_material_tab_btn(Hashtable hash_param)
     {
-        m_crystal_material_mat_type = (int)MatterModel.MatType.MT_MATERIAL;
+        m_crystal_material_mat_type = (int)MatterType.Matter;
         m_crystal_material_mat_list = MatterModel.GetMatterList(m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_type", m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_list", m_crystal_material_mat_list);
@@ -314,7 +314,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterModel.MatType.MT_MATERIAL_CRYSTAL, mat_id);
+        Matter matter = MatterModel.GetMatterById((int)MatterType.Crystal, mat_id);
         AddParam(hash_param, "select_id", mat_id);
         RenderView(hash_param);
 
@@ -337,7 +337,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterModel.MatType.MT_MATERIAL_CRYSTAL, mat_id);
+        Matter matter = MatterModel.GetMatterById((int)MatterType.Crystal, mat_id);
 
         Hashtable param = new Hashtable();
         param.Add("matter", matter);
@@ -358,7 +358,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterModel.MatType.MT_MATERIAL, mat_id);
+        Matter matter = MatterModel.GetMatterById((int)MatterType.Matter, mat_id);
 
         AddParam(hash_param, "select_id", mat_id);
         RenderView(hash_param);

@@ -11,8 +11,8 @@ public class ForgePackView : WindowBaseView {
     // Page 1
     ButtonGroup m_equip_type_btn_group = new ButtonGroup();
     InstantianObjList m_equip_pack_list_panel_inst = new InstantianObjList();
-    List<SvrEquipment> m_svr_equip_list = new List<SvrEquipment>();
-    Dictionary<Transform, SvrEquipment> m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+    List<HeroSvrEquipment> m_svr_equip_list = new List<HeroSvrEquipment>();
+    Dictionary<Transform, HeroSvrEquipment> m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
 
     Vector3 m_equip_buff_list_top_left_pos;
 
@@ -29,7 +29,7 @@ public class ForgePackView : WindowBaseView {
 
     Transform last_item_trans;
 
-    SvrEquipment m_svr_equip;
+    HeroSvrEquipment m_svr_equip;
     List<EquipBuffBrief> m_svr_equip_buff_list = new List<EquipBuffBrief>();
 
     static string[] needAddWidgetObj = new string[]{
@@ -121,7 +121,7 @@ public class ForgePackView : WindowBaseView {
         }
 
         m_forge_pack_tab_group.SetTab("forge_pack_page");
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
 
         m_equip_gride_limit = (int)hash_param["equip_gride_limit"];
@@ -167,7 +167,7 @@ public class ForgePackView : WindowBaseView {
 
         foreach(Transform equip_pack_item_trans in m_weared_soul_equips.Keys)
         {
-            SvrEquipment svr_equipment = m_weared_soul_equips[equip_pack_item_trans];
+            HeroSvrEquipment svr_equipment = m_weared_soul_equips[equip_pack_item_trans];
 
             long left_time = svr_equipment.m_end_time - TimerManager.GameTime();
             if(left_time <= 0)
@@ -213,7 +213,7 @@ public class ForgePackView : WindowBaseView {
     public void view_all_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -224,14 +224,14 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49345);
 
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
     public void view_head_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -242,14 +242,14 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49277);
         
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
     public void view_chest_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -260,7 +260,7 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49277);
 
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
@@ -305,7 +305,7 @@ public class ForgePackView : WindowBaseView {
     public void view_leg_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -316,14 +316,14 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49277);
         
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
     public void view_weapon_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -331,7 +331,7 @@ public class ForgePackView : WindowBaseView {
     public void view_refresh_page(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
 
@@ -355,14 +355,14 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49277);
         
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
     public void view_widget_tab_btn(Hashtable hash_param)
     {
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
         SetEquipTypeBtnGroup(m_cur_equip_pos, true);
     }
@@ -373,7 +373,7 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container["content"]["equip_pack_tab_status"]["no_equip_pack_list_status"]["no_equip_desc"].text = DocmData.GetLabel(49277);
         
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetEquipPackList(re_pos);
     }
 
@@ -406,7 +406,7 @@ public class ForgePackView : WindowBaseView {
         {
             if (index < m_svr_equip_list.Count)
             {
-                SvrEquipment svr_equipment = m_svr_equip_list[index];
+                HeroSvrEquipment svr_equipment = m_svr_equip_list[index];
                 m_ui_container[trans].transform.name = Util.AddParam(svr_equipment.m_svr_equip_id) + "equip_pack_item";
                 m_ui_container[trans]["no_equip_status"].active = false;
 
@@ -445,8 +445,8 @@ public class ForgePackView : WindowBaseView {
                     }
                 }
 
-                bool is_EWING = svr_equipment.m_status == (int)ViewFlags.ForgePack.EquipSoulStatus.EWING;
-                bool is_soul = svr_equipment.m_ge.m_category == (int)ViewFlags.ForgePack.EquipCategory.SoulEquipType;
+                bool is_EWING = svr_equipment.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+                bool is_soul = svr_equipment.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
 
                 m_ui_container[has_equip_status_trans]["normal_status"].active = (!is_soul);
                 m_ui_container[has_equip_status_trans]["soul_status"].active = is_soul;
@@ -520,7 +520,7 @@ public class ForgePackView : WindowBaseView {
 
         m_forge_pack_tab_group.SetTab("forge_equip_details_page");
 
-        m_svr_equip = (SvrEquipment)hash_param["svr_equip"];
+        m_svr_equip = (HeroSvrEquipment)hash_param["svr_equip"];
         m_ui_container["forge_equip_details_page"]["window_top_root"]["title"].text = m_svr_equip.m_ge.m_baisc.m_name;
 
         m_ui_container["forge_equip_details_page"]["base_info_root"]["title_info"].active = false;
@@ -528,10 +528,10 @@ public class ForgePackView : WindowBaseView {
 
         bool is_captured = true;
 
-        if(m_svr_equip.m_status == (int)ViewFlags.ForgePack.EquipSoulStatus.EWING)
+        if(m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR)
         {
             int dragon_status = DragonModel.GetSelfDragonStatus();
-            if(dragon_status != (int)ViewFlags.DragonDashboard.DragonStatusType.IDLE && dragon_status != (int)ViewFlags.DragonDashboard.DragonStatusType.TRAIN)
+            if(dragon_status != (int)HERO_STATUS.NORMAL && dragon_status != (int)HERO_STATUS.TRAIN)
             {
                 is_captured = false;
             }
@@ -886,8 +886,8 @@ public class ForgePackView : WindowBaseView {
             return;
         }
 
-        bool is_EWING = m_svr_equip.m_status == (int)ViewFlags.ForgePack.EquipSoulStatus.EWING;
-        bool is_soul = m_svr_equip.m_ge.m_category == (int)ViewFlags.ForgePack.EquipCategory.SoulEquipType;
+        bool is_EWING = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+        bool is_soul = m_svr_equip.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
 
         if (is_soul && is_EWING == true || (is_soul && m_svr_equip.m_end_time > 0))
         {
@@ -920,8 +920,8 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container[equip_info_root]["info_desc"].text = m_svr_equip.m_baisc.m_desc;
 
-        bool is_EWING = m_svr_equip.m_status == (int)ViewFlags.ForgePack.EquipSoulStatus.EWING;
-        bool is_soul = m_svr_equip.m_ge.m_category == (int)ViewFlags.ForgePack.EquipCategory.SoulEquipType;
+        bool is_EWING = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+        bool is_soul = m_svr_equip.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
 
         m_ui_container[equip_info_root]["normal_status"].active = (!is_soul);
         m_ui_container[equip_info_root]["soul_status"].active = is_soul;
@@ -948,10 +948,10 @@ public class ForgePackView : WindowBaseView {
         bool is_captured = true;
 
         int dragon_status;
-        if (m_svr_equip.m_status == (int)ViewFlags.ForgePack.EquipSoulStatus.EWING)
+        if (m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR)
         {
             dragon_status = DragonModel.GetSelfDragonStatus();
-            if(dragon_status != (int)ViewFlags.DragonDashboard.DragonStatusType.IDLE && dragon_status != (int)ViewFlags.DragonDashboard.DragonStatusType.TRAIN)
+            if(dragon_status != (int)HERO_STATUS.NORMAL && dragon_status != (int)HERO_STATUS.TRAIN)
             {
                 is_captured = false;
             }

@@ -21,7 +21,7 @@ public class ForgeMatterDetailsCtl : WindowBaseCtl
 
         m_cur_mat = (Matter)hash_param["matter"];
 
-        if (m_cur_mat.m_matter_type == Matter_Type.MATERIAL)
+        if (m_cur_mat.m_matter_type == MatterType.Matter)
         {
             AddParam(hash_param, "page_state", PageState.DETAIL_MATERIAL);
         }

@@ -17,7 +17,7 @@ public class ForgeOthersEquipBriefCtl : WindowBaseCtl
     {
         yield return StartCoroutine(base.action_open(hash_param));
 
-        DragonSvrEquipment dragon_svr_equip = (DragonSvrEquipment)hash_param["dragon_svr_equip"];
+        HeroSvrEquipment dragon_svr_equip = (HeroSvrEquipment)hash_param["dragon_svr_equip"];
 
         AddParam(hash_param, "dragon_svr_equip", dragon_svr_equip);
         RenderView(hash_param);

@@ -17,13 +17,13 @@ public class HeroSelectEquipView : WindowBaseView
 
     private UIPlayTween m_play_tween;
     //由服务器给出的装备列表
-    private List<SvrEquipment> m_svr_equip_list = new List<SvrEquipment>();
+    private List<HeroSvrEquipment> m_svr_equip_list = new List<HeroSvrEquipment>();
 
     //已经穿上的soul的装备列表
-    private Dictionary<Transform, SvrEquipment> m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+    private Dictionary<Transform, HeroSvrEquipment> m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
 
     //选中的装备的状态
-    private SvrEquipment m_cur_select_equip;
+    private HeroSvrEquipment m_cur_select_equip;
 
     //装备加成比较字典 key:旧的装备id value：与新装备的加成对比
     private Dictionary<int, List<EquipBuffBrief>> m_equip_compare_dic = new Dictionary<int, List<EquipBuffBrief>>();
@@ -132,14 +132,14 @@ public class HeroSelectEquipView : WindowBaseView
 
         m_has_dressed = (bool)hash_param["has_dressed"];
 
-        m_svr_equip_list = (List<SvrEquipment>)hash_param["svr_equip_list"];
+        m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
 
-        m_cur_select_equip = (SvrEquipment)hash_param["cur_select_equip"];
+        m_cur_select_equip = (HeroSvrEquipment)hash_param["cur_select_equip"];
 
         m_equip_compare_dic = (Dictionary<int, List<EquipBuffBrief>>)hash_param["compare_dic"];
 
-        DocmBaseData.EquipmentParts equip_part;
-        if (DocmData.TryEquipmentPartsById(m_equip_pos, out equip_part))
+        DocmBaseData.EquipmentParts equip_part = new DocmBaseData.EquipmentParts();
+        if (DocmData.TryEquipmentPartsById(m_equip_pos, ref equip_part))
         {
             m_ui_container["window_top_root"]["title_desc"].text = equip_part.name;
         }
@@ -201,7 +201,7 @@ public class HeroSelectEquipView : WindowBaseView
     {
         m_select_equip_tab_group.SetTab("have_equip_tab_status");
 
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetListItem(m_equip_list_panel_inst, m_svr_equip_list.Count, true, true);
 
         if (m_cur_select_equip.m_svr_equip_id != -1)
@@ -282,10 +282,10 @@ public class HeroSelectEquipView : WindowBaseView
 
     public void view__d_equip_item(Hashtable hash_param)
     {
-        m_cur_select_equip = (SvrEquipment)hash_param["cur_select_equip"];
+        m_cur_select_equip = (HeroSvrEquipment)hash_param["cur_select_equip"];
         m_equip_compare_dic = (Dictionary<int, List<EquipBuffBrief>>)hash_param["compare_dic"];
 
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
         SetSelectEquipInfoRoot(hash_param);
 
 
@@ -300,7 +300,7 @@ public class HeroSelectEquipView : WindowBaseView
         if (index < m_svr_equip_list.Count)
         {
             m_ui_container[trans]["mat_root"].SetTab();
-            SvrEquipment equip = m_svr_equip_list[index];
+            HeroSvrEquipment equip = m_svr_equip_list[index];
             trans.name = Util.AddParam(equip.m_svr_equip_id) + "equip_item";
             m_ui_container[trans]["icon"].icon = equip.m_baisc.m_icon_name;
             m_ui_container[trans]["quality_icon"].icon = equip.m_baisc.m_quality_icon;
@@ -335,8 +335,8 @@ public class HeroSelectEquipView : WindowBaseView
             m_ui_container[trans]["tab_selected_status"].active = selected;
             m_ui_container[trans]["tab_unselect_status"].active = selected;
 
-            bool is_equip_weared_soul = equip.m_status == (int)OBSERVATION_SOUL_TIME_STATUS.WEARED_AND_CALCULATED_COUNTDOWN;
-            bool is_soul = equip.m_ge.m_category == (int)EQUIPMENT_SUB_TYPE.SUB_SOUL;
+            bool is_equip_weared_soul = equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+            bool is_soul = equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;
 
 
             bool equiped_here = equip.m_plan_pos == m_equip_pos;

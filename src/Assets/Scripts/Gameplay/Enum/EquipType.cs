@@ -3,4 +3,6 @@ public enum EquipType
 {
     EQUIP = 0,
     SWORD = 1,
+    // the kind a crystal's icon is drawn for
+    Accessories = 2,
 }

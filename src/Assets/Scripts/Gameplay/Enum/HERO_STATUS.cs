@@ -6,4 +6,5 @@ public enum HERO_STATUS
     BEING_ESCORT,
     WAIT_KILL,
     WAIT_RELEASE,
+    TRAIN,
 }

@@ -93,7 +93,7 @@ public class CombatModeCtl : WindowBaseCtl
             case (int)DOC_EQUIP_STATUS_TYPE.EMPTY:
             case (int)DOC_EQUIP_STATUS_TYPE.HAVE:
                 //请求数据
-                List<SvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
+                List<HeroSvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
                 if (m_svr_equip_list.Count <= 0)
                 {
                     Hashtable info_param = new Hashtable();
@@ -153,7 +153,7 @@ public class CombatModeCtl : WindowBaseCtl
     public IEnumerator action_help_btn(Hashtable hash_param)
     {
         Hashtable hash_table = new Hashtable();
-        hash_table.Add("src_type", (int)HELP_INFO.COMBATMODE);
+        hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.COMBAT_MODE);
 
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hash_table);
 

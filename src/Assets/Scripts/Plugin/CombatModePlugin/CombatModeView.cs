@@ -22,7 +22,7 @@ public class CombatModeView : WindowBaseView
 
     InstantianObjList m_mode_buff_listobj = new InstantianObjList();    // buff列表
 
-    Dictionary<Transform, SvrEquipment> m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>(); //外军戴的灵魂装备缓存
+    Dictionary<Transform, HeroSvrEquipment> m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>(); //外军戴的灵魂装备缓存
 
     static string[] needAddWidgetObj = new string[]
         {
@@ -77,11 +77,11 @@ public class CombatModeView : WindowBaseView
 
     void SetModeDetailScrollView()
     {
-        int max_brief_num = GameData.GetBasicFactor((int)DRAGON_PLAN_FIELD.MAX_SAVE_NUM);
+        int max_brief_num = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.HERO_PLAN_MAX_NUM);
 
         m_mode_slot_item.Instantiate(m_hero_plan_detail.m_plan_brief_list.Count, ref m_mode_slot_tran_list);
 
-        m_weared_soul_equips = new Dictionary<Transform, SvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
 
         for (int i = 0, imax = m_hero_plan_detail.m_plan_brief_list.Count; i < imax; i++)
         {
@@ -143,7 +143,7 @@ public class CombatModeView : WindowBaseView
 
             if (equip_pos.m_status == (int)DOC_EQUIP_STATUS_TYPE.HAVE)
             {
-                DragonSvrEquipment svr_equip = hero_equip_list[j].m_svr_equip;
+                HeroSvrEquipment svr_equip = hero_equip_list[j].m_svr_equip;
                 GameEquipment equip_info = EquipmentModel.GetGameEquipment(svr_equip.m_id);
 
                 ut["equipment_status"].active = true;
@@ -151,7 +151,7 @@ public class CombatModeView : WindowBaseView
                 ut["lock_status"].active = false;
 
                 ut["equipment_status"]["item_icon"].icon = equip_info.m_baisc.m_icon_name;
-                ut["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIP_QUALITY, svr_equip.m_level);
+                ut["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, svr_equip.m_level);
 
                 for (int i = 0, imax = Mathf.Min(svr_equip.m_crystal_list.Count, 4); i < imax; i++)
                 {
@@ -181,12 +181,12 @@ public class CombatModeView : WindowBaseView
                     }
                 }
 
-                if (equip_info.m_category == (int)DOC_EQUIPMENT_CATEGORY.SOUL_TYPE)
+                if (equip_info.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL)
                 {
                     ut["equipment_status"]["soul_status"].SetTab();
-                    SvrEquipment svr_equip2 = EquipmentModel.GetSvrEquipment(svr_equip.m_svr_equip_id);
+                    HeroSvrEquipment svr_equip2 = EquipmentModel.GetSvrEquipment(svr_equip.m_svr_equip_id);
                     bool is_wear_soul_equip = (svr_equip2.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR) ? true : false;
-                    bool is_soul_type = (svr_equip2.m_ge.m_category == (int)DOC_EQUIPMENT_CATEGORY.SOUL_TYPE) ? true : false;
+                    bool is_soul_type = (svr_equip2.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL) ? true : false;
                     if(is_soul_type)
                     {
                         long time_diff = 0L;
@@ -249,7 +249,7 @@ public class CombatModeView : WindowBaseView
 
         foreach (Transform trans in m_weared_soul_equips.Keys)
         {
-            SvrEquipment seqip = m_weared_soul_equips[trans];
+            HeroSvrEquipment seqip = m_weared_soul_equips[trans];
             long time_diff = seqip.m_end_time - TimerManager.GameTime();
             if(time_diff<=0)
             {

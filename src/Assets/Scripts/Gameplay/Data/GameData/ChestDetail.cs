@@ -5,6 +5,7 @@ public struct ChestDetail
     public enum ChestType
     {
         CHEST_TYPE_WORLD_MAP = 2,
+        CrystalChest = 3,
         CHEST_TYPE_MALL = 7,
     }
 }

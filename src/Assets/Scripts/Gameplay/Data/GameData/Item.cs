@@ -6,4 +6,5 @@ public struct Item
     public string m_icon_name;
     public int m_price; // 宝石价格
     public int m_own; // 拥有数量
+    public System.Collections.Generic.List<DisplayRely> m_display_rely_list; // the levels it is shown for
 }

@@ -481,7 +481,7 @@ public class ResearchView : BuildingBaseView
 
     void SetUpgradingValue(ResearchDetail detail)
     {
-        m_action_detail = ActionModel.GetActionDetail(detail.m_action_id, (int)ACTION_TYPE.ACTION_RESEARCH);
+        m_action_detail = ActionModel.GetActionDetail(detail.m_action_id, (int)Const.ACTION_ENUM.ACTION_RESEARCH);
         SetConstructionTime(m_ui_container["research_detail_page"]["research_upgrading_status_root"].transform);
         CancelInvoke("UpdateResearchUpgradingTime");
         InvokeRepeating("UpdateResearchUpgradingTime", 1, 1);

@@ -81,7 +81,7 @@ public class CombatModeChangeNameCtl : WindowBaseCtl
             yield break;
         }
 
-        if (new_name.Equals(HeroModel.GetSelfHeroBrief().m_name))
+        if (new_name.Equals(DragonModel.GetSelfDragonBrief().m_name))
         {
             SetErrorWindow(DocmData.GetErrorDesc(10032), 0);
             yield break;

@@ -111,10 +111,10 @@ public class ForgeMatterDetailsView : WindowBaseView
         string matTypeName = string.Empty;
         switch (mat.m_matter_type)
         {
-            case Matter_Type.MATERIAL:
+            case MatterType.Matter:
                 matTypeName = DocmData.GetLabel(49202);
                 break;
-            case Matter_Type.CRYSTAL:
+            case MatterType.Crystal:
                 if (mat.m_crystal_type == CrystalType.COMMON)
                 {
                     matTypeName = DocmData.GetLabel(49200);
@@ -124,10 +124,10 @@ public class ForgeMatterDetailsView : WindowBaseView
                     matTypeName = DocmData.GetLabel(49201);
                 }
                 break;
-            case Matter_Type.PARTS:
+            case MatterType.Parts:
                 matTypeName = DocmData.GetLabel(49199);
                 break;
-            case Matter_Type.SOUL:
+            case MatterType.Soul:
                 matTypeName = DocmData.GetLabel(49198);
                 break;
             default:
@@ -180,7 +180,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 
         m_ui_container[trans]["name_desc"].text = ebb.m_name;
 
-        if((m_cur_mat.m_matter_type == Matter_Type.SOUL) || (m_cur_mat.m_matter_type == Matter_Type.PARTS))
+        if((m_cur_mat.m_matter_type == MatterType.Soul) || (m_cur_mat.m_matter_type == MatterType.Parts))
         {
             m_ui_container[trans]["num_desc"].text = DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_min_num) + "~" + DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_max_num);
         }

@@ -23,7 +23,7 @@ public class ForgeMatterView : WindowBaseView
 
     List<Matter> m_soul_parts_mat_list = new List<Matter>();
     //晶体材料页
-    int m_crystal_material_mat_type = Matter_Type.CRYSTAL;
+    int m_crystal_material_mat_type = MatterType.Crystal;
     List<Matter> m_crystal_material_mat_list = new List<Matter>();
     int m_cur_select_cry_id = -1; //当前选择的晶体ID
     int m_cur_select_mat_id = -1;
@@ -201,11 +201,11 @@ public class ForgeMatterView : WindowBaseView
     {
         m_cur_select_mat_id = (int)hash_param["select_id"];
         int matter_type = (int)hash_param["matter_type"];
-        if (matter_type == Matter_Type.SOUL)
+        if (matter_type == MatterType.Soul)
         {
             SetListItem(m_soul_mat_list_panel_inst, m_soul_parts_mat_list.Count, false);
         }
-        else if (matter_type == Matter_Type.PARTS)
+        else if (matter_type == MatterType.Parts)
         {
             SetListItem(m_parts_mat_list_panel_inst, m_soul_parts_mat_list.Count, false);
         }
@@ -250,11 +250,11 @@ public class ForgeMatterView : WindowBaseView
     {
         switch (m_crystal_material_mat_type)
         {
-            case Matter_Type.CRYSTAL:
+            case MatterType.Crystal:
                 SetCrystalTabBtn(hash_param);
             break;
 
-            case Matter_Type.MATERIAL:
+            case MatterType.Matter:
                 SetMaterialTabBtn(hash_param);
             break;
         }

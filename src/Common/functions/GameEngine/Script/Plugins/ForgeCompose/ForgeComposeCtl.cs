@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 public class ForgeComposeCtl : WindowBaseCtl
 {
-	int m_cur_matter_type = (int)Enum_MatterType.EMT_EQUIPMENT;
+	int m_cur_matter_type = (int)MatterType.Matter;
 	int m_soul_pos_type = 0;
 	int m_parts_buff_type = 0;
 	bool m_is_compose_all;
@@ -64,7 +64,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		m_cur_target_matter = new Matter ();
 		m_cur_target_matter.m_id = -1;
 		
-		m_cur_matter_type = (int)Enum_MatterType.EMT_EQUIPMENT;
+		m_cur_matter_type = (int)MatterType.Matter;
 		m_soul_pos_type = 0;
 		m_parts_buff_type = 0;
 		
@@ -75,9 +75,9 @@ public class ForgeComposeCtl : WindowBaseCtl
 			m_cur_matter_type = m_cur_selected_matter.m_matter_type;
 		}
 		
-		if (m_cur_matter_type == (int)Enum_MatterType.EMT_SOUL) {
+		if (m_cur_matter_type == (int)MatterType.Soul) {
 			m_own_mat_list = MatterModel.GetSoulMatterListByPos (m_soul_pos_type);
-		} else if (m_cur_matter_type == (int)Enum_MatterType.EMT_PART) {
+		} else if (m_cur_matter_type == (int)MatterType.Parts) {
 			m_own_mat_list = MatterModel.GetPartsMatterListByBuff (m_parts_buff_type);
 		} else {
 			m_own_mat_list = MatterModel.GetMatterList (m_cur_matter_type);
@@ -171,7 +171,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//结晶标签
 	public IEnumerator action_crystal_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)Enum_MatterType.EMT_CRYSTAL;
+		m_cur_matter_type = (int)MatterType.Crystal;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -188,7 +188,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//材料标签
 	public IEnumerator action_material_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)Enum_MatterType.EMT_EQUIPMENT;
+		m_cur_matter_type = (int)MatterType.Matter;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -205,7 +205,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//血魂标签
 	public IEnumerator action_soul_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)Enum_MatterType.EMT_SOUL;
+		m_cur_matter_type = (int)MatterType.Soul;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -221,7 +221,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//碎片标签
 	public IEnumerator action_fragment_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)Enum_MatterType.EMT_PART;
+		m_cur_matter_type = (int)MatterType.Parts;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;

@@ -15,6 +15,7 @@ public class CreateBuildingCtl : WindowBaseCtl
 	public override IEnumerator action_open(Hashtable map)
     {
 		yield return StartCoroutine(base.action_open(map));
+		m_location_pos = map.ContainsKey("building_pos") ? (int)map["building_pos"] : -1;
 		AddParam(map, "dragon_list", BuildingModel.GetBuildingBriefList((int)BUILDING_TYPE.DRAGON, true));
 		AddParam(map, "dragon_cur_num", BuildingModel.GetCurBuildingNum((int)BUILDING_TYPE.DRAGON, true));
 		AddParam(map, "dragon_max_num", BuildingModel.GetMaxBuildingNum((int)BUILDING_TYPE.DRAGON));

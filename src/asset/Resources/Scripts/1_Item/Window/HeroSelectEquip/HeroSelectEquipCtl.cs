@@ -10,8 +10,8 @@ public class HeroSelectEquipCtl : WindowBaseCtl
     int m_equip_pos;
     int m_plan_id;
     string m_callback;
-    List<SvrEquipment> m_svr_equip_list                       = new List<SvrEquipment>();
-    SvrEquipment m_cur_select_equip                           = new SvrEquipment();
+    List<HeroSvrEquipment> m_svr_equip_list                       = new List<HeroSvrEquipment>();
+    HeroSvrEquipment m_cur_select_equip                           = new HeroSvrEquipment();
     Dictionary<int, List<EquipBuffBrief>> m_equip_compare_dic = new Dictionary<int, List<EquipBuffBrief>>();
     List<FilterItem> m_fc_list = new List<FilterItem>();
     
@@ -63,13 +63,13 @@ public class HeroSelectEquipCtl : WindowBaseCtl
     public IEnumerator action_hero_select_equip_page(Hashtable hash_param)
     {
         m_equip_pos             = (int)hash_param["equip_pos"];
-        m_cur_select_equip      = new SvrEquipment();
+        m_cur_select_equip      = new HeroSvrEquipment();
         m_cur_select_equip.m_svr_equip_id = -1;        
         m_svr_equip_list        = EquipmentModel.GetPlanEquipPackageList(m_equip_pos, m_plan_id);
         m_svr_equip_list        = EquipmentModel.FilterSvrEquipBriefList(m_svr_equip_list, m_fc_list);
         if (hash_param.ContainsKey("cur_select_equip"))
         {
-            m_cur_select_equip = (SvrEquipment)hash_param["cur_select_equip"];
+            m_cur_select_equip = (HeroSvrEquipment)hash_param["cur_select_equip"];
         }
         else
         {            
@@ -79,7 +79,7 @@ public class HeroSelectEquipCtl : WindowBaseCtl
             {
                 for (int i = 0, imax = m_svr_equip_list.Count; i < imax; ++i)
                 {
-                    SvrEquipment tmp_equip = m_svr_equip_list[i];
+                    HeroSvrEquipment tmp_equip = m_svr_equip_list[i];
                     if(tmp_equip.m_plan_pos == -1)
                     {
                         m_cur_select_equip = tmp_equip;
@@ -114,7 +114,7 @@ public class HeroSelectEquipCtl : WindowBaseCtl
                 m_equip_compare_dic = EquipmentModel.CompareTwoEquipBuffChange(m_cur_select_equip, m_equip_pos, m_plan_id);
             }
         }
-        SvrEquipment dressed_equip = EquipmentModel.GetDressPlanEquip(m_equip_pos, m_plan_id);
+        HeroSvrEquipment dressed_equip = EquipmentModel.GetDressPlanEquip(m_equip_pos, m_plan_id);
         bool has_dressed    = !(dressed_equip.m_id == -1);
         AddParam(hash_param, "has_dressed", has_dressed);
         AddParam(hash_param, "equip_pos", m_equip_pos);
@@ -212,7 +212,7 @@ public class HeroSelectEquipCtl : WindowBaseCtl
             Debug.LogError("you must select one equipment or the equipment is already weared ");
             yield break;
         }
-        if(m_cur_select_equip.m_ge.m_category == (int)EnumEquipCategory.TEMP_BUFF
+        if(m_cur_select_equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL
             && m_cur_select_equip.m_end_time <= 0 && m_plan_id == DragonModel.GetDragonPlanId())
         {           
             Hashtable err_param = new Hashtable();
@@ -256,7 +256,7 @@ public class HeroSelectEquipCtl : WindowBaseCtl
     public IEnumerator action_soul_help_info_btn(Hashtable hash_param)
     {
         Hashtable param = new Hashtable();
-        param.Add("src_type", (int)EnumHelpInfoSrcType.EQUIP_SPIRIT);
+        param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_SOUL);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), param);
         yield break;
     }

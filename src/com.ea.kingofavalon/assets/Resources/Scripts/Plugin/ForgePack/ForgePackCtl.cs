@@ -12,10 +12,10 @@ public class ForgePackCtl : WindowBaseCtl
 	private int m_equip_gride_cost;
 	private int m_slot_index;
 
-	private List<SvrEquipment> m_svr_equip_list = new List<SvrEquipment>();
+	private List<HeroSvrEquipment> m_svr_equip_list = new List<HeroSvrEquipment>();
 	private long m_cur_select_svr_equip_id = -1L;
 	
-	private SvrEquipment m_svr_equip = new SvrEquipment();
+	private HeroSvrEquipment m_svr_equip = new HeroSvrEquipment();
 
 	private List<FilterItem> m_fc_list = new List<FilterItem>();
 
@@ -40,7 +40,7 @@ public class ForgePackCtl : WindowBaseCtl
 		}
 		if (m_page_status == 1)
 		{
-			SvrEquipment svr_equip = (SvrEquipment)hash_param["svr_equip"];
+			HeroSvrEquipment svr_equip = (HeroSvrEquipment)hash_param["svr_equip"];
 			AddParam(hash_param, "svr_equip", svr_equip);
 		}
 		else if (EquipmentModel.need_reset_equip_pack_filter || m_fc_list.Count == 0)
@@ -187,7 +187,7 @@ public class ForgePackCtl : WindowBaseCtl
 			Debug.Log("svr equip id is invalid, svr_equip_id=" + svr_equip_id);
 			yield break;
 		}
-		SvrEquipment svr_equip = EquipmentModel.GetSvrEquipment(svr_equip_id);
+		HeroSvrEquipment svr_equip = EquipmentModel.GetSvrEquipment(svr_equip_id);
 		if (svr_equip.m_svr_equip_id == -1)
 		{
 			Debug.LogError("the svr_equip_id is invalid, svr_equip_id=" + svr_equip_id);
@@ -238,7 +238,7 @@ public class ForgePackCtl : WindowBaseCtl
 
 	public IEnumerator action_forge_equip_details_page(Hashtable hash_param)
 	{
-		m_svr_equip = (SvrEquipment)hash_param["svr_equip"];
+		m_svr_equip = (HeroSvrEquipment)hash_param["svr_equip"];
 		if (!EquipmentModel.CheckSvrEquipValid(m_svr_equip.m_svr_equip_id))
 		{
 			Debug.LogError("the svr_equip id invalid, id = " + m_svr_equip.m_svr_equip_id);
@@ -430,7 +430,7 @@ public class ForgePackCtl : WindowBaseCtl
 	public IEnumerator action_get_crystal_btn(Hashtable hash_param)
 	{
 		Hashtable param = new Hashtable();
-		param.Add("chest_type", (int)ChestType.CrystalChest);
+		param.Add("chest_type", (int)ChestDetail.ChestType.CrystalChest);
 		MsgManager.Broadcast(MsgHelper.Action("Get", "action_open"), param);
 		yield break;
 	}
@@ -487,7 +487,7 @@ public class ForgePackCtl : WindowBaseCtl
 	public IEnumerator action_help_info_btn(Hashtable hash_param)
 	{
 		var param = new Hashtable();
-		param.Add("src_type", (int)HelpInfo.HelpSrcType.Explanation_35);
+		param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_FORGING);
 		MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), param);
 		yield break;
 	}

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+
+// The forge's static number data: the matters (game_equipment_material, _soul, _parts and
+// _crystal), the equipment (game_equipment) and the research that opens an equipment's special
+// crystal slot (game_equip_slot).
+public class EquipData
+{
+    // a matter: b [type, level, _, display order, upgrade id, crystal type or series, pos],
+    // c [time, gold], buff {buff_id: [_, min, max, display type]}
+    public struct Matter : BaseData
+    {
+        public List<int> b;
+        public List<int> c;
+        public GameBaseData.BuffDict buff;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            b = IntList(json["b"]);
+            c = IntList(json["c"]);
+            buff = new GameBaseData.BuffDict();
+            if (json.HasField("buff"))
+                buff.TryParse(json["buff"]);
+            return true;
+        }
+    }
+
+    // an equipment: its category (EquipmentModel.EQUIP_CATEGORY), where it is worn, the dragon
+    // level it needs and its buffs at each quality ([{buff_id: [_, min, max, display type]}, ...])
+    public struct Equipment : BaseData
+    {
+        public int category;
+        public int pos;
+        public int require_level;
+        public List<GameBaseData.BuffDict> buff;
+
+        public bool TryParse(JSONObject json)
+        {
+            if (json == null || !json.IsTable())
+                return false;
+            category = json["category"].AsInt();
+            pos = json["pos"].AsInt();
+            require_level = json["require_level"].AsInt();
+            buff = new List<GameBaseData.BuffDict>();
+            return !json.HasField("buff") || BaseDataUtil.TryParse(json["buff"], out buff);
+        }
+    }
+
+    private static List<int> IntList(JSONObject json)
+    {
+        if (json == null || json.type != JSONObject.Type.ARRAY)
+            return null;
+        List<int> list = new List<int>();
+        for (int i = 0; i < json.list_count; i++)
+            list.Add(json[i].AsInt());
+        return list;
+    }
+
+    private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
+    {
+        Dictionary<int, T> dict;
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
+            dict = new Dictionary<int, T>();
+        return dict;
+    }
+
+    private static bool TryById<T>(string table_name, int id, ref T data) where T : BaseData, new()
+    {
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(id.ToString()))
+            return false;
+        T row = new T();
+        if (!row.TryParse(table.m_data[id.ToString()]))
+            return false;
+        data = row;
+        return true;
+    }
+
+    public static Dictionary<int, Matter> GetMaterialDict()
+    {
+        return GetDict<Matter>("game_equipment_material");
+    }
+
+    public static Dictionary<int, Matter> GetCrystalDict()
+    {
+        return GetDict<Matter>("game_equipment_crystal");
+    }
+
+    public static Dictionary<int, Matter> GetSoulDict()
+    {
+        return GetDict<Matter>("game_equipment_soul");
+    }
+
+    public static Dictionary<int, Matter> GetPartsDict()
+    {
+        return GetDict<Matter>("game_equipment_parts");
+    }
+
+    public static bool TryMaterialById(int id, ref Matter data)
+    {
+        return TryById("game_equipment_material", id, ref data);
+    }
+
+    public static bool TryCrystalById(int id, ref Matter data)
+    {
+        return TryById("game_equipment_crystal", id, ref data);
+    }
+
+    public static bool TrySoulById(int id, ref Matter data)
+    {
+        return TryById("game_equipment_soul", id, ref data);
+    }
+
+    public static bool TryPartsById(int id, ref Matter data)
+    {
+        return TryById("game_equipment_parts", id, ref data);
+    }
+
+    public static bool TryEquipmentById(int id, ref Equipment data)
+    {
+        return TryById("game_equipment", id, ref data);
+    }
+
+    // the research that opens the special crystal slot of an equipment of this category worn
+    // at pos: game_equip_slot {category: {pos: research_id}}; 0 when there is none
+    public static int GetSlotResearchId(int category, int pos)
+    {
+        DataTable table = DataManager.GetTable("game_equip_slot");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(category.ToString()))
+            return 0;
+        JSONObject slot = table.m_data[category.ToString()];
+        return slot.HasField(pos.ToString()) ? slot[pos.ToString()].AsInt() : 0;
+    }
+}

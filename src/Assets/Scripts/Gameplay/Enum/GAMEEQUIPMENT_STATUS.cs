@@ -1,0 +1,5 @@
+// The state of the player's equipment (svr_equip's "status").
+public enum GAMEEQUIPMENT_STATUS
+{
+    DRAGON_WEAR = 1,
+}
