@@ -60,6 +60,12 @@ public class DocmData
         return s_data.InitBaseData("doc_dragon_monster_skill") && s_data.doc_dragon_monster_skill.TryGetValue(id, out skill);
     }
 
+    public static bool TryLordSkillById(int id, out DocmBaseData.LordSkill skill)
+    {
+        skill = new DocmBaseData.LordSkill();
+        return s_data.InitBaseData("doc_lord_skill") && s_data.doc_lord_skill.TryGetValue(id, out skill);
+    }
+
     // a reward's name: doc_rewards {"type_id": name}
     public static string GetRewardName(int type, int id)
     {

@@ -93,4 +93,16 @@ public class GameData
     {
         return GetDragonSkillMonsterDict().TryGetValue(id, out skill);
     }
+
+    // the lord's skills (game_lord_skill), by id
+    public static bool TryGetLordSkillById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDict<GameBaseData.Skill>("game_lord_skill").TryGetValue(id, out skill);
+    }
+
+    // the lord's skills by the place they are shown at: game_lord_show_skill
+    public static Dictionary<int, GameBaseData.ShowSkill> GetLordShowSkillDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_lord_show_skill");
+    }
 }

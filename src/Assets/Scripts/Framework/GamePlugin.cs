@@ -59,5 +59,8 @@ public class GamePlugin
         Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
         Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
         Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
+        Register("DragonSkill", typeof(DragonSkillCtl), typeof(DragonSkillView));
+        Register("HeroSkillAdd", typeof(HeroSkillAddCtl), typeof(HeroSkillAddView));
+        Register("HeroResetSkill", typeof(HeroResetSkillCtl), typeof(HeroResetSkillView));
     }
 }

@@ -78,16 +78,26 @@ public class UserData
         return JSONObject.IsValid(plan_info) ? plan_info[field] : null;
     }
 
-    // the plan's dragon skills: {skill_id: point}
+    // the plan's dragon skills: {skill_id: point}; plan 0 (none): the dragon's own, svr_dragon_skill
     public static JSONObject GetHeroPlanSkillJson(int plan_id)
     {
+        if (plan_id == 0)
+            return GetTableJson("svr_dragon_skill");
         return GetPlanField(plan_id, "dragon_skill");
     }
 
-    // the plan's monster skills: {skill_id: point}
+    // the plan's monster skills: {skill_id: point}; plan 0: svr_dragon_monster_skill
     public static JSONObject GetHeroPlanMonsterSkillJson(int plan_id)
     {
+        if (plan_id == 0)
+            return GetTableJson("svr_dragon_monster_skill");
         return GetPlanField(plan_id, "monster_skill");
+    }
+
+    private static JSONObject GetTableJson(string name)
+    {
+        DataTable table = DataManager.GetTable(name);
+        return table == null ? null : table.m_data;
     }
 
     private static int GetSkillPoint(JSONObject skill_json, int skill_id)
@@ -119,6 +129,13 @@ public class UserData
     {
         JSONObject point = GetPlanField(plan_id, "monster_point");
         return point == null ? 0 : point.i;
+    }
+
+    // the lord's skill points not spent yet: svr_player's "skill_point"
+    public static int GetLordRemainPoint()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("skill_point") ? player["skill_point"].i : 0;
     }
 
     // -1: choose again at the next login
