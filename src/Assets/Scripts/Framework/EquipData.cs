@@ -4,6 +4,7 @@ using System.Collections.Generic;
 // _crystal), the equipment (game_equipment) and the research that opens an equipment's special
 // crystal slot (game_equip_slot); the forging scrolls (game_scroll) and the researches soul
 // forging needs (game_soul_forge).
+// crystal slot (game_equip_slot).
 public class EquipData
 {
     // a matter: b [type, level, _, display order, upgrade id, crystal type or series, pos],

@@ -43,13 +43,6 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("key_lv") ? player["key_lv"].i : 0;
     }
 
-    // the lord's skill points not spent yet
-    public static int GetLordRemainPoint()
-    {
-        JSONObject player = Player();
-        return JSONObject.IsValid(player) && player.HasField("skill_point") ? player["skill_point"].i : 0;
-    }
-
     public static string GetCityName()
     {
         JSONObject player = Player();
@@ -92,6 +85,24 @@ public class UserData
         return table == null ? null : table.m_data;
     }
 
+    // the dragon's skill points not spent yet: svr_dragon's "skill_point"
+    public static int GetDragonRemainPoint()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("skill_point"))
+            return 0;
+        return table.m_data["skill_point"].i;
+    }
+
+    // the monster skill points not spent yet: svr_dragon's "monster_skill_point"
+    public static int GetMonsterRemainPoint()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("monster_skill_point"))
+            return 0;
+        return table.m_data["monster_skill_point"].i;
+    }
+
     // the dragon's combat plans, svr_dragon_plan: {plan_id: {"name", "equip": {pos: svr_equip_id},
     // "dragon_skill": {skill_id: point}, "monster_skill": {...}, "dragon_point", "monster_point"}}
     public static JSONObject GetDragonPlanJson(int plan_id)
@@ -108,16 +119,26 @@ public class UserData
         return JSONObject.IsValid(plan_info) ? plan_info[field] : null;
     }
 
-    // the plan's dragon skills: {skill_id: point}
+    // the plan's dragon skills: {skill_id: point}; plan 0 (none): the dragon's own, svr_dragon_skill
     public static JSONObject GetHeroPlanSkillJson(int plan_id)
     {
+        if (plan_id == 0)
+            return GetTableJson("svr_dragon_skill");
         return GetPlanField(plan_id, "dragon_skill");
     }
 
-    // the plan's monster skills: {skill_id: point}
+    // the plan's monster skills: {skill_id: point}; plan 0: svr_dragon_monster_skill
     public static JSONObject GetHeroPlanMonsterSkillJson(int plan_id)
     {
+        if (plan_id == 0)
+            return GetTableJson("svr_dragon_monster_skill");
         return GetPlanField(plan_id, "monster_skill");
+    }
+
+    private static JSONObject GetTableJson(string name)
+    {
+        DataTable table = DataManager.GetTable(name);
+        return table == null ? null : table.m_data;
     }
 
     private static int GetSkillPoint(JSONObject skill_json, int skill_id)
@@ -149,6 +170,13 @@ public class UserData
     {
         JSONObject point = GetPlanField(plan_id, "monster_point");
         return point == null ? 0 : point.i;
+    }
+
+    // the lord's skill points not spent yet: svr_player's "skill_point"
+    public static int GetLordRemainPoint()
+    {
+        JSONObject player = Player();
+        return JSONObject.IsValid(player) && player.HasField("skill_point") ? player["skill_point"].i : 0;
     }
 
     // -1: choose again at the next login
