@@ -399,7 +399,7 @@ public class CombatModeModel
     /// <param name="equip_json"></param>
     /// <param name="pos"></param>
     /// <returns></returns>
-    private static DragonEquipPos GetHeroEquipPosInfo(JSONObject equip_json, int pos)
+    public static DragonEquipPos GetHeroEquipPosInfo(JSONObject equip_json, int pos)
     {
         DragonEquipPos equip_pos = new DragonEquipPos();
         equip_pos.m_pos = pos;

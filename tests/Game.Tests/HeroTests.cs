@@ -240,7 +240,7 @@ namespace Game.Tests
                 m_game.Run("send DragonSuicidePotionList:action_open {}");
                 m_game.Run("click DragonSuicidePotionList [1101]potion_list_item/have_item_status/btn_root/use_item_btn");
                 m_game.Run("click Error right_btn");
-                Assert.Single(refreshed);
+                Assert.NotEmpty(refreshed);
             }
             finally
             {

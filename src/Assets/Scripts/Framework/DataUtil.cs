@@ -24,6 +24,14 @@ public class DataUtil
         return reward_list;
     }
 
+    // a player's name as others see it: "[alliance]name" (label 76) when shown with the alliance,
+    // after the kingdom ("K4 ") when the player has one
+    public static string GetFullUserName(string name, int ksid, string alliance_nickname, bool show_alliance)
+    {
+        string full_name = show_alliance ? DocmData.GetEscLabel(76, alliance_nickname + "&" + name) : name;
+        return ksid > 0 ? "K" + ksid + " " + full_name : full_name;
+    }
+
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {

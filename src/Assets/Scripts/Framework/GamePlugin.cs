@@ -52,6 +52,7 @@ public class GamePlugin
         Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
         Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
         Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
+        Register("Hero", typeof(HeroCtl), typeof(HeroView));
         Register("HeroUpgrade", typeof(HeroUpgradeCtl), typeof(HeroUpgradeView));
         Register("HeroSettingContact", typeof(HeroSettingContactCtl), typeof(HeroSettingContactView));
         Register("DragonShardBuy", typeof(DragonShardBuyCtl), typeof(DragonShardBuyView));

@@ -35,6 +35,7 @@ public class MdUtil
     // goes to the world map; with need_jump, at the coordinate (x, y)
     public static void SwitchToWorldMap(int x, int y, bool need_jump, bool is_kindom, bool is_force)
     {
+        SceneManager.SetCurScene("WorldMap");
         if (need_jump)
         {
             CoordJumpModel.m_kindom_x = x;
@@ -44,6 +45,21 @@ public class MdUtil
         param.Add("is_kindom", is_kindom);
         param.Add("is_force", is_force);
         MsgManager.Broadcast(MsgHelper.Action("system", "action_switch_to_world_map"), param);
+    }
+
+    // goes to the world map of the server sid, at the coordinate (x, y)
+    public static void SwitchToWorldMap(int sid, int x, int y, bool is_kindom, bool is_force)
+    {
+        CoordJumpModel.m_server_k = sid;
+        SwitchToWorldMap(x, y, true, is_kindom, is_force);
+    }
+
+    // closes every window and goes back to the city
+    public static void SwitchToMainScene()
+    {
+        CloseAllWindow();
+        SceneManager.SetCurScene("FreeMap");
+        MsgManager.Broadcast(MsgHelper.Action("system", "action_switch_to_main_scene"), null);
     }
 
     // closes every open window but keep (the window that is opening)

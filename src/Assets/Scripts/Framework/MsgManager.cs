@@ -46,6 +46,12 @@ public class MsgManager
             list.Add(new KeyValuePair<string, bool>(other_msg, once));
     }
 
+    // forwards msg to other_msg every time
+    public static void AddListener(string msg, string other_msg)
+    {
+        AddListener(msg, other_msg, false);
+    }
+
     public static void RemoveListener(string msg, Callback<Hashtable> callback)
     {
         List<Delegate> list;

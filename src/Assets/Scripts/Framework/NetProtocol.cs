@@ -5,6 +5,9 @@ using UnityEngine;
 // The reply's tables go into DataManager.
 public class NetProtocol : MonoBehaviour
 {
+    // error code of a request the server did
+    public const int NET_OK = 0;
+
     // error code of a request that got no answer
     public const int ERR_NO_ANSWER = -1;
 

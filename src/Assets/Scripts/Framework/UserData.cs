@@ -43,6 +43,32 @@ public class UserData
         return JSONObject.IsValid(player) && player.HasField("key_lv") ? player["key_lv"].i : 0;
     }
 
+    private static JSONObject Dragon()
+    {
+        DataTable table = DataManager.GetTable("svr_dragon");
+        return table == null ? null : table.m_data;
+    }
+
+    // the dragon's energy now (svr_dragon "energy")
+    public static int GetHeroEnergy()
+    {
+        JSONObject dragon = Dragon();
+        return JSONObject.IsValid(dragon) && dragon.HasField("energy") ? dragon["energy"].i : 0;
+    }
+
+    // when the dragon's energy is full again (svr_dragon "energy_time")
+    public static long GetEnergyRecoveryTime()
+    {
+        JSONObject dragon = Dragon();
+        return JSONObject.IsValid(dragon) && dragon.HasField("energy_time") ? dragon["energy_time"].l : 0;
+    }
+
+    // the dragon's full energy: the basic factor DRAGON_DEFAULT_ENERGY
+    public static int GetHeroMaxEnergy()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.DRAGON_DEFAULT_ENERGY);
+    }
+
     public static string GetCityName()
     {
         JSONObject player = Player();

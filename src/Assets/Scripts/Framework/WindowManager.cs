@@ -10,6 +10,9 @@ public class WindowManager
 {
     private const BindingFlags k_flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+    // what a copy of a window's prefab carries after its name until it is renamed
+    public const string WINDOW_END = "(Clone)";
+
     // the key under which a running action's name travels in its parameters
     public const string ACTION_KEY = "__action";
 

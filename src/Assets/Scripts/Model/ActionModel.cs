@@ -80,6 +80,25 @@ public class ActionModel
         return GetActionDetailList((int)action_type, list_type);
     }
 
+    // the player's action of an item that gives the buff (param {"buff_id"}); INVALID_ACTION_ID
+    // when there is none
+    public static ActionDetail GetItemActionByBuffId(int buff_id)
+    {
+        JSONObject action_list = GetActionList(s_action_tables[0]);
+        if (JSONObject.IsValid(action_list))
+        {
+            for (int i = 0; i < action_list.keys.Count; i++)
+            {
+                JSONObject param = action_list[action_list.keys[i]]["param"];
+                if (JSONObject.IsValid(param) && param.HasField("buff_id") && param["buff_id"].i == buff_id)
+                    return ParseActionDetail(action_list.keys[i], action_list[action_list.keys[i]]);
+            }
+        }
+        ActionDetail invalid = new ActionDetail();
+        invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
+        return invalid;
+    }
+
     public static ActionDetail GetActionDetail(long action_id)
     {
         foreach (string table_name in s_action_tables)

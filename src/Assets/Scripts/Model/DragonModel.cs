@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 // The player's dragon, from svr_dragon.
 public class DragonModel
 {
@@ -15,6 +17,111 @@ public class DragonModel
                 brief.m_level = dragon["level"].i;
         }
         return brief;
+    }
+
+    // game_item's function of the items that give the dragon exp
+    private const int DRAGON_EXP_ITEM_FUNCTION = 262;
+
+    // the player's dragon: svr_dragon {"name", "level", "exp" (gained in the level), "status",
+    // "plan_id", "target": {"sid", "pos_id"}, "captor": {...}}; a level's exp and the top level
+    // from game_dragon_level {level: {"exp"}}
+    public static DragonDetail GetSelfDragonDetail()
+    {
+        DragonDetail detail = new DragonDetail();
+        detail.m_user_id = UserData.GetUserId();
+        detail.m_name = string.Empty;
+        detail.m_hero_captor_brief = new HeroCaptorBrief();
+        detail.m_hero_captor_brief.m_alliance_nickname = string.Empty;
+        detail.m_hero_captor_brief.m_playr_name = string.Empty;
+
+        DataTable level_table = DataManager.GetTable("game_dragon_level");
+        if (level_table != null && JSONObject.IsValid(level_table.m_data))
+        {
+            for (int i = 0; i < level_table.m_data.keys.Count; i++)
+            {
+                int level;
+                if (int.TryParse(level_table.m_data.keys[i], out level))
+                    detail.m_top_level = System.Math.Max(detail.m_top_level, level);
+            }
+        }
+
+        JSONObject dragon = GetSelfDragonJson();
+        if (!JSONObject.IsValid(dragon))
+            return detail;
+        DragonBrief brief = GetSelfDragonBrief();
+        detail.m_name = brief.m_name;
+        detail.m_level = brief.m_level;
+        detail.m_cur_level_exp = dragon.HasField("exp") ? dragon["exp"].l : 0;
+        if (level_table != null && JSONObject.IsValid(level_table.m_data) && level_table.m_data.HasField(detail.m_level.ToString()))
+            detail.m_next_level_exp = level_table.m_data[detail.m_level.ToString()]["exp"].l;
+        detail.m_status = GetSelfDragonStatus();
+        detail.m_plan_id = GetDragonPlanId();
+        if (dragon.HasField("target"))
+        {
+            detail.m_target_sid = dragon["target"]["sid"].i;
+            detail.m_target_pos_id = dragon["target"]["pos_id"].i;
+        }
+        if (dragon.HasField("captor"))
+            detail.m_hero_captor_brief = ParseHeroCaptorBrief(dragon["captor"]);
+        return detail;
+    }
+
+    // who holds the dragon: {"uid", "alliance_nickname", "name", "can_kill", "join_time",
+    // "can_kill_time", "auto_release_time", "pos_id", "sid", "ksid"}
+    private static HeroCaptorBrief ParseHeroCaptorBrief(JSONObject json)
+    {
+        HeroCaptorBrief captor = new HeroCaptorBrief();
+        captor.m_uid = json["uid"].l;
+        captor.m_alliance_nickname = json["alliance_nickname"].AsString();
+        captor.m_playr_name = json["name"].AsString();
+        captor.m_can_kill = json["can_kill"].i == 1;
+        captor.m_join_time = json["join_time"].l;
+        captor.m_can_kill_time = json["can_kill_time"].l;
+        captor.m_auto_release_time = json["auto_release_time"].l;
+        captor.m_pos_id = json["pos_id"].i;
+        captor.m_sid = json["sid"].i;
+        captor.m_ksid = json["ksid"].i;
+        return captor;
+    }
+
+    // the dragon's seven equipment slots, as a combat plan's (svr_dragon's "equip" {pos: id}):
+    // locked, empty, or the equipment worn there
+    public static List<DragonEquip> GetDragonEquipList(DragonDetail dragon_detail)
+    {
+        List<DragonEquip> equip_list = new List<DragonEquip>();
+        JSONObject dragon = GetSelfDragonJson();
+        JSONObject equip_json = JSONObject.IsValid(dragon) ? dragon["equip"] : null;
+        for (int pos = 1; pos < 8; pos++)
+        {
+            DragonEquip equip = new DragonEquip();
+            equip.m_equip_pos = CombatModeModel.GetHeroEquipPosInfo(equip_json, pos);
+            if (equip.m_equip_pos.m_status == 0)
+            {
+                JSONObject equip_data = UserData.GetEquipJson(equip.m_equip_pos.m_svr_equip_id);
+                equip.m_svr_equip = ParseDragonSvrEquipment(equip_data, equip.m_equip_pos.m_svr_equip_id);
+            }
+            else
+            {
+                equip.m_svr_equip = ParseDragonSvrEquipment(null, -1);
+            }
+            equip_list.Add(equip);
+        }
+        return equip_list;
+    }
+
+    // the items that give the dragon exp, owned or not
+    public static List<Item> GetDragonExpItemList()
+    {
+        return ItemModel.GetItemsByFunction(DRAGON_EXP_ITEM_FUNCTION, true, false);
+    }
+
+    // brings the dead dragon back with the item: an owned one, else bought for its price
+    public static MdNetParam RequestReviveSelfDragon(Item item)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "revive_dragon");
+        mdnp.AddParam("key0", item.m_id);
+        mdnp.AddParam("key1", item.m_own > 0 ? 0 : item.m_price);
+        return mdnp;
     }
 
     // the dragon shards the player holds: svr_dragon's "shard"
@@ -80,9 +187,9 @@ public class DragonModel
         switch (status)
         {
             case (int)HERO_STATUS.DEAD:
-            case (int)HERO_STATUS.BEING_ESCORT:
-            case (int)HERO_STATUS.WAIT_KILL:
-            case (int)HERO_STATUS.WAIT_RELEASE:
+            case (int)HERO_STATUS.SUICIDE:
+            case (int)HERO_STATUS.CAPTURED:
+            case (int)HERO_STATUS.WAIT_FOR_RELEASE:
                 return false;
             default:
                 return true;

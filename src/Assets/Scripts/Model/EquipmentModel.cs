@@ -712,6 +712,12 @@ public class EquipmentModel
         return none;
     }
 
+    // whether there is equipment for the slot pos that the dragon does not wear
+    public static bool HasMoreEquipByType(int pos)
+    {
+        return HasMorePlanEquipByType(pos, 0);
+    }
+
     // whether there is equipment for the slot pos that the plan does not wear
     public static bool HasMorePlanEquipByType(int pos, int plan_id)
     {

@@ -15,7 +15,7 @@ public class HeroCtl : WindowBaseCtl
 	private DragonDetail m_dragon_detail = new DragonDetail();	
 	private List<DragonEquip> m_dragon_equip_list = new List<DragonEquip>();
 	private DragonPlanDetail m_dragon_plan_detail = new DragonPlanDetail();
-	private int m_skill_tree_tab = GlobalConst.HERO_DRAGON_SKILL_TYPE;
+	private int m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 	private int m_switch_plan_id = -1;
 	        /*
         * Init by event
@@ -43,7 +43,7 @@ public class HeroCtl : WindowBaseCtl
             gameObject.SetActive(true);
         }
 		
-        m_status = GlobalConst.DRAGON_STATUS_FREE;
+        m_status = (int)WINDOW_STATUS.hero_page;
 		
 		m_cur_plan_id = m_dragon_detail.m_plan_id;
 		
@@ -51,7 +51,7 @@ public class HeroCtl : WindowBaseCtl
             m_status = (int)hash_param["status"];
         }
 		
-		if(m_status == GlobalConst.DRAGON_STATUS_FREE){
+		if(m_status == (int)WINDOW_STATUS.hero_page){
 			
 			if(hash_param.ContainsKey("hero_detail")){
 				m_dragon_detail = (DragonDetail)hash_param["hero_detail"];			
@@ -62,19 +62,19 @@ public class HeroCtl : WindowBaseCtl
 			m_dragon_equip_list = DragonModel.GetDragonEquipList(m_dragon_detail);
 			m_dragon_plan_detail = CombatModeModel.GetDragonPlanDetail();
 			
-		}else if(m_status == GlobalConst.DRAGON_STATUS_EQUIP){
+		}else if(m_status == (int)WINDOW_STATUS.hero_select_equipment_page){
 			if (hash_param.ContainsKey("pos")){
 				int pos = (int)hash_param["pos"];
 				AddParam(hash_param, "pos", pos);
 			}
-		}else if(m_status == GlobalConst.DRAGON_STATUS_ADD_EXP){
+		}else if(m_status == (int)WINDOW_STATUS.hero_buy_experience_page){
 			
 			if (hash_param.ContainsKey("re_pos")){
 				bool re_pos = (bool)hash_param["re_pos"];				
 				AddParam(hash_param, "re_pos", re_pos);
 			}			
 			
-		}else if(m_status == GlobalConst.DRAGON_STATUS_SKILL_TREE){
+		}else if(m_status == (int)WINDOW_STATUS.hero_skill_tree_page){
 			
 			if (hash_param.ContainsKey("re_pos")){
 				bool re_pos = (bool)hash_param["re_pos"];				
@@ -207,7 +207,7 @@ public class HeroCtl : WindowBaseCtl
             }
             case 0:
             case 1:
-                List<SvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
+                List<HeroSvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
                 // 没有对应的装备
                 if(m_svr_equip_list.Count <= 0){
                     Hashtable info_param = new Hashtable();
@@ -262,7 +262,7 @@ public class HeroCtl : WindowBaseCtl
     private IEnumerator action_hero_skill_tree_page(Hashtable hash_param)
     {
 
-		m_status = GlobalConst.DRAGON_STATUS_SKILL_TREE;
+		m_status = (int)WINDOW_STATUS.hero_skill_tree_page;
 		List<HeroSkillBrief> dragon_skill_brief;
 		List<HeroSkillBrief> monster_skill_brief;
 		
@@ -281,13 +281,13 @@ public class HeroCtl : WindowBaseCtl
 		}else if (dragon_skill_brief.Count > 0
                 && dragon_skill_brief[GlobalConst.ARRAY_FIRST_INDEX].m_remain_point > GlobalConst.ZERO_VALUE)
         {
-            m_skill_tree_tab = GlobalConst.HERO_DRAGON_SKILL_TYPE;
+            m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 		}else if (monster_skill_brief.Count > 0
                 && monster_skill_brief[GlobalConst.ARRAY_FIRST_INDEX].m_remain_point > GlobalConst.ZERO_VALUE)
 		{
-            m_skill_tree_tab = GlobalConst.HERO_MONSTER_SKILL_TYPE;
+            m_skill_tree_tab = (int)HeroSkillModel.SkillType.MONSTER;
 		}else{
-            m_skill_tree_tab = GlobalConst.HERO_DRAGON_SKILL_TYPE;
+            m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
 		}
 		
 		
@@ -325,7 +325,7 @@ public class HeroCtl : WindowBaseCtl
 		}
 		
 		
-    	m_skill_tree_tab = GlobalConst.HERO_DRAGON_SKILL_TYPE;
+    	m_skill_tree_tab = (int)HeroSkillModel.SkillType.DRAGON;
     	if (hash_param.ContainsKey("re_pos")){
     		bool re_pos = (bool)hash_param["re_pos"];		 				
     		AddParam(hash_param, "re_pos", re_pos);
@@ -350,7 +350,7 @@ public class HeroCtl : WindowBaseCtl
 		}
 		
 		
-    	m_skill_tree_tab = GlobalConst.HERO_MONSTER_SKILL_TYPE;
+    	m_skill_tree_tab = (int)HeroSkillModel.SkillType.MONSTER;
 
     	if (hash_param.ContainsKey("re_pos")){
     		bool re_pos = (bool)hash_param["re_pos"];		 				
@@ -377,7 +377,7 @@ public class HeroCtl : WindowBaseCtl
 
         int item_id = int.Parse(Util.GetParamList(button.transform.name)[0]);
         HeroSkillDetail skill_detail = new HeroSkillDetail();
-        if (m_skill_tree_tab == GlobalConst.HERO_DRAGON_SKILL_TYPE)
+        if (m_skill_tree_tab == (int)HeroSkillModel.SkillType.DRAGON)
         {
 			if(m_cur_plan_id == 0){
 				skill_detail = HeroSkillModel.GetDragonSkillDetail(item_id);

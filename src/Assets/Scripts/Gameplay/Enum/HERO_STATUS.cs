@@ -3,8 +3,8 @@ public enum HERO_STATUS
 	NORMAL = 0,
 	MARCHING,
 	DEAD,
-    BEING_ESCORT,
-    WAIT_KILL,
-    WAIT_RELEASE,
+    SUICIDE,
+    CAPTURED,
+    WAIT_FOR_RELEASE,
     TRAIN,
 }

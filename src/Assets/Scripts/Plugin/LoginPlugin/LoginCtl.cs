@@ -26,6 +26,7 @@ public class LoginCtl : WindowBaseCtl
         "game_server",
         "doc_rewards",
         "game_lord_exp",
+        "game_dragon_level",
         "doc_support_mail",
         "doc_support_mail_body",
         "game_building",

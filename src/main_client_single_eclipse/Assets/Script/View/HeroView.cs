@@ -199,11 +199,11 @@ public class HeroView : WindowBaseView
     string skill_tree_name = "tech_item";
 
     List<DragonEquip> m_dragon_equip_list = new List<DragonEquip>();
-    Dictionary<Transform, DragonSvrEquipment> m_weared_soul_equips = new Dictionary<Transform, DragonSvrEquipment>();
+    Dictionary<Transform, HeroSvrEquipment> m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
     void SetEquipmentsInfo()
     {
         bool is_self = (m_dragon_detail.m_user_id == UserData.GetUserId()) ? true : false;
-        m_weared_soul_equips = new Dictionary<Transform, DragonSvrEquipment>();
+        m_weared_soul_equips = new Dictionary<Transform, HeroSvrEquipment>();
 
         for (int i = 0; i < m_dragon_equip_list.Count; i++)
         {
@@ -217,7 +217,7 @@ public class HeroView : WindowBaseView
 
             if (equip_pos.m_status == 0)
             {
-                DragonSvrEquipment svr_equip = m_dragon_equip_list[i].m_svr_equip;
+                HeroSvrEquipment svr_equip = m_dragon_equip_list[i].m_svr_equip;
 
                 GameEquipment cfg_equip = EquipmentModel.GetGameEquipment(svr_equip.m_id);
 
@@ -256,7 +256,7 @@ public class HeroView : WindowBaseView
                     }
                 }
 
-                if (cfg_equip.m_category == (int)Enum_Equip_Category.EQUIP_SOUL)
+                if (cfg_equip.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL)
                 {
                     equipment["equipment_status"]["soul_status"].SetTab();
 
@@ -315,7 +315,7 @@ public class HeroView : WindowBaseView
 
         foreach (Transform equip_trans in m_weared_soul_equips.Keys)
         {
-            DragonSvrEquipment svr_equipment = m_weared_soul_equips[equip_trans];
+            HeroSvrEquipment svr_equipment = m_weared_soul_equips[equip_trans];
 
             long left_time = svr_equipment.m_end_time - TimerManager.GameTime();
 
@@ -353,20 +353,20 @@ public class HeroView : WindowBaseView
 
         switch (m_dragon_detail.m_status)
         {
-            case (int)DRAGON_USING_STATUS.DEAD:  // dead
+            case (int)HERO_STATUS.DEAD:  // dead
                 m_ui_container["hero_show_status"]["show_dead_status"].SetTab();
                 SetHeroDeadStatus();
                 break;
-            case (int)DRAGON_USING_STATUS.SUICIDE:
-            case (int)DRAGON_USING_STATUS.CAPTURED:  // captured
-            case (int)DRAGON_USING_STATUS.WAIT_FOR_RELEASE:
+            case (int)HERO_STATUS.SUICIDE:
+            case (int)HERO_STATUS.CAPTURED:  // captured
+            case (int)HERO_STATUS.WAIT_FOR_RELEASE:
                 m_ui_container["hero_show_status"]["show_captured_status"].SetTab();
                 SetHeroReleaseStatus();
                 break;
-            case (int)DRAGON_USING_STATUS.NORMAL:  // normal
+            case (int)HERO_STATUS.NORMAL:  // normal
                 m_ui_container["hero_show_status"]["show_normal_status"].SetTab();
                 break;
-            case (int)DRAGON_USING_STATUS.MARCHING:  // marching
+            case (int)HERO_STATUS.MARCHING:  // marching
                 m_ui_container["hero_show_status"]["show_marching_status"].SetTab();
                 SetHeroMarchingStatus();
                 break;
@@ -450,8 +450,8 @@ public class HeroView : WindowBaseView
     void SetHeroMarchingStatus()
     {
         int sid = UserData.GetServerId();
-        m_ui_container["show_marching_status"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.BACK_STAGE, 32);
-        Coord target_coord = Util.IntToCoord(m_dragon_detail.m_target_pos_id);
+        m_ui_container["show_marching_status"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 32);
+        Coord target_coord = CityModel.IdToCoord(m_dragon_detail.m_target_pos_id);
         m_ui_container["show_marching_status"]["march_target_desc"].text = DocmData.GetEscLabel(86, m_dragon_detail.m_target_sid + "&" + target_coord.m_x + "&" + target_coord.m_y);
     }
 
@@ -482,11 +482,11 @@ public class HeroView : WindowBaseView
 
         switch (m_dragon_detail.m_status)
         {
-            case (int)DRAGON_USING_STATUS.SUICIDE:
+            case (int)HERO_STATUS.SUICIDE:
                 m_ui_container["show_captured_status"]["captured_status_root"]["marching_root"].SetTab();
                 m_ui_container["show_captured_status"]["captured_status_root"]["marching_root"]["status_desc"].text = DocmData.GetLabel(61011);
                 break;
-            case (int)DRAGON_USING_STATUS.CAPTURED:  // captured
+            case (int)HERO_STATUS.CAPTURED:  // captured
                 {
                     m_ui_container["show_captured_status"]["captured_status_root"]["killed_root"].SetTab();
                     m_ui_container["show_captured_status"]["captured_status_root"]["killed_root"]["status_desc"].text = DocmData.GetLabel(55022);
@@ -506,7 +506,7 @@ public class HeroView : WindowBaseView
                     InvokeRepeating("RefreshHeroReleaseInfo", 1f, 1f);
                 }
                 break;
-            case (int)DRAGON_USING_STATUS.WAIT_FOR_RELEASE:  // wait for release
+            case (int)HERO_STATUS.WAIT_FOR_RELEASE:  // wait for release
                 {
                     m_ui_container["show_captured_status"]["captured_status_root"]["killed_root"].SetTab();
                     m_ui_container["show_captured_status"]["captured_status_root"]["killed_root"]["status_desc"].text = DocmData.GetLabel(55023);
@@ -579,12 +579,12 @@ public class HeroView : WindowBaseView
 
         HeroCaptorBrief hero_captor_brief = m_dragon_detail.m_hero_captor_brief;
 
-        if (m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.CAPTURED)
+        if (m_dragon_detail.m_status == (int)HERO_STATUS.CAPTURED)
         {
             left_time = hero_captor_brief.m_can_kill_time - TimerManager.GameTime();
             total_time = hero_captor_brief.m_can_kill_time - hero_captor_brief.m_join_time;
         }
-        else if (m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.WAIT_FOR_RELEASE)
+        else if (m_dragon_detail.m_status == (int)HERO_STATUS.WAIT_FOR_RELEASE)
         {
             left_time = hero_captor_brief.m_auto_release_time - TimerManager.GameTime();
             total_time = hero_captor_brief.m_auto_release_time - hero_captor_brief.m_can_kill_time;
@@ -637,7 +637,7 @@ public class HeroView : WindowBaseView
             m_ui_container["dragon_exp_root"]["exp_progress_bar"].sliderValue = 1.0f;
             m_ui_container["dragon_exp_root"]["add_exp_btn"].active = false;
         }
-        else if (m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.CAPTURED || m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.WAIT_FOR_RELEASE || m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.DEAD || m_dragon_detail.m_status == (int)DRAGON_USING_STATUS.SUICIDE)
+        else if (m_dragon_detail.m_status == (int)HERO_STATUS.CAPTURED || m_dragon_detail.m_status == (int)HERO_STATUS.WAIT_FOR_RELEASE || m_dragon_detail.m_status == (int)HERO_STATUS.DEAD || m_dragon_detail.m_status == (int)HERO_STATUS.SUICIDE)
         {
             m_ui_container["dragon_exp_root"]["exp_progress_bar"].text = DocmData.GetEscLabel(8, Util.LongValueToString(m_dragon_detail.m_cur_level_exp, ValueToChinese.CHINESE_UNIT_LEVEL.BILLION) + "&" + Util.LongValueToString(m_dragon_detail.m_next_level_exp, ValueToChinese.CHINESE_UNIT_LEVEL.BILLION));
             if (m_dragon_detail.m_next_level_exp == 0)
@@ -718,7 +718,7 @@ public class HeroView : WindowBaseView
         HeroSkillBrief hero_skill_brief = (HeroSkillBrief)hash_param["hero_skill_brief"];
         bool is_need_anim = (bool)hash_param["is_unlock"];
         Transform item_root = null;
-        if (m_skill_tree_tab_status == (int)Enum_Hero_Skill_Type.HERO_SKILL)
+        if (m_skill_tree_tab_status == (int)HeroSkillModel.SkillType.DRAGON)
         {
             m_skill_remain_point = hero_skill_brief.m_remain_point;
             item_root = m_ui_container["hero_skill_tree_scroll_view"].transform;
@@ -893,7 +893,7 @@ public class HeroView : WindowBaseView
         Hashtable hash_map = new Hashtable();
         hash_map.Add("re_pos", re_pos);
 
-        if (m_skill_tree_tab_status == (int)Enum_Hero_Skill_Type.HERO_SKILL)
+        if (m_skill_tree_tab_status == (int)HeroSkillModel.SkillType.DRAGON)
         {
             MsgManager.Broadcast(MsgHelper.Action("Hero", "action_skill_tab_btn"), hash_map);
         }
@@ -915,7 +915,7 @@ public class HeroView : WindowBaseView
         m_hero_tree_tab.SetTab(m_ui_container["hero_skill_tree_tab"].transform);
         m_hero_tree_btn_grp.ClickOnObject(m_ui_container["skill_tab_btn"].transform);
 
-        m_skill_tree_tab_status = (int)Enum_Hero_Skill_Type.HERO_SKILL;
+        m_skill_tree_tab_status = (int)HeroSkillModel.SkillType.DRAGON;
 
         bool re_pos = true;
         if (hash_param.ContainsKey("re_pos"))
@@ -968,7 +968,7 @@ public class HeroView : WindowBaseView
         m_hero_tree_tab.SetTab(m_ui_container["hero_monster_skill_tree_tab"].transform);
         m_hero_tree_btn_grp.ClickOnObject(m_ui_container["monster_skill_tab_btn"].transform);
 
-        m_skill_tree_tab_status = (int)Enum_Hero_Skill_Type.MONSTER_SKILL;
+        m_skill_tree_tab_status = (int)HeroSkillModel.SkillType.MONSTER;
 
         bool re_pos = true;
         if (hash_param.ContainsKey("re_pos"))
@@ -1147,7 +1147,7 @@ public class HeroView : WindowBaseView
         m_ui_container[trans].SetTab();
         m_ui_container[trans]["list_expand_bottom_btn"]["list_bottom_desc"].text = DocmData.GetEscLabel(47291, UiUtil.ConstrainString(m_hero_plan_detail.m_cur_plan_name + " ",8));
 
-        int slot_count = GameData.GetBasicFactor((int)Enum_BasicInfo.REVERTHEROPLANSLOTMAXCOUNT);
+        int slot_count = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.HERO_PLAN_MAX_NUM);
         m_hero_plan_objlist.SetLayerMaxIdx(slot_count, re_pos, false);
     }
 

@@ -3,6 +3,12 @@ public struct ActionDetail
 {
     public const long INVALID_ACTION_ID = -1;
 
+    // the buffs an item's action gives (its param's "buff_id")
+    public class BufferIdType
+    {
+        public const int DragonKillFreeze = 502; // the captor cannot kill the dragon for a while
+    }
+
     public long m_action_id;
     public int m_action_type; // Const.ACTION_ENUM
     public int m_action_status; // Const.ACTION_STATUS
