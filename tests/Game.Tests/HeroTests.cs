@@ -316,5 +316,299 @@ namespace Game.Tests
             m_game.Run("click Error ok_btn");
             m_game.Run("send DragonShardBuy:action_close {}");
         }
+
+        // ---- Hero ----
+
+        // opens Hero with the dragon in a status; the server's next answer brings the status back
+        private string OpenHero(int status)
+        {
+            SetField("svr_dragon", "status", status.ToString());
+            m_game.Run("send Hero:action_open {}");
+            return m_game.Run("show Hero");
+        }
+
+        private void CloseHero(JSONObject saved_dragon)
+        {
+            Restore("svr_dragon", saved_dragon);
+            m_game.Run("send Hero:action_close {}");
+        }
+
+        [Fact]
+        public void HeroShowsTheDragonItsSlotsAndItsPlans()
+        {
+            m_game.Run("send Hero:action_open {}");
+            string shown = m_game.Run("show Hero");
+            Assert.Contains("name_desc \"Ember\"", shown);
+            Assert.Contains("lv_desc \"5\"", shown);
+            Assert.Contains("exp_progress_bar \"120/500\"", shown);
+            Assert.Contains("energy_num_desc \"60/100\"", shown);
+            Assert.Contains("show_normal_status", shown);
+            Assert.Contains("[7]equipment_item", shown);
+            Assert.Contains("item_icon [equipment_11]", shown);            // slot 1 wears 5001
+            Assert.Contains("item_icon [euipment_default_type_3]", shown); // slot 3 is empty
+
+            m_game.Run("click Hero list_collapse_bottom_btn");
+            shown = m_game.Run("show Hero");
+            Assert.Contains("[1]plan_list_item\n              unselected_status\n                item_desc \"Vanguard\"", shown.Replace("\r", ""));
+            Assert.Contains("[3]plan_list_item\n              locked_status\n                item_desc \"Plan 3\"", shown.Replace("\r", ""));
+            m_game.Run("click Hero back_btn");
+            Assert.False(WindowManager.GetAtive("Hero"));
+        }
+
+        [Fact]
+        public void TheDeadCapturedAndMarchingDragonEachHaveTheirTab()
+        {
+            JSONObject saved = Save("svr_dragon");
+            try
+            {
+                string shown = OpenHero((int)HERO_STATUS.DEAD);
+                Assert.Contains("show_dead_status", shown);
+                Assert.Contains("gem_desc \"500\"", shown);   // no revive item: its price
+                Assert.DoesNotContain("add_exp_btn", shown.Substring(shown.IndexOf("exp_progress_bar")).Split('\n')[1]);
+
+                shown = OpenHero((int)HERO_STATUS.CAPTURED);
+                Assert.Contains("show_captured_status", shown);
+                Assert.Contains("captured_by_desc \"K4 [WLF]Fenrir\"", shown);
+                Assert.Contains("captured_by_position_desc \"K4 X:30 Y:40\"", shown);
+                Assert.Contains("status_desc \"Waiting to be executed\"", shown);
+                Assert.Contains("can_suicide_status", shown);
+
+                shown = OpenHero((int)HERO_STATUS.MARCHING);
+                Assert.Contains("show_marching_status", shown);
+                Assert.Contains("march_target_desc \"K3 X:120 Y:245\"", shown);
+            }
+            finally
+            {
+                CloseHero(saved);
+            }
+        }
+
+        [Fact]
+        public void AKillFreezeOnTheCapturedDragonHidesTheSuicideChoice()
+        {
+            JSONObject saved = Save("svr_dragon");
+            JSONObject saved_actions = Save("svr_p_action_list");
+            try
+            {
+                JSONObject actions = Save("svr_p_action_list");
+                actions.SetField("9201", new JSONObject("{\"type\": 6, \"status\": 1, \"begin\": 1700000000, \"end\": 4000000000, \"cost\": 2300000000, \"src_name\": \"Aldric\", \"src_coord\": [120, 245], \"src_aid\": 0, \"can_help\": 0, \"param\": {\"buff_id\": 502}}"));
+                DataManager.SetTable("svr_p_action_list", actions, null, null);
+                Assert.Equal(9201, ActionModel.GetItemActionByBuffId(ActionDetail.BufferIdType.DragonKillFreeze).m_action_id);
+                string shown = OpenHero((int)HERO_STATUS.CAPTURED);
+                Assert.Contains("cannot_suicide_status", shown);
+                Assert.DoesNotContain("can_suicide_status", shown);
+            }
+            finally
+            {
+                Restore("svr_p_action_list", saved_actions);
+                CloseHero(saved);
+            }
+            Assert.Equal(ActionDetail.INVALID_ACTION_ID, ActionModel.GetItemActionByBuffId(ActionDetail.BufferIdType.DragonKillFreeze).m_action_id);
+        }
+
+        [Fact]
+        public void AnEquipmentSlotOpensTheEquipmentChoice()
+        {
+            List<Hashtable> opened = new List<Hashtable>();
+            Callback<Hashtable> on_open = h => opened.Add(h);
+            MsgManager.AddListener("HeroSelectEquip:action_open", on_open);
+            try
+            {
+                m_game.Run("send Hero:action_open {}");
+                m_game.Run("click Hero [1]equipment_item");
+                Assert.Single(opened);
+                Assert.Equal(1, opened[0]["pos"]);
+                Assert.Equal("Hero:action_refresh_hero_equips", opened[0]["callback"]);
+            }
+            finally
+            {
+                MsgManager.RemoveListener("HeroSelectEquip:action_open", on_open);
+                m_game.Run("send HeroSelectEquip:action_close {}");
+                m_game.Run("send Hero:action_close {}");
+            }
+        }
+
+        [Fact]
+        public void ASlotIsRefusedWhileTheDragonIsDeadOrHeldOrWithoutAWorkshop()
+        {
+            JSONObject saved = Save("svr_dragon");
+            JSONObject saved_buildings = Save("svr_building");
+            try
+            {
+                OpenHero((int)HERO_STATUS.DEAD);
+                m_game.Run("click Hero [1]equipment_item");
+                Assert.Contains("content_lb \"Your dragon is dead.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+
+                OpenHero((int)HERO_STATUS.WAIT_FOR_RELEASE);
+                m_game.Run("click Hero [1]equipment_item");
+                Assert.Contains("content_lb \"Your dragon is held by another lord.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+
+                OpenHero((int)HERO_STATUS.NORMAL);
+                JSONObject buildings = new JSONObject(JSONObject.Type.OBJECT);
+                foreach (string key in saved_buildings.keys)
+                {
+                    if (saved_buildings[key]["type"].i != 8)   // not the workshop
+                        buildings.AddField(key, saved_buildings[key]);
+                }
+                DataManager.SetTable("svr_building", buildings, null, null);
+                m_game.Run("click Hero [1]equipment_item");
+                Assert.Contains("content_lb \"Build a workshop first.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+            }
+            finally
+            {
+                Restore("svr_building", saved_buildings);
+                CloseHero(saved);
+            }
+        }
+
+        [Fact]
+        public void ALockedSlotOrOneWithNothingToWearTellsSo()
+        {
+            JSONObject saved_factors = Save("game_basic_factor");
+            List<Hashtable> guides = new List<Hashtable>();
+            Callback<Hashtable> on_guide = h => guides.Add(h);
+            try
+            {
+                JSONObject factors = Save("game_basic_factor");
+                factors.SetField(((int)GAME_BASIC_FACTOR.EQUIPMENT_UNLOCK_LEVEL_WIDGET2).ToString(), new JSONObject("10"));
+                DataManager.SetTable("game_basic_factor", factors, null, null);
+                m_game.Run("send Hero:action_open {}");
+                Assert.Contains("[7]equipment_item\n    equip_item\n    lock_status", m_game.Run("show Hero").Replace("\r", ""));
+                m_game.Run("click Hero [7]equipment_item");
+                Assert.Contains("content_lb \"This slot is locked.\"", m_game.Run("show PromptInfo"));
+                m_game.Run("click PromptInfo ok_btn");
+
+                MsgManager.AddListener("QuestGuide:action_open", on_guide);
+                m_game.Run("click Hero [3]equipment_item");
+                Assert.Contains("content_lb \"You have no equipment for this slot.\"", m_game.Run("show PromptInfo"));
+                m_game.Run("click PromptInfo right_btn");
+                Assert.Equal(147, Assert.Single(guides)["quest_guide_type"]);
+                Assert.False(WindowManager.GetAtive("Hero"));
+            }
+            finally
+            {
+                MsgManager.RemoveListener("QuestGuide:action_open", on_guide);
+                Restore("game_basic_factor", saved_factors);
+            }
+        }
+
+        [Fact]
+        public void TheDeadDragonIsRevivedWithItsItemAndAnInstantReviveAsksFirst()
+        {
+            JSONObject saved = Save("svr_dragon");
+            try
+            {
+                OpenHero((int)HERO_STATUS.DEAD);
+                m_game.Run("click Hero revive_btn");
+                Assert.Contains("key0=1024&key1=500", Last("revive_dragon"));
+                Assert.Contains("show_normal_status", m_game.Run("show Hero"));   // the answer's dragon
+
+                OpenHero((int)HERO_STATUS.DEAD);
+                int before = Count("command=revive_dragon&");
+                m_game.Run("click Hero instant_revive_btn");
+                Assert.Equal(before, Count("command=revive_dragon&"));         // 500 gems: above the reminder
+                Assert.Contains("content_lb \"Buy and use the reset item?\"", m_game.Run("show PromptInfo"));
+                m_game.Run("click PromptInfo right_btn");
+                Assert.Equal(before + 1, Count("command=revive_dragon&"));
+
+                OpenHero((int)HERO_STATUS.DEAD);
+                Host.GameHost.Server.SetNextError(20001);
+                m_game.Run("click Hero revive_btn");
+                Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+                Assert.Contains("show_dead_status", m_game.Run("show Hero"));
+            }
+            finally
+            {
+                CloseHero(saved);
+            }
+        }
+
+        [Fact]
+        public void ALockedPlanTellsSoAndAnotherPlanIsSwitchedTo()
+        {
+            m_game.Run("send Hero:action_open {}");
+            m_game.Run("click Hero list_collapse_bottom_btn");
+            m_game.Run("click Hero [3]plan_list_item");
+            Assert.Contains("content_lb \"Research more plan slots to unlock this plan.\"", m_game.Run("show PromptInfo"));
+            m_game.Run("click PromptInfo ok_btn");
+            Assert.Equal(string.Empty, Last("change_dragon_plan").Length == 0 ? string.Empty : "sent");
+
+            m_game.Run("click Hero [2]plan_list_item");
+            Assert.Contains("key0=2", Last("change_dragon_plan"));
+            m_game.Run("send Hero:action_close {}");
+        }
+
+        [Fact]
+        public void TheMarchTargetAndTheRescueJumpToTheWorldMap()
+        {
+            JSONObject saved = Save("svr_dragon");
+            try
+            {
+                OpenHero((int)HERO_STATUS.MARCHING);
+                m_game.Run("click Hero march_target_desc");
+                Assert.Equal(3, CoordJumpModel.m_server_k);
+                Assert.Equal(120, CoordJumpModel.m_kindom_x);
+                Assert.Equal(245, CoordJumpModel.m_kindom_y);
+                Assert.Equal("WorldMap", SceneManager.GetCurScene());
+                Assert.False(WindowManager.GetAtive("Hero"));
+
+                OpenHero((int)HERO_STATUS.CAPTURED);
+                m_game.Run("click Hero rescue_btn");
+                Assert.Equal(4, CoordJumpModel.m_server_k);
+                Assert.Equal(30, CoordJumpModel.m_kindom_x);
+                Assert.Equal(40, CoordJumpModel.m_kindom_y);
+                Assert.False(WindowManager.GetAtive("Hero"));
+
+                m_game.Run("send Hero:action_open {}");
+                m_game.Run("send DragonShardBuy:action_open {}");
+                m_game.Run("click Hero back_btn");   // back to the city, every window closed
+                Assert.Equal("FreeMap", SceneManager.GetCurScene());
+                Assert.False(WindowManager.GetAtive("Hero"));
+                Assert.False(WindowManager.GetAtive("DragonShardBuy"));
+            }
+            finally
+            {
+                Restore("svr_dragon", saved);
+                CoordJumpModel.Init();
+                SceneManager.SetCurScene("FreeMap");
+            }
+        }
+
+        [Fact]
+        public void TheCapturedDragonsPotionsAndTheAllianceStoreOpenFromHero()
+        {
+            JSONObject saved = Save("svr_dragon");
+            try
+            {
+                OpenHero((int)HERO_STATUS.CAPTURED);
+                m_game.Run("click Hero can_suicide_potion_btn");
+                Assert.True(WindowManager.GetAtive("DragonSuicidePotionList"));
+                m_game.Run("click DragonSuicidePotionList back_btn");
+
+                m_game.Run("click Hero alliance_store_btn");   // not in an alliance
+                Assert.Contains("content_lb \"Join an alliance to enter its store.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+            }
+            finally
+            {
+                CloseHero(saved);
+            }
+        }
+
+        [Fact]
+        public void TheDragonsDetailReadsItsLevelsAndItsCaptor()
+        {
+            DragonDetail detail = DragonModel.GetSelfDragonDetail();
+            Assert.Equal(10001, detail.m_user_id);
+            Assert.Equal(7, detail.m_top_level);
+            Assert.Equal(500, detail.m_next_level_exp);
+            Assert.Equal(4000000000, detail.m_hero_captor_brief.m_can_kill_time);
+            Assert.Equal(7, DragonModel.GetDragonEquipList(detail).Count);
+            Assert.Equal("Fenrir", DataUtil.GetFullUserName("Fenrir", 0, "WLF", false));
+        }
     }
 }

@@ -82,9 +82,13 @@ public class HeroView : WindowBaseView
 
         m_hero_plan_objlist.Init(m_ui_container["hero_page"]["hero_plan_root"]["plan_drop_down_list"]["list_panel"].transform,
                                 m_ui_container["hero_page"]["hero_plan_root"]["plan_drop_down_list"]["list_panel"]["list_root"].transform,
-                                null, 35, 0, 1,
+                                new List<InstantianObjList.Item> { new InstantianObjList.Item { m_name = "plan_list_item" } }, 35, 0, 1,
                                 InstantianObjList.ScrollDirection.Vertical, false);
         m_hero_plan_objlist.SetDynamic(SetHeroPlanItemValue);
+
+        m_exp_item_list.Init(m_ui_container["hero_buy_experience_list_panel"].transform, m_ui_container["hero_buy_experience_list_root"].transform,
+                                null, 170, 0, 1, InstantianObjList.ScrollDirection.Vertical, false);
+        m_exp_item_list.SetDynamic(SetExpItemValue);
 
         if(Util.IsIpad())
         {
