@@ -364,7 +364,7 @@ namespace Game.Tests
                 string shown = OpenHero((int)HERO_STATUS.DEAD);
                 Assert.Contains("show_dead_status", shown);
                 Assert.Contains("gem_desc \"500\"", shown);   // no revive item: its price
-                Assert.DoesNotContain("add_exp_btn", shown.Substring(shown.IndexOf("exp_progress_bar")).Split('\n')[1]);
+                Assert.DoesNotContain("add_exp_btn", shown);
 
                 shown = OpenHero((int)HERO_STATUS.CAPTURED);
                 Assert.Contains("show_captured_status", shown);
@@ -532,10 +532,11 @@ namespace Game.Tests
         {
             m_game.Run("send Hero:action_open {}");
             m_game.Run("click Hero list_collapse_bottom_btn");
+            int before = Count("command=change_dragon_plan&");
             m_game.Run("click Hero [3]plan_list_item");
             Assert.Contains("content_lb \"Research more plan slots to unlock this plan.\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo ok_btn");
-            Assert.Equal(string.Empty, Last("change_dragon_plan").Length == 0 ? string.Empty : "sent");
+            Assert.Equal(before, Count("command=change_dragon_plan&"));
 
             m_game.Run("click Hero [2]plan_list_item");
             Assert.Contains("key0=2", Last("change_dragon_plan"));
