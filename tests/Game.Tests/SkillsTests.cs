@@ -49,7 +49,7 @@ namespace Game.Tests
                     m_game.Run("send " + window + ":action_close {}");
             }
             m_game.Run("wait 2");
-            foreach (string table in new[] { "svr_dragon", "svr_dragon_skill", "svr_dragon_monster_skill", "svr_item" })
+            foreach (string table in new[] { "svr_dragon", "svr_dragon_skill", "svr_dragon_monster_skill", "svr_item", "svr_dragon_plan" })
             {
                 string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", table + ".json");
                 DataManager.SetTable(table, new JSONObject(System.IO.File.ReadAllText(file)), null, null);
@@ -147,6 +147,25 @@ namespace Game.Tests
                 m_game.Run("wait 1");
                 Assert.False(Active("DragonSkill", "[1]tech_item/lock_status"));
                 Assert.True(Active("DragonSkill", "[1]tech_item/research_status_root/anim_root"));
+            }
+            finally { Restore(); }
+        }
+
+        [Fact]
+        public void APlansTreeSpendsThePlansPointsThroughThePlanRequest()
+        {
+            try
+            {
+                int own_sent = SentCount("set_dragon_skill");
+                m_game.Run("send DragonSkill:action_open {\"plan_id\":1}");
+                Assert.Equal("2/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
+                m_game.Run("click DragonSkill [0]tech_item");
+                m_game.Run("click HeroSkillAdd add_skill_btn");
+                Assert.True(Sent("command=set_dragon_plan_skill", "key0=1", "key1=0", "key2=101", "key3=1", "key4=2"));
+                Assert.Equal(own_sent, SentCount("set_dragon_skill"));
+                Assert.Equal("3/5", Text("HeroSkillAdd", "heroskilladd_left/progress_bar"));
+                Assert.Equal("Skill points: 2", Text("DragonSkill", "skill_point_desc"));
+                Assert.Equal(0, HeroSkillModel.GetDragonConsumedSkillPoint());   // the dragon's own tree is untouched
             }
             finally { Restore(); }
         }
