@@ -1,0 +1,346 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The dragon's combat plans (svr_dragon_plan): plan 1 "Vanguard" wears 5001 (slot 1) and the
+    // soul piece 5003 (slot 5), skills 101 x2 and monster 201 x1; plan 2 has no name and 101 x1.
+    [Collection("game")]
+    public class CombatTests
+    {
+        private readonly GameFixture m_game;
+
+        public CombatTests(GameFixture game) { m_game = game; }
+
+        // the requests with this command, each as its form fields
+        private static List<Dictionary<string, string>> Sent(string command)
+        {
+            List<Dictionary<string, string>> sent = new List<Dictionary<string, string>>();
+            foreach (string request in Host.GameHost.Server.Requests)
+            {
+                int space = request.IndexOf(' ');
+                Dictionary<string, string> form = new Dictionary<string, string>();
+                foreach (string pair in (space < 0 ? string.Empty : request.Substring(space + 1)).Split('&'))
+                {
+                    string[] kv = pair.Split(new[] { '=' }, 2);
+                    if (kv.Length == 2) form[kv[0]] = System.Net.WebUtility.UrlDecode(kv[1]);
+                }
+                string cmd;
+                if (form.TryGetValue("command", out cmd) && cmd == command)
+                    sent.Add(form);
+            }
+            return sent;
+        }
+
+        private static string Keys(Dictionary<string, string> form)
+        {
+            List<string> keys = new List<string>();
+            for (int i = 0; form.ContainsKey("key" + i); i++)
+                keys.Add(form["key" + i]);
+            return string.Join(",", keys);
+        }
+
+        private static string LastSent(string command)
+        {
+            List<Dictionary<string, string>> sent = Sent(command);
+            Assert.NotEmpty(sent);
+            return Keys(sent[sent.Count - 1]);
+        }
+
+        private void Close(params string[] plugins)
+        {
+            foreach (string plugin in plugins)
+                m_game.Run("send " + plugin + ":action_close {}");
+        }
+
+        private static Transform Find(string window, string path)
+        {
+            return WindowManager.GetWindow(window).transform.FindExisting(path);
+        }
+
+        private static bool Active(string window, string path)
+        {
+            Transform t = Find(window, path);
+            return t != null && t.gameObject.activeSelf;
+        }
+
+        private static void WithTable(string name, Action<JSONObject> change, Action body)
+        {
+            JSONObject saved = DataManager.GetTable(name).m_data;
+            JSONObject changed = new JSONObject(saved.ToString());
+            change(changed);
+            DataManager.SetTable(name, changed, null, null);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                DataManager.SetTable(name, saved, null, null);
+            }
+        }
+
+        private static List<string> Listen(string msg)
+        {
+            List<string> seen = new List<string>();
+            MsgManager.AddListener(msg, new Callback<Hashtable>(h => seen.Add(msg)));
+            return seen;
+        }
+
+        private static int Seconds(string hms)
+        {
+            string[] parts = hms.Split(':');
+            return int.Parse(parts[0]) * 3600 + int.Parse(parts[1]) * 60 + int.Parse(parts[2]);
+        }
+
+        private const string SLOTS = "mode_page/mode_detail_scroll_view/mode_list_panel/mode_list_root/";
+
+        private string SlotClick(int plan_id, int pos)
+        {
+            return "click CombatMode [" + plan_id + "]mode_list_item/body/body_content/[" + pos + "]equipment_item";
+        }
+
+        [Fact]
+        public void CombatModeListsThePlansWithTheirSlots()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            string shown = m_game.Run("show CombatMode");
+            Assert.Contains("mode_name_desc \"Vanguard\"", shown);
+            Assert.Contains("mode_name_desc \"Plan 2\"", shown);   // a plan without a name
+            Assert.Null(Find("CombatMode", SLOTS + "[3]mode_list_item")); // svr_buff 272: two plans
+
+            string plan1 = SLOTS + "[1]mode_list_item/";
+            Assert.True(Active("CombatMode", plan1 + "[1]equipment_item/equipment_status"));
+            Assert.Equal("equipment_11", Find("CombatMode", plan1 + "[1]equipment_item/equipment_status/item_icon").GetComponent<UISprite>().spriteName);
+            Assert.True(Active("CombatMode", plan1 + "[2]equipment_item/no_equipment_status/has_equip_status")); // 5002 fits
+            Assert.False(Active("CombatMode", plan1 + "[3]equipment_item/no_equipment_status/has_equip_status"));
+            Assert.True(Active("CombatMode", plan1 + "[7]equipment_item/lock_status"));
+
+            // the worn soul piece counts down
+            UILabel left = Find("CombatMode", plan1 + "[5]equipment_item/equipment_status/soul_status/time_left_desc").GetComponent<UILabel>();
+            int before = Seconds(left.text);
+            m_game.Run("wait 1");
+            Assert.Equal(before - 1, Seconds(left.text));
+            Close("CombatMode");
+        }
+
+        [Fact]
+        public void RenamingAPlanSendsTheNameClosesAndRefreshesThePlans()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            List<string> refreshed = Listen("CombatMode:action_refresh");
+            m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
+            Assert.Equal("Vanguard", Find("CombatModeChangeName", "change_name_input").GetComponent<UIInput>().value);
+
+            m_game.Run("input CombatModeChangeName change_name_input Raiders");
+            m_game.Run("click CombatModeChangeName change_name_btn");
+            Assert.Equal("1,Raiders", LastSent("set_dragon_plan_name"));
+            Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
+            Assert.Single(refreshed);
+            Close("CombatMode");
+        }
+
+        [Fact]
+        public void ABadNameOrTheDragonsSendsNothingAndAServerErrorKeepsTheWindow()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            m_game.Run("click CombatMode [2]mode_list_item/head_toolbar/rename_btn");
+            int before = Sent("set_dragon_plan_name").Count;
+
+            m_game.Run("input CombatModeChangeName change_name_input ab");
+            m_game.Run("click CombatModeChangeName change_name_btn");
+            Assert.Contains("content_lb \"The name is invalid.\"", m_game.Run("show Error"));
+            m_game.Run("click Error ok_btn");
+
+            m_game.Run("input CombatModeChangeName change_name_input Ember");
+            m_game.Run("click CombatModeChangeName change_name_btn");
+            Assert.Contains("content_lb \"The new name is the same as the old one.\"", m_game.Run("show Error"));
+            m_game.Run("click Error ok_btn");
+            Assert.Equal(before, Sent("set_dragon_plan_name").Count);
+
+            m_game.Run("input CombatModeChangeName change_name_input Raiders");
+            Host.GameHost.Server.SetNextError(20001);
+            m_game.Run("click CombatModeChangeName change_name_btn");
+            Assert.Equal("2,Raiders", LastSent("set_dragon_plan_name"));
+            Assert.True(WindowManager.GetAtive("CombatModeChangeName"));
+            Close("Error", "CombatModeChangeName", "CombatMode");
+        }
+
+        [Fact]
+        public void TotalBoostListsThePlansSkillBuffs()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            m_game.Run("click CombatMode [2]mode_list_item/head_toolbar/total_boost_btn");
+            string shown = m_game.Run("show CombatModeTotalBuff");
+            Assert.Contains("name_desc \"Troop Attack\"", shown);
+            Assert.Contains("sel_desc \"+10\"", shown);
+            m_game.Run("click CombatModeTotalBuff topright_button");
+            Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
+            Close("CombatMode");
+        }
+
+        [Fact]
+        public void ASlotWithEquipmentForItOpensHeroSelectEquipForThatPlanAndSlot()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            m_game.Run(SlotClick(1, 2));
+            string shown = m_game.Run("show HeroSelectEquip");
+            Assert.Contains("title_desc \"Chest\"", shown);
+            Assert.Contains("[5002]equip_item", shown);
+            Assert.DoesNotContain("[5001]equip_item", shown);  // a slot 1 piece
+            Close("HeroSelectEquip", "CombatMode");
+        }
+
+        [Fact]
+        public void ASlotNeedsAWorkshopIsLockedOrLeadsToTheForge()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            WithTable("svr_building", t => t["9"].SetField("type", new JSONObject(2)), () =>
+            {
+                m_game.Run(SlotClick(1, 2));
+                Assert.Contains("content_lb \"Build a workshop first.\"", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+            });
+
+            m_game.Run(SlotClick(1, 7));
+            Assert.Contains("content_lb \"This slot is locked.\"", m_game.Run("show Error"));
+            m_game.Run("click Error ok_btn");
+            Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+
+            // nothing for slot 3: the prompt's forge button leaves the plans
+            m_game.Run(SlotClick(2, 3));
+            Assert.Contains("content_lb \"You have no equipment for this slot. Forge some?\"", m_game.Run("show PromptInfo"));
+            m_game.Run("click PromptInfo right_btn");
+            Assert.False(WindowManager.GetAtive("CombatMode"));
+        }
+
+        [Fact]
+        public void WearingInAPlanSendsThePlanAndSlotClosesAndCallsBack()
+        {
+            List<string> refreshed = Listen("CombatMode:action_refresh");
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
+            m_game.Run("click HeroSelectEquip [5002]equip_item");
+            m_game.Run("click HeroSelectEquip wear_btn");
+            Assert.Equal("1,5002,2,0", LastSent("set_dragon_plan_equip"));
+            Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+            Assert.Single(refreshed);
+        }
+
+        [Fact]
+        public void UnloadTakesTheWornPieceOutOfThePlanAndRefreshes()
+        {
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":1,\"plan_id\":1}");
+            Assert.True(Active("HeroSelectEquip", "hero_select_equip_page/equip_put_off_tab_status"));
+            List<string> refreshed = Listen("HeroSelectEquip:action_refresh_hero_select_equip_page");
+            m_game.Run("click HeroSelectEquip unload_btn");
+            Assert.Equal("1,5001,1,1", LastSent("set_dragon_plan_equip"));
+            Assert.Single(refreshed);
+            Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+
+            // a server error: no refresh
+            Host.GameHost.Server.SetNextError(20001);
+            m_game.Run("click HeroSelectEquip unload_btn");
+            Assert.Single(refreshed);
+            Close("Error", "HeroSelectEquip");
+        }
+
+        [Fact]
+        public void ASoulPieceAsksFirstInTheCurrentPlanAndPlanZeroIsTheDragonItself()
+        {
+            // 5003 out of plan 1 (the dragon's) and not counting down yet
+            WithTable("svr_dragon_plan", t => t["1"].SetField("equip", new JSONObject("{\"1\":5001}")), () =>
+            WithTable("svr_equip", t => { t["5003"].SetField("end_time", new JSONObject(0)); t["5003"].SetField("status", new JSONObject(0)); }, () =>
+            {
+                m_game.Run("send HeroSelectEquip:action_open {\"pos\":5,\"plan_id\":1}");
+                int before = Sent("set_dragon_plan_equip").Count;
+                m_game.Run("click HeroSelectEquip [5003]equip_item");
+                m_game.Run("click HeroSelectEquip wear_btn");
+                Assert.Contains("content_lb \"Wearing this soul piece starts its 1h countdown. Wear it?\"", m_game.Run("show Error"));
+                Assert.Equal(before, Sent("set_dragon_plan_equip").Count);
+                m_game.Run("click Error left_btn");
+                Assert.Equal("1,5003,5,0", LastSent("set_dragon_plan_equip"));
+                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+            }));
+
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":0}");
+            m_game.Run("click HeroSelectEquip wear_btn");
+            Assert.Equal("5002,2", LastSent("put_on_equip"));
+        }
+
+        [Fact]
+        public void HelpButtonsOpenTheirHelp()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            m_game.Run("click CombatMode help_btn");
+            Assert.Contains("title_lb \"Combat plans\"", m_game.Run("show HelpInfo"));
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2}");
+            m_game.Run("click HeroSelectEquip soul_help_info_btn");
+            Assert.Contains("title_lb \"Soul pieces\"", m_game.Run("show HelpInfo"));
+            Close("HelpInfo", "HeroSelectEquip", "CombatMode");
+        }
+
+        [Fact]
+        public void ADeadDragonClosesThePlanWindowsAndHeroSelectEquipWithoutItsCallback()
+        {
+            m_game.Run("send CombatMode:action_open {}");
+            m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/total_boost_btn");
+            m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
+            List<string> refreshed = Listen("CombatMode:action_refresh");
+            WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
+            {
+                m_game.Run("send data:action_svr_player_update {}");
+                Assert.False(WindowManager.GetAtive("CombatMode"));
+                Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
+                Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
+                Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+                m_game.Run("wait 1");
+                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+            });
+            Assert.Empty(refreshed);
+        }
+
+        [Fact]
+        public void PlanSkillBriefsCanUpgradeLackANeedOrAreFull()
+        {
+            HeroSkillBrief brief = CombatModeModel.GetPlanSkillBrief(1, 101, 0, 2);
+            Assert.Equal(0, brief.m_status);
+            Assert.Equal(2, brief.m_cur_point);
+            Assert.Equal(5, brief.m_top_point);
+            Assert.Equal(20f, brief.m_cur_point_buff_value);
+            Assert.Equal(30f, brief.m_next_point_buff_value);
+            Assert.Equal(3, brief.m_remain_point);
+            Assert.Equal("Troop Attack", brief.m_buff_name);
+
+            Assert.Equal(1, CombatModeModel.GetPlanSkillBrief(1, 102, 1, 2).m_status);      // needs 101 at 3
+            Assert.Equal(2, CombatModeModel.GetPlanSkillBrief(1, 201, 0, 1).m_status);      // monster skill full
+            Assert.Equal(7, CombatModeModel.GetPlanSkillBrief(1, 101, 0, 2, 7).m_remain_point);
+            WithTable("svr_dragon_plan", t => t["1"]["dragon_skill"].SetField("101", new JSONObject(3)), () =>
+                Assert.Equal(0, CombatModeModel.GetPlanSkillBrief(1, 102, 1, 2).m_status));
+
+            HeroSkillDetail detail = CombatModeModel.GetPlanDragonSkillDetail(2, 0);
+            Assert.Equal(10, detail.m_buff_list[0].m_val); // point 2 adds 20 - 10
+        }
+
+        [Fact]
+        public void ConsumedPointsAndTheBuffsOfAPlanAddUp()
+        {
+            Assert.Equal(2, CombatModeModel.GetPlanDragonConsumedSkillPoint(1));
+            Assert.Equal(1, CombatModeModel.GetPlanMonsterConsumedSkillPoint(1));
+            Assert.Equal(0, CombatModeModel.GetPlanMonsterConsumedSkillPoint(2));
+            Assert.Equal(0, CombatModeModel.GetPlanDragonConsumedSkillPoint(9));
+
+            DragonPlanBrief plan = CombatModeModel.GetDragonPlanDetail().m_plan_brief_list[0];
+            List<BuffReward> buff_list = CombatModeModel.GetPlanBuffList(1, plan.m_equip_list);
+            // the skills' 301 (20 + the monster's 5), 5001's buff 3, 5003's mystery buff 1; 301 last by order
+            List<string> buffs = buff_list.ConvertAll(b => b.m_id + ":" + b.m_val);
+            Assert.Equal("301:25", buffs[2]);
+            Assert.Contains("3:120", buffs);
+            Assert.Contains("1:50", buffs);
+            Assert.True(CombatModeModel.IsPlanHasUsefulSoulEquip(1) == false); // 5003 counts down
+        }
+    }
+}
