@@ -303,6 +303,43 @@ namespace Game.Tests
             Assert.Empty(refreshed);
         }
 
+        private static string Compared(long svr_equip_id, int pos, int plan_id)
+        {
+            HeroSvrEquipment equip = EquipmentModel.GetSvrPlanEquipment(svr_equip_id, plan_id);
+            List<string> list = new List<string>();
+            foreach (KeyValuePair<int, List<EquipBuffBrief>> kv in EquipmentModel.CompareTwoEquipBuffChange(equip, pos, plan_id))
+                foreach (EquipBuffBrief ebb in kv.Value)
+                    list.Add(kv.Key + ":" + ebb.m_id + "=" + ebb.m_max_num + "/" + ebb.m_cmp_status);
+            return string.Join(" ", list);
+        }
+
+        [Fact]
+        public void ComparingWithTheWornPieceMarksMoreLessNewAndLostBuffs()
+        {
+            Assert.Equal("11:3=120/0", Compared(5001, 1, 1));           // the worn one itself
+            Assert.Equal("-1:3=120/1", Compared(5001, 1, 2));           // plan 2 wears nothing there
+            WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"3\":100,\"1\":40}")), () =>
+                Assert.Equal("11:1=40/1 11:3=100/2", Compared(5002, 1, 1)));
+            WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"1\":40}")), () =>
+                Assert.Equal("11:1=40/1 11:3=120/2", Compared(5002, 1, 1))); // 5001's health is lost
+        }
+
+        [Fact]
+        public void TheLastSlotOpensAtItsDragonLevelAndPlanZeroIsWhatTheDragonWears()
+        {
+            Assert.True(EquipmentModel.IsEquipPosUnlock(5));
+            Assert.False(EquipmentModel.IsEquipPosUnlock(6));
+            WithTable("svr_dragon", t => t.SetField("level", new JSONObject(10)), () =>
+                Assert.True(EquipmentModel.IsEquipPosUnlock(6)));
+
+            Assert.Equal(5003, EquipmentModel.GetDressPlanEquip(5, 0).m_svr_equip_id);   // status 1: worn
+            Assert.Equal(-1, EquipmentModel.GetDressPlanEquip(1, 0).m_id);
+            Assert.Equal(1, EquipmentModel.GetSvrPlanEquipment(5001, 1).m_plan_pos);
+            Assert.Equal(-1, EquipmentModel.GetSvrPlanEquipment(5001, 2).m_plan_pos);
+            Assert.False(EquipmentModel.HasMorePlanEquipByType(1, 1));
+            Assert.True(EquipmentModel.HasMorePlanEquipByType(1, 2));
+        }
+
         [Fact]
         public void PlanSkillBriefsCanUpgradeLackANeedOrAreFull()
         {
