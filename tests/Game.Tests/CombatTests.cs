@@ -198,7 +198,7 @@ namespace Game.Tests
         public void ASlotNeedsAWorkshopIsLockedOrLeadsToTheForge()
         {
             m_game.Run("send CombatMode:action_open {}");
-            WithTable("svr_building", t => t["9"].SetField("type", new JSONObject(2)), () =>
+            WithTable("svr_building", t => t["10"].SetField("type", new JSONObject(2)), () =>
             {
                 m_game.Run(SlotClick(1, 2));
                 Assert.Contains("content_lb \"Build a workshop first.\"", m_game.Run("show Error"));

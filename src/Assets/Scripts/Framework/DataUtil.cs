@@ -27,8 +27,14 @@ public class DataUtil
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {
+        return GetIconName(type, id.ToString());
+    }
+
+    // an icon's sprite name: its kind and name
+    public static string GetIconName(int type, string name)
+    {
         string kind = System.Enum.IsDefined(typeof(ICON_TYPE), type) ? ((ICON_TYPE)type).ToString().ToLower() : "icon" + type;
-        return kind + "_" + id;
+        return kind + "_" + name;
     }
 
     public static string GetIconName(ICON_TYPE type, int id)
@@ -172,6 +178,21 @@ public class DataUtil
     public static int GetFreeInstantTime()
     {
         return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.FREE_INSTANT_TIME);
+    }
+
+    // a spending of at least this many gems is confirmed by the player first
+    public static int GetConsumeRemind()
+    {
+        return GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.CONSUME_GEM_REMIND);
+    }
+
+    // the gems that finish a time at once: one gem a started MAX_INSTANT_GEM seconds
+    public static int TimeToGem(int time)
+    {
+        int sec_per_gem = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.MAX_INSTANT_GEM);
+        if (time <= 0 || sec_per_gem <= 0)
+            return 0;
+        return (time + sec_per_gem - 1) / sec_per_gem;
     }
 
     // fills a list of needs: each item's icon, name and what the player has of what it needs,
