@@ -52,6 +52,11 @@ public class GamePlugin
         Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
         Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
         Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
+        Register("Forge", typeof(ForgeCtl), typeof(ForgeView));
+        Register("ForgeScrollsForge", typeof(ForgeScrollsForgeCtl), typeof(ForgeScrollsForgeView));
+        Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
+        Register("ForgeScrollsDetail", typeof(ForgeScrollsDetailCtl), typeof(ForgeScrollsDetailView));
+        Register("ForgeForgingDetails", typeof(ForgeForgingDetailsCtl), typeof(ForgeForgingDetailsView));
         Register("ForgePack", typeof(ForgePackCtl), typeof(ForgePackView));
         Register("ForgeFilter", typeof(ForgeFilterCtl), typeof(ForgeFilterView));
         Register("ForgeMatter", typeof(ForgeMatterCtl), typeof(ForgeMatterView));
@@ -62,5 +67,9 @@ public class GamePlugin
         Register("DragonSkill", typeof(DragonSkillCtl), typeof(DragonSkillView));
         Register("HeroSkillAdd", typeof(HeroSkillAddCtl), typeof(HeroSkillAddView));
         Register("HeroResetSkill", typeof(HeroResetSkillCtl), typeof(HeroResetSkillView));
+        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
+        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
+        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
+        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
     }
 }
