@@ -17,27 +17,19 @@ public class DragonModel
         return brief;
     }
 
-    private static JSONObject GetSelfDragonJson()
-    {
-        DataTable table = DataManager.GetTable("svr_dragon");
-        return table == null ? null : table.m_data;
-    }
-
-    // the combat plan the dragon uses; 0: none
+    // the combat plan the dragon uses (svr_dragon's "plan_id"); 0: none
     public static int GetDragonPlanId()
     {
-        JSONObject dragon = GetSelfDragonJson();
-        if (!JSONObject.IsValid(dragon) || !dragon.HasField("plan_id"))
+        DataTable table = DataManager.GetTable("svr_dragon");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("plan_id"))
             return 0;
-        return dragon["plan_id"].i;
+        return table.m_data["plan_id"].i;
     }
 
     // the dragon can be dressed and planned unless it is dead, escorted or held (HERO_STATUS 2-5)
     public static bool CanOperateDragon()
     {
-        JSONObject dragon = GetSelfDragonJson();
-        int status = JSONObject.IsValid(dragon) && dragon.HasField("status") ? dragon["status"].i : (int)HERO_STATUS.NORMAL;
-        switch (status)
+        switch (GetSelfDragonStatus())
         {
             case (int)HERO_STATUS.DEAD:
             case (int)HERO_STATUS.BEING_ESCORT:
