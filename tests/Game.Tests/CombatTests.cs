@@ -271,6 +271,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFilterKeepsThePiecesWithAChosenAttribute()
+        {
+            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1}");
+            Assert.True(Active("HeroSelectEquip", "select_equip_tab_group/have_equip_tab_status"));
+            m_game.Run("click HeroSelectEquip filter_btn");
+            m_game.Run("click ForgeFilter select_all_btn");      // none
+            m_game.Run("click ForgeFilter [0]filter_list_item"); // attack only: the mail gives health
+            m_game.Run("click ForgeFilter filter_btn");
+            Assert.True(Active("HeroSelectEquip", "select_equip_tab_group/no_equip_tab_status"));
+            Assert.False(Active("HeroSelectEquip", "select_equip_tab_group/have_equip_tab_status"));
+            Close("Tip", "HeroSelectEquip");
+        }
+
+        [Fact]
         public void HelpButtonsOpenTheirHelp()
         {
             m_game.Run("send CombatMode:action_open {}");
