@@ -129,7 +129,6 @@ namespace Game.Tests
             m_game.Run("click PromptInfo right_btn"); // the academy stands: its research opens
             Assert.True(WindowManager.GetAtive("Research"));
             Close("Research", "ForgePack");
-            Close("PromptInfo", "ForgePack");
 
             // the mail's opens with research 103, only a facade in its tree
             OpenEquipDetails(5002);
