@@ -12,23 +12,6 @@ namespace Game.Tests
 
         public BuildingsTests(GameFixture game) { m_game = game; }
 
-        // runs the body with a server table changed, and puts the table back after
-        private static void WithTable(string name, Action<JSONObject> change, Action body)
-        {
-            JSONObject saved = DataManager.GetTable(name).m_data;
-            JSONObject changed = new JSONObject(saved.ToString());
-            change(changed);
-            DataManager.SetTable(name, changed, null, null);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                DataManager.SetTable(name, saved, null, null);
-            }
-        }
-
         // the running research (9101) ends in seconds from now
         private static Action<JSONObject> ResearchEndsIn(long seconds)
         {
@@ -178,7 +161,7 @@ namespace Game.Tests
             Assert.Equal((int)RESEARCH_STATUS.RESEARCH_NO_NOT_ENOUGH_RESOURCE_AND_GEM, Status(203));
             Assert.Equal((int)RESEARCH_STATUS.RESEARCH_RESEARCHING_OTEHR_TECH, Status(101));
 
-            WithTable("svr_p_action_list", NoResearchRunning(), () =>
+            GameFixture.WithTable("svr_p_action_list", NoResearchRunning(), () =>
             {
                 Assert.Equal(ActionDetail.INVALID_ACTION_ID, ResearchModel.GetResearchingAction().m_action_id);
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_LACK_OF_RESOURCES, Status(203));
@@ -187,7 +170,7 @@ namespace Game.Tests
             });
 
             // a research needed comes before a building needed
-            WithTable("svr_building", t => t["8"].SetField("level", new JSONObject(1)), () =>
+            GameFixture.WithTable("svr_building", t => t["8"].SetField("level", new JSONObject(1)), () =>
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_2_HIGH_LEVEL_TECH_NEED, Status(201)));
         }
 
@@ -225,7 +208,7 @@ namespace Game.Tests
             Assert.DoesNotContain("require_info_root", shown);
             m_game.Run("click Research back_btn");
 
-            WithTable("svr_p_action_list", NoResearchRunning(), () =>
+            GameFixture.WithTable("svr_p_action_list", NoResearchRunning(), () =>
             {
                 m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":101}");
                 Assert.Contains("requirements_met_status", m_game.Run("show Research"));
@@ -238,7 +221,7 @@ namespace Game.Tests
         [Fact]
         public void RunningResearchIsFreeWithinTheFreeTimeElseHelpedInAnAllianceAndItsEndRefreshesTheList()
         {
-            WithTable("svr_p_action_list", ResearchEndsIn(3), () =>
+            GameFixture.WithTable("svr_p_action_list", ResearchEndsIn(3), () =>
             {
                 m_game.Run("send Research:action_open {\"building_pos\":8,\"page_status\":0}");
                 string shown = m_game.Run("show Research");
@@ -251,7 +234,7 @@ namespace Game.Tests
             });
 
             // past the free time, a player in an alliance asks it for help first
-            WithTable("svr_player", t => t.SetField("alliance_id", new JSONObject(5)), () =>
+            GameFixture.WithTable("svr_player", t => t.SetField("alliance_id", new JSONObject(5)), () =>
             {
                 m_game.Run("send Research:action_open {\"building_pos\":8,\"page_status\":0}");
                 string shown = m_game.Run("show Research");
@@ -273,7 +256,7 @@ namespace Game.Tests
             Assert.False(BuildingModel.IsBuildingMaxInArea(2));
 
             // two more farms fill the fields' three plots
-            WithTable("svr_building", t =>
+            GameFixture.WithTable("svr_building", t =>
             {
                 t.SetField("21", new JSONObject("{\"type\":21,\"level\":1}"));
                 t.SetField("22", new JSONObject("{\"type\":21,\"level\":1}"));

@@ -67,22 +67,6 @@ namespace Game.Tests
             return t != null && t.gameObject.activeSelf;
         }
 
-        private static void WithTable(string name, Action<JSONObject> change, Action body)
-        {
-            JSONObject saved = DataManager.GetTable(name).m_data;
-            JSONObject changed = new JSONObject(saved.ToString());
-            change(changed);
-            DataManager.SetTable(name, changed, null, null);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                DataManager.SetTable(name, saved, null, null);
-            }
-        }
-
         private static List<string> Listen(string msg)
         {
             List<string> seen = new List<string>();
@@ -198,7 +182,7 @@ namespace Game.Tests
         public void ASlotNeedsAWorkshopIsLockedOrLeadsToTheForge()
         {
             m_game.Run("send CombatMode:action_open {}");
-            WithTable("svr_building", t => t["10"].SetField("type", new JSONObject(2)), () =>
+            GameFixture.WithTable("svr_building", t => t["10"].SetField("type", new JSONObject(2)), () =>
             {
                 m_game.Run(SlotClick(1, 2));
                 Assert.Contains("content_lb \"Build a workshop first.\"", m_game.Run("show Error"));
@@ -251,9 +235,9 @@ namespace Game.Tests
         public void ASoulPieceAsksFirstInTheCurrentPlanAndPlanZeroIsTheDragonItself()
         {
             // 5003 out of plan 1 (the dragon's) and not counting down yet
-            WithTable("svr_dragon", t => t.SetField("plan_id", new JSONObject(1)), () =>
-            WithTable("svr_dragon_plan", t => t["1"].SetField("equip", new JSONObject("{\"1\":5001}")), () =>
-            WithTable("svr_equip", t => { t["5003"].SetField("end_time", new JSONObject(0)); t["5003"].SetField("status", new JSONObject(0)); }, () =>
+            GameFixture.WithTable("svr_dragon", t => t.SetField("plan_id", new JSONObject(1)), () =>
+            GameFixture.WithTable("svr_dragon_plan", t => t["1"].SetField("equip", new JSONObject("{\"1\":5001}")), () =>
+            GameFixture.WithTable("svr_equip", t => { t["5003"].SetField("end_time", new JSONObject(0)); t["5003"].SetField("status", new JSONObject(0)); }, () =>
             {
                 m_game.Run("send HeroSelectEquip:action_open {\"pos\":5,\"plan_id\":1}");
                 int before = Sent("set_dragon_plan_equip").Count;
@@ -305,7 +289,7 @@ namespace Game.Tests
             m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
             List<string> refreshed = Listen("CombatMode:action_refresh");
-            WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
+            GameFixture.WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
             {
                 m_game.Run("send data:action_svr_player_update {}");
                 Assert.False(WindowManager.GetAtive("CombatMode"));
@@ -333,9 +317,9 @@ namespace Game.Tests
         {
             Assert.Equal("11:3=120/0", Compared(5001, 1, 1));           // the worn one itself
             Assert.Equal("-1:3=120/1", Compared(5001, 1, 2));           // plan 2 wears nothing there
-            WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"3\":100,\"1\":40}")), () =>
+            GameFixture.WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"3\":100,\"1\":40}")), () =>
                 Assert.Equal("11:1=40/1 11:3=100/2", Compared(5002, 1, 1)));
-            WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"1\":40}")), () =>
+            GameFixture.WithTable("svr_equip", t => t["5002"].SetField("buff", new JSONObject("{\"1\":40}")), () =>
                 Assert.Equal("11:1=40/1 11:3=120/2", Compared(5002, 1, 1))); // 5001's health is lost
         }
 
@@ -344,7 +328,7 @@ namespace Game.Tests
         {
             Assert.True(EquipmentModel.IsEquipPosUnlock(5));
             Assert.False(EquipmentModel.IsEquipPosUnlock(6));
-            WithTable("svr_dragon", t => t.SetField("level", new JSONObject(10)), () =>
+            GameFixture.WithTable("svr_dragon", t => t.SetField("level", new JSONObject(10)), () =>
                 Assert.True(EquipmentModel.IsEquipPosUnlock(6)));
 
             Assert.Equal(5003, EquipmentModel.GetDressPlanEquip(5, 0).m_svr_equip_id);   // status 1: worn
@@ -367,11 +351,11 @@ namespace Game.Tests
             Assert.Equal(3, brief.m_remain_point);
             Assert.Equal("Troop Attack", brief.m_buff_name);
 
-            WithTable("svr_dragon_plan", t => t["1"]["dragon_skill"].SetField("101", new JSONObject(0)), () =>
+            GameFixture.WithTable("svr_dragon_plan", t => t["1"]["dragon_skill"].SetField("101", new JSONObject(0)), () =>
                 Assert.Equal(1, CombatModeModel.GetPlanSkillBrief(1, 102, 1, 2).m_status));  // needs 101 at 1
             Assert.Equal(2, CombatModeModel.GetPlanSkillBrief(1, 201, 0, 1).m_status);      // monster skill full
             Assert.Equal(7, CombatModeModel.GetPlanSkillBrief(1, 101, 0, 2, 7).m_remain_point);
-            WithTable("svr_dragon_plan", t => t["1"]["dragon_skill"].SetField("101", new JSONObject(3)), () =>
+            GameFixture.WithTable("svr_dragon_plan", t => t["1"]["dragon_skill"].SetField("101", new JSONObject(3)), () =>
                 Assert.Equal(0, CombatModeModel.GetPlanSkillBrief(1, 102, 1, 2).m_status));
 
             HeroSkillDetail detail = CombatModeModel.GetPlanDragonSkillDetail(2, 0);

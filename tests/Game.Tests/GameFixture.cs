@@ -16,6 +16,24 @@ namespace Game.Tests
             GameHost.Start();
         }
 
+        /// <summary>Runs body with a server table changed as change says, then puts the table back.</summary>
+        public static void WithTable(string name, System.Action<JSONObject> change, System.Action body)
+        {
+            DataTable table = DataManager.GetTable(name);
+            JSONObject saved = table == null ? null : table.m_data;
+            JSONObject changed = saved == null ? new JSONObject(JSONObject.Type.OBJECT) : new JSONObject(saved.ToString());
+            change(changed);
+            DataManager.SetTable(name, changed, null, null);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                DataManager.SetTable(name, saved, null, null);
+            }
+        }
+
         /// <summary>Runs a host command and fails on one the host could not carry out.</summary>
         public string Run(string command)
         {

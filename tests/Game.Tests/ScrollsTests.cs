@@ -19,17 +19,15 @@ namespace Game.Tests
             return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command) && Uri.UnescapeDataString(r).Contains(key)).Count;
         }
 
-        // runs body with a table's content changed, and gives the table back its own after
+        // runs body with the fields of json set in a table, and gives the table back its own after
         private static void WithTable(string name, string json, Action body)
         {
-            JSONObject saved = DataManager.GetTable(name).m_data;
-            JSONObject changed = new JSONObject(saved.ToString());
             JSONObject add = new JSONObject(json);
-            for (int i = 0; i < add.keys.Count; i++)
-                changed.SetField(add.keys[i], add[add.keys[i]]);
-            DataManager.SetTable(name, changed, null, null);
-            try { body(); }
-            finally { DataManager.SetTable(name, saved, null, null); }
+            GameFixture.WithTable(name, changed =>
+            {
+                for (int i = 0; i < add.keys.Count; i++)
+                    changed.SetField(add.keys[i], add[add.keys[i]]);
+            }, body);
         }
 
         private static string ForgeAction(long time_left, int can_help = 0)

@@ -51,13 +51,11 @@ namespace Game.Tests
         [Fact]
         public void ActionsAreFoundByIdForAResearchAndAForgeAndConsulateKeepsItsTroops()
         {
-            DataTable table = DataManager.GetTable("svr_p_action_list");
-            JSONObject saved = table.m_data;
-            JSONObject with_more = new JSONObject(saved.ToString());
-            with_more.AddField("9301", new JSONObject("{\"type\":3,\"status\":1,\"begin\":1,\"end\":2000000000,\"cost\":60,\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"id\":101}}"));
-            with_more.AddField("9401", new JSONObject("{\"type\":4,\"status\":1,\"begin\":1,\"end\":2000000000,\"cost\":60,\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"game_id\":1001}}"));
-            DataManager.SetTable("svr_p_action_list", with_more, null, null);
-            try
+            GameFixture.WithTable("svr_p_action_list", actions =>
+            {
+                actions.AddField("9301", new JSONObject("{\"type\":3,\"status\":1,\"begin\":1,\"end\":2000000000,\"cost\":60,\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"id\":101}}"));
+                actions.AddField("9401", new JSONObject("{\"type\":4,\"status\":1,\"begin\":1,\"end\":2000000000,\"cost\":60,\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"game_id\":1001}}"));
+            }, () =>
             {
                 Assert.Equal(9301, ActionModel.GetActionDetail(9301, (int)Const.ACTION_ENUM.ACTION_RESEARCH).m_action_id);
                 Assert.Equal(9401, ActionModel.GetActionDetail(9401, 4).m_action_id);
@@ -68,11 +66,7 @@ namespace Game.Tests
                 List<ActionDetail> troops = ConsulateModel.GetReinforceList();
                 Assert.Contains(troops, a => a.m_action_id == 9001);
                 Assert.Equal("Rollo", ActionModel.GetActionDetail(9001, 1).m_source_user_name);
-            }
-            finally
-            {
-                DataManager.SetTable("svr_p_action_list", saved, null, null);
-            }
+            });
         }
     }
 }

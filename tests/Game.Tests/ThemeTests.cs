@@ -28,24 +28,6 @@ namespace Game.Tests
             return shown.Split('\n').Any(l => l.Trim() == line);
         }
 
-        // runs body with the table changed as change says, then puts the table back
-        private static void WithTable(string name, Action<JSONObject> change, Action body)
-        {
-            DataTable table = DataManager.GetTable(name);
-            JSONObject saved = table == null ? null : table.m_data;
-            JSONObject changed = saved == null ? new JSONObject(JSONObject.Type.OBJECT) : new JSONObject(saved.ToString());
-            change(changed);
-            DataManager.SetTable(name, changed, null, null);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                DataManager.SetTable(name, saved, null, null);
-            }
-        }
-
         private string OpenAlliance(int page)
         {
             m_game.Run("send AllianceThemeEvent:action_open {\"theme_detail_page\":" + page + ",\"is_kvk_event\":false}");
@@ -101,7 +83,7 @@ namespace Game.Tests
             Assert.Contains("name_desc \"[WLF]Wolves\"", shown);
             Assert.Contains("server_desc \"K4\"", shown);
 
-            WithTable(AL_TABLE, t => t["result"]["rank_result"][0].SetField("alname", new JSONObject("\"Ravens\"")), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"]["rank_result"][0].SetField("alname", new JSONObject("\"Ravens\"")), () =>
             {
                 Assert.DoesNotContain("Ravens", m_game.Run("show AllianceThemeEvent"));
                 m_game.Run("wait 61"); // auto_refresh_interval
@@ -113,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void RankPageBeforeTheStartShowsTheRankRewards()
         {
-            WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("preview_status", shown);
@@ -126,15 +108,15 @@ namespace Game.Tests
         [Fact]
         public void RankPageTellsWhyTheAllianceHasNoExactRank()
         {
-            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("rank", new JSONObject(0)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("rank", new JSONObject(0)), () =>
                 Assert.Contains("tips_desc \"Your alliance is not ranked yet.\"", OpenAlliance(2)));
-            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("is_accurate", new JSONObject(0)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("is_accurate", new JSONObject(0)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("tips_desc \"Your alliance ranks about 2.\"", shown);
                 Assert.DoesNotContain("have_rank_status", shown);
             });
-            WithTable(AL_TABLE, t => t["result"].SetField("rank_result", new JSONObject(JSONObject.Type.ARRAY)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"].SetField("rank_result", new JSONObject(JSONObject.Type.ARRAY)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("tips_desc \"No alliance is ranked yet.\"", shown);
@@ -152,7 +134,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Bryn", shown);                    // score 0
             Assert.Contains("contribution_bottom_bar_status", shown);
 
-            WithTable(AL_TABLE, t => t["result"].SetField("alliance_contribution", new JSONObject(JSONObject.Type.ARRAY)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"].SetField("alliance_contribution", new JSONObject(JSONObject.Type.ARRAY)), () =>
             {
                 m_game.Run("send AllianceThemeEvent:action_refresh_window {}");
                 shown = m_game.Run("show AllianceThemeEvent");
@@ -166,7 +148,7 @@ namespace Game.Tests
         public void WithoutAnEventThePagesShowNoEvent()
         {
             WindowManager.RemoveWindow("AllianceThemeEvent"); // a window that never showed an event
-            WithTable(AL_TABLE, t => { }, () =>
+            GameFixture.WithTable(AL_TABLE, t => { }, () =>
             {
                 DataManager.SetTable(AL_TABLE, null, null, null);
                 Assert.Equal(-1, ThemeEventModel.GetAllianceEventDetail().m_basic.m_id);
@@ -201,7 +183,7 @@ namespace Game.Tests
             Assert.Contains("enemy_point_desc \"40.00%\"", shown);
             Assert.DoesNotContain("win_icon_group_status", shown);
 
-            WithTable(KVK_TABLE, t =>
+            GameFixture.WithTable(KVK_TABLE, t =>
             {
                 t["result"]["rank_result"][0].SetField("score", new JSONObject(0));
                 t["result"]["rank_result"][1].SetField("score", new JSONObject(0));
@@ -211,7 +193,7 @@ namespace Game.Tests
                 Assert.Contains("self_point_desc \"50%\"", shown);
                 Assert.Contains("enemy_point_desc \"50%\"", shown);
             });
-            WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            GameFixture.WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
                 Assert.Contains("win_icon_group_status", OpenKvk(5)));   // ended: the winner's icon
             CloseAlliance();
         }
@@ -382,17 +364,17 @@ namespace Game.Tests
         {
             Assert.Equal(ThemeEventStatus.GOING, ThemeEventModel.GetThemeEventStatus(1000).m_status);
             Assert.True(ThemeEventModel.GetThemeEventStatus(1000).m_should_display);
-            WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
                 Assert.Equal(ThemeEventStatus.PREVIEW, ThemeEventModel.GetThemeEventStatus(1000).m_status));
-            WithTable(AL_TABLE, t => t["basic"].SetField("forecast_time", new JSONObject(2000000000L)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("forecast_time", new JSONObject(2000000000L)), () =>
                 Assert.False(ThemeEventModel.GetThemeEventStatus(1000).m_should_display));
-            WithTable(AL_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
             {
                 ThemeEventStatusDetail status = ThemeEventModel.GetThemeEventStatus(1000);
                 Assert.Equal(ThemeEventStatus.END, status.m_status);
                 Assert.True(status.m_should_display);
             });
-            WithTable(AL_TABLE, t =>
+            GameFixture.WithTable(AL_TABLE, t =>
             {
                 t["basic"].SetField("end", new JSONObject(1700000001L));
                 t["basic"].SetField("main_button_end", new JSONObject(1700000002L));
@@ -405,7 +387,7 @@ namespace Game.Tests
             List<ThemeEventReward> goals = ThemeEventModel.GetAllianceEventDetail().m_alliance_goal_reward;
             Assert.True(goals[0].m_has_get);
             Assert.False(goals[1].m_has_get);
-            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("score", new JSONObject(5000)), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("score", new JSONObject(5000)), () =>
                 Assert.True(ThemeEventModel.GetAllianceEventDetail().m_alliance_goal_reward[1].m_has_get));
         }
 
@@ -417,7 +399,7 @@ namespace Game.Tests
             try
             {
                 Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventDetail().m_basic.m_title);
-                WithTable(AL_TABLE, t => t["localization"].SetField("3", new JSONObject("{\"title\":\"Allianz\",\"content\":\"\",\"info\":\"\"}")), () =>
+                GameFixture.WithTable(AL_TABLE, t => t["localization"].SetField("3", new JSONObject("{\"title\":\"Allianz\",\"content\":\"\",\"info\":\"\"}")), () =>
                     Assert.Equal("Allianz", ThemeEventModel.GetAllianceEventDetail().m_basic.m_title));
             }
             finally
@@ -429,7 +411,7 @@ namespace Game.Tests
         [Fact]
         public void KvkHistoryNamesTheKingdomsFromItsServerList()
         {
-            WithTable("svr_kvk_event_history_list", t => { }, () =>
+            GameFixture.WithTable("svr_kvk_event_history_list", t => { }, () =>
             {
                 DataManager.SetTable("svr_kvk_event_history_list", new JSONObject(
                     "[{\"basic\":{\"id\":150,\"event_ui\":1,\"begin\":1600000000,\"end\":1600100000,\"sid_list\":[{\"sid\":3,\"name\":\"Avalon\"},{\"sid\":5,\"name\":\"Cordell\"}]}," +
@@ -447,7 +429,7 @@ namespace Game.Tests
             Assert.True(ThemeEventModel.IsEnemiesCity(4));
             Assert.False(ThemeEventModel.IsEnemiesCity(3));   // the player's own
             Assert.False(ThemeEventModel.IsEnemiesCity(5));   // not in the kvk
-            WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            GameFixture.WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
             {
                 Assert.False(ThemeEventModel.HasKvkEvent());
                 Assert.False(ThemeEventModel.IsEnemiesCity(4));
@@ -459,7 +441,7 @@ namespace Game.Tests
         public void AChangedTableReachesTheAllianceEventBrief()
         {
             Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventBrief().m_name);
-            WithTable(AL_TABLE, t => t["localization"]["1"].SetField("title", new JSONObject("\"Alliance Rally\"")), () =>
+            GameFixture.WithTable(AL_TABLE, t => t["localization"]["1"].SetField("title", new JSONObject("\"Alliance Rally\"")), () =>
                 Assert.Equal("Alliance Rally", ThemeEventModel.GetAllianceEventBrief().m_name));
             Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventBrief().m_name);
         }
