@@ -1,7 +1,7 @@
 // Stand-in for Unity's coroutine and its yield instructions. A coroutine runs to its first yield
 // when started, then EngineLoop resumes it: after a frame (null, WaitForEndOfFrame), when the
 // virtual clock reaches a WaitForSeconds, when a nested coroutine ends, or when an
-// AsyncOperation (a web request) is done. A yielded IEnumerator runs nested.
+// AsyncOperation (a web request) is done, in a later frame. A yielded IEnumerator runs nested.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ namespace UnityEngine
             {
                 if (m_done) return false;
                 if (m_wait_coroutine != null) return m_wait_coroutine.m_done;
-                if (m_wait_operation != null) return m_wait_operation.isDone;
+                if (m_wait_operation != null) return m_wait_operation.isDone && EngineLoop.s_frame > m_wait_frame;
                 if (m_wait_until >= 0f) return Time.time >= m_wait_until;
                 return EngineLoop.s_frame > m_wait_frame;
             }
@@ -117,8 +117,9 @@ namespace UnityEngine
                 AsyncOperation op = cur as AsyncOperation;
                 if (op != null)
                 {
-                    if (op.isDone) continue;
+                    // as in Unity, an operation yielded on goes on in a later frame, even one already done
                     m_wait_operation = op;
+                    m_wait_frame = EngineLoop.s_frame;
                     return;
                 }
                 m_wait_frame = EngineLoop.s_frame;

@@ -24,6 +24,14 @@ public class DataUtil
         return reward_list;
     }
 
+    // a player's name as others see it: "[alliance]name" (label 76) when shown with the alliance,
+    // after the kingdom ("K4 ") when the player has one
+    public static string GetFullUserName(string name, int ksid, string alliance_nickname, bool show_alliance)
+    {
+        string full_name = show_alliance ? DocmData.GetEscLabel(76, alliance_nickname + "&" + name) : name;
+        return ksid > 0 ? "K" + ksid + " " + full_name : full_name;
+    }
+
     // an icon's sprite name: its kind and id ("icon_more_3")
     public static string GetIconName(int type, int id)
     {
@@ -40,6 +48,89 @@ public class DataUtil
     public static string GetIconName(ICON_TYPE type, int id)
     {
         return GetIconName((int)type, id);
+    }
+
+    // a buff's value as shown: display type 1 is in hundredths
+    public static float GetBuffRewardRealVal(int display_type, int value)
+    {
+        if (display_type == 1)
+            return value / 100f;
+        return value;
+    }
+
+    // the needs of the point after cur_point (require[cur_point + level_offset]), each with what
+    // the plan has; m_check_result counts the needs not met
+    public static CheckRequirement ParseRequireList(List<GameBaseData.PointRequire> require, int cur_point, int level_offset, int plan_id)
+    {
+        CheckRequirement check = new CheckRequirement(0);
+        int idx = cur_point + level_offset;
+        if (require == null || idx < 0 || idx >= require.Count)
+            return check;
+        List<GameBaseData.Require> need_list = require[idx].list;
+        for (int i = 0; i < need_list.Count; i++)
+        {
+            Requirement need = new Requirement(false);
+            need.m_type = need_list[i].type;
+            need.m_id = need_list[i].id;
+            need.m_require = need_list[i].num;
+            if (need.m_type == (int)REQUIRE_TYPE.DRAGON_SKILL)
+            {
+                need.m_own = UserData.GetDragonSkillPointByPlanId(plan_id, need.m_id);
+                DocmBaseData.DragonSkill skill_docm;
+                if (DocmData.TryDragonSkillById(need.m_id, out skill_docm))
+                    need.m_name = skill_docm.name;
+            }
+            else if (need.m_type == (int)REQUIRE_TYPE.MONSTER_SKILL)
+            {
+                need.m_own = UserData.GetMonsterSkillPointByPlanId(plan_id, need.m_id);
+                DocmBaseData.DragonMonsterSkill skill_docm;
+                if (DocmData.TryDragonMonsterSkillById(need.m_id, out skill_docm))
+                    need.m_name = skill_docm.name;
+            }
+            need.m_meeted = need.m_own >= need.m_require;
+            if (!need.m_meeted)
+                check.m_check_result++;
+            check.m_require_list.Add(need);
+        }
+        return check;
+    }
+
+    // whether the plan meets every need of the point after cur_point
+    public static bool IsPlanRequireMeeted(List<GameBaseData.PointRequire> require, int cur_point, int level_offset, int plan_id)
+    {
+        return ParseRequireList(require, cur_point, level_offset, plan_id).m_check_result == 0;
+    }
+
+    // the buffs a skill gives at a point (level: 0 for the first point), with their texts
+    public static List<BuffReward> ParseBuffRewardListByLevel(List<GameBaseData.BuffDict> buff_dict_list, int level)
+    {
+        List<BuffReward> buff_list = new List<BuffReward>();
+        if (buff_dict_list == null || level < 0 || level >= buff_dict_list.Count || buff_dict_list[level].dict == null)
+            return buff_list;
+        foreach (KeyValuePair<int, GameBaseData.Buff> kv in buff_dict_list[level].dict)
+        {
+            BuffReward reward = BuffInfoModel.GetBuffRewardInfo(kv.Key, kv.Value.list[1]);
+            reward.m_type = kv.Value.list[3];
+            buff_list.Add(reward);
+        }
+        return buff_list;
+    }
+
+    // what the next point adds: each buff of next_point less its value at cur_point (points
+    // from 1; 0 has no buff)
+    public static List<BuffReward> ParseBuffRewardMinus(List<GameBaseData.BuffDict> buff_dict_list, int cur_point, int next_point)
+    {
+        List<BuffReward> next_list = ParseBuffRewardListByLevel(buff_dict_list, next_point - 1);
+        List<BuffReward> cur_list = ParseBuffRewardListByLevel(buff_dict_list, cur_point - 1);
+        for (int i = 0; i < next_list.Count; i++)
+        {
+            BuffReward reward = next_list[i];
+            BuffReward cur = cur_list.Find(r => r.m_id == reward.m_id);
+            if (cur.m_id == reward.m_id)
+                reward.m_val -= cur.m_val;
+            next_list[i] = reward;
+        }
+        return next_list;
     }
 
     // lays a button's inner info (icon, label, ...) out in a row centred on the button,
@@ -158,4 +249,5 @@ public class DataUtil
             }
         }
     }
+
 }

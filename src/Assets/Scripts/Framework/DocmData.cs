@@ -55,6 +55,24 @@ public class DocmData
         return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
     }
 
+    public static bool TryDragonSkillById(int id, out DocmBaseData.DragonSkill skill)
+    {
+        skill = new DocmBaseData.DragonSkill();
+        return s_data.InitBaseData("doc_dragon_skill") && s_data.doc_dragon_skill.TryGetValue(id, out skill);
+    }
+
+    public static bool TryDragonMonsterSkillById(int id, out DocmBaseData.DragonMonsterSkill skill)
+    {
+        skill = new DocmBaseData.DragonMonsterSkill();
+        return s_data.InitBaseData("doc_dragon_monster_skill") && s_data.doc_dragon_monster_skill.TryGetValue(id, out skill);
+    }
+
+    public static bool TryLordSkillById(int id, out DocmBaseData.LordSkill skill)
+    {
+        skill = new DocmBaseData.LordSkill();
+        return s_data.InitBaseData("doc_lord_skill") && s_data.doc_lord_skill.TryGetValue(id, out skill);
+    }
+
     // a reward's name: doc_rewards {"type_id": name}
     public static string GetRewardName(int type, int id)
     {
@@ -62,6 +80,26 @@ public class DocmData
         if (s_data.InitBaseData("doc_rewards") && s_data.doc_rewards.TryGetValue(type + "_" + id, out name))
             return name;
         return string.Empty;
+    }
+
+    public static System.Collections.Generic.List<DocmBaseData.SupportMail> GetSupportMailList()
+    {
+        if (s_data.InitBaseData("doc_support_mail"))
+            return s_data.doc_support_mail;
+        return new System.Collections.Generic.List<DocmBaseData.SupportMail>();
+    }
+
+    // the first (lowest id) row of doc_support_mail_body
+    public static bool TryFirstSupportMailBody(out DocmBaseData.SupportMailBody body)
+    {
+        body = new DocmBaseData.SupportMailBody();
+        if (!s_data.InitBaseData("doc_support_mail_body") || s_data.doc_support_mail_body.Count == 0)
+            return false;
+        int first_id = int.MaxValue;
+        foreach (int id in s_data.doc_support_mail_body.Keys)
+            first_id = System.Math.Min(first_id, id);
+        body = s_data.doc_support_mail_body[first_id];
+        return true;
     }
 
     public static string GetErrorDesc(int err_code)

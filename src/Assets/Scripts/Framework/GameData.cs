@@ -12,6 +12,16 @@ public class GameData
         return table.m_data[id.ToString()].i;
     }
 
+    // a lord level's row of game_lord_exp {level: {"exp", "force", "skill_point", "reward"}}
+    public static bool TryGetLordExpById(int level, out GameBaseData.LordExp lord_exp)
+    {
+        lord_exp = new GameBaseData.LordExp();
+        DataTable table = DataManager.GetTable("game_lord_exp");
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(level.ToString()))
+            return false;
+        return lord_exp.TryParse(table.m_data[level.ToString()]);
+    }
+
     public static Dictionary<int, GameBaseData.MoreInterface> GetMoreInterfaceDict()
     {
         Dictionary<int, GameBaseData.MoreInterface> dict;
@@ -19,6 +29,18 @@ public class GameData
         if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
             dict = new Dictionary<int, GameBaseData.MoreInterface>();
         return dict;
+    }
+
+    // the dragon skills by the place they are shown at (0, 1, ...): game_dragon_show_skill
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill");
+    }
+
+    // the monster skills by the place they are shown at: game_dragon_show_skill_monster
+    public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillMonsterDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill_monster");
     }
 
     private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
@@ -58,5 +80,39 @@ public class GameData
     public static Dictionary<int, GameBaseData.BuffInfo> GetBuffInfoDict()
     {
         return GetDict<GameBaseData.BuffInfo>("game_buff_info");
+    }
+
+    // the dragon skills (game_dragon_skill), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill");
+    }
+
+    public static bool TryGetDragonSkillById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillDict().TryGetValue(id, out skill);
+    }
+
+    // the monster skills (game_dragon_skill_monster), by id
+    public static Dictionary<int, GameBaseData.Skill> GetDragonSkillMonsterDict()
+    {
+        return GetDict<GameBaseData.Skill>("game_dragon_skill_monster");
+    }
+
+    public static bool TryGetDragonSkillMonsterById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDragonSkillMonsterDict().TryGetValue(id, out skill);
+    }
+
+    // the lord's skills (game_lord_skill), by id
+    public static bool TryGetLordSkillById(int id, out GameBaseData.Skill skill)
+    {
+        return GetDict<GameBaseData.Skill>("game_lord_skill").TryGetValue(id, out skill);
+    }
+
+    // the lord's skills by the place they are shown at: game_lord_show_skill
+    public static Dictionary<int, GameBaseData.ShowSkill> GetLordShowSkillDict()
+    {
+        return GetDict<GameBaseData.ShowSkill>("game_lord_show_skill");
     }
 }

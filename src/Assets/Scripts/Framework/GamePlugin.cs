@@ -48,8 +48,21 @@ public class GamePlugin
         Register("HelpInfo", typeof(HelpInfoCtl), typeof(HelpInfoView));
         Register("Tip", typeof(TipCtl), typeof(TipView));
         Register("IapDelayPurchase", typeof(IapDelayPurchaseCtl), typeof(IapDelayPurchaseView));
+        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
+        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
+        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
+        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
+        Register("Hero", typeof(HeroCtl), typeof(HeroView));
+        Register("HeroUpgrade", typeof(HeroUpgradeCtl), typeof(HeroUpgradeView));
+        Register("HeroSettingContact", typeof(HeroSettingContactCtl), typeof(HeroSettingContactView));
+        Register("DragonShardBuy", typeof(DragonShardBuyCtl), typeof(DragonShardBuyView));
+        Register("DragonSuicidePotionList", typeof(DragonSuicidePotionListCtl), typeof(DragonSuicidePotionListView));
         Register("Iap", typeof(IapCtl), typeof(IapView));
         Register("Cloud", typeof(CloudCtl), typeof(CloudView));
+        Register("CombatMode", typeof(CombatModeCtl), typeof(CombatModeView));
+        Register("CombatModeChangeName", typeof(CombatModeChangeNameCtl), typeof(CombatModeChangeNameView));
+        Register("CombatModeTotalBuff", typeof(CombatModeTotalBuffCtl), typeof(CombatModeTotalBuffView));
+        Register("HeroSelectEquip", typeof(HeroSelectEquipCtl), typeof(HeroSelectEquipView));
         Register("Forge", typeof(ForgeCtl), typeof(ForgeView));
         Register("ForgeScrollsForge", typeof(ForgeScrollsForgeCtl), typeof(ForgeScrollsForgeView));
         Register("ForgeScrollsDesign", typeof(ForgeScrollsDesignCtl), typeof(ForgeScrollsDesignView));
@@ -62,9 +75,8 @@ public class GamePlugin
         Register("ForgeOthersEquipBrief", typeof(ForgeOthersEquipBriefCtl), typeof(ForgeOthersEquipBriefView));
         Register("CustomCombineMaterial", typeof(CustomCombineMaterialCtl), typeof(CustomCombineMaterialView));
         Register("ForgeCompose", typeof(ForgeComposeCtl), typeof(ForgeComposeView));
-        Register("AllianceThemeEvent", typeof(AllianceThemeEventCtl), typeof(AllianceThemeEventView));
-        Register("ThemeEventRankRewards", typeof(ThemeEventRankRewardsCtl), typeof(ThemeEventRankRewardsView));
-        Register("ThemeEventScoreDonate", typeof(ThemeEventScoreDonateCtl), typeof(ThemeEventScoreDonateView));
-        Register("ThemeEventRewardTip", typeof(ThemeEventRewardTipCtl), typeof(ThemeEventRewardTipView));
+        Register("DragonSkill", typeof(DragonSkillCtl), typeof(DragonSkillView));
+        Register("HeroSkillAdd", typeof(HeroSkillAddCtl), typeof(HeroSkillAddView));
+        Register("HeroResetSkill", typeof(HeroResetSkillCtl), typeof(HeroResetSkillView));
     }
 }

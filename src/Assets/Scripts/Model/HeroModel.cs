@@ -1,6 +1,13 @@
 // The requests about the player's hero (the dragon).
 public class HeroModel
 {
+    // the skill points given on reaching the level after level (game_lord_exp)
+    public static int GetNextLevelSkillPoint(int level)
+    {
+        GameBaseData.LordExp lord_exp;
+        return GameData.TryGetLordExpById(level + 1, out lord_exp) ? lord_exp.m_skill_point : 0;
+    }
+
     // is_buy 1: the rename item is bought with gem_cost gems; 0: the owned item_id is used
     public static MdNetParam RequestChangeHeroName(string name, int is_buy, int gem_cost, int item_id = 0)
     {
@@ -9,6 +16,17 @@ public class HeroModel
         mdnp.AddParam("key1", is_buy);
         mdnp.AddParam("key2", gem_cost);
         mdnp.AddParam("key3", item_id);
+        return mdnp;
+    }
+
+    // resets the lord's skill tree: is_buy 1 buys the reset item (item_id) for gem_cost gems,
+    // 0 uses an owned one
+    public static MdNetParam RequestResetSkill(int is_buy, int gem_cost, int item_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "reset_lord_skill");
+        mdnp.AddParam("key0", is_buy);
+        mdnp.AddParam("key1", gem_cost);
+        mdnp.AddParam("key2", item_id);
         return mdnp;
     }
 }
