@@ -48,11 +48,6 @@ namespace Game.Tests
             return WindowManager.GetWindow(window).transform.FindExisting(name);
         }
 
-        private static void SetTable(string name, string json)
-        {
-            DataManager.SetTable(name, new JSONObject(json), null, null);
-        }
-
         // ---- Iap ----
 
         [Fact]
@@ -131,57 +126,35 @@ namespace Game.Tests
         [Fact]
         public void ABlackUserIsShownNoPacks()
         {
-            DataTable table = DataManager.GetTable("svr_iap_promote");
-            JSONObject saved = table.m_data;
-            JSONObject black = new JSONObject(saved.ToString());
-            black.SetField("black_user", new JSONObject(1));
-            DataManager.SetTable("svr_iap_promote", black, null, null);
-            try
+            GameFixture.WithTable("svr_iap_promote", t => t.SetField("black_user", new JSONObject(1)), () =>
             {
                 m_game.Run("send Iap:action_open {}");
                 string shown = m_game.Run("show Iap");
                 Assert.DoesNotContain("iap_item", shown);
                 Assert.Contains("win_title \"Dragon Festival\"", shown);
-            }
-            finally
-            {
-                DataManager.SetTable("svr_iap_promote", saved, null, null);
-                m_game.Run("send Iap:action_close {}");
-            }
+            });
+            m_game.Run("send Iap:action_close {}");
         }
 
         [Fact]
         public void AnUpdateOfThePromotionsRefreshesTheShownStore()
         {
-            DataTable table = DataManager.GetTable("svr_iap_promote");
-            JSONObject saved = table.m_data;
-            JSONObject more_gems = new JSONObject(saved.ToString());
-            more_gems["promote"][0].SetField("get_gems", new JSONObject(2000));
-            try
+            m_game.Run("send Iap:action_open {}");
+            Transform gems_icon = Find("Iap", "iap_list_panel/iap_list_root/[101][7][3000000000][theme_1600gems]defaultdefaultiphone_theme_item/gems_icon");
+            Assert.Equal(1600, gems_icon.GetComponent<GemTextureUtil>().m_gem_num);
+            // data:action_svr_iap_promote_update
+            GameFixture.WithTable("svr_iap_promote", t => t["promote"][0].SetField("get_gems", new JSONObject(2000)), () =>
             {
-                m_game.Run("send Iap:action_open {}");
-                Transform gems_icon = Find("Iap", "iap_list_panel/iap_list_root/[101][7][3000000000][theme_1600gems]defaultdefaultiphone_theme_item/gems_icon");
-                Assert.Equal(1600, gems_icon.GetComponent<GemTextureUtil>().m_gem_num);
-                DataManager.SetTable("svr_iap_promote", more_gems, null, null);   // data:action_svr_iap_promote_update
                 EngineLoop.RunUntilIdle();
                 Assert.Equal(2000, gems_icon.GetComponent<GemTextureUtil>().m_gem_num);
-            }
-            finally
-            {
-                DataManager.SetTable("svr_iap_promote", saved, null, null);
-                m_game.Run("send Iap:action_close {}");
-            }
+            });
+            m_game.Run("send Iap:action_close {}");
         }
 
         [Fact]
         public void APromotionThatEndsWhileShownIsTakenAway()
         {
-            DataTable table = DataManager.GetTable("svr_iap_promote");
-            JSONObject saved = table.m_data;
-            JSONObject ending = new JSONObject(saved.ToString());
-            ending["promote"][1].SetField("end_time", new JSONObject(TimerManager.GameTime() + 3));
-            DataManager.SetTable("svr_iap_promote", ending, null, null);
-            try
+            GameFixture.WithTable("svr_iap_promote", t => t["promote"][1].SetField("end_time", new JSONObject(TimerManager.GameTime() + 3)), () =>
             {
                 m_game.Run("send Iap:action_open {}");
                 Assert.Contains("normal_item", m_game.Run("show Iap"));
@@ -189,12 +162,8 @@ namespace Game.Tests
                 string shown = m_game.Run("show Iap");
                 Assert.DoesNotContain("normal_item", shown);
                 Assert.Contains("win_title \"Dragon Festival\"", shown);
-            }
-            finally
-            {
-                DataManager.SetTable("svr_iap_promote", saved, null, null);
-                m_game.Run("send Iap:action_close {}");
-            }
+            });
+            m_game.Run("send Iap:action_close {}");
         }
 
         // ---- Cloud ----
@@ -235,23 +204,16 @@ namespace Game.Tests
         public void AResourceTheManifestDoesNotListIsLoggedAndSkipped()
         {
             EmptyAssetCache();
-            DataTable table = DataManager.GetTable("game_asset");
-            JSONObject saved = table.m_data;
-            SetTable("game_asset", "{\"static_files\":{\"op_3_all_lake.bytes.txt\":41}}");
             int fetched = Sent(c_world_map_asset);
-            try
+            GameFixture.WithTable("game_asset", t => t.SetField("asset_bundle", new JSONObject(JSONObject.Type.OBJECT)), () =>
             {
                 List<string> errors = RunCatchingErrors(c_to_world_map, "wait 1");
                 Assert.Contains(errors, e => e.Contains("PreAssetDownload Error:asset_bundle, prefab/scene/WorldMap/Prefab/WorldMap"));
                 Assert.Equal(fetched, Sent(c_world_map_asset));
                 Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
                 Assert.True(WindowManager.GetAtive("IapCard"));
-            }
-            finally
-            {
-                DataManager.SetTable("game_asset", saved, null, null);
-                m_game.Run("send IapCard:action_close {}");
-            }
+            });
+            m_game.Run("send IapCard:action_close {}");
         }
 
         [Fact]
