@@ -1,7 +1,8 @@
 // The frame loop that Unity runs and that the host and the tests drive instead: Step runs one
 // frame (Start, Update, coroutines, Invoke timers); RunUntilIdle steps until only waits on the
-// virtual clock are left (an animation that runs frame after frame moves the clock a frame's time
-// each); Advance moves the clock forward, running what falls due on the way.
+// virtual clock are left (what runs frame after frame with nothing else to wait on, an animation
+// or a poll, waits for the clock too); Advance moves the clock forward, running what falls due on
+// the way.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -88,9 +89,8 @@ namespace UnityEngine
         }
 
         // frames in a row with no request pending after which what still runs each frame is an
-        // animation: from then on each frame takes its time on the clock, as on a device
+        // animation or a poll, waiting for the clock as a time-wait does
         private const int ANIMATION_FRAMES = 300;
-        private const float FRAME_TIME = 1f / 30f;
 
         /// <summary>Steps frames until only waits on the clock are left (or the limits are reached).</summary>
         public static void RunUntilIdle(int max_frames = 20000, double max_seconds = 30)
@@ -102,7 +102,7 @@ namespace UnityEngine
                 if (watch.Elapsed.TotalSeconds > max_seconds) break;
                 bool waiting_io = s_coroutines.Exists(co => co.IsWaitingOperation);
                 frames_without_io = waiting_io ? 0 : frames_without_io + 1;
-                if (frames_without_io > ANIMATION_FRAMES) Time.Move(Time.time + FRAME_TIME);
+                if (frames_without_io > ANIMATION_FRAMES) break;
                 Step();
                 if (waiting_io) Thread.Sleep(1);
             }
