@@ -323,43 +323,38 @@ public class HeroSkillModel
         return last_skill_list != null && last_skill_list.Count > 0 ? last_skill_list[0].m_remain_point : remain_point;
     }
 
-    // puts add_val points in the dragon's skill_id, which had cur_val
-    public static MdNetParam RequestDragonSkillUpgrade(int skill_id, int add_val, int cur_val, List<HeroSkillBrief> last_skill_list)
+    // puts add_val points in skill_id of a tree (its skill table), which had cur_val, and takes
+    // them from the points left (point_table's point_field)
+    private static MdNetParam RequestTreeSkillUpgrade(string command, string skill_table, string point_table, string point_field, int remain_point, int skill_id, int add_val, int cur_val)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "set_dragon_skill");
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, command);
         mdnp.AddParam("key0", skill_id);
         mdnp.AddParam("key1", add_val);
         mdnp.AddParam("key2", cur_val);
-        int remain_point = GetLastRemainPoint(last_skill_list, UserData.GetDragonRemainPoint());
-        ApplyTableField(mdnp, "svr_dragon_skill", cur_val + add_val, skill_id.ToString());
-        ApplyTableField(mdnp, "svr_dragon", remain_point - add_val, "skill_point");
+        ApplyTableField(mdnp, skill_table, cur_val + add_val, skill_id.ToString());
+        ApplyTableField(mdnp, point_table, remain_point - add_val, point_field);
         return mdnp;
+    }
+
+    // puts add_val points in the dragon's skill_id, which had cur_val
+    public static MdNetParam RequestDragonSkillUpgrade(int skill_id, int add_val, int cur_val, List<HeroSkillBrief> last_skill_list)
+    {
+        return RequestTreeSkillUpgrade("set_dragon_skill", "svr_dragon_skill", "svr_dragon", "skill_point",
+            GetLastRemainPoint(last_skill_list, UserData.GetDragonRemainPoint()), skill_id, add_val, cur_val);
     }
 
     // puts add_val points in the monster skill_id, which had cur_val
     public static MdNetParam RequestMonsterSkillUpgrade(int skill_id, int add_val, int cur_val, List<HeroSkillBrief> last_skill_list)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "set_dragon_monster_skill");
-        mdnp.AddParam("key0", skill_id);
-        mdnp.AddParam("key1", add_val);
-        mdnp.AddParam("key2", cur_val);
-        int remain_point = GetLastRemainPoint(last_skill_list, UserData.GetMonsterRemainPoint());
-        ApplyTableField(mdnp, "svr_dragon_monster_skill", cur_val + add_val, skill_id.ToString());
-        ApplyTableField(mdnp, "svr_dragon", remain_point - add_val, "monster_skill_point");
-        return mdnp;
+        return RequestTreeSkillUpgrade("set_dragon_monster_skill", "svr_dragon_monster_skill", "svr_dragon", "monster_skill_point",
+            GetLastRemainPoint(last_skill_list, UserData.GetMonsterRemainPoint()), skill_id, add_val, cur_val);
     }
 
     // puts add_val points in the lord's skill_id, which had cur_val
     public static MdNetParam RequestSkillUpgrade(int skill_id, int add_val, int cur_val, List<HeroSkillBrief> last_skill_list)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "set_lord_skill");
-        mdnp.AddParam("key0", skill_id);
-        mdnp.AddParam("key1", add_val);
-        mdnp.AddParam("key2", cur_val);
-        int remain_point = GetLastRemainPoint(last_skill_list, UserData.GetLordRemainPoint());
-        ApplyTableField(mdnp, "svr_lord_skill", cur_val + add_val, skill_id.ToString());
-        ApplyTableField(mdnp, "svr_player", remain_point - add_val, "skill_point");
-        return mdnp;
+        return RequestTreeSkillUpgrade("set_lord_skill", "svr_lord_skill", "svr_player", "skill_point",
+            GetLastRemainPoint(last_skill_list, UserData.GetLordRemainPoint()), skill_id, add_val, cur_val);
     }
 
     // puts add_val points in skill_id of a plan's tree (skill_type 0: dragon, 1: monster)
