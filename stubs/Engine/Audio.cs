@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length;
     }
 
     public class AudioSource : Behaviour
@@ -16,6 +15,5 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
     }
 }
