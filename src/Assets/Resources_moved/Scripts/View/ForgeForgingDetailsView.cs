@@ -477,7 +477,6 @@ public class ForgeForgingDetailsView : WindowBaseView
 
         /// 唯一特殊的界面(其他窗口都关了再打开自动成为最上层界面)
         bool is_forging = hash_param.ContainsKey("status") && (int)hash_param["status"] == 1;
-        m_ui_container[forge_footer_status].active = !is_forging;
         m_ui_container["forging_details_page"]["forging_footer_status"].active = is_forging;
         if (is_forging)
             SetFooterForgingStatus((ActionDetail)hash_param["action_detail"]);

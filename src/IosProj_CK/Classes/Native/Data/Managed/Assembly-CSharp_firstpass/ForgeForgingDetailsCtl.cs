@@ -69,7 +69,6 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		}
 		m_callback = ((!hash_param.ContainsKey("callback")) ? string.Empty : ((string)hash_param["callback"]));
 		m_is_forge = false;
-		m_forge_status = hash_param.ContainsKey("status") ? (int)hash_param["status"] : 0;
 		RenderView(hash_param);
 	}
 
