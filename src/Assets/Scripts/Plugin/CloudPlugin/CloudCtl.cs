@@ -13,9 +13,9 @@ public class CloudCtl : WindowBaseCtl
         {
             // the lists as the View reads them, also when they came as JSON lists
             Hashtable typed_param = new Hashtable(action_param);
-            SetStringList(typed_param, "action_list");
-            SetStringList(typed_param, "action_close_list");
-            SetHashtableList(typed_param, "action_param_list");
+            SetTypedList<string>(typed_param, "action_list");
+            SetTypedList<string>(typed_param, "action_close_list");
+            SetTypedList<Hashtable>(typed_param, "action_param_list");
             AddParam(hash_param, "action_param", typed_param);
         }
         RenderView(hash_param);
@@ -27,25 +27,15 @@ public class CloudCtl : WindowBaseCtl
         RenderView(hash_param);
     }
 
-    private static void SetStringList(Hashtable param, string key)
+    // a list as the View casts it (List<T>), also when it came as a JSON list
+    private static void SetTypedList<T>(Hashtable param, string key) where T : class
     {
         IList list = param[key] as IList;
-        if (list == null || list is List<string>)
+        if (list == null || list is List<T>)
             return;
-        List<string> string_list = new List<string>();
+        List<T> typed_list = new List<T>();
         foreach (object item in list)
-            string_list.Add(item.ToString());
-        param[key] = string_list;
-    }
-
-    private static void SetHashtableList(Hashtable param, string key)
-    {
-        IList list = param[key] as IList;
-        if (list == null || list is List<Hashtable>)
-            return;
-        List<Hashtable> hash_list = new List<Hashtable>();
-        foreach (object item in list)
-            hash_list.Add(item as Hashtable ?? new Hashtable());
-        param[key] = hash_list;
+            typed_list.Add(item as T);
+        param[key] = typed_list;
     }
 }
