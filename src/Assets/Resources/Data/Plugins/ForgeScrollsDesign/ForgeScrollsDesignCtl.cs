@@ -52,15 +52,8 @@ public class ForgeScrollsDesignCtl : WindowBaseCtl
 
     public IEnumerator action__d_pos_tab_btn(Hashtable hash_param)
     {
-        Transform tran = (Transform)hash_param["button"];
-        List<string> param_list = Util.GetParamList(tran.name);
-        int pos = 0;
-        if (param_list.Count == 0 || int.TryParse(param_list[0], out pos) == false)
-        {
-            Debug.LogError("param error");
-            yield break;
-        }
-        if (pos == m_cur_select_pos)
+        int pos;
+        if (!TryGetParam((Transform)hash_param["button"], out pos) || pos == m_cur_select_pos)
             yield break;
         m_cur_select_pos = pos;
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_scrolls_design_page"), new Hashtable());
@@ -69,13 +62,9 @@ public class ForgeScrollsDesignCtl : WindowBaseCtl
     public IEnumerator action__d_equip_item_quality_btn(Hashtable hash_param)
     {
         Transform tran = (Transform)hash_param["button"];
-        List<string> param_list = Util.GetParamList(tran.name);
-        int select_quality_idx = 0;
-        if (param_list.Count == 0 || int.TryParse(param_list[0], out select_quality_idx) == false)
-        {
-            Debug.LogError("param error");
+        int select_quality_idx;
+        if (!TryGetParam(tran, out select_quality_idx))
             yield break;
-        }
         Transform item = GetScrollsItem(tran);
         int id = GetScrollsId(item);
         if (id <= 0)
@@ -153,11 +142,20 @@ public class ForgeScrollsDesignCtl : WindowBaseCtl
 
     private int GetScrollsId(Transform item)
     {
-        List<string> param_list = Util.GetParamList(item.name);
-        int id = 0;
-        if (param_list.Count == 0 || int.TryParse(param_list[0], out id) == false)
-            Debug.LogError("param error");
+        int id;
+        TryGetParam(item, out id);
         return id;
+    }
+
+    // the first parameter of the object's name ("[n]..."); an error is logged when it has none
+    private static bool TryGetParam(Transform tran, out int value)
+    {
+        List<string> param_list = Util.GetParamList(tran.name);
+        value = 0;
+        if (param_list.Count > 0 && int.TryParse(param_list[0], out value))
+            return true;
+        Debug.LogError("param error");
+        return false;
     }
 
     private ScrollsEquipBrief GetScrollsEquipBrief(int id)
