@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -14,65 +15,6 @@ namespace Game.Tests
         private readonly GameFixture m_game;
 
         public CombatTests(GameFixture game) { m_game = game; }
-
-        // the requests with this command, each as its form fields
-        private static List<Dictionary<string, string>> Sent(string command)
-        {
-            List<Dictionary<string, string>> sent = new List<Dictionary<string, string>>();
-            foreach (string request in Host.GameHost.Server.Requests)
-            {
-                int space = request.IndexOf(' ');
-                Dictionary<string, string> form = new Dictionary<string, string>();
-                foreach (string pair in (space < 0 ? string.Empty : request.Substring(space + 1)).Split('&'))
-                {
-                    string[] kv = pair.Split(new[] { '=' }, 2);
-                    if (kv.Length == 2) form[kv[0]] = System.Net.WebUtility.UrlDecode(kv[1]);
-                }
-                string cmd;
-                if (form.TryGetValue("command", out cmd) && cmd == command)
-                    sent.Add(form);
-            }
-            return sent;
-        }
-
-        private static string Keys(Dictionary<string, string> form)
-        {
-            List<string> keys = new List<string>();
-            for (int i = 0; form.ContainsKey("key" + i); i++)
-                keys.Add(form["key" + i]);
-            return string.Join(",", keys);
-        }
-
-        private static string LastSent(string command)
-        {
-            List<Dictionary<string, string>> sent = Sent(command);
-            Assert.NotEmpty(sent);
-            return Keys(sent[sent.Count - 1]);
-        }
-
-        private void Close(params string[] plugins)
-        {
-            foreach (string plugin in plugins)
-                m_game.Run("send " + plugin + ":action_close {}");
-        }
-
-        private static Transform Find(string window, string path)
-        {
-            return WindowManager.GetWindow(window).transform.FindExisting(path);
-        }
-
-        private static bool Active(string window, string path)
-        {
-            Transform t = Find(window, path);
-            return t != null && t.gameObject.activeSelf;
-        }
-
-        private static List<string> Listen(string msg)
-        {
-            List<string> seen = new List<string>();
-            MsgManager.AddListener(msg, new Callback<Hashtable>(h => seen.Add(msg)));
-            return seen;
-        }
 
         private static int Seconds(string hms)
         {
@@ -108,23 +50,25 @@ namespace Game.Tests
             int before = Seconds(left.text);
             m_game.Run("wait 1");
             Assert.Equal(before - 1, Seconds(left.text));
-            Close("CombatMode");
+            m_game.Close("CombatMode");
         }
 
         [Fact]
         public void RenamingAPlanSendsTheNameClosesAndRefreshesThePlans()
         {
             m_game.Run("send CombatMode:action_open {}");
-            List<string> refreshed = Listen("CombatMode:action_refresh");
-            m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
-            Assert.Equal("Vanguard", Find("CombatModeChangeName", "change_name_input").GetComponent<UIInput>().value);
+            Listen("CombatMode:action_refresh", refreshed =>
+            {
+                m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
+                Assert.Equal("Vanguard", Find("CombatModeChangeName", "change_name_input").GetComponent<UIInput>().value);
 
-            m_game.Run("input CombatModeChangeName change_name_input Raiders");
-            m_game.Run("click CombatModeChangeName change_name_btn");
-            Assert.Equal("1,Raiders", LastSent("set_dragon_plan_name"));
-            Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
-            Assert.Single(refreshed);
-            Close("CombatMode");
+                m_game.Run("input CombatModeChangeName change_name_input Raiders");
+                m_game.Run("click CombatModeChangeName change_name_btn");
+                Assert.Equal("1,Raiders", LastKeys("set_dragon_plan_name"));
+                Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
+                Assert.Single(refreshed);
+            });
+            m_game.Close("CombatMode");
         }
 
         [Fact]
@@ -132,7 +76,7 @@ namespace Game.Tests
         {
             m_game.Run("send CombatMode:action_open {}");
             m_game.Run("click CombatMode [2]mode_list_item/head_toolbar/rename_btn");
-            int before = Sent("set_dragon_plan_name").Count;
+            int before = Count("command=set_dragon_plan_name");
 
             m_game.Run("input CombatModeChangeName change_name_input ab");
             m_game.Run("click CombatModeChangeName change_name_btn");
@@ -143,14 +87,14 @@ namespace Game.Tests
             m_game.Run("click CombatModeChangeName change_name_btn");
             Assert.Contains("content_lb \"The new name is the same as the old one.\"", m_game.Run("show Error"));
             m_game.Run("click Error ok_btn");
-            Assert.Equal(before, Sent("set_dragon_plan_name").Count);
+            Assert.Equal(before, Count("command=set_dragon_plan_name"));
 
             m_game.Run("input CombatModeChangeName change_name_input Raiders");
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click CombatModeChangeName change_name_btn");
-            Assert.Equal("2,Raiders", LastSent("set_dragon_plan_name"));
+            Assert.Equal("2,Raiders", LastKeys("set_dragon_plan_name"));
             Assert.True(WindowManager.GetAtive("CombatModeChangeName"));
-            Close("Error", "CombatModeChangeName", "CombatMode");
+            m_game.Close("Error", "CombatModeChangeName", "CombatMode");
         }
 
         [Fact]
@@ -163,7 +107,7 @@ namespace Game.Tests
             Assert.Contains("sel_desc \"+10\"", shown);
             m_game.Run("click CombatModeTotalBuff topright_button");
             Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
-            Close("CombatMode");
+            m_game.Close("CombatMode");
         }
 
         [Fact]
@@ -175,7 +119,7 @@ namespace Game.Tests
             Assert.Contains("title_desc \"Chest\"", shown);
             Assert.Contains("[5002]equip_item", shown);
             Assert.DoesNotContain("[5001]equip_item", shown);  // a slot 1 piece
-            Close("HeroSelectEquip", "CombatMode");
+            m_game.Close("HeroSelectEquip", "CombatMode");
         }
 
         [Fact]
@@ -204,13 +148,15 @@ namespace Game.Tests
         [Fact]
         public void WearingInAPlanSendsThePlanAndSlotClosesAndCallsBack()
         {
-            List<string> refreshed = Listen("CombatMode:action_refresh");
-            m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
-            m_game.Run("click HeroSelectEquip [5002]equip_item");
-            m_game.Run("click HeroSelectEquip wear_btn");
-            Assert.Equal("1,5002,2,0", LastSent("set_dragon_plan_equip"));
-            Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
-            Assert.Single(refreshed);
+            Listen("CombatMode:action_refresh", refreshed =>
+            {
+                m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
+                m_game.Run("click HeroSelectEquip [5002]equip_item");
+                m_game.Run("click HeroSelectEquip wear_btn");
+                Assert.Equal("1,5002,2,0", LastKeys("set_dragon_plan_equip"));
+                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                Assert.Single(refreshed);
+            });
         }
 
         [Fact]
@@ -218,17 +164,19 @@ namespace Game.Tests
         {
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":1,\"plan_id\":1}");
             Assert.True(Active("HeroSelectEquip", "hero_select_equip_page/equip_put_off_tab_status"));
-            List<string> refreshed = Listen("HeroSelectEquip:action_refresh_hero_select_equip_page");
-            m_game.Run("click HeroSelectEquip unload_btn");
-            Assert.Equal("1,5001,1,1", LastSent("set_dragon_plan_equip"));
-            Assert.Single(refreshed);
-            Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+            Listen("HeroSelectEquip:action_refresh_hero_select_equip_page", refreshed =>
+            {
+                m_game.Run("click HeroSelectEquip unload_btn");
+                Assert.Equal("1,5001,1,1", LastKeys("set_dragon_plan_equip"));
+                Assert.Single(refreshed);
+                Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
 
-            // a server error: no refresh
-            Host.GameHost.Server.SetNextError(20001);
-            m_game.Run("click HeroSelectEquip unload_btn");
-            Assert.Single(refreshed);
-            Close("Error", "HeroSelectEquip");
+                // a server error: no refresh
+                Host.GameHost.Server.SetNextError(20001);
+                m_game.Run("click HeroSelectEquip unload_btn");
+                Assert.Single(refreshed);
+            });
+            m_game.Close("Error", "HeroSelectEquip");
         }
 
         [Fact]
@@ -240,19 +188,19 @@ namespace Game.Tests
             GameFixture.WithTable("svr_equip", t => { t["5003"].SetField("end_time", new JSONObject(0)); t["5003"].SetField("status", new JSONObject(0)); }, () =>
             {
                 m_game.Run("send HeroSelectEquip:action_open {\"pos\":5,\"plan_id\":1}");
-                int before = Sent("set_dragon_plan_equip").Count;
+                int before = Count("command=set_dragon_plan_equip");
                 m_game.Run("click HeroSelectEquip [5003]equip_item");
                 m_game.Run("click HeroSelectEquip wear_btn");
                 Assert.Contains("content_lb \"Wearing this soul piece starts its 1h countdown. Wear it?\"", m_game.Run("show Error"));
-                Assert.Equal(before, Sent("set_dragon_plan_equip").Count);
+                Assert.Equal(before, Count("command=set_dragon_plan_equip"));
                 m_game.Run("click Error left_btn");
-                Assert.Equal("1,5003,5,0", LastSent("set_dragon_plan_equip"));
+                Assert.Equal("1,5003,5,0", LastKeys("set_dragon_plan_equip"));
                 Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
             })));
 
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":0}");
             m_game.Run("click HeroSelectEquip wear_btn");
-            Assert.Equal("5002,2", LastSent("put_on_equip"));
+            Assert.Equal("5002,2", LastKeys("put_on_equip"));
         }
 
         [Fact]
@@ -266,7 +214,7 @@ namespace Game.Tests
             m_game.Run("click ForgeFilter filter_btn");
             Assert.True(Active("HeroSelectEquip", "select_equip_tab_group/no_equip_tab_status"));
             Assert.False(Active("HeroSelectEquip", "select_equip_tab_group/have_equip_tab_status"));
-            Close("Tip", "HeroSelectEquip");
+            m_game.Close("Tip", "HeroSelectEquip");
         }
 
         [Fact]
@@ -278,7 +226,7 @@ namespace Game.Tests
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":2}");
             m_game.Run("click HeroSelectEquip soul_help_info_btn");
             Assert.Contains("title_lb \"Soul pieces\"", m_game.Run("show HelpInfo"));
-            Close("HelpInfo", "HeroSelectEquip", "CombatMode");
+            m_game.Close("HelpInfo", "HeroSelectEquip", "CombatMode");
         }
 
         [Fact]
@@ -288,18 +236,20 @@ namespace Game.Tests
             m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/total_boost_btn");
             m_game.Run("click CombatMode [1]mode_list_item/head_toolbar/rename_btn");
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1,\"callback\":\"CombatMode:action_refresh\"}");
-            List<string> refreshed = Listen("CombatMode:action_refresh");
-            GameFixture.WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
+            Listen("CombatMode:action_refresh", refreshed =>
             {
-                m_game.Run("send data:action_svr_player_update {}");
-                Assert.False(WindowManager.GetAtive("CombatMode"));
-                Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
-                Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
-                Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
-                m_game.Run("wait 1");
-                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                GameFixture.WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
+                {
+                    m_game.Run("send data:action_svr_player_update {}");
+                    Assert.False(WindowManager.GetAtive("CombatMode"));
+                    Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
+                    Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
+                    Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+                    m_game.Run("wait 1");
+                    Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                });
+                Assert.Empty(refreshed);
             });
-            Assert.Empty(refreshed);
         }
 
         private static string Compared(long svr_equip_id, int pos, int plan_id)

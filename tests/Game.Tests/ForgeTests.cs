@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -10,39 +11,6 @@ namespace Game.Tests
         private readonly GameFixture m_game;
 
         public ForgeTests(GameFixture game) { m_game = game; }
-
-        // the requests with this command, each as its form fields
-        private static List<Dictionary<string, string>> Sent(string command)
-        {
-            List<Dictionary<string, string>> sent = new List<Dictionary<string, string>>();
-            foreach (string request in Host.GameHost.Server.Requests)
-            {
-                int space = request.IndexOf(' ');
-                Dictionary<string, string> form = new Dictionary<string, string>();
-                foreach (string pair in (space < 0 ? string.Empty : request.Substring(space + 1)).Split('&'))
-                {
-                    string[] kv = pair.Split(new[] { '=' }, 2);
-                    if (kv.Length == 2) form[kv[0]] = System.Net.WebUtility.UrlDecode(kv[1]);
-                }
-                string cmd;
-                if (form.TryGetValue("command", out cmd) && cmd == command)
-                    sent.Add(form);
-            }
-            return sent;
-        }
-
-        private static Dictionary<string, string> LastSent(string command)
-        {
-            List<Dictionary<string, string>> sent = Sent(command);
-            Assert.NotEmpty(sent);
-            return sent[sent.Count - 1];
-        }
-
-        private void Close(params string[] plugins)
-        {
-            foreach (string plugin in plugins)
-                m_game.Run("send " + plugin + ":action_close {}");
-        }
 
         private string OpenEquipDetails(long svr_equip_id)
         {
@@ -68,10 +36,8 @@ namespace Game.Tests
             m_game.Run("click ForgePack resolve_equip_btn");
             Assert.Contains("content_lb \"Resolve this equipment?\"", m_game.Run("show Error"));
             m_game.Run("click Error left_btn");
-            Dictionary<string, string> sent = LastSent("destroy_equip");
-            Assert.Equal("5001", sent["key0"]);
-            Assert.Equal("1", sent["key1"]); // a normal equipment
-            Close("ForgePack");
+            Assert.Equal("5001,1", LastKeys("destroy_equip")); // 1: a normal equipment
+            m_game.Close("ForgePack");
         }
 
         [Fact]
@@ -88,19 +54,19 @@ namespace Game.Tests
             Assert.Contains("[5002]equip_pack_item", shown);
             Assert.DoesNotContain("[5001]equip_pack_item", shown);
             m_game.Run("click ForgePack all_tab_btn");
-            Close("ForgePack");
+            m_game.Close("ForgePack");
         }
 
         [Fact]
         public void ForgePackUnlocksAGridWithGemsOrAnItem()
         {
             m_game.Run("send ForgePack:action_open {}");
-            int before = Sent("add_equip_grid").Count;
+            int before = Count("command=add_equip_grid");
             m_game.Run("click ForgePack use_gem_unlock_btn");
             m_game.Run("click ForgePack use_item_unlock_btn");
-            Assert.Equal(before + 2, Sent("add_equip_grid").Count);
+            Assert.Equal(before + 2, Count("command=add_equip_grid"));
             Assert.True(WindowManager.GetAtive("ForgePack"));
-            Close("ForgePack");
+            m_game.Close("ForgePack");
         }
 
         [Fact]
@@ -115,7 +81,7 @@ namespace Game.Tests
             Assert.Contains("num_desc \"0.3%\"", shown);
             m_game.Run("click ForgeMatterDetails close_btn");
             Assert.False(WindowManager.GetAtive("ForgeMatterDetails"));
-            Close("ForgePack");
+            m_game.Close("ForgePack");
         }
 
         [Fact]
@@ -128,13 +94,13 @@ namespace Game.Tests
             Assert.Contains("content_lb \"Research to open this slot.\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo right_btn"); // the academy stands: its research opens
             Assert.True(WindowManager.GetAtive("Research"));
-            Close("Research", "ForgePack");
+            m_game.Close("Research", "ForgePack");
 
             // the mail's opens with research 103, only a facade in its tree
             OpenEquipDetails(5002);
             m_game.Run("click ForgePack unlock_slot_btn");
             Assert.Contains("content_lb \"This slot opens with a research that cannot be done yet.\"", m_game.Run("show Error"));
-            Close("Error", "ForgePack");
+            m_game.Close("Error", "ForgePack");
         }
 
         [Fact]
@@ -144,11 +110,11 @@ namespace Game.Tests
             m_game.Run("click ForgePack resolve_equip_btn");
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click Error left_btn");
-            Close("Error");
+            m_game.Close("Error");
             string shown = m_game.Run("show ForgePack");
             Assert.Contains("title \"Scale Mail\"", shown);
             Assert.Contains("can_resolve_status", shown);
-            Close("ForgePack");
+            m_game.Close("ForgePack");
         }
 
         [Fact]
@@ -158,7 +124,7 @@ namespace Game.Tests
             Assert.Contains("cannot_resolve_status", shown);
             Assert.Contains("soul_status", shown);
             Assert.Contains("name_desc \"Troop Attack\"", shown); // its mystery buff
-            Close("ForgePack");
+            m_game.Close("ForgePack");
         }
 
         [Fact]
@@ -179,7 +145,7 @@ namespace Game.Tests
             Assert.Contains("filter_status_desc \"Filter on\"", shown);
             Assert.Contains("[5001]equip_pack_item", shown);
             Assert.DoesNotContain("[5002]equip_pack_item", shown);
-            Close("Tip", "ForgePack");
+            m_game.Close("Tip", "ForgePack");
             EquipmentModel.need_reset_equip_pack_filter = true;
         }
 
@@ -214,7 +180,7 @@ namespace Game.Tests
             m_game.Run("click ForgeMatter [301]crystal_mat_item");
             m_game.Run("wait 1");
             Assert.Contains("matter_title_desc \"Crystal\"", m_game.Run("show ForgeMatterDetails"));
-            Close("ForgeMatterDetails");
+            m_game.Close("ForgeMatterDetails");
 
             m_game.Run("click ForgeMatter special_crystal_group_btn");
             Assert.Contains("[401]crystal_mat_item", m_game.Run("show ForgeMatter"));
@@ -225,46 +191,43 @@ namespace Game.Tests
             shown = m_game.Run("show ForgeMatterDetails");
             Assert.Contains("material_title_desc \"Material\"", shown);
             Assert.Contains("desc \"Ore the forge melts into equipment.\"", shown);
-            Close("ForgeMatterDetails");
+            m_game.Close("ForgeMatterDetails");
 
             m_game.Run("send ForgeMatter:action_open {\"status\":0}");
             m_game.Run("click ForgeMatter [501]soul_part_mat_item");
             shown = m_game.Run("show ForgeMatterDetails");
             Assert.Contains("matter_title_desc \"Soul\"", shown);
             Assert.Contains("num_desc \"10~40\"", shown);
-            Close("ForgeMatterDetails");
+            m_game.Close("ForgeMatterDetails");
 
             m_game.Run("send ForgeMatter:action_open {\"status\":1}");
             m_game.Run("click ForgeMatter [601]soul_part_mat_item");
             Assert.Contains("matter_title_desc \"Parts\"", m_game.Run("show ForgeMatterDetails"));
-            Close("ForgeMatterDetails", "ForgeMatter");
+            m_game.Close("ForgeMatterDetails", "ForgeMatter");
         }
 
         [Fact]
         public void ForgeComposeSendsOnlyWithFourOfAMatter()
         {
             m_game.Run("send ForgeCompose:action_open {}");
-            int before = Sent("compose_matter").Count;
+            int before = Count("command=compose_matter");
             m_game.Run("click ForgeCompose [0][102]crystal_mat_item"); // 3 owned
             m_game.Run("click ForgeCompose compose_btn");
-            Assert.Equal(before, Sent("compose_matter").Count);
+            Assert.Equal(before, Count("command=compose_matter"));
 
             m_game.Run("click ForgeCompose [0][101]crystal_mat_item");
             m_game.Run("click ForgeCompose compose_btn");
-            Dictionary<string, string> sent = LastSent("compose_matter");
-            Assert.Equal("0", sent["key0"]);
-            Assert.Equal("101", sent["key1"]);
-            Assert.Equal("0", sent["key2"]);
+            Assert.Equal("0,101,0", LastKeys("compose_matter"));
             Assert.True(WindowManager.GetAtive("ForgeCompose"));
 
             m_game.Run("click ForgeCompose compose_all_btn");
-            Assert.Equal("1", LastSent("compose_matter")["key2"]);
+            Assert.Equal("0,101,1", LastKeys("compose_matter"));
 
             // an error closes the window
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click ForgeCompose compose_btn");
             Assert.False(WindowManager.GetAtive("ForgeCompose"));
-            Close("Error");
+            m_game.Close("Error");
         }
 
         [Fact]
@@ -280,15 +243,12 @@ namespace Game.Tests
 
             // the button sits two below its item in the window's art
             m_game.Run("click CustomCombineMaterial [3]combine_item/btn_root/combine_btn");
-            Dictionary<string, string> sent = LastSent("compose_material_to_level");
-            Assert.Equal("1", sent["key0"]);
-            Assert.Equal("3", sent["key1"]);
-            Assert.Equal("1", sent["key2"]);
+            Assert.Equal("1,3,1", LastKeys("compose_material_to_level"));
             Assert.False(WindowManager.GetAtive("CustomCombineMaterial"));
             m_game.Run("wait 3");
             shown = m_game.Run("show ForgeCompose");
             Assert.Contains("source_mat_desc \"Lv.2 102-Iron Ore-1\"", shown);
-            Close("ForgeCompose");
+            m_game.Close("ForgeCompose");
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -14,27 +15,12 @@ namespace Game.Tests
 
         public ScrollsTests(GameFixture game) { m_game = game; }
 
-        private static int Sent(string command, string key = "")
-        {
-            return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command) && Uri.UnescapeDataString(r).Contains(key)).Count;
-        }
-
-        // runs body with the fields of json set in a table, and gives the table back its own after
-        private static void WithTable(string name, string json, Action body)
-        {
-            JSONObject add = new JSONObject(json);
-            GameFixture.WithTable(name, changed =>
-            {
-                for (int i = 0; i < add.keys.Count; i++)
-                    changed.SetField(add.keys[i], add[add.keys[i]]);
-            }, body);
-        }
-
-        private static string ForgeAction(long time_left, int can_help = 0)
+        // the forging (9401) ends in time_left seconds from now
+        private static Action<JSONObject> ForgeAction(long time_left)
         {
             long now = TimerManager.GameTime();
-            return "{\"9401\":{\"type\":4,\"status\":1,\"begin\":" + (now - 1000) + ",\"end\":" + (now + time_left) + ",\"cost\":" + (1000 + time_left)
-                + ",\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":" + can_help + ",\"param\":{\"game_id\":2001}}}";
+            return t => t.SetField("9401", new JSONObject("{\"type\":4,\"status\":1,\"begin\":" + (now - 1000) + ",\"end\":" + (now + time_left) + ",\"cost\":" + (1000 + time_left)
+                + ",\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"game_id\":2001}}"));
         }
 
         private void Broadcast(string msg, Hashtable hash)
@@ -45,11 +31,7 @@ namespace Game.Tests
 
         private void CloseAll()
         {
-            foreach (string plugin in new[] { "ForgeForgingDetails", "ForgeScrollsDetail", "ForgeScrollsDesign", "ForgeScrollsForge", "Forge", "PromptInfo", "Error" })
-            {
-                if (WindowManager.GetAtive(plugin))
-                    m_game.Run("send " + plugin + ":action_close {}");
-            }
+            m_game.Close("ForgeForgingDetails", "ForgeScrollsDetail", "ForgeScrollsDesign", "ForgeScrollsForge", "Forge", "PromptInfo", "Error");
         }
 
         private string OpenDetails(string item = ITEM, int quality = 0)
@@ -89,7 +71,7 @@ namespace Game.Tests
                 Assert.Contains("free_status", shown);
                 Assert.Contains("fg_sp [action_foreground_0]", shown);
             });
-            WithTable("svr_p_action_list", ForgeAction(1000), () => WithTable("svr_player", "{\"alliance_id\": 5}", () =>
+            WithTable("svr_p_action_list", ForgeAction(1000), () => WithTable("svr_player", t => t.SetField("alliance_id", new JSONObject(5)), () =>
             {
                 m_game.Run("send Forge:action_forge_main_page {}");
                 string shown = m_game.Run("show Forge");
@@ -149,28 +131,17 @@ namespace Game.Tests
         [Fact]
         public void WhileForgingTheForgeButtonOffersToFinishItForGems()
         {
-            Hashtable finish = null;
-            int sent = 0;
-            Callback<Hashtable> listener = h => finish = h;
-            MsgManager.AddListener("ForgeForgingFinish:action_open", listener);
-            try
+            int sent = Count("command=gem_speed_up", "key0=9401");
+            Listen("ForgeForgingFinish:action_open", finishes => WithTable("svr_p_action_list", ForgeAction(1000), () =>
             {
-                sent = Sent("gem_speed_up", "key0=9401");
-                WithTable("svr_p_action_list", ForgeAction(1000), () =>
-                {
-                    m_game.Run("send ForgeScrollsForge:action_open {}");
-                    m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/can_forge_status/normal_can_forge_btn");
-                    Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
-                    Assert.NotNull(finish);
-                    Assert.Equal(17, (int)finish["gem_cost"]);
-                    Broadcast((string)finish["action_callback"], new Hashtable());
-                });
-            }
-            finally
-            {
-                MsgManager.RemoveListener("ForgeForgingFinish:action_open", listener);
-            }
-            Assert.Equal(sent + 1, Sent("gem_speed_up", "key0=9401"));
+                m_game.Run("send ForgeScrollsForge:action_open {}");
+                m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/can_forge_status/normal_can_forge_btn");
+                Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+                Hashtable finish = Assert.Single(finishes);
+                Assert.Equal(17, (int)finish["gem_cost"]);
+                Broadcast((string)finish["action_callback"], new Hashtable());
+            }));
+            Assert.Equal(sent + 1, Count("command=gem_speed_up", "key0=9401"));
             m_game.Run("wait 1");
             // the forge has ended: the scroll's forging opens
             Assert.Contains("title_desc \"Iron Helm\"", m_game.Run("show ForgeForgingDetails"));
@@ -205,9 +176,9 @@ namespace Game.Tests
             Assert.Contains("name_desc \"Soul Blade\"", m_game.Run("show ForgeScrollsDetail"));
             m_game.Run("click ForgeScrollsDetail close_btn");
 
-            int sent = Sent("buy_scroll", "key0=1002&key1=80");
+            int sent = Count("command=buy_scroll", "key0=1002", "key1=80");
             m_game.Run("click ForgeScrollsDesign " + SOUL_ITEM + "/equip_base_root/can_get_status/get_scrolls_btn");
-            Assert.Equal(sent + 1, Sent("buy_scroll", "key0=1002&key1=80"));
+            Assert.Equal(sent + 1, Count("command=buy_scroll", "key0=1002", "key1=80"));
             Assert.Contains("Soul Blade", m_game.Run("show ForgeScrollsDesign"));
             m_game.Run("click ForgeScrollsDesign scrolls_design_page_back_btn");
             Assert.False(WindowManager.GetAtive("ForgeScrollsDesign"));
@@ -258,25 +229,24 @@ namespace Game.Tests
         public void ForgingNeedsAFreeGridAndTheGoldAndAnErrorKeepsTheWindow()
         {
             OpenDetails();
-            int sent = Sent("compose_equip");
-            bool unlock = false;
-            Callback<Hashtable> listener = h => unlock = true;
-            MsgManager.AddListener("ForgeUnlockEquipGride:action_open", listener);
-            WithTable("svr_player", "{\"equip_grid\": 0}", () => m_game.Run("click ForgeForgingDetails forging_btn"));
-            MsgManager.RemoveListener("ForgeUnlockEquipGride:action_open", listener);
-            Assert.True(unlock);
+            int sent = Count("command=compose_equip");
+            Listen("ForgeUnlockEquipGride:action_open", unlocks =>
+            {
+                WithTable("svr_player", t => t.SetField("equip_grid", new JSONObject(0)), () => m_game.Run("click ForgeForgingDetails forging_btn"));
+                Assert.NotEmpty(unlocks);
+            });
 
             m_game.Run("click ForgeForgingDetails forging_btn");
             Assert.Contains("content_lb \"Not enough gold\"", m_game.Run("show PromptInfo"));
-            Assert.Equal(sent, Sent("compose_equip"));
+            Assert.Equal(sent, Count("command=compose_equip"));
             m_game.Run("click PromptInfo left_btn");
 
-            WithTable("svr_resource", "{\"0\": 9000}", () =>
+            WithTable("svr_resource", t => t.SetField("0", new JSONObject(9000)), () =>
             {
                 Host.GameHost.Server.SetNextError(20001);
                 m_game.Run("click ForgeForgingDetails forging_btn");
             });
-            Assert.Equal(sent + 1, Sent("compose_equip"));
+            Assert.Equal(sent + 1, Count("command=compose_equip"));
             Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
             CloseAll();
         }
@@ -286,10 +256,10 @@ namespace Game.Tests
         {
             m_game.Run("send Forge:action_open {\"building_pos\": 9}");
             OpenDetails();
-            const string forging = "key0=1001&key1=1102,1101,1203,1201&key2=0";
-            int sent = Sent("compose_equip", forging);
-            WithTable("svr_resource", "{\"0\": 9000}", () => m_game.Run("click ForgeForgingDetails forging_btn"));
-            Assert.Equal(sent + 1, Sent("compose_equip", forging));
+            string[] forging = { "command=compose_equip", "key0=1001", "key1=1102,1101,1203,1201", "key2=0" };
+            int sent = Count(forging);
+            WithTable("svr_resource", t => t.SetField("0", new JSONObject(9000)), () => m_game.Run("click ForgeForgingDetails forging_btn"));
+            Assert.Equal(sent + 1, Count(forging));
             TipModel.AddTips("Iron Helm is being forged", 58);
             Assert.False(WindowManager.GetAtive("Tip"));
             Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
@@ -306,15 +276,15 @@ namespace Game.Tests
         public void InstantForgingAsksFirstAboveTheConsumeReminder()
         {
             OpenDetails();
-            int sent = Sent("compose_equip", "key2=1");
-            WithTable("game_basic_factor", "{\"82\": 5}", () =>
+            int sent = Count("command=compose_equip", "key2=1");
+            WithTable("game_basic_factor", t => t.SetField("82", new JSONObject(5)), () =>
             {
                 m_game.Run("click ForgeForgingDetails instant_forging_btn");
                 Assert.Contains("content_lb \"Spend gems to finish at once?\"", m_game.Run("show PromptInfo"));
-                Assert.Equal(sent, Sent("compose_equip", "key2=1"));
+                Assert.Equal(sent, Count("command=compose_equip", "key2=1"));
                 m_game.Run("click PromptInfo right_btn");
             });
-            Assert.Equal(sent + 1, Sent("compose_equip", "key2=1&key3=10"));
+            Assert.Equal(sent + 1, Count("command=compose_equip", "key2=1", "key3=10"));
             m_game.Run("wait 2");
             Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
             CloseAll();
@@ -325,9 +295,9 @@ namespace Game.Tests
         {
             OpenDetails();
             m_game.Run("click ForgeForgingDetails cancel_btn");
-            int sent = Sent("cancel_action");
+            int sent = Count("command=cancel_action");
             m_game.Run("click Error right_btn");
-            Assert.Equal(sent, Sent("cancel_action"));
+            Assert.Equal(sent, Count("command=cancel_action"));
             Assert.Contains("The forging has already ended.", m_game.Run("show Error"));
             CloseAll();
         }
@@ -336,7 +306,7 @@ namespace Game.Tests
         public void HelpAndSpeedUpCallbacksShowTheForgingFooter()
         {
             OpenDetails();
-            int sent = Sent("alliance_help_self", "key0=9401");
+            int sent = Count("command=alliance_help_self", "key0=9401");
             WithTable("svr_p_action_list", ForgeAction(1000), () =>
             {
                 Hashtable page = new Hashtable();
@@ -348,7 +318,7 @@ namespace Game.Tests
                 Assert.Contains("title_desc \"Iron Helm\"", shown);     // the brief is kept
                 m_game.Run("click ForgeForgingDetails forge_help_btn");
             });
-            Assert.Equal(sent + 1, Sent("alliance_help_self", "key0=9401"));
+            Assert.Equal(sent + 1, Count("command=alliance_help_self", "key0=9401"));
             CloseAll();
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -16,11 +17,6 @@ namespace Game.Tests
         private readonly GameFixture m_game;
 
         public StoreTests(GameFixture game) { m_game = game; }
-
-        private static int Sent(string text)
-        {
-            return Host.GameHost.Server.Requests.FindAll(r => r.Contains(text)).Count;
-        }
 
         private static void EmptyAssetCache()
         {
@@ -41,11 +37,6 @@ namespace Game.Tests
             try { foreach (string command in commands) m_game.Run(command); }
             finally { Application.logMessageReceived -= catcher; }
             return errors;
-        }
-
-        private static Transform Find(string window, string name)
-        {
-            return WindowManager.GetWindow(window).transform.FindExisting(name);
         }
 
         // ---- Iap ----
@@ -73,12 +64,12 @@ namespace Game.Tests
         public void BuyingAPackAsksTheStoreWhichAnswersUnpaidSoNothingIsSent()
         {
             string gems = DataManager.GetTable("svr_player").m_data["gems"].ToString();
-            int checks = Sent("command=purchase_check");
+            int checks = Count("command=purchase_check");
             m_game.Run("send Iap:action_open {}");
             m_game.Run("click Iap [50gems]iap_item/iap_buy_btn");
 
             Assert.Equal("50gems", AppStore.s_purchases[AppStore.s_purchases.Count - 1]);
-            Assert.Equal(checks, Sent("command=purchase_check"));
+            Assert.Equal(checks, Count("command=purchase_check"));
             Assert.Equal(gems, DataManager.GetTable("svr_player").m_data["gems"].ToString());
             m_game.Run("send Iap:action_close {}");
         }
@@ -91,7 +82,7 @@ namespace Game.Tests
             AppStore.PayNextPurchase("receipt-50");
             m_game.Run("click Iap [50gems]iap_item/iap_buy_btn");
 
-            Assert.Equal(1, Sent("command=purchase_check&uid=10001&key0=50gems&key1=receipt-50"));
+            Assert.Equal(1, Count("command=purchase_check", "uid=10001", "key0=50gems", "key1=receipt-50"));
             Assert.Contains(ExportFunction.s_conversions, c => c.Contains("YOUR_LABEL_05|4.99"));  // BUY_50_GEMS
             Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
             m_game.Run("send Iap:action_close {}");
@@ -172,16 +163,16 @@ namespace Game.Tests
         public void CloudToTheWorldMapDownloadsItsAssetsThenRunsItsActions()
         {
             EmptyAssetCache();
-            int fetched = Sent(c_world_map_asset);
+            int fetched = Count(c_world_map_asset);
             m_game.Run("send Iap:action_open {}");
             m_game.Run(c_to_world_map);
             m_game.Run("wait 1");
 
             Assert.False(WindowManager.GetAtive("Iap"));                       // action_close_list
-            Assert.Equal(fetched + 1, Sent(c_world_map_asset));
+            Assert.Equal(fetched + 1, Count(c_world_map_asset));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
-            Assert.StartsWith("Loading 100%", Find("Cloud", "load_progress_root").GetComponent<UILabel>().text);
+            Assert.StartsWith("Loading 100%", Text("Cloud", "load_progress_root"));
             Assert.Equal(3, DataManager.GetTable("op_3_all_lake").m_data["lakes"].list_count);
             Assert.True(WindowManager.GetAtive("IapCard"));                    // action_list, after the downloads
             Assert.False(WindowManager.GetAtive("Cloud"));                     // after IapCard:action_open:end
@@ -204,12 +195,12 @@ namespace Game.Tests
         public void AResourceTheManifestDoesNotListIsLoggedAndSkipped()
         {
             EmptyAssetCache();
-            int fetched = Sent(c_world_map_asset);
+            int fetched = Count(c_world_map_asset);
             GameFixture.WithTable("game_asset", t => t.SetField("asset_bundle", new JSONObject(JSONObject.Type.OBJECT)), () =>
             {
                 List<string> errors = RunCatchingErrors(c_to_world_map, "wait 1");
                 Assert.Contains(errors, e => e.Contains("PreAssetDownload Error:asset_bundle, prefab/scene/WorldMap/Prefab/WorldMap"));
-                Assert.Equal(fetched, Sent(c_world_map_asset));
+                Assert.Equal(fetched, Count(c_world_map_asset));
                 Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
                 Assert.True(WindowManager.GetAtive("IapCard"));
             });
@@ -223,13 +214,13 @@ namespace Game.Tests
             string cached = AssetUpdateManager.GetAssetPath("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap");
             Directory.CreateDirectory(Path.GetDirectoryName(cached));
             File.WriteAllText(cached, "cached");
-            int fetched = Sent(c_world_map_asset);
-            int lake_fetched = Sent(c_lake_asset);
+            int fetched = Count(c_world_map_asset);
+            int lake_fetched = Count(c_lake_asset);
 
             m_game.Run(c_to_world_map);
             m_game.Run("wait 1");
-            Assert.Equal(fetched, Sent(c_world_map_asset));
-            Assert.Equal(lake_fetched + 1, Sent(c_lake_asset));
+            Assert.Equal(fetched, Count(c_world_map_asset));
+            Assert.Equal(lake_fetched + 1, Count(c_lake_asset));
             Assert.Equal("cached", File.ReadAllText(cached));
             Assert.True(WindowManager.GetAtive("IapCard"));
             m_game.Run("send IapCard:action_close {}");
@@ -239,12 +230,12 @@ namespace Game.Tests
         public void AFailedDownloadIsLoggedAndFetchedAgain()
         {
             EmptyAssetCache();
-            int fetched = Sent(c_world_map_asset);
+            int fetched = Count(c_world_map_asset);
             Host.GameHost.Server.SetNextError(1);   // the first asset request fails
 
             List<string> errors = RunCatchingErrors(c_to_world_map, "wait 2");
             Assert.Contains(errors, e => e.Contains("[AssetUpdateManager] asset_bundle/prefab/scene/WorldMap/Prefab/WorldMap failed"));
-            Assert.Equal(fetched + 2, Sent(c_world_map_asset));
+            Assert.Equal(fetched + 2, Count(c_world_map_asset));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
             Assert.True(WindowManager.GetAtive("IapCard"));
             m_game.Run("send IapCard:action_close {}");
