@@ -33,10 +33,7 @@ namespace Game.Tests
         [Fact]
         public void CreateBuildingListsTheKindsLeftAndAnItemOpensItsDetail()
         {
-            List<Hashtable> opened = new List<Hashtable>();
-            Callback<Hashtable> listener = h => opened.Add(h);
-            MsgManager.AddListener("BuildingDetail:action_open", listener);
-            try
+            GameFixture.Listen("BuildingDetail:action_open", opened =>
             {
                 m_game.Run("send CreateBuilding:action_open {\"building_pos\":12}");
                 string shown = m_game.Run("show CreateBuilding");
@@ -58,11 +55,7 @@ namespace Game.Tests
 
                 m_game.Run("click CreateBuilding back_btn");
                 Assert.False(WindowManager.GetAtive("CreateBuilding"));
-            }
-            finally
-            {
-                MsgManager.RemoveListener("BuildingDetail:action_open", listener);
-            }
+            });
         }
 
         [Fact]
@@ -123,10 +116,7 @@ namespace Game.Tests
         [Fact]
         public void ResearchDetailFromAnotherWindowShowsWhatItLacksAndCallsBackOnClose()
         {
-            List<string> seen = new List<string>();
-            Callback<Hashtable> listener = h => seen.Add("refresh");
-            MsgManager.AddListener("Probe:action_refresh", listener);
-            try
+            GameFixture.Listen("Probe:action_refresh", seen =>
             {
                 m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":201,\"callback\":\"Probe:action_refresh\"}");
                 string shown = m_game.Run("show Research");
@@ -137,16 +127,12 @@ namespace Game.Tests
 
                 m_game.Run("click Research back_btn");
                 Assert.False(WindowManager.GetAtive("Research"));
-                Assert.Equal(new[] { "refresh" }, seen);
+                Assert.Single(seen);
 
                 m_game.Run("send Research:action_open {\"building_pos\":8}");   // the callback was sent once
                 m_game.Run("click Research back_btn");
                 Assert.Single(seen);
-            }
-            finally
-            {
-                MsgManager.RemoveListener("Probe:action_refresh", listener);
-            }
+            });
         }
 
         // ---- rules ----

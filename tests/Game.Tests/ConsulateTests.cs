@@ -1,4 +1,5 @@
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -8,11 +9,6 @@ namespace Game.Tests
         private readonly GameFixture m_game;
 
         public ConsulateTests(GameFixture game) { m_game = game; }
-
-        private static bool Sent(string text)
-        {
-            return Host.GameHost.Server.Requests.Exists(r => r.Contains(text));
-        }
 
         [Fact]
         public void ConsulateListsStationedTroopsAndAnItemOpensItsDetails()
@@ -30,7 +26,7 @@ namespace Game.Tests
 
             m_game.Run("click Consulate recall_btn");
             m_game.Run("click Error right_btn"); // confirm
-            Assert.True(Sent("command=repatriate") && Sent("key0=9001"));
+            Assert.NotEqual(0, Count("command=repatriate", "key0=9001"));
             m_game.Run("click Consulate back_btn");
         }
 
@@ -49,11 +45,11 @@ namespace Game.Tests
         {
             m_game.Run("send Consulate:action_open {}");
             m_game.Run("click Consulate dismiss_btn");
-            Assert.False(Sent("command=sendback_all_reinforce"));
+            Assert.Equal(0, Count("command=sendback_all_reinforce"));
             Assert.Contains("content_lb \"Send every stationed troop home?\"", m_game.Run("show PromptInfo"));
 
             m_game.Run("click PromptInfo right_btn");
-            Assert.True(Sent("command=sendback_all_reinforce"));
+            Assert.NotEqual(0, Count("command=sendback_all_reinforce"));
             Assert.True(WindowManager.GetAtive("Consulate"));
             m_game.Run("click Consulate back_btn");
         }

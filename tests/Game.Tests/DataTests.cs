@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -19,7 +20,7 @@ namespace Game.Tests
             Assert.Equal(10001, UserData.GetUserId());
             Assert.Null(WindowManager.GetWindow("Login_uiwindow"));
             Assert.Equal("Own: 5", DocmData.GetEscLabel(38, "5"));
-            Assert.Contains(Host.GameHost.Server.Requests, r => r.Contains("command=getdata") && r.Contains("key0=doc_label"));
+            Assert.NotEqual(0, Count("command=getdata", "key0=doc_label"));
         }
 
         [Fact]
@@ -37,11 +38,6 @@ namespace Game.Tests
             Assert.False(data.InitBaseData("doc_chat")); // a row id that is not a number
         }
 
-        private int Sent(string command)
-        {
-            return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command)).Count;
-        }
-
         [Fact]
         public void RenameReachesTheServerWithTheNewNameAndClosesTheWindow()
         {
@@ -50,7 +46,7 @@ namespace Game.Tests
             Assert.Contains("use_status", m_game.Run("show HeroChangeName")); // the owned rename card is used
             m_game.Run("click HeroChangeName use_btn");
 
-            Assert.Contains(Host.GameHost.Server.Requests, r => r.Contains("command=change_dragon_name") && r.Contains("key0=Smaug") && r.Contains("key3=208"));
+            Assert.NotEqual(0, Count("command=change_dragon_name", "key0=Smaug", "key3=208"));
             Assert.False(WindowManager.GetAtive("HeroChangeName"));
         }
 
@@ -59,12 +55,12 @@ namespace Game.Tests
         [InlineData("Ember")] // unchanged
         public void BadNameOpensTheErrorAndSendsNothing(string name)
         {
-            int before = Sent("change_dragon_name");
+            int before = Count("command=change_dragon_name");
             m_game.Run("send HeroChangeName:action_open {}");
             m_game.Run("input HeroChangeName change_name_input " + name);
             m_game.Run("click HeroChangeName use_btn");
 
-            Assert.Equal(before, Sent("change_dragon_name"));
+            Assert.Equal(before, Count("command=change_dragon_name"));
             Assert.True(WindowManager.GetAtive("Error"));
             Assert.True(WindowManager.GetAtive("HeroChangeName"));
             m_game.Run("click Error ok_btn");
@@ -94,9 +90,9 @@ namespace Game.Tests
             Assert.Contains("reward_num \"100\"", shown);
             Assert.Contains("reward_num \"x5\"", shown);
 
-            int before = Sent("collect_iap_card");
+            int before = Count("command=collect_iap_card");
             m_game.Run("click IapCard collect_btn");
-            Assert.Equal(before + 1, Sent("collect_iap_card"));
+            Assert.Equal(before + 1, Count("command=collect_iap_card"));
             Assert.False(WindowManager.GetAtive("IapCard"));
         }
 

@@ -103,7 +103,8 @@ namespace Game.Tests
         public static bool Active(string window, string path)
         {
             Transform found = Find(window, path);
-            return found != null && found.gameObject.activeSelf;
+            Assert.NotNull(found);
+            return found.gameObject.activeSelf;
         }
 
         public static string Text(string window, string path)

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -12,63 +13,34 @@ namespace Game.Tests
 
         public SkillsTests(GameFixture game) { m_game = game; }
 
-        private static bool Sent(params string[] parts)
+        // runs body, then closes the skill windows and gives the skill trees back whatever the test did to them
+        private void Kept(System.Action body)
         {
-            return Host.GameHost.Server.Requests.Exists(r => System.Array.TrueForAll(parts, p => r.Contains(p)));
-        }
-
-        private static int SentCount(string command)
-        {
-            return Host.GameHost.Server.Requests.FindAll(r => r.Contains("command=" + command + "&") || r.EndsWith("command=" + command)).Count;
-        }
-
-        // as the host finds it: the path's first name anywhere in the window
-        private static Transform Find(string window, string path)
-        {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            Transform first = Util.GetTrans(WindowManager.GetWindow(window).transform, parts[0]);
-            return parts.Length == 1 ? first : first.FindExisting(parts[1]);
-        }
-
-        private static string Text(string window, string path)
-        {
-            return Find(window, path).GetComponent<UILabel>().text;
-        }
-
-        private static bool Active(string window, string path)
-        {
-            return Find(window, path).gameObject.activeSelf;
-        }
-
-        // the skill trees as the server's data has them, whatever a test did to the tables
-        private void Restore()
-        {
-            foreach (string window in new[] { "HeroSkillAdd", "HeroResetSkill", "DragonSkill", "HelpInfo", "PromptInfo", "Error" })
+            KeepTables(() =>
             {
-                if (WindowManager.GetAtive(window))
-                    m_game.Run("send " + window + ":action_close {}");
-            }
-            m_game.Run("wait 2");
-            foreach (string table in new[] { "svr_dragon", "svr_dragon_skill", "svr_dragon_monster_skill", "svr_item", "svr_dragon_plan" })
-            {
-                string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", table + ".json");
-                DataManager.SetTable(table, new JSONObject(System.IO.File.ReadAllText(file)), null, null);
-            }
+                try
+                {
+                    body();
+                }
+                finally
+                {
+                    m_game.Close("HeroSkillAdd", "HeroResetSkill", "DragonSkill", "HelpInfo", "PromptInfo", "Error");
+                    m_game.Run("wait 2");
+                }
+            }, "svr_dragon", "svr_dragon_skill", "svr_dragon_monster_skill", "svr_item", "svr_dragon_plan");
         }
 
         private static void SetPoints(string dragon_skill, int skill_point, int monster_skill_point)
         {
             DataManager.SetTable("svr_dragon_skill", new JSONObject(dragon_skill), null, null);
-            JSONObject dragon = new JSONObject(DataManager.GetTable("svr_dragon").m_data.ToString());
-            dragon.SetField("skill_point", new JSONObject(skill_point));
-            dragon.SetField("monster_skill_point", new JSONObject(monster_skill_point));
-            DataManager.SetTable("svr_dragon", dragon, null, null);
+            SetField("svr_dragon", "skill_point", skill_point.ToString());
+            SetField("svr_dragon", "monster_skill_point", monster_skill_point.ToString());
         }
 
         [Fact]
         public void DragonSkillShowsTheDragonTreeItsTabsAndHelp()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send DragonSkill:action_open {}");
                 string shown = m_game.Run("show DragonSkill");
@@ -94,14 +66,13 @@ namespace Game.Tests
 
                 m_game.Run("click DragonSkill skill_tree_back_btn");
                 Assert.False(WindowManager.GetAtive("DragonSkill"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void TechItemOpensHeroSkillAddWhosePointButtonsPreviewWithinTheSkill()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send DragonSkill:action_open {}");
                 m_game.Run("click DragonSkill [0]tech_item");
@@ -125,19 +96,18 @@ namespace Game.Tests
                 m_game.Run("click HeroSkillAdd help_btn");
                 Assert.Contains("Each point raises the skill's bonus.", m_game.Run("show HelpInfo"));
                 m_game.Run("click HelpInfo close_btn");
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void AddSkillSendsWithoutWaitingAndTheUnlockedSkillOpensASecondLater()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send DragonSkill:action_open {}");
                 m_game.Run("click DragonSkill [0]tech_item");
                 m_game.Run("click HeroSkillAdd add_skill_btn");
-                Assert.True(Sent("command=set_dragon_skill", "key0=101", "key1=1", "key2=0"));
+                Assert.NotEqual(0, Count("command=set_dragon_skill", "key0=101", "key1=1", "key2=0"));
                 Assert.Equal("1/5", Text("HeroSkillAdd", "heroskilladd_left/progress_bar"));
                 Assert.Equal("Skill points: 2", Text("DragonSkill", "skill_point_desc"));
                 Assert.Equal("1/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
@@ -147,33 +117,31 @@ namespace Game.Tests
                 m_game.Run("wait 1");
                 Assert.False(Active("DragonSkill", "[1]tech_item/lock_status"));
                 Assert.True(Active("DragonSkill", "[1]tech_item/research_status_root/anim_root"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void APlansTreeSpendsThePlansPointsThroughThePlanRequest()
         {
-            try
+            Kept(() =>
             {
-                int own_sent = SentCount("set_dragon_skill");
+                int own_sent = Count("command=set_dragon_skill");
                 m_game.Run("send DragonSkill:action_open {\"plan_id\":1}");
                 Assert.Equal("2/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
                 m_game.Run("click DragonSkill [0]tech_item");
                 m_game.Run("click HeroSkillAdd add_skill_btn");
-                Assert.True(Sent("command=set_dragon_plan_skill", "key0=1", "key1=0", "key2=101", "key3=1", "key4=2"));
-                Assert.Equal(own_sent, SentCount("set_dragon_skill"));
+                Assert.NotEqual(0, Count("command=set_dragon_plan_skill", "key0=1", "key1=0", "key2=101", "key3=1", "key4=2"));
+                Assert.Equal(own_sent, Count("command=set_dragon_skill"));
                 Assert.Equal("3/5", Text("HeroSkillAdd", "heroskilladd_left/progress_bar"));
                 Assert.Equal("Skill points: 2", Text("DragonSkill", "skill_point_desc"));
                 Assert.Equal(0, HeroSkillModel.GetDragonConsumedSkillPoint());   // the dragon's own tree is untouched
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void ResetSkillUsesTheOwnedItemAndRedrawsTheTree()
         {
-            try
+            Kept(() =>
             {
                 SetPoints("{\"101\":2}", 1, 0);
                 m_game.Run("send DragonSkill:action_open {}");
@@ -181,19 +149,18 @@ namespace Game.Tests
                 Assert.Contains("own_num \"Own: 1\"", m_game.Run("show HeroResetSkill"));
 
                 m_game.Run("click HeroResetSkill use_btn");
-                Assert.True(Sent("command=reset_dragon_skill", "key0=0", "key1=50", "key2=213"));
+                Assert.NotEqual(0, Count("command=reset_dragon_skill", "key0=0", "key1=50", "key2=213"));
                 Assert.False(WindowManager.GetAtive("HeroResetSkill"));
                 // the server's answer holds the tree as its data has it: redrawn, nothing spent
                 Assert.Equal("0/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
                 Assert.False(Active("DragonSkill", "hero_skill_tree_scroll_view/reset_skill_btn"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void BuyAndResetAsksFirstFromTheSpendingReminderOn()
         {
-            try
+            Kept(() =>
             {
                 // the dragon's reset item costs 50 gems, under the reminder (factor 82: 100): at once
                 DataManager.SetTable("svr_item", new JSONObject("{}"), null, null);
@@ -201,41 +168,39 @@ namespace Game.Tests
                 Assert.True(Active("HeroResetSkill", "HeroResetSkill_no_item"));
                 Assert.Equal("50", Text("HeroResetSkill", "gem_lb"));
                 m_game.Run("click HeroResetSkill buy_use_btn");
-                Assert.True(Sent("command=reset_dragon_skill", "key0=1", "key1=50", "key2=213"));
+                Assert.NotEqual(0, Count("command=reset_dragon_skill", "key0=1", "key1=50", "key2=213"));
                 Assert.False(WindowManager.GetAtive("PromptInfo"));
 
                 // the monsters' costs 200: the player confirms first
-                int sent = SentCount("reset_dragon_monster_skill");
+                int sent = Count("command=reset_dragon_monster_skill");
                 m_game.Run("send HeroResetSkill:action_open {\"skill_type\":1,\"plan_id\":0}");
                 m_game.Run("click HeroResetSkill buy_use_btn");
-                Assert.Equal(sent, SentCount("reset_dragon_monster_skill"));
+                Assert.Equal(sent, Count("command=reset_dragon_monster_skill"));
                 Assert.Contains("Buy and use the reset item?", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
-                Assert.True(Sent("command=reset_dragon_monster_skill", "key0=1", "key1=200", "key2=297"));
+                Assert.NotEqual(0, Count("command=reset_dragon_monster_skill", "key0=1", "key1=200", "key2=297"));
                 Assert.False(WindowManager.GetAtive("HeroResetSkill"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void ResetOfAPlanGoesToThePlanAndAnErrorKeepsTheWindowOpen()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send HeroResetSkill:action_open {\"skill_type\":2,\"plan_id\":2}");
                 Host.GameHost.Server.SetNextError(10001);
                 m_game.Run("click HeroResetSkill use_btn");
-                Assert.True(Sent("command=reset_dragon_plan_skill", "key0=2", "key1=0", "key2=0", "key3=213"));
+                Assert.NotEqual(0, Count("command=reset_dragon_plan_skill", "key0=2", "key1=0", "key2=0", "key3=213"));
                 Assert.True(WindowManager.GetAtive("HeroResetSkill"));
                 Assert.True(WindowManager.GetAtive("Error"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void AFailedAddPutsTheTableBackClosesHeroSkillAddAndRedrawsTheTree()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send DragonSkill:action_open {}");
                 m_game.Run("click DragonSkill [0]tech_item");
@@ -251,8 +216,7 @@ namespace Game.Tests
                 Assert.Equal("0/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
                 Assert.Equal("Skill points: 3", Text("DragonSkill", "skill_point_desc"));
                 Assert.False(Active("DragonSkill", "hero_skill_tree_scroll_view/reset_skill_btn"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
@@ -265,7 +229,7 @@ namespace Game.Tests
         [Fact]
         public void TheTreeOpensOnTheMonsterTabWhenOnlyMonsterPointsRemain()
         {
-            try
+            Kept(() =>
             {
                 SetPoints("{}", 0, 2);
                 m_game.Run("send DragonSkill:action_open {}");
@@ -276,14 +240,13 @@ namespace Game.Tests
                 SetPoints("{}", 0, 0);  // no points at all: the dragon's
                 m_game.Run("send DragonSkill:action_open {}");
                 Assert.True(Active("DragonSkill", "hero_skill_tree_tab"));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void UnlockListHoldsTheUpgradedSkillAndThoseNoLongerLocked()
         {
-            try
+            Kept(() =>
             {
                 List<HeroSkillBrief> last = HeroSkillModel.GetDragonSkillBriefList();
                 Assert.Equal(new[] { 0, 1 }, last.ConvertAll(b => b.m_status));
@@ -297,14 +260,13 @@ namespace Game.Tests
                 SetPoints("{\"101\":2}", 1, 0);
                 Assert.Equal(new[] { 101 }, HeroSkillModel.GetUnlockSkillList(cur, HeroSkillModel.GetDragonSkillBriefList(), 101).ConvertAll(b => b.m_id));
                 Assert.Equal(2, HeroSkillModel.GetDragonConsumedSkillPoint());
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void SkillsAtTheirTopAreFullAndBuffValuesFollowThePoints()
         {
-            try
+            Kept(() =>
             {
                 SetPoints("{\"101\":5}", 0, 0);
                 HeroSkillBrief brief = HeroSkillModel.GetSkillBrief(101, 0, (int)HeroSkillModel.SkillType.DRAGON, -1);
@@ -312,14 +274,13 @@ namespace Game.Tests
                 Assert.Equal(50f, brief.m_cur_point_buff_value);
                 Assert.Equal(0f, HeroSkillModel.GetHeroBuffValue(101, 0, 2));
                 Assert.Equal(30f, HeroSkillModel.GetHeroBuffValue(101, 3, 2));
-            }
-            finally { Restore(); }
+            });
         }
 
         [Fact]
         public void ALockedSkillNamesWhatItStillNeeds()
         {
-            try
+            Kept(() =>
             {
                 m_game.Run("send DragonSkill:action_open {}");
                 m_game.Run("click DragonSkill [1]tech_item");
@@ -327,8 +288,7 @@ namespace Game.Tests
                 // the need's count and the skill's name, joined by '&' into label 64030
                 Assert.Equal("Needs 1 more level of Fire Breath", Text("HeroSkillAdd", "skill_unlock_lb/[0]need_lb/not_have_lb"));
                 Assert.False(Active("HeroSkillAdd", "skill_unlock_lb/[1]need_lb"));
-            }
-            finally { Restore(); }
+            });
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -16,12 +17,6 @@ namespace Game.Tests
         private readonly GameFixture m_game;
 
         public ThemeTests(GameFixture game) { m_game = game; }
-
-        // the requests the server got that carry every part
-        private static int Count(params string[] parts)
-        {
-            return Host.GameHost.Server.Requests.FindAll(r => parts.All(p => r.Contains(p))).Count;
-        }
 
         private static bool HasLine(string shown, string line)
         {
@@ -40,11 +35,6 @@ namespace Game.Tests
             return m_game.Run("show AllianceThemeEvent");
         }
 
-        private void CloseAlliance()
-        {
-            m_game.Run("send AllianceThemeEvent:action_close {}");
-        }
-
         // ---- AllianceThemeEvent ----
 
         [Fact]
@@ -56,7 +46,7 @@ namespace Game.Tests
             Assert.Contains("name_desc \"Train troops\"", shown);
             Assert.Contains("desc \"3/10\"", shown);
             Assert.Contains("event_info_desc \"Gather your alliance and score together.\"", shown);
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
@@ -69,7 +59,7 @@ namespace Game.Tests
             int not_get = shown.IndexOf("not_get");
             Assert.True(has_get >= 0 && not_get > has_get);          // goal 1 got, goal 2 not
             Assert.Equal(has_get, shown.LastIndexOf("has_get"));
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
@@ -83,46 +73,46 @@ namespace Game.Tests
             Assert.Contains("name_desc \"[WLF]Wolves\"", shown);
             Assert.Contains("server_desc \"K4\"", shown);
 
-            GameFixture.WithTable(AL_TABLE, t => t["result"]["rank_result"][0].SetField("alname", new JSONObject("\"Ravens\"")), () =>
+            WithTable(AL_TABLE, t => t["result"]["rank_result"][0].SetField("alname", new JSONObject("\"Ravens\"")), () =>
             {
                 Assert.DoesNotContain("Ravens", m_game.Run("show AllianceThemeEvent"));
                 m_game.Run("wait 61"); // auto_refresh_interval
                 Assert.Contains("name_desc \"[WLF]Ravens\"", m_game.Run("show AllianceThemeEvent"));
             });
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
         public void RankPageBeforeTheStartShowsTheRankRewards()
         {
-            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
+            WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("preview_status", shown);
                 Assert.Contains("reward_desc \"Rank 1\"", shown);
                 Assert.Contains("reward_desc \"Rank 2-10\"", shown);
             });
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
         public void RankPageTellsWhyTheAllianceHasNoExactRank()
         {
-            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("rank", new JSONObject(0)), () =>
+            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("rank", new JSONObject(0)), () =>
                 Assert.Contains("tips_desc \"Your alliance is not ranked yet.\"", OpenAlliance(2)));
-            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("is_accurate", new JSONObject(0)), () =>
+            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("is_accurate", new JSONObject(0)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("tips_desc \"Your alliance ranks about 2.\"", shown);
                 Assert.DoesNotContain("have_rank_status", shown);
             });
-            GameFixture.WithTable(AL_TABLE, t => t["result"].SetField("rank_result", new JSONObject(JSONObject.Type.ARRAY)), () =>
+            WithTable(AL_TABLE, t => t["result"].SetField("rank_result", new JSONObject(JSONObject.Type.ARRAY)), () =>
             {
                 string shown = OpenAlliance(2);
                 Assert.Contains("tips_desc \"No alliance is ranked yet.\"", shown);
                 Assert.DoesNotContain("rank_list_item", shown);
             });
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
@@ -134,21 +124,21 @@ namespace Game.Tests
             Assert.DoesNotContain("Bryn", shown);                    // score 0
             Assert.Contains("contribution_bottom_bar_status", shown);
 
-            GameFixture.WithTable(AL_TABLE, t => t["result"].SetField("alliance_contribution", new JSONObject(JSONObject.Type.ARRAY)), () =>
+            WithTable(AL_TABLE, t => t["result"].SetField("alliance_contribution", new JSONObject(JSONObject.Type.ARRAY)), () =>
             {
                 m_game.Run("send AllianceThemeEvent:action_refresh_window {}");
                 shown = m_game.Run("show AllianceThemeEvent");
                 Assert.Contains("no_contribution_root", shown);
                 Assert.DoesNotContain("have_contribution_root", shown);
             });
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
         public void WithoutAnEventThePagesShowNoEvent()
         {
             WindowManager.RemoveWindow("AllianceThemeEvent"); // a window that never showed an event
-            GameFixture.WithTable(AL_TABLE, t => { }, () =>
+            KeepTables(() =>
             {
                 DataManager.SetTable(AL_TABLE, null, null, null);
                 Assert.Equal(-1, ThemeEventModel.GetAllianceEventDetail().m_basic.m_id);
@@ -156,8 +146,8 @@ namespace Game.Tests
                 Assert.Contains("event_root", shown);
                 Assert.DoesNotContain("event_info_root", shown);
                 Assert.DoesNotContain("Alliance Muster", shown);
-            });
-            CloseAlliance();
+            }, AL_TABLE);
+            m_game.Close("AllianceThemeEvent");
         }
 
         // ---- the kvk pages ----
@@ -170,7 +160,7 @@ namespace Game.Tests
             Assert.Contains("reward_icon [wild_12]", shown);
             Assert.Contains("reward_title_desc \"Land of Plenty\"", shown);
             Assert.Contains("name_desc \"Defeat enemy troops\"", shown);
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
@@ -183,7 +173,7 @@ namespace Game.Tests
             Assert.Contains("enemy_point_desc \"40.00%\"", shown);
             Assert.DoesNotContain("win_icon_group_status", shown);
 
-            GameFixture.WithTable(KVK_TABLE, t =>
+            WithTable(KVK_TABLE, t =>
             {
                 t["result"]["rank_result"][0].SetField("score", new JSONObject(0));
                 t["result"]["rank_result"][1].SetField("score", new JSONObject(0));
@@ -193,9 +183,9 @@ namespace Game.Tests
                 Assert.Contains("self_point_desc \"50%\"", shown);
                 Assert.Contains("enemy_point_desc \"50%\"", shown);
             });
-            GameFixture.WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
                 Assert.Contains("win_icon_group_status", OpenKvk(5)));   // ended: the winner's icon
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         [Fact]
@@ -204,7 +194,7 @@ namespace Game.Tests
             string shown = OpenKvk(6);
             Assert.Contains("name_desc \"[DRG]Aldric\"", shown);
             Assert.Contains("[10001]member_item", shown);
-            CloseAlliance();
+            m_game.Close("AllianceThemeEvent");
         }
 
         // ---- ThemeEventRankRewards ----
@@ -330,7 +320,7 @@ namespace Game.Tests
             Assert.False(PopTipsCtl.PopTipsShowing);
         }
 
-        private static readonly string[] MAIL_REQUEST = { "command=second_mail_list_get", "key0=5&key1=88&key2=10001&key3=7001&key4=1" };
+        private static readonly string[] MAIL_REQUEST = { "command=second_mail_list_get", "key0=5", "key1=88", "key2=10001", "key3=7001", "key4=1" };
 
         [Fact]
         public void GoToClaimOpensTheAllianceOrFetchesTheRewardMail()
@@ -364,17 +354,17 @@ namespace Game.Tests
         {
             Assert.Equal(ThemeEventStatus.GOING, ThemeEventModel.GetThemeEventStatus(1000).m_status);
             Assert.True(ThemeEventModel.GetThemeEventStatus(1000).m_should_display);
-            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
+            WithTable(AL_TABLE, t => t["basic"].SetField("begin", new JSONObject(2000000000L)), () =>
                 Assert.Equal(ThemeEventStatus.PREVIEW, ThemeEventModel.GetThemeEventStatus(1000).m_status));
-            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("forecast_time", new JSONObject(2000000000L)), () =>
+            WithTable(AL_TABLE, t => t["basic"].SetField("forecast_time", new JSONObject(2000000000L)), () =>
                 Assert.False(ThemeEventModel.GetThemeEventStatus(1000).m_should_display));
-            GameFixture.WithTable(AL_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            WithTable(AL_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
             {
                 ThemeEventStatusDetail status = ThemeEventModel.GetThemeEventStatus(1000);
                 Assert.Equal(ThemeEventStatus.END, status.m_status);
                 Assert.True(status.m_should_display);
             });
-            GameFixture.WithTable(AL_TABLE, t =>
+            WithTable(AL_TABLE, t =>
             {
                 t["basic"].SetField("end", new JSONObject(1700000001L));
                 t["basic"].SetField("main_button_end", new JSONObject(1700000002L));
@@ -387,7 +377,7 @@ namespace Game.Tests
             List<ThemeEventReward> goals = ThemeEventModel.GetAllianceEventDetail().m_alliance_goal_reward;
             Assert.True(goals[0].m_has_get);
             Assert.False(goals[1].m_has_get);
-            GameFixture.WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("score", new JSONObject(5000)), () =>
+            WithTable(AL_TABLE, t => t["result"]["alliance_result"].SetField("score", new JSONObject(5000)), () =>
                 Assert.True(ThemeEventModel.GetAllianceEventDetail().m_alliance_goal_reward[1].m_has_get));
         }
 
@@ -399,7 +389,7 @@ namespace Game.Tests
             try
             {
                 Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventDetail().m_basic.m_title);
-                GameFixture.WithTable(AL_TABLE, t => t["localization"].SetField("3", new JSONObject("{\"title\":\"Allianz\",\"content\":\"\",\"info\":\"\"}")), () =>
+                WithTable(AL_TABLE, t => t["localization"].SetField("3", new JSONObject("{\"title\":\"Allianz\",\"content\":\"\",\"info\":\"\"}")), () =>
                     Assert.Equal("Allianz", ThemeEventModel.GetAllianceEventDetail().m_basic.m_title));
             }
             finally
@@ -411,7 +401,7 @@ namespace Game.Tests
         [Fact]
         public void KvkHistoryNamesTheKingdomsFromItsServerList()
         {
-            GameFixture.WithTable("svr_kvk_event_history_list", t => { }, () =>
+            KeepTables(() =>
             {
                 DataManager.SetTable("svr_kvk_event_history_list", new JSONObject(
                     "[{\"basic\":{\"id\":150,\"event_ui\":1,\"begin\":1600000000,\"end\":1600100000,\"sid_list\":[{\"sid\":3,\"name\":\"Avalon\"},{\"sid\":5,\"name\":\"Cordell\"}]}," +
@@ -419,7 +409,7 @@ namespace Game.Tests
                 KVKHistoryDetail history = Assert.Single(ThemeEventModel.GetKvkHistoryInfo());
                 Assert.Equal("Old Clash", history.m_history_brief.m_name);
                 Assert.Equal(new[] { "Cordell", "Avalon" }, history.m_result.Select(r => r.m_name));
-            });
+            }, "svr_kvk_event_history_list");
         }
 
         [Fact]
@@ -429,7 +419,7 @@ namespace Game.Tests
             Assert.True(ThemeEventModel.IsEnemiesCity(4));
             Assert.False(ThemeEventModel.IsEnemiesCity(3));   // the player's own
             Assert.False(ThemeEventModel.IsEnemiesCity(5));   // not in the kvk
-            GameFixture.WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
+            WithTable(KVK_TABLE, t => t["basic"].SetField("end", new JSONObject(1700000001L)), () =>
             {
                 Assert.False(ThemeEventModel.HasKvkEvent());
                 Assert.False(ThemeEventModel.IsEnemiesCity(4));
@@ -441,7 +431,7 @@ namespace Game.Tests
         public void AChangedTableReachesTheAllianceEventBrief()
         {
             Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventBrief().m_name);
-            GameFixture.WithTable(AL_TABLE, t => t["localization"]["1"].SetField("title", new JSONObject("\"Alliance Rally\"")), () =>
+            WithTable(AL_TABLE, t => t["localization"]["1"].SetField("title", new JSONObject("\"Alliance Rally\"")), () =>
                 Assert.Equal("Alliance Rally", ThemeEventModel.GetAllianceEventBrief().m_name));
             Assert.Equal("Alliance Muster", ThemeEventModel.GetAllianceEventBrief().m_name);
         }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -12,17 +13,12 @@ namespace Game.Tests
 
         public WindowTests(GameFixture game) { m_game = game; }
 
-        private static Transform Find(string window, string name)
-        {
-            return WindowManager.GetWindow(window).transform.FindExisting(name);
-        }
-
         [Fact]
         public void IapDelayPurchaseShowsItsGemsAndOkButtonClosesIt()
         {
             m_game.Run("send IapDelayPurchase:action_open {\"gem\":50}");
             Assert.True(WindowManager.GetAtive("IapDelayPurchase"));
-            Assert.Equal("50", Find("IapDelayPurchase", "gem_lb").GetComponent<UILabel>().text);
+            Assert.Equal("50", Text("IapDelayPurchase", "gem_lb"));
 
             m_game.Run("click IapDelayPurchase ok_btn");
             Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
@@ -35,7 +31,7 @@ namespace Game.Tests
             MsgManager.Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
             EngineLoop.RunUntilIdle();
             Assert.True(WindowManager.GetAtive("Tip"));
-            Assert.Equal("Building done", Find("Tip", "tip_lb").GetComponent<UILabel>().text);
+            Assert.Equal("Building done", Text("Tip", "tip_lb"));
 
             m_game.Run("wait 2.9");
             Assert.True(WindowManager.GetAtive("Tip"));
