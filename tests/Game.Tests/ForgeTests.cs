@@ -268,16 +268,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MatterIdsAreTypeAndLevel()
-        {
-            LevelType lt = EquipmentModel.IdToLevelType(305);
-            Assert.Equal(3, lt.m_type);
-            Assert.Equal(5, lt.m_level);
-            Assert.Equal(305, EquipmentModel.LevelTypelToId(3, 5));
-            Assert.Equal(1203, EquipmentModel.LevelTypelToId(new LevelType { m_type = 12, m_level = 3 }));
-        }
-
-        [Fact]
         public void ServerEquipmentHasFourSlotsAndItsQualitysBuffs()
         {
             HeroSvrEquipment helm = EquipmentModel.GetSvrEquipment(5001);

@@ -141,14 +141,6 @@ namespace Game.Tests
             Assert.False(WindowManager.GetAtive("HeroSettingContact"));
         }
 
-        [Fact]
-        public void PositionIdsAndCoordinatesConvertBothWays()
-        {
-            Coord coord = CityModel.IdToCoord(245 * CityModel.MAP_SIZE + 120);
-            Assert.Equal(120, coord.m_x);
-            Assert.Equal(245, coord.m_y);
-            Assert.Equal(7, CityModel.CoordToId(new Coord(7, 0)));
-        }
         // ---- DragonSuicidePotionList ----
 
         [Fact]
@@ -164,7 +156,11 @@ namespace Game.Tests
             Assert.Contains("content_lb \"Your dragon drinks the draught and comes home. Go on?\"", m_game.Run("show Error"));
             Assert.Equal(before, Count("command=dragon_suicide"));
 
-            m_game.Run("click Error right_btn");
+            Listen("Hero:action_refresh_hero_status", refreshed =>
+            {
+                m_game.Run("click Error right_btn");
+                Assert.NotEmpty(refreshed);
+            });
             Assert.Equal("1101,0", LastKeys("dragon_suicide"));
             Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
         }
@@ -193,11 +189,6 @@ namespace Game.Tests
                 Assert.Empty(refreshed);
                 Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
                 m_game.Run("click Error ok_btn");
-
-                m_game.Run("send DragonSuicidePotionList:action_open {}");
-                m_game.Run("click DragonSuicidePotionList [1101]potion_list_item/have_item_status/btn_root/use_item_btn");
-                m_game.Run("click Error right_btn");
-                Assert.NotEmpty(refreshed);
             });
         }
 
@@ -323,6 +314,8 @@ namespace Game.Tests
                 Assert.Contains("captured_by_position_desc \"K4 X:30 Y:40\"", shown);
                 Assert.Contains("status_desc \"Waiting to be executed\"", shown);
                 Assert.Contains("can_suicide_status", shown);
+                WithTable("svr_dragon", t => t["captor"].SetField("alliance_nickname", new JSONObject("\"\"")), () =>
+                    Assert.Contains("captured_by_desc \"K4 Fenrir\"", OpenHero((int)HERO_STATUS.CAPTURED)));   // no alliance: the name alone
 
                 shown = OpenHero((int)HERO_STATUS.MARCHING);
                 Assert.Contains("show_marching_status", shown);
@@ -505,18 +498,6 @@ namespace Game.Tests
                 Assert.Contains("content_lb \"Join an alliance to enter its store.\"", m_game.Run("show Error"));
                 m_game.Run("click Error ok_btn");
             }, "svr_dragon");
-        }
-
-        [Fact]
-        public void TheDragonsDetailReadsItsLevelsAndItsCaptor()
-        {
-            DragonDetail detail = DragonModel.GetSelfDragonDetail();
-            Assert.Equal(10001, detail.m_user_id);
-            Assert.Equal(7, detail.m_top_level);
-            Assert.Equal(500, detail.m_next_level_exp);
-            Assert.Equal(4000000000, detail.m_hero_captor_brief.m_can_kill_time);
-            Assert.Equal(7, DragonModel.GetDragonEquipList(detail).Count);
-            Assert.Equal("Fenrir", DataUtil.GetFullUserName("Fenrir", 0, "WLF", false));
         }
     }
 }

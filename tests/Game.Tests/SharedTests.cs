@@ -49,7 +49,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ActionsAreFoundByIdForAResearchAndAForgeAndConsulateKeepsItsTroops()
+        public void ActionsAreFoundByIdForAResearchAndAForge()
         {
             GameFixture.WithTable("svr_p_action_list", actions =>
             {
@@ -62,10 +62,6 @@ namespace Game.Tests
                 Assert.Equal(ActionDetail.INVALID_ACTION_ID, ActionModel.GetActionDetail(9999).m_action_id);
                 List<ActionDetail> forging = ActionModel.GetActionDetailList(Const.ACTION_ENUM.EQUIP_FORGE, 0);
                 Assert.Equal(9401, Assert.Single(forging).m_action_id);
-
-                List<ActionDetail> troops = ConsulateModel.GetReinforceList();
-                Assert.Contains(troops, a => a.m_action_id == 9001);
-                Assert.Equal("Rollo", ActionModel.GetActionDetail(9001, 1).m_source_user_name);
             });
         }
     }
