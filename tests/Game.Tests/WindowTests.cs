@@ -70,16 +70,17 @@ namespace Game.Tests
         [Fact]
         public void ErrorOkButtonBroadcastsConfirm()
         {
-            List<string> seen = new List<string>();
-            MsgManager.AddListener("Probe:confirm", new Callback<Hashtable>(h => seen.Add("confirm")));
-            m_game.Run("send Error:action_open {\"status\":0,\"content\":\"No gems\",\"confirm\":\"Probe:confirm\"}");
-            string shown = m_game.Run("show Error");
-            Assert.Contains("one_btn_root", shown);
-            Assert.DoesNotContain("two_btn_root", shown);
+            Listen("Probe:confirm", confirms =>
+            {
+                m_game.Run("send Error:action_open {\"status\":0,\"content\":\"No gems\",\"confirm\":\"Probe:confirm\"}");
+                string shown = m_game.Run("show Error");
+                Assert.Contains("one_btn_root", shown);
+                Assert.DoesNotContain("two_btn_root", shown);
 
-            m_game.Run("click Error ok_btn");
-            Assert.Equal(new[] { "confirm" }, seen);
-            Assert.Equal("Error: closed", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+                Assert.Single(confirms);
+                Assert.Equal("Error: closed", m_game.Run("show Error"));
+            });
         }
 
         [Fact]
