@@ -295,8 +295,7 @@ namespace Game.Tests
         {
             Hashtable param = new Hashtable();
             param.Add("dragon_svr_equip", EquipmentModel.GetSvrEquipment(5001));
-            MsgManager.Broadcast("ForgeOthersEquipBrief:action_open", param);
-            m_game.Run("wait 0");
+            Broadcast("ForgeOthersEquipBrief:action_open", param);
             string shown = m_game.Run("show ForgeOthersEquipBrief");
             Assert.Contains("equip_title_desc \"Dragon Helm\"", shown);
             Assert.Contains("quality_icon [equipment_quality_3]", shown);

@@ -39,6 +39,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Broadcasts a message whose parameters the host's send cannot carry (objects), then
+        /// runs the frames until only time-waits are left.</summary>
+        public static void Broadcast(string msg, Hashtable hash)
+        {
+            MsgManager.Broadcast(msg, hash);
+            EngineLoop.RunUntilIdle();
+        }
+
         // ---- the requests the server stand-in got ----
 
         // each request's fields (its query's and its form's), decoded

@@ -23,12 +23,6 @@ namespace Game.Tests
                 + ",\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"game_id\":2001}}"));
         }
 
-        private void Broadcast(string msg, Hashtable hash)
-        {
-            MsgManager.Broadcast(msg, hash);
-            UnityEngine.EngineLoop.RunUntilIdle();
-        }
-
         private void CloseAll()
         {
             m_game.Close("ForgeForgingDetails", "ForgeScrollsDetail", "ForgeScrollsDesign", "ForgeScrollsForge", "Forge", "PromptInfo", "Error");

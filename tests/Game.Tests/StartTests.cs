@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -23,8 +24,7 @@ namespace Game.Tests
             m_game.Run("send IapDelayPurchase:action_open {\"gem\":1}");
             int clears = DG.Tweening.DOTween.s_clear_count;
 
-            MsgManager.Broadcast(MsgHelper.Action("system", "reload"), null);
-            EngineLoop.RunUntilIdle();
+            Broadcast(MsgHelper.Action("system", "reload"), null);
 
             Assert.Equal(-1, CoordJumpModel.m_kindom_k);          // managers initialised again
             Assert.Null(WindowManager.GetWindow("IapDelayPurchase")); // and their windows gone

@@ -28,8 +28,7 @@ namespace Game.Tests
         public void TipShowsItsTextAndClosesItselfAfterItsStayTime()
         {
             TipDetail tip = new TipDetail { m_content = "Building done", m_stay_time = 3f };
-            MsgManager.Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
-            EngineLoop.RunUntilIdle();
+            Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
             Assert.True(WindowManager.GetAtive("Tip"));
             Assert.Equal("Building done", Text("Tip", "tip_lb"));
 
