@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameFixture;
 
 namespace Game.Tests
 {
@@ -12,17 +13,12 @@ namespace Game.Tests
 
         public WindowTests(GameFixture game) { m_game = game; }
 
-        private static Transform Find(string window, string name)
-        {
-            return WindowManager.GetWindow(window).transform.FindExisting(name);
-        }
-
         [Fact]
         public void IapDelayPurchaseShowsItsGemsAndOkButtonClosesIt()
         {
             m_game.Run("send IapDelayPurchase:action_open {\"gem\":50}");
             Assert.True(WindowManager.GetAtive("IapDelayPurchase"));
-            Assert.Equal("50", Find("IapDelayPurchase", "gem_lb").GetComponent<UILabel>().text);
+            Assert.Equal("50", Text("IapDelayPurchase", "gem_lb"));
 
             m_game.Run("click IapDelayPurchase ok_btn");
             Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
@@ -32,10 +28,9 @@ namespace Game.Tests
         public void TipShowsItsTextAndClosesItselfAfterItsStayTime()
         {
             TipDetail tip = new TipDetail { m_content = "Building done", m_stay_time = 3f };
-            MsgManager.Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
-            EngineLoop.RunUntilIdle();
+            Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
             Assert.True(WindowManager.GetAtive("Tip"));
-            Assert.Equal("Building done", Find("Tip", "tip_lb").GetComponent<UILabel>().text);
+            Assert.Equal("Building done", Text("Tip", "tip_lb"));
 
             m_game.Run("wait 2.9");
             Assert.True(WindowManager.GetAtive("Tip"));
@@ -74,16 +69,17 @@ namespace Game.Tests
         [Fact]
         public void ErrorOkButtonBroadcastsConfirm()
         {
-            List<string> seen = new List<string>();
-            MsgManager.AddListener("Probe:confirm", new Callback<Hashtable>(h => seen.Add("confirm")));
-            m_game.Run("send Error:action_open {\"status\":0,\"content\":\"No gems\",\"confirm\":\"Probe:confirm\"}");
-            string shown = m_game.Run("show Error");
-            Assert.Contains("one_btn_root", shown);
-            Assert.DoesNotContain("two_btn_root", shown);
+            Listen("Probe:confirm", confirms =>
+            {
+                m_game.Run("send Error:action_open {\"status\":0,\"content\":\"No gems\",\"confirm\":\"Probe:confirm\"}");
+                string shown = m_game.Run("show Error");
+                Assert.Contains("one_btn_root", shown);
+                Assert.DoesNotContain("two_btn_root", shown);
 
-            m_game.Run("click Error ok_btn");
-            Assert.Equal(new[] { "confirm" }, seen);
-            Assert.Equal("Error: closed", m_game.Run("show Error"));
+                m_game.Run("click Error ok_btn");
+                Assert.Single(confirms);
+                Assert.Equal("Error: closed", m_game.Run("show Error"));
+            });
         }
 
         [Fact]
