@@ -5,12 +5,18 @@ public class DocmData
 {
     private static DocmBaseData s_data = new DocmBaseData();
 
+    // a row of a doc_ table (rows() reads its dictionary once the table is parsed); the empty row
+    // when the table or the key is missing
+    private static bool TryRow<K, T>(string table_name, System.Func<Dictionary<K, T>> rows, K key, out T row)
+    {
+        row = default(T);
+        return s_data.InitBaseData(table_name) && rows().TryGetValue(key, out row);
+    }
+
     public static string GetLabel(int id)
     {
         DocmBaseData.Label label;
-        if (s_data.InitBaseData("doc_label") && s_data.doc_label.TryGetValue(id, out label))
-            return label.info;
-        return string.Empty;
+        return TryRow("doc_label", () => s_data.doc_label, id, out label) ? label.info : string.Empty;
     }
 
     // the label of an id written as text ("65057")
@@ -34,59 +40,51 @@ public class DocmData
 
     public static bool TryItemById(int id, out DocmBaseData.Item item)
     {
-        item = new DocmBaseData.Item();
-        return s_data.InitBaseData("doc_item") && s_data.doc_item.TryGetValue(id, out item);
+        return TryRow("doc_item", () => s_data.doc_item, id, out item);
     }
 
     public static bool TryMoreById(int id, ref DocmBaseData.More more)
     {
-        return s_data.InitBaseData("doc_more") && s_data.doc_more.TryGetValue(id, out more);
+        return TryRow("doc_more", () => s_data.doc_more, id, out more);
     }
 
     public static bool TryHelpById(int id, out DocmBaseData.Help help)
     {
-        help = new DocmBaseData.Help();
-        return s_data.InitBaseData("doc_help") && s_data.doc_help.TryGetValue(id, out help);
+        return TryRow("doc_help", () => s_data.doc_help, id, out help);
     }
 
     public static bool TryBuildingById(int id, out DocmBaseData.Building building)
     {
-        building = new DocmBaseData.Building();
-        return s_data.InitBaseData("doc_building") && s_data.doc_building.TryGetValue(id, out building);
+        return TryRow("doc_building", () => s_data.doc_building, id, out building);
     }
 
     public static bool TryDragonSkillById(int id, out DocmBaseData.DragonSkill skill)
     {
-        skill = new DocmBaseData.DragonSkill();
-        return s_data.InitBaseData("doc_dragon_skill") && s_data.doc_dragon_skill.TryGetValue(id, out skill);
+        return TryRow("doc_dragon_skill", () => s_data.doc_dragon_skill, id, out skill);
     }
 
     public static bool TryDragonMonsterSkillById(int id, out DocmBaseData.DragonMonsterSkill skill)
     {
-        skill = new DocmBaseData.DragonMonsterSkill();
-        return s_data.InitBaseData("doc_dragon_monster_skill") && s_data.doc_dragon_monster_skill.TryGetValue(id, out skill);
+        return TryRow("doc_dragon_monster_skill", () => s_data.doc_dragon_monster_skill, id, out skill);
     }
 
     public static bool TryLordSkillById(int id, out DocmBaseData.LordSkill skill)
     {
-        skill = new DocmBaseData.LordSkill();
-        return s_data.InitBaseData("doc_lord_skill") && s_data.doc_lord_skill.TryGetValue(id, out skill);
+        return TryRow("doc_lord_skill", () => s_data.doc_lord_skill, id, out skill);
     }
 
     // a reward's name: doc_rewards {"type_id": name}
     public static string GetRewardName(int type, int id)
     {
         string name;
-        if (s_data.InitBaseData("doc_rewards") && s_data.doc_rewards.TryGetValue(type + "_" + id, out name))
-            return name;
-        return string.Empty;
+        return TryRow("doc_rewards", () => s_data.doc_rewards, type + "_" + id, out name) ? name : string.Empty;
     }
 
-    public static System.Collections.Generic.List<DocmBaseData.SupportMail> GetSupportMailList()
+    public static List<DocmBaseData.SupportMail> GetSupportMailList()
     {
         if (s_data.InitBaseData("doc_support_mail"))
             return s_data.doc_support_mail;
-        return new System.Collections.Generic.List<DocmBaseData.SupportMail>();
+        return new List<DocmBaseData.SupportMail>();
     }
 
     // the first (lowest id) row of doc_support_mail_body
@@ -105,9 +103,7 @@ public class DocmData
     public static string GetErrorDesc(int err_code)
     {
         DocmBaseData.ErrInfo err_info;
-        if (s_data.InitBaseData("doc_err_info") && s_data.doc_err_info.TryGetValue(err_code, out err_info))
-            return err_info.info;
-        return err_code.ToString();
+        return TryRow("doc_err_info", () => s_data.doc_err_info, err_code, out err_info) ? err_info.info : err_code.ToString();
     }
 
     // a research's texts: doc_research [{"id", "name", "desc", "short_desc"}]
@@ -130,45 +126,41 @@ public class DocmData
     // a research category's name: doc_research_tree {category: {"name"}}
     public static bool TryResearchTreeById(int id, out DocmBaseData.ResearchTree research_tree)
     {
-        research_tree = new DocmBaseData.ResearchTree();
-        return s_data.InitBaseData("doc_research_tree") && s_data.doc_research_tree.TryGetValue(id, out research_tree);
+        return TryRow("doc_research_tree", () => s_data.doc_research_tree, id, out research_tree);
     }
 
     // the forge's texts by type: doc_equipment_material, _crystal, _soul and _pieces (the parts)
     public static bool TryEquipmentMaterialById(int type, ref DocmBaseData.EquipmentMaterial material)
     {
-        return s_data.InitBaseData("doc_equipment_material") && s_data.doc_equipment_material.TryGetValue(type, out material);
+        return TryRow("doc_equipment_material", () => s_data.doc_equipment_material, type, out material);
     }
 
     public static bool TryEquipmentCrystalById(int type, ref DocmBaseData.EquipmentCrystal crystal)
     {
-        return s_data.InitBaseData("doc_equipment_crystal") && s_data.doc_equipment_crystal.TryGetValue(type, out crystal);
+        return TryRow("doc_equipment_crystal", () => s_data.doc_equipment_crystal, type, out crystal);
     }
 
     public static bool TryEquipmentSoulById(int type, ref DocmBaseData.EquipmentSoul soul)
     {
-        return s_data.InitBaseData("doc_equipment_soul") && s_data.doc_equipment_soul.TryGetValue(type, out soul);
+        return TryRow("doc_equipment_soul", () => s_data.doc_equipment_soul, type, out soul);
     }
 
     public static bool TryEquipmentPartsById(int type, ref DocmBaseData.EquipmentParts parts)
     {
-        return s_data.InitBaseData("doc_equipment_pieces") && s_data.doc_equipment_parts.TryGetValue(type, out parts);
+        return TryRow("doc_equipment_pieces", () => s_data.doc_equipment_parts, type, out parts);
     }
 
     // an equipment's name and description (doc_equipment)
     public static bool TryEquipmentById(int id, out DocmBaseData.Equipment equipment)
     {
-        equipment = new DocmBaseData.Equipment();
-        return s_data.InitBaseData("doc_equipment") && s_data.doc_equipment.TryGetValue(id, out equipment);
+        return TryRow("doc_equipment", () => s_data.doc_equipment, id, out equipment);
     }
 
     // a quality's name (doc_equipment_quality {level: name})
     public static string GetEquipmentQualityName(int level)
     {
         string name;
-        if (s_data.InitBaseData("doc_equipment_quality") && s_data.doc_equipment_quality.TryGetValue(level, out name))
-            return name;
-        return string.Empty;
+        return TryRow("doc_equipment_quality", () => s_data.doc_equipment_quality, level, out name) ? name : string.Empty;
     }
 
     // the equipment attributes the buff filter offers (doc_buff_equip_func), by id
@@ -183,17 +175,13 @@ public class DocmData
     public static string GetBuffName(int buff_id)
     {
         DocmBaseData.BuffInfo info;
-        if (s_data.InitBaseData("doc_buff_info") && s_data.doc_buff_info.TryGetValue(buff_id, out info))
-            return info.name;
-        return string.Empty;
+        return TryRow("doc_buff_info", () => s_data.doc_buff_info, buff_id, out info) ? info.name : string.Empty;
     }
 
     // a buff's number text, {0} its value (doc_buff_info's "num_desc")
     public static string GetBuffNumDescFormat(int buff_id)
     {
         DocmBaseData.BuffInfo info;
-        if (s_data.InitBaseData("doc_buff_info") && s_data.doc_buff_info.TryGetValue(buff_id, out info))
-            return info.num_desc;
-        return string.Empty;
+        return TryRow("doc_buff_info", () => s_data.doc_buff_info, buff_id, out info) ? info.num_desc : string.Empty;
     }
 }

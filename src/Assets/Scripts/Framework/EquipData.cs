@@ -86,96 +86,77 @@ public class EquipData
         return list;
     }
 
-    private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
-    {
-        Dictionary<int, T> dict;
-        DataTable table = DataManager.GetTable(table_name);
-        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
-            dict = new Dictionary<int, T>();
-        return dict;
-    }
-
-    private static bool TryById<T>(string table_name, int id, ref T data) where T : BaseData, new()
-    {
-        DataTable table = DataManager.GetTable(table_name);
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(id.ToString()))
-            return false;
-        T row = new T();
-        if (!row.TryParse(table.m_data[id.ToString()]))
-            return false;
-        data = row;
-        return true;
-    }
-
     public static Dictionary<int, Matter> GetMaterialDict()
     {
-        return GetDict<Matter>("game_equipment_material");
+        return GameData.GetDict<Matter>("game_equipment_material");
     }
 
     public static Dictionary<int, Matter> GetCrystalDict()
     {
-        return GetDict<Matter>("game_equipment_crystal");
+        return GameData.GetDict<Matter>("game_equipment_crystal");
     }
 
     public static Dictionary<int, Matter> GetSoulDict()
     {
-        return GetDict<Matter>("game_equipment_soul");
+        return GameData.GetDict<Matter>("game_equipment_soul");
     }
 
     public static Dictionary<int, Matter> GetPartsDict()
     {
-        return GetDict<Matter>("game_equipment_parts");
+        return GameData.GetDict<Matter>("game_equipment_parts");
     }
 
     public static bool TryMaterialById(int id, ref Matter data)
     {
-        return TryById("game_equipment_material", id, ref data);
+        return GameData.TryRow("game_equipment_material", id, out data);
     }
 
     public static bool TryCrystalById(int id, ref Matter data)
     {
-        return TryById("game_equipment_crystal", id, ref data);
+        return GameData.TryRow("game_equipment_crystal", id, out data);
     }
 
     public static bool TrySoulById(int id, ref Matter data)
     {
-        return TryById("game_equipment_soul", id, ref data);
+        return GameData.TryRow("game_equipment_soul", id, out data);
     }
 
     public static bool TryPartsById(int id, ref Matter data)
     {
-        return TryById("game_equipment_parts", id, ref data);
+        return GameData.TryRow("game_equipment_parts", id, out data);
     }
 
     public static bool TryEquipmentById(int id, ref Equipment data)
     {
-        return TryById("game_equipment", id, ref data);
+        return GameData.TryRow("game_equipment", id, out data);
     }
 
     public static bool TryScrollById(int id, ref Scroll data)
     {
-        return TryById("game_scroll", id, ref data);
+        return GameData.TryRow("game_scroll", id, out data);
     }
 
     // the research that opens a soul forging's level ("lv") or fragment slot ("slot", from 0):
     // game_soul_forge {"lv": {lv: research_id}, "slot": {idx: research_id}}; 0 when none is needed
     public static int GetSoulForgeResearchId(string kind, int idx)
     {
-        DataTable table = DataManager.GetTable("game_soul_forge");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(kind))
-            return 0;
-        JSONObject research = table.m_data[kind];
-        return research.HasField(idx.ToString()) ? research[idx.ToString()].AsInt() : 0;
+        return GetResearchId("game_soul_forge", kind, idx.ToString());
     }
 
     // the research that opens the special crystal slot of an equipment of this category worn
     // at pos: game_equip_slot {category: {pos: research_id}}; 0 when there is none
     public static int GetSlotResearchId(int category, int pos)
     {
-        DataTable table = DataManager.GetTable("game_equip_slot");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(category.ToString()))
+        return GetResearchId("game_equip_slot", category.ToString(), pos.ToString());
+    }
+
+    // table_name {group: {key: research_id}}'s research id; 0 when there is none
+    private static int GetResearchId(string table_name, string group, string key)
+    {
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(group))
             return 0;
-        JSONObject slot = table.m_data[category.ToString()];
-        return slot.HasField(pos.ToString()) ? slot[pos.ToString()].AsInt() : 0;
+        JSONObject research = table.m_data[group];
+        return research.HasField(key) ? research[key].AsInt() : 0;
     }
 }

@@ -12,23 +12,40 @@ public class GameData
         return table.m_data[id.ToString()].i;
     }
 
+    // a game_ table's rows {id: row}, parsed; empty when the table is missing or does not parse
+    public static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
+    {
+        Dictionary<int, T> dict;
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
+            dict = new Dictionary<int, T>();
+        return dict;
+    }
+
+    // one row of a game_ table {id: row}, parsed alone; the empty row when it is missing or does
+    // not parse
+    public static bool TryRow<T>(string table_name, int id, out T row) where T : BaseData, new()
+    {
+        row = new T();
+        DataTable table = DataManager.GetTable(table_name);
+        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(id.ToString()))
+            return false;
+        T parsed = new T();
+        if (!parsed.TryParse(table.m_data[id.ToString()]))
+            return false;
+        row = parsed;
+        return true;
+    }
+
     // a lord level's row of game_lord_exp {level: {"exp", "force", "skill_point", "reward"}}
     public static bool TryGetLordExpById(int level, out GameBaseData.LordExp lord_exp)
     {
-        lord_exp = new GameBaseData.LordExp();
-        DataTable table = DataManager.GetTable("game_lord_exp");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField(level.ToString()))
-            return false;
-        return lord_exp.TryParse(table.m_data[level.ToString()]);
+        return TryRow("game_lord_exp", level, out lord_exp);
     }
 
     public static Dictionary<int, GameBaseData.MoreInterface> GetMoreInterfaceDict()
     {
-        Dictionary<int, GameBaseData.MoreInterface> dict;
-        DataTable table = DataManager.GetTable("game_more_interface");
-        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
-            dict = new Dictionary<int, GameBaseData.MoreInterface>();
-        return dict;
+        return GetDict<GameBaseData.MoreInterface>("game_more_interface");
     }
 
     // the dragon skills by the place they are shown at (0, 1, ...): game_dragon_show_skill
@@ -41,15 +58,6 @@ public class GameData
     public static Dictionary<int, GameBaseData.ShowSkill> GetDragonShowSkillMonsterDict()
     {
         return GetDict<GameBaseData.ShowSkill>("game_dragon_show_skill_monster");
-    }
-
-    private static Dictionary<int, T> GetDict<T>(string table_name) where T : BaseData, new()
-    {
-        Dictionary<int, T> dict;
-        DataTable table = DataManager.GetTable(table_name);
-        if (table == null || !BaseDataUtil.TryParse(table.m_data, out dict))
-            dict = new Dictionary<int, T>();
-        return dict;
     }
 
     // the kinds of building (game_building), by kind
