@@ -153,63 +153,60 @@ public class HeroSkillModel
         return GetHeroBuffValue(skill_data.m_buff_reward.m_buff_dict_list, point);
     }
 
-    private static HeroSkillBrief GetDragonSkillBrief(int skill_id, int show_id, int remain_point = -1)
+    // a skill of a tree (SkillType, 0: the lord's) with its texts and the points the player has
+    // put in it; remain_point -1: the points he has left in the tree
+    private static HeroSkillBrief GetTreeSkillBrief(int type, int skill_id, int show_id, int remain_point = -1)
     {
         GameBaseData.Skill skill_data;
-        if (!GameData.TryGetDragonSkillById(skill_id, out skill_data)) //从游戏静态数据获取技能数据
+        if (!TryGetSkillData(skill_id, type, out skill_data)) //从游戏静态数据获取技能数据
         {
             return new HeroSkillBrief();
         }
-        DocmBaseData.DragonSkill skill_docm;
-        DocmData.TryDragonSkillById(skill_id, out skill_docm); //从中文表格读取技能名称
-        return ParseSkillBrief(skill_data, skill_id, show_id, GetSkillPoint("svr_dragon_skill", skill_id),
-            remain_point == -1 ? UserData.GetDragonRemainPoint() : remain_point,
-            skill_docm.name, skill_docm.desc, DataUtil.GetIconName((int)ICON_TYPE.DRAGON_SKILL, skill_id));
-    }
-
-    private static HeroSkillBrief GetMonsterSkillBrief(int skill_id, int show_id, int remain_point = -1)
-    {
-        GameBaseData.Skill skill_data;
-        if (!GameData.TryGetDragonSkillMonsterById(skill_id, out skill_data))
+        string skill_table = "svr_lord_skill";
+        int icon_type = (int)ICON_TYPE.HERO_SKILL;
+        string name;
+        string desc;
+        //从中文表格读取技能名称
+        if (type == (int)SkillType.DRAGON)
         {
-            return new HeroSkillBrief();
+            DocmBaseData.DragonSkill skill_docm;
+            DocmData.TryDragonSkillById(skill_id, out skill_docm);
+            name = skill_docm.name;
+            desc = skill_docm.desc;
+            skill_table = "svr_dragon_skill";
+            icon_type = (int)ICON_TYPE.DRAGON_SKILL;
+            remain_point = remain_point == -1 ? UserData.GetDragonRemainPoint() : remain_point;
         }
-        DocmBaseData.DragonMonsterSkill skill_docm;
-        DocmData.TryDragonMonsterSkillById(skill_id, out skill_docm);
-        return ParseSkillBrief(skill_data, skill_id, show_id, GetSkillPoint("svr_dragon_monster_skill", skill_id),
-            remain_point == -1 ? UserData.GetMonsterRemainPoint() : remain_point,
-            skill_docm.name, skill_docm.desc, DataUtil.GetIconName((int)ICON_TYPE.MONSTER_SKILL, skill_id));
-    }
-
-    private static HeroSkillBrief GetLordSkillBrief(int skill_id, int show_id, int remain_point = -1)
-    {
-        GameBaseData.Skill skill_data;
-        if (!GameData.TryGetLordSkillById(skill_id, out skill_data))
+        else if (type == (int)SkillType.MONSTER)
         {
-            return new HeroSkillBrief();
+            DocmBaseData.DragonMonsterSkill skill_docm;
+            DocmData.TryDragonMonsterSkillById(skill_id, out skill_docm);
+            name = skill_docm.name;
+            desc = skill_docm.desc;
+            skill_table = "svr_dragon_monster_skill";
+            icon_type = (int)ICON_TYPE.MONSTER_SKILL;
+            remain_point = remain_point == -1 ? UserData.GetMonsterRemainPoint() : remain_point;
         }
-        DocmBaseData.LordSkill skill_docm;
-        DocmData.TryLordSkillById(skill_id, out skill_docm);
-        return ParseSkillBrief(skill_data, skill_id, show_id, GetSkillPoint("svr_lord_skill", skill_id),
-            remain_point == -1 ? UserData.GetLordRemainPoint() : remain_point,
-            skill_docm.name, skill_docm.desc, DataUtil.GetIconName((int)ICON_TYPE.HERO_SKILL, skill_id));
+        else
+        {
+            DocmBaseData.LordSkill skill_docm;
+            DocmData.TryLordSkillById(skill_id, out skill_docm);
+            name = skill_docm.name;
+            desc = skill_docm.desc;
+            remain_point = remain_point == -1 ? UserData.GetLordRemainPoint() : remain_point;
+        }
+        return ParseSkillBrief(skill_data, skill_id, show_id, GetSkillPoint(skill_table, skill_id), remain_point,
+            name, desc, DataUtil.GetIconName(icon_type, skill_id));
     }
 
     // a skill of the dragon's (type 2) or the monsters' tree; remain_point -1: the player's
     public static HeroSkillBrief GetSkillBrief(int skill_id, int show_id, int type, int remain_point = -1)
     {
-        if (type == (int)SkillType.DRAGON)
-        {
-            return GetDragonSkillBrief(skill_id, show_id, remain_point);
-        }
-        else
-        {
-            return GetMonsterSkillBrief(skill_id, show_id, remain_point);
-        }
+        return GetTreeSkillBrief(type == (int)SkillType.DRAGON ? (int)SkillType.DRAGON : (int)SkillType.MONSTER, skill_id, show_id, remain_point);
     }
 
     // a tree's skills in the order they are shown (show places 0, 1, ...)
-    private static List<HeroSkillBrief> GetSkillBriefList(Dictionary<int, GameBaseData.ShowSkill> show_skill_dict, System.Func<int, int, HeroSkillBrief> get_brief)
+    private static List<HeroSkillBrief> GetSkillBriefList(Dictionary<int, GameBaseData.ShowSkill> show_skill_dict, int type)
     {
         List<HeroSkillBrief> list = new List<HeroSkillBrief>();
         int total = show_skill_dict == null ? 0 : show_skill_dict.Count;
@@ -219,28 +216,28 @@ public class HeroSkillModel
             {
                 continue;
             }
-            list.Add(get_brief(show_skill_dict[i].m_skill_id, i));
+            list.Add(GetTreeSkillBrief(type, show_skill_dict[i].m_skill_id, i));
         }
         return list;
     }
 
     public static List<HeroSkillBrief> GetDragonSkillBriefList()
     {
-        return GetSkillBriefList(GameData.GetDragonShowSkillDict(), (skill_id, show_id) => GetDragonSkillBrief(skill_id, show_id));
+        return GetSkillBriefList(GameData.GetDragonShowSkillDict(), (int)SkillType.DRAGON);
     }
 
     public static List<HeroSkillBrief> GetMonsterSkillBriefList()
     {
-        return GetSkillBriefList(GameData.GetDragonShowSkillMonsterDict(), (skill_id, show_id) => GetMonsterSkillBrief(skill_id, show_id));
+        return GetSkillBriefList(GameData.GetDragonShowSkillMonsterDict(), (int)SkillType.MONSTER);
     }
 
     public static List<HeroSkillBrief> GetHeroSkillBriefList()
     {
-        return GetSkillBriefList(GameData.GetLordShowSkillDict(), (skill_id, show_id) => GetLordSkillBrief(skill_id, show_id));
+        return GetSkillBriefList(GameData.GetLordShowSkillDict(), 0);
     }
 
     // the skill shown at show_pos, with the needs of its next point and what that point adds
-    private static HeroSkillDetail GetSkillDetail(Dictionary<int, GameBaseData.ShowSkill> show_skill_dict, int show_pos, int type, System.Func<int, int, HeroSkillBrief> get_brief)
+    private static HeroSkillDetail GetSkillDetail(Dictionary<int, GameBaseData.ShowSkill> show_skill_dict, int show_pos, int type)
     {
         HeroSkillDetail detail = new HeroSkillDetail();
         GameBaseData.ShowSkill show_skill;
@@ -249,7 +246,7 @@ public class HeroSkillModel
         {
             return detail;
         }
-        detail.m_brief = get_brief(show_skill.m_skill_id, show_pos);
+        detail.m_brief = GetTreeSkillBrief(type, show_skill.m_skill_id, show_pos);
         detail.m_requirement = DataUtil.ParseRequireList(skill_data.m_require, detail.m_brief.m_cur_point, 0, 0);
         detail.m_buff_list = DataUtil.ParseBuffRewardMinus(skill_data.m_buff_reward.m_buff_dict_list, detail.m_brief.m_cur_point, detail.m_brief.m_next_point);
         return detail;
@@ -257,17 +254,17 @@ public class HeroSkillModel
 
     public static HeroSkillDetail GetDragonSkillDetail(int show_pos)
     {
-        return GetSkillDetail(GameData.GetDragonShowSkillDict(), show_pos, (int)SkillType.DRAGON, (skill_id, show_id) => GetDragonSkillBrief(skill_id, show_id));
+        return GetSkillDetail(GameData.GetDragonShowSkillDict(), show_pos, (int)SkillType.DRAGON);
     }
 
     public static HeroSkillDetail GetMonsterSkillDetail(int show_pos)
     {
-        return GetSkillDetail(GameData.GetDragonShowSkillMonsterDict(), show_pos, (int)SkillType.MONSTER, (skill_id, show_id) => GetMonsterSkillBrief(skill_id, show_id));
+        return GetSkillDetail(GameData.GetDragonShowSkillMonsterDict(), show_pos, (int)SkillType.MONSTER);
     }
 
     public static HeroSkillDetail GetHeroSkillDetail(int show_pos)
     {
-        return GetSkillDetail(GameData.GetLordShowSkillDict(), show_pos, 0, (skill_id, show_id) => GetLordSkillBrief(skill_id, show_id));
+        return GetSkillDetail(GameData.GetLordShowSkillDict(), show_pos, 0);
     }
 
     // after a point was put in skill_id: that skill, and every skill locked before (in last)
