@@ -127,10 +127,8 @@ public class DragonModel
     // the dragon shards the player holds: svr_dragon's "shard"
     public static long GetSelfDragonShard()
     {
-        DataTable table = DataManager.GetTable("svr_dragon");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("shard"))
-            return 0;
-        return table.m_data["shard"].l;
+        JSONObject dragon = GetSelfDragonJson();
+        return JSONObject.IsValid(dragon) && dragon.HasField("shard") ? dragon["shard"].l : 0;
     }
 
     // the captured dragon takes a potion to die and come home; gems: the potion's price when it is
@@ -143,25 +141,16 @@ public class DragonModel
         return mdnp;
     }
 
-    // resets the dragon's skill tree: is_buy 1 buys the reset item (item_id) for gem_cost gems,
-    // 0 uses an owned one
+    // resets the dragon's skill tree, as HeroModel.RequestResetSkill the lord's
     public static MdNetParam RequestResetDragonSkill(int is_buy, int gem_cost, int item_id)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "reset_dragon_skill");
-        mdnp.AddParam("key0", is_buy);
-        mdnp.AddParam("key1", gem_cost);
-        mdnp.AddParam("key2", item_id);
-        return mdnp;
+        return HeroModel.RequestResetSkillTree("reset_dragon_skill", is_buy, gem_cost, item_id);
     }
 
-    // resets the monster skill tree, as RequestResetDragonSkill
+    // resets the monster skill tree, as HeroModel.RequestResetSkill the lord's
     public static MdNetParam RequestResetMonsterSkill(int is_buy, int gem_cost, int item_id)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "reset_dragon_monster_skill");
-        mdnp.AddParam("key0", is_buy);
-        mdnp.AddParam("key1", gem_cost);
-        mdnp.AddParam("key2", item_id);
-        return mdnp;
+        return HeroModel.RequestResetSkillTree("reset_dragon_monster_skill", is_buy, gem_cost, item_id);
     }
 
     private static JSONObject GetSelfDragonJson()
@@ -173,10 +162,8 @@ public class DragonModel
     // the combat plan the dragon uses (svr_dragon's "plan_id"); 0: none
     public static int GetDragonPlanId()
     {
-        DataTable table = DataManager.GetTable("svr_dragon");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("plan_id"))
-            return 0;
-        return table.m_data["plan_id"].i;
+        JSONObject dragon = GetSelfDragonJson();
+        return JSONObject.IsValid(dragon) && dragon.HasField("plan_id") ? dragon["plan_id"].i : 0;
     }
 
     // the dragon can be dressed and planned unless it is dead, escorted or held (HERO_STATUS 2-5)
@@ -202,10 +189,8 @@ public class DragonModel
     // what the dragon is doing (HERO_STATUS): svr_dragon's "status"
     public static int GetSelfDragonStatus()
     {
-        DataTable table = DataManager.GetTable("svr_dragon");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("status"))
-            return (int)HERO_STATUS.NORMAL;
-        return table.m_data["status"].i;
+        JSONObject dragon = GetSelfDragonJson();
+        return JSONObject.IsValid(dragon) && dragon.HasField("status") ? dragon["status"].i : (int)HERO_STATUS.NORMAL;
     }
 
     // a piece of equipment the dragon (or a plan of it) wears, from its svr_equip data

@@ -23,7 +23,13 @@ public class HeroModel
     // 0 uses an owned one
     public static MdNetParam RequestResetSkill(int is_buy, int gem_cost, int item_id)
     {
-        MdNetParam mdnp = new MdNetParam(Const.s_server_url, "reset_lord_skill");
+        return RequestResetSkillTree("reset_lord_skill", is_buy, gem_cost, item_id);
+    }
+
+    // resets a skill tree (the lord's, the dragon's, the monsters') by its command, as RequestResetSkill
+    public static MdNetParam RequestResetSkillTree(string command, int is_buy, int gem_cost, int item_id)
+    {
+        MdNetParam mdnp = new MdNetParam(Const.s_server_url, command);
         mdnp.AddParam("key0", is_buy);
         mdnp.AddParam("key1", gem_cost);
         mdnp.AddParam("key2", item_id);
