@@ -70,21 +70,27 @@ public class EquipmentModel
         return ebb;
     }
 
+    // the keys of a server table ({id: ...}) that are ids, in order
+    private static List<long> SortedIds(JSONObject json)
+    {
+        List<long> id_list = new List<long>();
+        if (!JSONObject.IsValid(json) || !json.IsTable())
+            return id_list;
+        for (int i = 0; i < json.keys.Count; i++)
+        {
+            long id;
+            if (long.TryParse(json.keys[i], out id))
+                id_list.Add(id);
+        }
+        id_list.Sort();
+        return id_list;
+    }
+
     // the buffs a piece of equipment got from the server ({buff_id: value}), in id order
     private static List<EquipBuffBrief> ParseSvrEquipBuffBriefList(JSONObject json)
     {
         List<EquipBuffBrief> ebb_list = new List<EquipBuffBrief>();
-        if (!JSONObject.IsValid(json) || !json.IsTable())
-            return ebb_list;
-        List<int> id_list = new List<int>();
-        for (int i = 0; i < json.keys.Count; i++)
-        {
-            int buff_id;
-            if (int.TryParse(json.keys[i], out buff_id))
-                id_list.Add(buff_id);
-        }
-        id_list.Sort();
-        foreach (int buff_id in id_list)
+        foreach (int buff_id in SortedIds(json))
         {
             EquipBuffBrief ebb = NewBuffBrief(buff_id);
             ebb.m_min_num = json[buff_id.ToString()].i;
@@ -189,18 +195,7 @@ public class EquipmentModel
     public static List<HeroSvrEquipment> GetEquipPackageList(int pos)
     {
         List<HeroSvrEquipment> svr_equip_list = new List<HeroSvrEquipment>();
-        JSONObject equip_list = UserData.GetEquipListJson();
-        if (!JSONObject.IsValid(equip_list))
-            return svr_equip_list;
-        List<long> id_list = new List<long>();
-        for (int i = 0; i < equip_list.keys.Count; i++)
-        {
-            long svr_equip_id;
-            if (long.TryParse(equip_list.keys[i], out svr_equip_id))
-                id_list.Add(svr_equip_id);
-        }
-        id_list.Sort();
-        foreach (long svr_equip_id in id_list)
+        foreach (long svr_equip_id in SortedIds(UserData.GetEquipListJson()))
         {
             HeroSvrEquipment svr_equip = GetSvrEquipment(svr_equip_id);
             if (pos == 0 || svr_equip.m_ge.m_pos == pos)
@@ -734,30 +729,21 @@ public class EquipmentModel
     // equipment attribute's title (display category) in game_buff_info's order
     private static List<EquipBuffBrief> GetEquipBuffList(HeroSvrEquipment svr_equip)
     {
-        List<EquipBuffBrief> ebb_list = new List<EquipBuffBrief>();
         List<EquipBuffBrief> all_list = new List<EquipBuffBrief>();
         if (svr_equip.m_buff_list != null)
             all_list.AddRange(svr_equip.m_buff_list);
         if (svr_equip.m_mystery_buff_list != null)
             all_list.AddRange(svr_equip.m_mystery_buff_list);
+        List<EquipBuffBrief> ebb_list = CombineSameTypeBuffList(all_list);
         Dictionary<int, GameBaseData.BuffInfo> info_dict = GameData.GetBuffInfoDict();
-        for (int i = 0; i < all_list.Count; i++)
+        for (int i = 0; i < ebb_list.Count; i++)
         {
-            int idx = ebb_list.FindIndex(e => e.m_id == all_list[i].m_id);
-            if (idx >= 0)
-            {
-                EquipBuffBrief same = ebb_list[idx];
-                same.m_min_num += all_list[i].m_min_num;
-                same.m_max_num += all_list[i].m_max_num;
-                ebb_list[idx] = same;
-                continue;
-            }
-            EquipBuffBrief ebb = all_list[i];
+            EquipBuffBrief ebb = ebb_list[i];
             ebb.m_display_category = ebb.m_buff_equip_attr;
             GameBaseData.BuffInfo info;
             if (info_dict.TryGetValue(ebb.m_id, out info))
                 ebb.m_buff_equip_attr_order = info.order;
-            ebb_list.Add(ebb);
+            ebb_list[i] = ebb;
         }
         return ebb_list;
     }
