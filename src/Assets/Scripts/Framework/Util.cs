@@ -166,15 +166,7 @@ public class Util
     {
         if (root == null)
             return null;
-        if (root.name == name)
-            return root;
-        for (int i = 0; i < root.childCount; i++)
-        {
-            Transform found = GetTrans(root.GetChild(i), name);
-            if (found != null)
-                return found;
-        }
-        return null;
+        return root.name == name ? root : UITransform.FindDeep(root, name);
     }
 
     // every descendant of root (root itself too) named name, inactive ones too

@@ -94,6 +94,12 @@ public class ActionModel
                     return ParseActionDetail(action_list.keys[i], action_list[action_list.keys[i]]);
             }
         }
+        return GetInvalidAction();
+    }
+
+    // no action: its id INVALID_ACTION_ID
+    public static ActionDetail GetInvalidAction()
+    {
         ActionDetail invalid = new ActionDetail();
         invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
         return invalid;
@@ -107,9 +113,7 @@ public class ActionModel
             if (JSONObject.IsValid(action_list) && action_list.HasField(action_id.ToString()))
                 return ParseActionDetail(action_id.ToString(), action_list[action_id.ToString()]);
         }
-        ActionDetail invalid = new ActionDetail();
-        invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
-        return invalid;
+        return GetInvalidAction();
     }
 
     // finishes an action at once for gems

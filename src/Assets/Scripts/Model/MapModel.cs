@@ -20,10 +20,7 @@ public class MapModel
     {
         if (s_map_svr_id != 0)
             return s_map_svr_id;
-        DataTable table = DataManager.GetTable("svr_player");
-        if (table == null || !JSONObject.IsValid(table.m_data) || !table.m_data.HasField("server_id"))
-            return 0;
-        return table.m_data["server_id"].AsInt();
+        return UserData.GetServerId();
     }
 
     // shows a server's map: loads its lakes from the downloaded file static_files/op_<id>_all_lake.bytes.txt

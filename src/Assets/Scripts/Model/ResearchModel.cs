@@ -38,9 +38,7 @@ public class ResearchModel
             if (action.m_param is ActionParamResearch && action.m_time_end > TimerManager.GameTime())
                 return action;
         }
-        ActionDetail invalid = new ActionDetail();
-        invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
-        return invalid;
+        return ActionModel.GetInvalidAction();
     }
 
     // the research's category; -1 for an unknown research
