@@ -7,7 +7,7 @@ public class MusicManager
     private static GameObject s_root;
     private static Dictionary<string, AudioSource> s_sources = new Dictionary<string, AudioSource>();
 
-    public static AudioSource GetSource(string name)
+    private static AudioSource GetSource(string name)
     {
         if (s_root == null)
         {

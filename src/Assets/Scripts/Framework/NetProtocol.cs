@@ -32,7 +32,7 @@ public class NetProtocol : MonoBehaviour
     private IEnumerator AsyncRequestCoroutine(MdNetParam mdnp)
     {
         yield return StartCoroutine(SyncRequest(mdnp));
-        if (GetErrCode(mdnp) == 0)
+        if (GetErrCode(mdnp) == NET_OK)
             yield break;
         foreach (var backup in mdnp.m_backup_tables)
         {

@@ -41,7 +41,7 @@ public class BuildingModel
     }
 
     // the castle's kind; its level opens the other kinds (game_building's "castle_level")
-    private const int CASTLE_TYPE = 1;
+    public const int CASTLE_TYPE = 1;
 
     // the player's buildings of a kind: how many, and the highest level (0 when there is none)
     private static int GetBuildingNumByType(int type, out int max_level)

@@ -10,9 +10,6 @@ public class ResearchModel
     private const int REQUIRE_RESEARCH = 2;
     private const int REQUIRE_RESOURCE = 3;
 
-    // the castle's kind, whose level opens the categories
-    private const int CASTLE_TYPE = 1;
-
     // the reward type that names a resource in doc_rewards ("3_id")
     private const int RESOURCE_REWARD_TYPE = 3;
 
@@ -50,14 +47,14 @@ public class ResearchModel
         return -1;
     }
 
-    // the categories in order, each opened by the castle's level
+    // the categories in order, each opened by the castle's level (game_research_tree's "castle_level")
     public static List<ResearchCategoryBrief> GetResearchCategoryBriefList()
     {
         List<ResearchCategoryBrief> brief_list = new List<ResearchCategoryBrief>();
         Dictionary<int, GameBaseData.ResearchTree> tree_dict = GameData.GetResearchTreeDict();
         List<int> category_list = new List<int>(tree_dict.Keys);
         category_list.Sort();
-        int castle_level = BuildingModel.GetMaxLevelByType(CASTLE_TYPE);
+        int castle_level = BuildingModel.GetMaxLevelByType(BuildingModel.CASTLE_TYPE);
         foreach (int category in category_list)
         {
             ResearchCategoryBrief brief = new ResearchCategoryBrief();
