@@ -22,6 +22,19 @@ public class GameData
         return dict;
     }
 
+    // the ids of a table's rows that match, in order
+    public static List<int> GetIdList<T>(Dictionary<int, T> dict, System.Predicate<T> match)
+    {
+        List<int> id_list = new List<int>();
+        foreach (KeyValuePair<int, T> pair in dict)
+        {
+            if (match(pair.Value))
+                id_list.Add(pair.Key);
+        }
+        id_list.Sort();
+        return id_list;
+    }
+
     // one row of a game_ table {id: row}, parsed alone; the empty row when it is missing or does
     // not parse
     public static bool TryRow<T>(string table_name, int id, out T row) where T : BaseData, new()

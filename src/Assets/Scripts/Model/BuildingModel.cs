@@ -73,14 +73,7 @@ public class BuildingModel
     // the kinds of a category (BUILDING_TYPE), in id order
     private static List<int> GetKindList(Dictionary<int, GameBaseData.Building> building_dict, int category)
     {
-        List<int> kind_list = new List<int>();
-        foreach (KeyValuePair<int, GameBaseData.Building> pair in building_dict)
-        {
-            if (pair.Value.category == category)
-                kind_list.Add(pair.Key);
-        }
-        kind_list.Sort();
-        return kind_list;
+        return GameData.GetIdList(building_dict, building => building.category == category);
     }
 
     // the kinds of a category the CreateBuilding window lists; only_can_build: only those the

@@ -75,14 +75,7 @@ public class ResearchModel
     // the researches of a category in id order (their places in its tree)
     private static List<int> GetResearchIdList(Dictionary<int, GameBaseData.Research> research_dict, int category)
     {
-        List<int> id_list = new List<int>();
-        foreach (KeyValuePair<int, GameBaseData.Research> pair in research_dict)
-        {
-            if (pair.Value.category == category)
-                id_list.Add(pair.Key);
-        }
-        id_list.Sort();
-        return id_list;
+        return GameData.GetIdList(research_dict, research => research.category == category);
     }
 
     public static List<ResearchBrief> GetResearchBriefList(int category)
