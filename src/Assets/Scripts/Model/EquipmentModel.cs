@@ -361,6 +361,7 @@ public class EquipmentModel
             seb.m_ge = ge;
             seb.m_max_chance_index = core.m_id != -1 ? core.m_level : 1;
             ProcessSoulRequirementByLv(ref seb, seb.m_max_chance_index);
+            seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
         }
         else
         {
@@ -370,9 +371,9 @@ public class EquipmentModel
             seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
             seb.m_max_chance_index = GetMaxChanceIndex(seb.m_forge_chance_list);
             seb.m_ge = ge;
-            seb.m_ge.m_require_list = GetRequireList(ge.m_id, seb.m_mat_list, REQUIRE_TYPE_MATERIAL);
+            seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
+            seb.m_ge.m_require_list = GetRequireList(seb.m_equip_cost, seb.m_mat_list, REQUIRE_TYPE_MATERIAL);
         }
-        seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
         seb.m_can_forge = seb.m_ge.m_is_meeted;
         return seb;
     }
@@ -407,11 +408,11 @@ public class EquipmentModel
         return mat_list;
     }
 
-    // what a forging needs: its gold, then each matter (REQUIRE_TYPE_MATERIAL or _SOUL)
-    private static List<Requirement> GetRequireList(int equip_id, List<Matter> mat_list, int mat_require_type)
+    // what a forging that costs equip_cost needs: its gold, then each matter (REQUIRE_TYPE_MATERIAL
+    // or _SOUL)
+    private static List<Requirement> GetRequireList(EquipCost equip_cost, List<Matter> mat_list, int mat_require_type)
     {
         List<Requirement> require_list = new List<Requirement>();
-        EquipCost equip_cost = GetEquipCost(mat_list, equip_id);
         Requirement gold = new Requirement(false);
         gold.m_type = REQUIRE_TYPE_GOLD;
         gold.m_id = (int)ResourceType.GOLD;
@@ -444,7 +445,7 @@ public class EquipmentModel
         seb.m_mat_list = new List<Matter>();
         seb.m_mat_list.Add(core);
         seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
-        seb.m_ge.m_require_list = GetRequireList(seb.m_ge.m_id, seb.m_mat_list, REQUIRE_TYPE_SOUL);
+        seb.m_ge.m_require_list = GetRequireList(GetEquipCost(seb.m_mat_list, seb.m_ge.m_id), seb.m_mat_list, REQUIRE_TYPE_SOUL);
     }
 
     // each quality's chance (index 1..6, in percent): every matter gives its share to its level's
