@@ -95,6 +95,12 @@ public class UserData
         return StrField(Player(), "city_name");
     }
 
+    // the player's alliance (svr_player "alliance_id"); 0: none
+    public static long GetAllianceId()
+    {
+        return LongField(Player(), "alliance_id");
+    }
+
     // the kingdom (server) the player's city is in
     public static int GetKindomId()
     {

@@ -3,8 +3,7 @@ public class AllianceModel
 {
     public static bool HasJoin()
     {
-        DataTable table = DataManager.GetTable("svr_player");
-        return table != null && JSONObject.IsValid(table.m_data) && table.m_data.HasField("alliance_id") && table.m_data["alliance_id"].l > 0;
+        return UserData.GetAllianceId() > 0;
     }
 
     // asks the alliance to help with one of the player's actions
