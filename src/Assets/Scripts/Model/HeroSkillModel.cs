@@ -359,18 +359,11 @@ public class HeroSkillModel
     {
         MdNetParam mdnp = CombatModeModel.RequestSetDragonPlanSkill(plan_id, skill_type, skill_id, add_val, cur_val);
         string plan = plan_id.ToString();
-        if (skill_type == 0)
-        {
-            int remain_point = GetLastRemainPoint(last_skill_list, UserData.GetPlanDragonRemainPoint(plan_id));
-            ApplyTableField(mdnp, "svr_dragon_plan", cur_val + add_val, plan, "dragon_skill", skill_id.ToString());
-            ApplyTableField(mdnp, "svr_dragon_plan", remain_point - add_val, plan, "dragon_point");
-        }
-        else
-        {
-            int remain_point = GetLastRemainPoint(last_skill_list, UserData.GetPlanMonsterRemainPoint(plan_id));
-            ApplyTableField(mdnp, "svr_dragon_plan", cur_val + add_val, plan, "monster_skill", skill_id.ToString());
-            ApplyTableField(mdnp, "svr_dragon_plan", remain_point - add_val, plan, "monster_point");
-        }
+        string tree = skill_type == 0 ? "dragon" : "monster";
+        int remain_point = GetLastRemainPoint(last_skill_list,
+            skill_type == 0 ? UserData.GetPlanDragonRemainPoint(plan_id) : UserData.GetPlanMonsterRemainPoint(plan_id));
+        ApplyTableField(mdnp, "svr_dragon_plan", cur_val + add_val, plan, tree + "_skill", skill_id.ToString());
+        ApplyTableField(mdnp, "svr_dragon_plan", remain_point - add_val, plan, tree + "_point");
         return mdnp;
     }
     #endregion
