@@ -111,7 +111,7 @@ public class GameData
 
     public static bool TryGetDragonSkillById(int id, out GameBaseData.Skill skill)
     {
-        return GetDragonSkillDict().TryGetValue(id, out skill);
+        return TryRow("game_dragon_skill", id, out skill);
     }
 
     // the monster skills (game_dragon_skill_monster), by id
@@ -122,13 +122,13 @@ public class GameData
 
     public static bool TryGetDragonSkillMonsterById(int id, out GameBaseData.Skill skill)
     {
-        return GetDragonSkillMonsterDict().TryGetValue(id, out skill);
+        return TryRow("game_dragon_skill_monster", id, out skill);
     }
 
     // the lord's skills (game_lord_skill), by id
     public static bool TryGetLordSkillById(int id, out GameBaseData.Skill skill)
     {
-        return GetDict<GameBaseData.Skill>("game_lord_skill").TryGetValue(id, out skill);
+        return TryRow("game_lord_skill", id, out skill);
     }
 
     // the lord's skills by the place they are shown at: game_lord_show_skill
