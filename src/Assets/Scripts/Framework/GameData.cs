@@ -103,6 +103,11 @@ public class GameData
         return GetDict<GameBaseData.BuffInfo>("game_buff_info");
     }
 
+    public static bool TryGetBuffInfoById(int id, out GameBaseData.BuffInfo info)
+    {
+        return TryRow("game_buff_info", id, out info);
+    }
+
     // the dragon skills (game_dragon_skill), by id
     public static Dictionary<int, GameBaseData.Skill> GetDragonSkillDict()
     {

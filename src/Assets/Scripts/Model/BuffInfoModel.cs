@@ -26,7 +26,7 @@ public class BuffInfoModel
     public static int GetBuffEquipAttributeById(int buff_id)
     {
         GameBaseData.BuffInfo info;
-        if (GameData.GetBuffInfoDict().TryGetValue(buff_id, out info))
+        if (GameData.TryGetBuffInfoById(buff_id, out info))
             return info.equip_attr;
         return 0;
     }
@@ -35,7 +35,7 @@ public class BuffInfoModel
     public static int GetBuffDisplayType(int buff_id)
     {
         GameBaseData.BuffInfo info;
-        if (GameData.GetBuffInfoDict().TryGetValue(buff_id, out info))
+        if (GameData.TryGetBuffInfoById(buff_id, out info))
             return info.display;
         return 0;
     }
@@ -53,7 +53,7 @@ public class BuffInfoModel
         reward.m_val = value;
         reward.m_name = GetBuffName(buff_id);
         GameBaseData.BuffInfo info;
-        if (GameData.GetBuffInfoDict().TryGetValue(buff_id, out info))
+        if (GameData.TryGetBuffInfoById(buff_id, out info))
         {
             reward.m_type = info.display;
             reward.m_display_order = info.order;
