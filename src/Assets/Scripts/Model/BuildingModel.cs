@@ -41,7 +41,7 @@ public class BuildingModel
     }
 
     // the castle's kind; its level opens the other kinds (game_building's "castle_level")
-    private const int CASTLE_TYPE = 1;
+    public const int CASTLE_TYPE = 1;
 
     // the player's buildings of a kind: how many, and the highest level (0 when there is none)
     private static int GetBuildingNumByType(int type, out int max_level)
@@ -73,14 +73,7 @@ public class BuildingModel
     // the kinds of a category (BUILDING_TYPE), in id order
     private static List<int> GetKindList(Dictionary<int, GameBaseData.Building> building_dict, int category)
     {
-        List<int> kind_list = new List<int>();
-        foreach (KeyValuePair<int, GameBaseData.Building> pair in building_dict)
-        {
-            if (pair.Value.category == category)
-                kind_list.Add(pair.Key);
-        }
-        kind_list.Sort();
-        return kind_list;
+        return GameData.GetIdList(building_dict, building => building.category == category);
     }
 
     // the kinds of a category the CreateBuilding window lists; only_can_build: only those the

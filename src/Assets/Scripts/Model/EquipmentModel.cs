@@ -70,21 +70,27 @@ public class EquipmentModel
         return ebb;
     }
 
+    // the keys of a server table ({id: ...}) that are ids, in order
+    private static List<long> SortedIds(JSONObject json)
+    {
+        List<long> id_list = new List<long>();
+        if (!JSONObject.IsValid(json) || !json.IsTable())
+            return id_list;
+        for (int i = 0; i < json.keys.Count; i++)
+        {
+            long id;
+            if (long.TryParse(json.keys[i], out id))
+                id_list.Add(id);
+        }
+        id_list.Sort();
+        return id_list;
+    }
+
     // the buffs a piece of equipment got from the server ({buff_id: value}), in id order
     private static List<EquipBuffBrief> ParseSvrEquipBuffBriefList(JSONObject json)
     {
         List<EquipBuffBrief> ebb_list = new List<EquipBuffBrief>();
-        if (!JSONObject.IsValid(json) || !json.IsTable())
-            return ebb_list;
-        List<int> id_list = new List<int>();
-        for (int i = 0; i < json.keys.Count; i++)
-        {
-            int buff_id;
-            if (int.TryParse(json.keys[i], out buff_id))
-                id_list.Add(buff_id);
-        }
-        id_list.Sort();
-        foreach (int buff_id in id_list)
+        foreach (int buff_id in SortedIds(json))
         {
             EquipBuffBrief ebb = NewBuffBrief(buff_id);
             ebb.m_min_num = json[buff_id.ToString()].i;
@@ -189,18 +195,7 @@ public class EquipmentModel
     public static List<HeroSvrEquipment> GetEquipPackageList(int pos)
     {
         List<HeroSvrEquipment> svr_equip_list = new List<HeroSvrEquipment>();
-        JSONObject equip_list = UserData.GetEquipListJson();
-        if (!JSONObject.IsValid(equip_list))
-            return svr_equip_list;
-        List<long> id_list = new List<long>();
-        for (int i = 0; i < equip_list.keys.Count; i++)
-        {
-            long svr_equip_id;
-            if (long.TryParse(equip_list.keys[i], out svr_equip_id))
-                id_list.Add(svr_equip_id);
-        }
-        id_list.Sort();
-        foreach (long svr_equip_id in id_list)
+        foreach (long svr_equip_id in SortedIds(UserData.GetEquipListJson()))
         {
             HeroSvrEquipment svr_equip = GetSvrEquipment(svr_equip_id);
             if (pos == 0 || svr_equip.m_ge.m_pos == pos)
@@ -366,6 +361,7 @@ public class EquipmentModel
             seb.m_ge = ge;
             seb.m_max_chance_index = core.m_id != -1 ? core.m_level : 1;
             ProcessSoulRequirementByLv(ref seb, seb.m_max_chance_index);
+            seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
         }
         else
         {
@@ -375,9 +371,9 @@ public class EquipmentModel
             seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
             seb.m_max_chance_index = GetMaxChanceIndex(seb.m_forge_chance_list);
             seb.m_ge = ge;
-            seb.m_ge.m_require_list = GetRequireList(ge.m_id, seb.m_mat_list, REQUIRE_TYPE_MATERIAL);
+            seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
+            seb.m_ge.m_require_list = GetRequireList(seb.m_equip_cost, seb.m_mat_list, REQUIRE_TYPE_MATERIAL);
         }
-        seb.m_equip_cost = GetEquipCost(seb.m_mat_list, ge.m_id);
         seb.m_can_forge = seb.m_ge.m_is_meeted;
         return seb;
     }
@@ -412,11 +408,11 @@ public class EquipmentModel
         return mat_list;
     }
 
-    // what a forging needs: its gold, then each matter (REQUIRE_TYPE_MATERIAL or _SOUL)
-    private static List<Requirement> GetRequireList(int equip_id, List<Matter> mat_list, int mat_require_type)
+    // what a forging that costs equip_cost needs: its gold, then each matter (REQUIRE_TYPE_MATERIAL
+    // or _SOUL)
+    private static List<Requirement> GetRequireList(EquipCost equip_cost, List<Matter> mat_list, int mat_require_type)
     {
         List<Requirement> require_list = new List<Requirement>();
-        EquipCost equip_cost = GetEquipCost(mat_list, equip_id);
         Requirement gold = new Requirement(false);
         gold.m_type = REQUIRE_TYPE_GOLD;
         gold.m_id = (int)ResourceType.GOLD;
@@ -449,7 +445,7 @@ public class EquipmentModel
         seb.m_mat_list = new List<Matter>();
         seb.m_mat_list.Add(core);
         seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);
-        seb.m_ge.m_require_list = GetRequireList(seb.m_ge.m_id, seb.m_mat_list, REQUIRE_TYPE_SOUL);
+        seb.m_ge.m_require_list = GetRequireList(GetEquipCost(seb.m_mat_list, seb.m_ge.m_id), seb.m_mat_list, REQUIRE_TYPE_SOUL);
     }
 
     // each quality's chance (index 1..6, in percent): every matter gives its share to its level's
@@ -734,30 +730,21 @@ public class EquipmentModel
     // equipment attribute's title (display category) in game_buff_info's order
     private static List<EquipBuffBrief> GetEquipBuffList(HeroSvrEquipment svr_equip)
     {
-        List<EquipBuffBrief> ebb_list = new List<EquipBuffBrief>();
         List<EquipBuffBrief> all_list = new List<EquipBuffBrief>();
         if (svr_equip.m_buff_list != null)
             all_list.AddRange(svr_equip.m_buff_list);
         if (svr_equip.m_mystery_buff_list != null)
             all_list.AddRange(svr_equip.m_mystery_buff_list);
+        List<EquipBuffBrief> ebb_list = CombineSameTypeBuffList(all_list);
         Dictionary<int, GameBaseData.BuffInfo> info_dict = GameData.GetBuffInfoDict();
-        for (int i = 0; i < all_list.Count; i++)
+        for (int i = 0; i < ebb_list.Count; i++)
         {
-            int idx = ebb_list.FindIndex(e => e.m_id == all_list[i].m_id);
-            if (idx >= 0)
-            {
-                EquipBuffBrief same = ebb_list[idx];
-                same.m_min_num += all_list[i].m_min_num;
-                same.m_max_num += all_list[i].m_max_num;
-                ebb_list[idx] = same;
-                continue;
-            }
-            EquipBuffBrief ebb = all_list[i];
+            EquipBuffBrief ebb = ebb_list[i];
             ebb.m_display_category = ebb.m_buff_equip_attr;
             GameBaseData.BuffInfo info;
             if (info_dict.TryGetValue(ebb.m_id, out info))
                 ebb.m_buff_equip_attr_order = info.order;
-            ebb_list.Add(ebb);
+            ebb_list[i] = ebb;
         }
         return ebb_list;
     }

@@ -10,9 +10,6 @@ public class ResearchModel
     private const int REQUIRE_RESEARCH = 2;
     private const int REQUIRE_RESOURCE = 3;
 
-    // the castle's kind, whose level opens the categories
-    private const int CASTLE_TYPE = 1;
-
     // the reward type that names a resource in doc_rewards ("3_id")
     private const int RESOURCE_REWARD_TYPE = 3;
 
@@ -38,9 +35,7 @@ public class ResearchModel
             if (action.m_param is ActionParamResearch && action.m_time_end > TimerManager.GameTime())
                 return action;
         }
-        ActionDetail invalid = new ActionDetail();
-        invalid.m_action_id = ActionDetail.INVALID_ACTION_ID;
-        return invalid;
+        return ActionModel.GetInvalidAction();
     }
 
     // the research's category; -1 for an unknown research
@@ -52,14 +47,14 @@ public class ResearchModel
         return -1;
     }
 
-    // the categories in order, each opened by the castle's level
+    // the categories in order, each opened by the castle's level (game_research_tree's "castle_level")
     public static List<ResearchCategoryBrief> GetResearchCategoryBriefList()
     {
         List<ResearchCategoryBrief> brief_list = new List<ResearchCategoryBrief>();
         Dictionary<int, GameBaseData.ResearchTree> tree_dict = GameData.GetResearchTreeDict();
         List<int> category_list = new List<int>(tree_dict.Keys);
         category_list.Sort();
-        int castle_level = BuildingModel.GetMaxLevelByType(CASTLE_TYPE);
+        int castle_level = BuildingModel.GetMaxLevelByType(BuildingModel.CASTLE_TYPE);
         foreach (int category in category_list)
         {
             ResearchCategoryBrief brief = new ResearchCategoryBrief();
@@ -80,14 +75,7 @@ public class ResearchModel
     // the researches of a category in id order (their places in its tree)
     private static List<int> GetResearchIdList(Dictionary<int, GameBaseData.Research> research_dict, int category)
     {
-        List<int> id_list = new List<int>();
-        foreach (KeyValuePair<int, GameBaseData.Research> pair in research_dict)
-        {
-            if (pair.Value.category == category)
-                id_list.Add(pair.Key);
-        }
-        id_list.Sort();
-        return id_list;
+        return GameData.GetIdList(research_dict, research => research.category == category);
     }
 
     public static List<ResearchBrief> GetResearchBriefList(int category)
