@@ -153,7 +153,7 @@ namespace Game.Tests
         public void FilterListsKeepWhatHasASelectedAttribute()
         {
             List<FilterItem> fi_list = BuffInfoModel.GetAllFilterItemList();
-            Assert.Equal(3, fi_list.Count);
+            Assert.Equal(6, fi_list.Count);
             Assert.True(fi_list.TrueForAll(fi => fi.m_selected));
             FilterItem health = fi_list[2];
             health.m_selected = false;
@@ -201,7 +201,7 @@ namespace Game.Tests
             m_game.Close("ForgeMatterDetails");
 
             m_game.Run("send ForgeMatter:action_open {\"status\":1}");
-            m_game.Run("click ForgeMatter [601]soul_part_mat_item");
+            m_game.Run("click ForgeMatter [4401]soul_part_mat_item");
             Assert.Contains("matter_title_desc \"Parts\"", m_game.Run("show ForgeMatterDetails"));
             m_game.Close("ForgeMatterDetails", "ForgeMatter");
         }

@@ -228,7 +228,7 @@ namespace Game.Tests
                 int before = Count("command=use_item");
                 m_game.Run("click DragonShardBuy [1202]dragonshard_list_item/buy_item_status/buy_use_btn");
                 Assert.Equal(before, Count("command=use_item"));
-                Assert.Contains("content_lb \"Buy and use the reset item?\"", m_game.Run("show PromptInfo"));
+                Assert.Contains("content_lb \"Spend gems to buy and use this item?\"", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
                 Assert.Equal("1202,100", LastKeys("use_item"));
             });
@@ -418,7 +418,7 @@ namespace Game.Tests
                 int before = Count("command=revive_dragon");
                 m_game.Run("click Hero instant_revive_btn");
                 Assert.Equal(before, Count("command=revive_dragon"));         // 500 gems: above the reminder
-                Assert.Contains("content_lb \"Buy and use the reset item?\"", m_game.Run("show PromptInfo"));
+                Assert.Contains("content_lb \"Spend gems to buy and use this item?\"", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
                 Assert.Equal(before + 1, Count("command=revive_dragon"));
 

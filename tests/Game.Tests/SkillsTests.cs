@@ -176,7 +176,7 @@ namespace Game.Tests
                 m_game.Run("send HeroResetSkill:action_open {\"skill_type\":1,\"plan_id\":0}");
                 m_game.Run("click HeroResetSkill buy_use_btn");
                 Assert.Equal(sent, Count("command=reset_dragon_monster_skill"));
-                Assert.Contains("Buy and use the reset item?", m_game.Run("show PromptInfo"));
+                Assert.Contains("Spend gems to buy and use this item?", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
                 Assert.NotEqual(0, Count("command=reset_dragon_monster_skill", "key0=1", "key1=200", "key2=297"));
                 Assert.False(WindowManager.GetAtive("HeroResetSkill"));
