@@ -124,6 +124,8 @@ namespace Game.Tests
                 Assert.Contains("num_desc \"1/2\"", shown);   // research 101 at 1 of 2
                 Assert.Contains("not_meet_sp", shown);
                 Assert.Empty(seen);
+                m_game.Run("click Research tree_back_btn");   // the list shows the academy, found by its type
+                Assert.Contains("building_name_lb \"Academy\"", m_game.Run("show Research"));
 
                 m_game.Run("click Research back_btn");
                 Assert.False(WindowManager.GetAtive("Research"));

@@ -53,7 +53,8 @@ namespace Game.Tests
             shown = m_game.Run("show ForgePack");
             Assert.Contains("[5002]equip_pack_item", shown);
             Assert.DoesNotContain("[5001]equip_pack_item", shown);
-            m_game.Run("click ForgePack all_tab_btn");
+            m_game.Run("click ForgePack all_tab_btn");   // the refilled items start as their template
+            Assert.Contains("Scale Mail", m_game.Run("show ForgePack"));
             m_game.Close("ForgePack");
         }
 

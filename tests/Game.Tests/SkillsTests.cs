@@ -128,6 +128,14 @@ namespace Game.Tests
                 int own_sent = Count("command=set_dragon_skill");
                 m_game.Run("send DragonSkill:action_open {\"plan_id\":1}");
                 Assert.Equal("2/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
+                // a refused point is taken back and the plan's tree redrawn as it was before the click
+                m_game.Run("click DragonSkill [0]tech_item");
+                Host.GameHost.Server.SetNextError(10001);
+                m_game.Run("click HeroSkillAdd add_skill_btn");
+                m_game.Run("wait 1");
+                Assert.Equal("2/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
+                m_game.Close("Error");
+
                 m_game.Run("click DragonSkill [0]tech_item");
                 m_game.Run("click HeroSkillAdd add_skill_btn");
                 Assert.NotEqual(0, Count("command=set_dragon_plan_skill", "key0=1", "key1=0", "key2=101", "key3=1", "key4=2"));

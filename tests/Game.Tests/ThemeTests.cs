@@ -46,7 +46,8 @@ namespace Game.Tests
             Assert.Contains("name_desc \"Train troops\"", shown);
             Assert.Contains("desc \"3/10\"", shown);
             Assert.Contains("event_info_desc \"Gather your alliance and score together.\"", shown);
-            m_game.Close("AllianceThemeEvent");
+            m_game.Run("click AllianceThemeEvent back_btn");
+            Assert.Contains("closed", m_game.Run("show AllianceThemeEvent"));
         }
 
         [Fact]
@@ -220,7 +221,7 @@ namespace Game.Tests
             Assert.Contains("title_lb \"Contribution Rewards\"", shown);
             Assert.Contains("rank_desc \"Contributor 1\"", shown);
             Assert.DoesNotContain("Rank 2-10", shown);
-            m_game.Run("send ThemeEventRankRewards:action_close {}");
+            m_game.Run("click ThemeEventRankRewards close_btn");
             Assert.Contains("closed", m_game.Run("show ThemeEventRankRewards"));
         }
 

@@ -35,8 +35,6 @@ public class InstantianObjList
     private float m_offset;         // how far the root is scrolled
     private int m_preview_idx;
     private List<Transform> m_item_list = new List<Transform>();
-    private List<int> m_item_kind_list = new List<int>();
-    private Dictionary<int, List<Transform>> m_free_dic = new Dictionary<int, List<Transform>>();
 
     // item_list null: the root's first child is the template; height: between two lines, width:
     // between two items of a line; is_constrain: the root is kept within its content after each fill
@@ -77,7 +75,6 @@ public class InstantianObjList
         ReturnAll();
         List<Transform> trans_list = new List<Transform>();
         Place(0, max_idx, trans_list);
-        HideFree();
         if (m_on_init != null)
         {
             for (int i = 0; i < trans_list.Count; i++)
@@ -99,7 +96,6 @@ public class InstantianObjList
         if (is_clear)
             ReturnAll();
         Place(item_idx, count, trans_list);
-        HideFree();
         Finish(re_pos, need_preview);
     }
 
@@ -156,8 +152,6 @@ public class InstantianObjList
         m_kind_list = item_list;
         m_template_list.Clear();
         m_item_list.Clear();
-        m_item_kind_list.Clear();
-        m_free_dic.Clear();
         m_content_length = 0f;
         m_offset = 0f;
         if (root == null)
@@ -186,58 +180,26 @@ public class InstantianObjList
         m_content_length += ((count + line_num - 1) / line_num) * height;
     }
 
-    // a shown copy of the kind's template, named as the template: a free one, else a new one
+    // a new shown copy of the kind's template, named as the template, so that it starts as the template
     private Transform Take(int kind)
     {
-        Transform trans = null;
-        List<Transform> free;
-        if (m_free_dic.TryGetValue(kind, out free))
-        {
-            while (trans == null && free.Count > 0)
-            {
-                trans = free[0];
-                free.RemoveAt(0);
-            }
-        }
-        if (trans == null)
-            trans = Object.Instantiate(m_template_list[kind].gameObject, m_root).transform;
+        Transform trans = Object.Instantiate(m_template_list[kind].gameObject, m_root).transform;
         trans.name = m_template_list[kind].name;
         trans.gameObject.SetActive(true);
         m_item_list.Add(trans);
-        m_item_kind_list.Add(kind);
         return trans;
     }
 
-    // the items in use become free again, ahead of the free ones, so that they keep their order
+    // the items in use are destroyed: the next fill's items start as their templates
     private void ReturnAll()
     {
-        for (int i = m_item_list.Count - 1; i >= 0; i--)
+        foreach (Transform trans in m_item_list)
         {
-            if (m_item_list[i] == null)
-                continue;
-            List<Transform> free;
-            if (!m_free_dic.TryGetValue(m_item_kind_list[i], out free))
-            {
-                free = new List<Transform>();
-                m_free_dic[m_item_kind_list[i]] = free;
-            }
-            free.Insert(0, m_item_list[i]);
+            if (trans != null)
+                Object.Destroy(trans.gameObject);
         }
         m_item_list.Clear();
-        m_item_kind_list.Clear();
         m_content_length = 0f;
-    }
-
-    private void HideFree()
-    {
-        foreach (List<Transform> free in m_free_dic.Values)
-        {
-            foreach (Transform trans in free)
-            {
-                if (trans != null)
-                    trans.gameObject.SetActive(false);
-            }
-        }
     }
 
     private void Finish(bool re_pos, bool need_preview)

@@ -48,8 +48,8 @@ public class ObjInstantian
         m_prefab = prefab;
     }
 
-    // count items: the root's children after the template, reused in order, copies added as
-    // needed (of the last item when isCopyLastRecord, else of the template), the rest hidden
+    // count items: new copies (of the last item when isCopyLastRecord, else of the template) in
+    // place of the root's children after the template
     public void Instantiate(int count, ref List<Transform> trans_list, bool isCopyLastRecord = false)
     {
         if (trans_list == null)
@@ -66,7 +66,7 @@ public class ObjInstantian
         Fill(template, copy_list, count, m_height, m_width, m_line_num, m_is_horizontal, isCopyLastRecord, trans_list);
     }
 
-    // count items of the kind item_idx: the copies of its template under the root, reused in order
+    // count items of the kind item_idx: new copies of its template in place of those under the root
     public void GopInstantiate(int count, ref List<Transform> trans_list, int item_idx = 0)
     {
         if (trans_list == null)
@@ -146,19 +146,15 @@ public class ObjInstantian
         template.gameObject.SetActive(false);
         Vector3 origin = template.localPosition;
         line_num = Mathf.Max(1, line_num);
+        // the last fill's copies go, so that each item starts as its template
+        foreach (Transform copy in copy_list)
+            Object.Destroy(copy.gameObject);
+        copy_list.Clear();
         for (int i = 0; i < count; i++)
         {
-            Transform trans;
-            if (i < copy_list.Count)
-            {
-                trans = copy_list[i];
-            }
-            else
-            {
-                Transform source = copy_last && copy_list.Count > 0 ? copy_list[copy_list.Count - 1] : template;
-                trans = Object.Instantiate(source.gameObject, m_root).transform;
-                copy_list.Add(trans);
-            }
+            Transform source = copy_last && copy_list.Count > 0 ? copy_list[copy_list.Count - 1] : template;
+            Transform trans = Object.Instantiate(source.gameObject, m_root).transform;
+            copy_list.Add(trans);
             trans.name = template.name;
             trans.gameObject.SetActive(true);
             float along = (i / line_num) * height;
@@ -166,8 +162,6 @@ public class ObjInstantian
             trans.localPosition = origin + (is_horizontal ? new Vector3(along, -across, 0f) : new Vector3(across, -along, 0f));
             trans_list.Add(trans);
         }
-        for (int i = count; i < copy_list.Count; i++)
-            copy_list[i].gameObject.SetActive(false);
     }
 
     // the template a root holds: its first child; for missing art a blank one named after the

@@ -24,6 +24,12 @@ public class AllianceThemeEventCtl : WindowBaseCtl
         RenderView(hash_param);
     }
 
+    public IEnumerator action_back_btn(Hashtable hash_param)
+    {
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+        yield break;
+    }
+
     private void GatherDetail(Hashtable hash_param)
     {
         AddParam(hash_param, "theme_detail", m_is_kvk_event ? ThemeEventModel.GetKvkEventDetail() : ThemeEventModel.GetAllianceEventDetail());

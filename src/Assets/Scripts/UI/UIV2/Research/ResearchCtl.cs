@@ -18,6 +18,10 @@ public class ResearchCtl : BuildingBaseCtl
 
     public override IEnumerator action_open(Hashtable hash_param)
     {
+        if (!hash_param.ContainsKey("building_pos"))
+        {
+            hash_param.Add("building_pos", BuildingModel.GetPosByType(2));   // the academy
+        }
         yield return StartCoroutine(base.action_open(hash_param));
         if (hash_param.ContainsKey("callback"))
         {

@@ -32,4 +32,10 @@ public class ThemeEventRankRewardsCtl : WindowBaseCtl
         yield return StartCoroutine(base.action_close(hash_param));
         RenderView(hash_param);
     }
+
+    public IEnumerator action_close_btn(Hashtable hash_param)
+    {
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+        yield break;
+    }
 }
