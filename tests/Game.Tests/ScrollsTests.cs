@@ -78,6 +78,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ForgePageEntriesOpenTheForgeWindows()
+        {
+            m_game.Run("send Forge:action_open {\"building_pos\": 9}");
+            m_game.Run("click Forge forge_info_root");
+            Assert.Contains("[1001]scrolls_equip_item", m_game.Run("show ForgeScrollsForge"));
+            m_game.Run("click Forge store_info_root");
+            Assert.Contains("title \"Scroll Store\"", m_game.Run("show ForgeScrollsDesign"));
+            m_game.Run("click Forge compose_matter_info_root");
+            Assert.True(WindowManager.GetAtive("ForgeCompose"));
+            m_game.Run("click Forge equipment_info_root");
+            Assert.Contains("Dragon Helm", m_game.Run("show ForgePack"));
+            m_game.Run("click Forge crystals_info_root");
+            Assert.True(Active("ForgeMatter", "crystal_tab_status"));
+            m_game.Close("ForgeMatter", "ForgePack", "ForgeCompose");
+            CloseAll();
+        }
+
+        [Fact]
+        public void ForgingBarOpensTheForgingFooterOfTheRunningAction()
+        {
+            int sent = Count("command=free_speed_up", "key0=9401");
+            WithTable("svr_p_action_list", ForgeAction(100), () =>
+            {
+                m_game.Run("send Forge:action_open {\"building_pos\": 9}");
+                m_game.Run("click Forge forging_equip_info_root");
+                string shown = m_game.Run("show ForgeForgingDetails");
+                Assert.Contains("title_desc \"Iron Helm\"", shown);
+                Assert.Contains("forging_footer_status", shown);
+                m_game.Run("click ForgeForgingDetails forge_free_btn");
+                Assert.DoesNotContain("forging_equip_info_root", m_game.Run("show Forge"));   // the page refreshes as the details close
+            });
+            Assert.Equal(sent + 1, Count("command=free_speed_up", "key0=9401"));
+            CloseAll();
+        }
+
+        [Fact]
         public void ScrollsForgeListsTheScrollsByGroupAndAQualityShowsItsBuffs()
         {
             m_game.Run("send ForgeScrollsForge:action_open {}");
@@ -128,6 +164,7 @@ namespace Game.Tests
             int sent = Count("command=gem_speed_up", "key0=9401");
             Listen("ForgeForgingFinish:action_open", finishes => WithTable("svr_p_action_list", ForgeAction(1000), () =>
             {
+                m_game.Run("send Forge:action_open {\"building_pos\": 9}");
                 m_game.Run("send ForgeScrollsForge:action_open {}");
                 m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/can_forge_status/normal_can_forge_btn");
                 Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
@@ -137,7 +174,8 @@ namespace Game.Tests
             }));
             Assert.Equal(sent + 1, Count("command=gem_speed_up", "key0=9401"));
             m_game.Run("wait 1");
-            // the forge has ended: the scroll's forging opens
+            // the forge has ended: the Forge page drops its forging bar and the scroll's forging opens
+            Assert.DoesNotContain("forging_equip_info_root", m_game.Run("show Forge"));
             Assert.Contains("title_desc \"Iron Helm\"", m_game.Run("show ForgeForgingDetails"));
             CloseAll();
         }

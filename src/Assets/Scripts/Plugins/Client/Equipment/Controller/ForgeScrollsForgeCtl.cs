@@ -235,6 +235,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
             param.Add("status", 0);//0 need add 1 not need add
             param.Add("scrolls_equip_brief", m_scrolls_equip_brief);
             param.Add("callback", MsgHelper.Action(m_cur_plugin, "action_refresh"));
+            MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
             int lv = m_select_quality_dic[m_scrolls_equip_brief.m_sb.m_id];
             param.Add("soul_id", EquipmentModel.LevelTypelToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
             MsgManager.Broadcast(MsgHelper.Action("ForgeForgingDetails", "action_open"), param);
