@@ -98,6 +98,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARenameOpenedWithoutACallbackCallsNoEarlierOneBack()
+        {
+            Listen("CombatMode:action_refresh", refreshed =>
+            {
+                m_game.Run("send CombatModeChangeName:action_open {\"plan_id\":1,\"plan_name\":\"Vanguard\",\"callback\":\"CombatMode:action_refresh\"}");
+                m_game.Run("send CombatModeChangeName:action_close {}");
+                Assert.Single(refreshed);
+                m_game.Run("send CombatModeChangeName:action_open {\"plan_id\":1,\"plan_name\":\"Vanguard\"}");
+                m_game.Run("send CombatModeChangeName:action_close {}");
+                Assert.Single(refreshed);
+            });
+            m_game.Close("CombatMode");
+        }
+
+        [Fact]
         public void TotalBoostListsThePlansSkillBuffs()
         {
             m_game.Run("send CombatMode:action_open {}");
@@ -143,6 +158,21 @@ namespace Game.Tests
             Assert.Contains("content_lb \"You have no equipment for this slot. Forge some?\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo right_btn");
             Assert.False(WindowManager.GetAtive("CombatMode"));
+        }
+
+        [Fact]
+        public void OnlyTheChosenPieceShowsTheSelectedMarker()
+        {
+            GameFixture.WithTable("svr_equip", t => t.SetField("5004", new JSONObject(t["5002"].ToString())), () =>   // a second chest piece
+            {
+                m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":1}");
+                m_game.Run("click HeroSelectEquip [5004]equip_item");
+                Assert.True(Active("HeroSelectEquip", "[5004]equip_item/tab_selected_status"));
+                Assert.False(Active("HeroSelectEquip", "[5004]equip_item/tab_unselect_status"));
+                Assert.False(Active("HeroSelectEquip", "[5002]equip_item/tab_selected_status"));
+                Assert.True(Active("HeroSelectEquip", "[5002]equip_item/tab_unselect_status"));
+                m_game.Close("HeroSelectEquip");
+            });
         }
 
         [Fact]

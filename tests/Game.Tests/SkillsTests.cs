@@ -86,6 +86,7 @@ namespace Game.Tests
                 m_game.Run("click HeroSkillAdd point_add");
                 Assert.Equal("2/5", Text("HeroSkillAdd", "heroskilladd_left/progress_bar"));
                 Assert.Equal("+20", Text("HeroSkillAdd", "skill_normal_box/class_lb"));
+                Assert.True(Active("HeroSkillAdd", "skill_normal_box/class_lb"));   // hidden while nothing was added
                 for (int i = 0; i < 5; i++)
                     m_game.Run("click HeroSkillAdd point_add");
                 Assert.Equal("5/5", Text("HeroSkillAdd", "heroskilladd_left/progress_bar"));
@@ -206,6 +207,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AResetOpenedWithoutAPlanResetsTheDragonsOwnTree()
+        {
+            Kept(() =>
+            {
+                m_game.Run("send HeroResetSkill:action_open {\"skill_type\":2,\"plan_id\":2}");
+                m_game.Run("send HeroResetSkill:action_close {}");
+                int plan_sent = Count("command=reset_dragon_plan_skill");
+                int own_sent = Count("command=reset_dragon_skill");
+                m_game.Run("send HeroResetSkill:action_open {\"skill_type\":2}");
+                m_game.Run("click HeroResetSkill use_btn");
+                Assert.Equal(plan_sent, Count("command=reset_dragon_plan_skill"));
+                Assert.Equal(own_sent + 1, Count("command=reset_dragon_skill"));
+            });
+        }
+
+        [Fact]
         public void AFailedAddPutsTheTableBackClosesHeroSkillAddAndRedrawsTheTree()
         {
             Kept(() =>
@@ -296,6 +313,16 @@ namespace Game.Tests
                 // the need's count and the skill's name, joined by '&' into label 64030
                 Assert.Equal("Needs 1 more level of Fire Breath", Text("HeroSkillAdd", "skill_unlock_lb/[0]need_lb/not_have_lb"));
                 Assert.False(Active("HeroSkillAdd", "skill_unlock_lb/[1]need_lb"));
+
+                // reopened for a skill with two needs: the second row shows again
+                m_game.Run("send HeroSkillAdd:action_close {}");
+                WithTable("game_dragon_skill", t => t["102"].SetField("require", new JSONObject("[[{\"type\": 46, \"id\": 101, \"num\": 1}, {\"type\": 45, \"id\": 0, \"num\": 10}]]")), () =>
+                {
+                    m_game.Run("click DragonSkill [1]tech_item");
+                    Assert.True(Active("HeroSkillAdd", "skill_unlock_lb/[0]need_lb"));
+                    Assert.True(Active("HeroSkillAdd", "skill_unlock_lb/[1]need_lb"));
+                    Assert.False(Active("HeroSkillAdd", "skill_unlock_lb/[2]need_lb"));
+                });
             });
         }
     }

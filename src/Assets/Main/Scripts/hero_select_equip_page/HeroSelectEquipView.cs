@@ -314,6 +314,7 @@ public class HeroSelectEquipView : WindowBaseView
                 }
                 else
                 {
+                    m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"].active = true;
                     m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = co.m_icon_name;
                 }
 
@@ -333,7 +334,7 @@ public class HeroSelectEquipView : WindowBaseView
 
             bool selected = equip.m_svr_equip_id == m_cur_select_equip.m_svr_equip_id ? true : false;
             m_ui_container[trans]["tab_selected_status"].active = selected;
-            m_ui_container[trans]["tab_unselect_status"].active = selected;
+            m_ui_container[trans]["tab_unselect_status"].active = !selected;
 
             bool is_equip_weared_soul = equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
             bool is_soul = equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;

@@ -20,6 +20,8 @@ public class CombatModeChangeNameCtl : WindowBaseCtl
         {
             gameObject.SetActive(true);
         }
+        action_name = string.Empty;
+        action_hash = null;
         if (hash_param.Contains("callback"))
         {
             action_name = (string)hash_param["callback"];

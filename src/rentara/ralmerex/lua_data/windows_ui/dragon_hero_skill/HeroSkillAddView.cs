@@ -143,6 +143,7 @@ public class HeroSkillAddView : WindowBaseView
 				}
 				else
 				{
+					this.m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][ui_key].active = true;
 					this.m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][ui_key]["have_lb"].active = false;
 					this.m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][ui_key]["not_have_lb"].active = true;
 					if (45 == need_list[tmp_i].m_type)
@@ -210,6 +211,7 @@ public class HeroSkillAddView : WindowBaseView
 			else
 			{
 				color = (m_skill_detail.m_brief.m_display_type == 0) ? 60 : 2;
+				this.m_ui_container["skill_normal_tab"]["skill_normal_box"]["class_lb"].active = true;
 				this.m_ui_container["skill_normal_tab"]["skill_normal_box"]["class_lb"].text = DocmData.GetEscLabel(color, add_v.ToString());
 				int color_num = 1;
 				this.m_ui_container["skill_normal_tab"]["skill_normal_box"]["class_lb"].color = UiUtil.GetEnumColor(color_num);

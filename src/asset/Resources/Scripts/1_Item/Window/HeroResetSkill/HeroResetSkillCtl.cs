@@ -38,6 +38,7 @@ public class HeroResetSkillCtl : WindowBaseCtl
         {
             m_item              = ItemModel.GetItemById(297);
         }
+        m_plan_id = 0;
         if (hash_param.ContainsKey("plan_id"))
         {
             m_plan_id = (int)hash_param["plan_id"];
