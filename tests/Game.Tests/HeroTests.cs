@@ -129,10 +129,11 @@ namespace Game.Tests
             m_game.Run("click HeroSettingContact other_email_btn");
             string url = Application.s_opened_urls[Application.s_opened_urls.Count - 1];
             Assert.StartsWith("mailto:support-k3@avalon.example?&subject=Support%20request&body=", url);
-            Assert.Contains("UID:10001", url);
-            Assert.Contains("SID:3", url);
-            Assert.Contains("CID:" + (245 * CityModel.MAP_SIZE + 120), url);
-            Assert.Contains("kflv:7", url);
+            string body = Uri.UnescapeDataString(url.Substring(url.IndexOf("&body=") + 6));
+            Assert.Contains("UID:10001", body);
+            Assert.Contains("SID:3", body);
+            Assert.Contains("CID:" + (245 * CityModel.MAP_SIZE + 120), body);
+            Assert.Contains("kflv:7", body);
 
             m_game.Run("click HeroSettingContact iap_btn");
             Assert.Contains("Missing gems", m_game.Run("show HelpInfo"));

@@ -45,7 +45,8 @@ public class HeroCtl : WindowBaseCtl
 		
         m_status = (int)WINDOW_STATUS.hero_page;
 		
-		m_cur_plan_id = m_dragon_detail.m_plan_id;
+		m_cur_plan_id = DragonModel.GetDragonPlanId();
+		m_tree_window_close = false;
 		
         if (hash_param.ContainsKey("status")){
             m_status = (int)hash_param["status"];

@@ -65,16 +65,16 @@ public class HeroSettingContactCtl : WindowBaseCtl
         string val = string.Empty;
         HelpItem hi = MailModel.GetSupportMailInfo();
         val = "mailto:" + mail_addr + "?&subject=";
-        val += hi.m_title + "&body=";
+        val += Uri.EscapeDataString(hi.m_title) + "&body=";
         BaseBasic city_base = UserData.GetBaseBasic();
 
-        val += "\n\n\nfrom:" + UserData.GetUserName() + "    (" + city_base.m_name + ")    CID:" + CityModel.CoordToId(city_base.m_coord)
+        val += Uri.EscapeDataString("\n\n\nfrom:" + UserData.GetUserName() + "    (" + city_base.m_name + ")    CID:" + CityModel.CoordToId(city_base.m_coord)
             + ", SID:" + UserData.GetServerId() + ", UID:" + UserData.GetUserId() + ", GID:" + CGameCenter.GetLocalUser()
             + ", DID:" + Util.GetDeviceId() + ", ACCOUNT:" + AccountUtil.AccountMail + ", " + "time:" + startTime.ToString("yyyy-MM-dd HH:mm:ss")
-            + ", platform:" + Util.GetPlatform() + ", kflv:" + UserData.GetPlayerKeyLv() + "\n";
+            + ", platform:" + Util.GetPlatform() + ", kflv:" + UserData.GetPlayerKeyLv() + "\n");
 
-        val += hi.m_content;
-        Application.OpenURL(Uri.EscapeUriString(val));
+        val += Uri.EscapeDataString(hi.m_content);
+        Application.OpenURL(val);
         yield return false; //休息一帧 等待界面刷新
 
     }

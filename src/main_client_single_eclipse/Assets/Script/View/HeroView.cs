@@ -728,6 +728,7 @@ public class HeroView : WindowBaseView
             item_root = m_ui_container["hero_skill_tree_scroll_view"].transform;
             if (hero_skill_brief.m_remain_point > 0)
             {
+                m_ui_container["hero_skill_root"].active = true;
                 m_ui_container["hero_skill_root"]["num_lb"].text = hero_skill_brief.m_remain_point.ToString();
             }
             else
@@ -750,6 +751,7 @@ public class HeroView : WindowBaseView
             item_root = m_ui_container["hero_monster_skill_tree_scroll_view"].transform;
             if (hero_skill_brief.m_remain_point > 0)
             {
+                m_ui_container["hero_monster_root"].active = true;
                 m_ui_container["hero_monster_root"]["num_lb"].text = hero_skill_brief.m_remain_point.ToString();
             }
             else
@@ -856,6 +858,7 @@ public class HeroView : WindowBaseView
             m_skill_remain_point = (int)hash_param["skill_remain_point"];
             if (m_skill_remain_point > 0)
             {
+                m_ui_container["hero_skill_root"].active = true;
                 m_ui_container["hero_skill_root"]["num_lb"].text = m_skill_remain_point.ToString();
             }
             else
@@ -872,6 +875,7 @@ public class HeroView : WindowBaseView
             m_monster_remain_point = (int)hash_param["monster_remain_point"];
             if (m_monster_remain_point > 0)
             {
+                m_ui_container["hero_monster_root"].active = true;
                 m_ui_container["hero_monster_root"]["num_lb"].text = m_monster_remain_point.ToString();
             }
             else
@@ -940,6 +944,7 @@ public class HeroView : WindowBaseView
             m_ui_container["skill_point_desc"].text = DocmData.GetEscLabel(47077, m_normal_skill_brief[0].m_remain_point.ToString());
             if (m_normal_skill_brief[0].m_remain_point > 0)
             {
+                m_ui_container["hero_skill_root"].active = true;
                 m_ui_container["hero_skill_root"]["num_lb"].text = m_normal_skill_brief[0].m_remain_point.ToString();
             }
             else
@@ -1000,6 +1005,7 @@ public class HeroView : WindowBaseView
         {
             if (m_monster_skill_brief[0].m_remain_point > 0)
             {
+                m_ui_container["hero_monster_root"].active = true;
                 m_ui_container["hero_monster_root"]["num_lb"].text = m_monster_skill_brief[0].m_remain_point.ToString();
             }
             else

@@ -24,6 +24,8 @@ public class HeroChangeNameCtl : WindowBaseCtl
         {
             gameObject.SetActive(true);
         }
+        action_name = string.Empty;
+        action_hash = null;
         if (hash_param.Contains("callback"))
         {
             action_name = (string)hash_param["callback"];
