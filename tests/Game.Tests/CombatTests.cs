@@ -72,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABadNameOrTheDragonsSendsNothingAndAServerErrorKeepsTheWindow()
+        public void ABadNameOrThePlansOwnSendsNothingAndAServerErrorKeepsTheWindow()
         {
             m_game.Run("send CombatMode:action_open {}");
             m_game.Run("click CombatMode [2]mode_list_item/head_toolbar/rename_btn");
@@ -83,7 +83,7 @@ namespace Game.Tests
             Assert.Contains("content_lb \"The name is invalid.\"", m_game.Run("show Error"));
             m_game.Run("click Error ok_btn");
 
-            m_game.Run("input CombatModeChangeName change_name_input Ember");
+            m_game.Run("input CombatModeChangeName change_name_input Plan 2");
             m_game.Run("click CombatModeChangeName change_name_btn");
             Assert.Contains("content_lb \"The new name is the same as the old one.\"", m_game.Run("show Error"));
             m_game.Run("click Error ok_btn");

@@ -178,7 +178,7 @@ public class HeroSelectEquipView : WindowBaseView
             var time = equip.m_end_time - TimerManager.GameTime();
             if (time <= 0)
             {
-                CancelInvoke("UpdateForgePackPage");
+                CancelInvoke("UpdateHeroSelectEquipPage");
                 var hash_param = new Hashtable();
                 hash_param.Add("equip_pos", m_equip_pos);
                 MsgManager.Broadcast(MsgHelper.Action("HeroSelectEquip", "action_hero_select_equip_page"), hash_param);

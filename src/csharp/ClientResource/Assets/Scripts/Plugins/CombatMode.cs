@@ -33,6 +33,7 @@ public class CombatModeChangeNameCtl : WindowBaseCtl
 
 		m_plan_id = (int)hash_param["plan_id"];
         string plan_name = (string)hash_param["plan_name"];
+        m_plan_name = plan_name;
         AddParam(hash_param, "name", plan_name);
 
         RenderView(hash_param);
@@ -83,7 +84,7 @@ public class CombatModeChangeNameCtl : WindowBaseCtl
             yield break;
         }
 
-        if (new_name.Equals(DragonModel.GetSelfDragonBrief().m_name))
+        if (new_name.Equals(m_plan_name))
         {
             SetErrorWindow(DocmData.GetErrorDesc(10032), 0);
             yield break;
@@ -123,6 +124,7 @@ public class CombatModeChangeNameCtl : WindowBaseCtl
     static string action_name = string.Empty;
     static Hashtable action_hash = null;
 	private int m_plan_id;
+	private string m_plan_name;
 
 }
 

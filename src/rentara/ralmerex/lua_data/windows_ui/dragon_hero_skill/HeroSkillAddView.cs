@@ -129,6 +129,7 @@ public class HeroSkillAddView : WindowBaseView
 			List<Requirement> need_list = m_skill_detail.m_requirement.m_require_list;
 			need_list.Sort((x, y) => 
 			               {
+				if (x.m_meeted == y.m_meeted) return 0;
 				if (!x.m_meeted) return -1;
 				return 1;
 			}); 
@@ -240,7 +241,8 @@ public class HeroSkillAddView : WindowBaseView
 				add_color = 1;
 			}
 			m_ui_container["skill_normal_tab"]["skill_normal_desc"].text = DocmData.GetLabel(47262) + ":";
-			m_ui_container["skill_normal_tab"]["point_desc"].text = m_skill_detail.m_brief.m_remain_point.ToString();
+			m_ui_container["skill_normal_tab"]["point_desc"].text = left_point.ToString();
+			m_ui_container["skill_normal_tab"]["point_desc"].color = UiUtil.GetEnumColor(add_color);
 		}
 	}
 }
