@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
     public class WWW : AsyncOperation, IDisposable
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        private readonly Task<string> m_task;
+        private readonly Task<byte[]> m_task;
 
         public string url { get; private set; }
 
@@ -30,18 +31,18 @@ namespace UnityEngine
             m_task = form == null ? Get(url) : Post(url, form);
         }
 
-        private static async Task<string> Get(string url)
+        private static async Task<byte[]> Get(string url)
         {
             HttpResponseMessage res = await s_client.GetAsync(url).ConfigureAwait(false);
             res.EnsureSuccessStatusCode();
-            return await res.Content.ReadAsStringAsync().ConfigureAwait(false);
+            return await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
         }
 
-        private static async Task<string> Post(string url, WWWForm form)
+        private static async Task<byte[]> Post(string url, WWWForm form)
         {
             HttpResponseMessage res = await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields)).ConfigureAwait(false);
             res.EnsureSuccessStatusCode();
-            return await res.Content.ReadAsStringAsync().ConfigureAwait(false);
+            return await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
         }
 
         public override bool isDone { get { return m_task.IsCompleted; } }
@@ -55,7 +56,9 @@ namespace UnityEngine
             }
         }
 
-        public string text { get { return m_task.Status == TaskStatus.RanToCompletion ? m_task.Result : string.Empty; } }
+        public byte[] bytes { get { return m_task.Status == TaskStatus.RanToCompletion ? m_task.Result : new byte[0]; } }
+
+        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public void Dispose() { }
     }

@@ -97,7 +97,7 @@ public class AssetUpdateManager : MonoBehaviour
             }
             string path = GetAssetPath(s_loading.m_pkg_name, s_loading.m_asset_name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, www.text);
+            File.WriteAllBytes(path, www.bytes);
             s_loading = null;
         }
         s_is_running = false;
