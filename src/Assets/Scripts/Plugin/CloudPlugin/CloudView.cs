@@ -252,7 +252,8 @@ public class CloudView : WindowBaseView
                 pa.m_pkg_name = "static_files";
                 pa.m_asset_name = lake_file;
                 pa.m_ai = AssetUpdateManager.GetAssetInfo(pa.m_pkg_name, pa.m_asset_name);
-                resource_list.Add(pa);
+                if (pa.m_ai != null)
+                    resource_list.Add(pa);
             }
 
             int throne_id = ServerModel.GetSerManorResId(MapModel.GetMapSvrId());
