@@ -4,7 +4,7 @@ using UnityEngine;
 // Device time and game (server) time, in unix seconds.
 public class TimerManager
 {
-    private static readonly long s_start_unix = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    private static readonly long s_start_unix = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (long)Time.realtimeSinceStartup;
 
     // server time - device time, set from the server's answers
     public static long s_svr_time_diff = 0;
