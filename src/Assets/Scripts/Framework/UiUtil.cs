@@ -266,7 +266,7 @@ public class UiUtil
         UIWidget[] widget_list = trans.GetComponents<UIWidget>();
         if (widget_list.Length > 0)
             return widget_list[0];
-        return trans.GetComponent<UISprite>();
+        return trans.gameObject.AddComponent<UISprite>();
     }
 
     private static void SetImageTint(Transform item, Color tint)
