@@ -12,6 +12,8 @@ public class LoginModel
 
     public static int GetLangId(SystemLanguage language)
     {
+        if (language == SystemLanguage.ChineseSimplified || language == SystemLanguage.ChineseTraditional)
+            language = SystemLanguage.Chinese;
         int id = System.Array.IndexOf(s_system_languages, language);
         return id < 0 ? 0 : id;
     }
