@@ -144,11 +144,11 @@ public class WindowManager
             MethodInfo init = FindAction(ctl.GetType(), "action_init");
             IEnumerator init_routine = CallAction(ctl, init, "action_init", new Hashtable(hash));
             if (init_routine != null)
-                yield return ctl.StartCoroutine(init_routine);
+                yield return init_routine;
         }
         IEnumerator routine = CallAction(ctl, method, action, hash);
         if (routine != null)
-            yield return ctl.StartCoroutine(routine);
+            yield return routine;
         hash["plugin"] = ctl.m_cur_plugin;
         MsgManager.Broadcast(msg + ":end", hash);
     }
@@ -167,6 +167,6 @@ public class WindowManager
         bool is_new = ctl == null;
         if (is_new)
             ctl = CreateWindow(info);
-        return ctl.StartCoroutine(ActionRoutine(ctl, is_new, method, action, msg, new Hashtable(hash)));
+        return GetUIRoot().GetComponent<UICamera>().StartCoroutine(ActionRoutine(ctl, is_new, method, action, msg, new Hashtable(hash)));
     }
 }
