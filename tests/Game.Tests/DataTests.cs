@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.GameFixture;
@@ -115,6 +116,40 @@ namespace Game.Tests
             Md5Model.CheckAndUpdateMd5(ref need_reload, ref modules);
             Assert.True(need_reload);
             Assert.False(Md5Model.IsInitModuleMd5());
+        }
+
+        [Fact]
+        public void ADownloadedBinaryAssetIsCachedByteForByte()
+        {
+            byte[] data = { 0x89, 0x50, 0x4E, 0x47, 0xFF, 0x00, 0xC3, 0x28, 0x80 };
+            File.WriteAllBytes(Path.Combine(System.AppContext.BaseDirectory, "data", "assets", "static_files", "probe.png"), data);
+            string cached = AssetUpdateManager.GetAssetPath("static_files", "probe.png");
+            File.Delete(cached);
+            AssetUpdateManager.TryDownLoadAsset(new AssetInfo { m_pkg_name = "static_files", m_asset_name = "probe.png", m_size = data.Length }, 0);
+            m_game.Run("wait 1");
+            Assert.Equal(data, File.ReadAllBytes(cached));
+        }
+
+        [Fact]
+        public void AWorldMapTransitionWhoseLakeFileTheManifestDoesNotListStillRunsItsActions()
+        {
+            string lake_dir = Path.Combine(Application.persistentDataPath, "static_files");
+            if (Directory.Exists(lake_dir))
+                Directory.Delete(lake_dir, true);
+            List<string> exceptions = new List<string>();
+            Application.LogCallback catcher = (condition, stack, type) => { if (type == LogType.Exception) exceptions.Add(condition); };
+            Application.logMessageReceived += catcher;
+            WithTable("game_asset", t => t.SetField("static_files", new JSONObject(JSONObject.Type.OBJECT)), () =>
+            {
+                m_game.Run("send Cloud:action_open {\"action_param\":{\"action_list\":[\"IapCard:action_open\"],"
+                    + "\"action_close_list\":[\"Iap:action_close\"],\"new_scene\":\"WorldMap\"}}");
+                m_game.Run("wait 1");
+                Assert.True(WindowManager.GetAtive("IapCard"));
+                Assert.False(WindowManager.GetAtive("Cloud"));
+            });
+            Application.logMessageReceived -= catcher;
+            Assert.Empty(exceptions);
+            m_game.Run("send IapCard:action_close {}");
         }
     }
 }

@@ -34,5 +34,12 @@ namespace Game.Tests
             Assert.Equal(2, mb.m_transport_queue_num);
             Assert.Equal(0.25f, mb.m_troop_load_percent);
         }
+
+        [Fact]
+        public void ADeviceInSimplifiedOrTraditionalChineseGetsChinese()
+        {
+            Assert.Equal("cn", LoginModel.GetCurLanguageString(LoginModel.GetLangId(UnityEngine.SystemLanguage.ChineseSimplified)));
+            Assert.Equal("cn", LoginModel.GetCurLanguageString(LoginModel.GetLangId(UnityEngine.SystemLanguage.ChineseTraditional)));
+        }
     }
 }

@@ -64,5 +64,14 @@ namespace Game.Tests
                 Assert.Equal(9401, Assert.Single(forging).m_action_id);
             });
         }
+
+        [Fact]
+        public void ABackgroundWithoutAWidgetGetsASprite()
+        {
+            GameObject bg = new GameObject("bg");
+            UiUtil.SetShadowItemDepth(bg.transform, 2);
+            Assert.Equal(-2, bg.GetComponent<UISprite>().depth);
+            Object.DestroyImmediate(bg);
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.GameFixture;
@@ -60,6 +63,29 @@ namespace Game.Tests
             GoogleConversionTracking.TrackAction(MATEvent.BUY_50_GEMS);
             Assert.Equal(new[] { "YOUR_TRACKING_ID|YOUR_LABEL_05|4.99|True", "YOUR_TRACKING_ID_NEW|YOUR_LABEL_NEW_05|4.99|True" },
                 ExportFunction.s_conversions);
+        }
+
+        // the engine and the game loaded afresh, so that TimerManager is first used after the start
+        private sealed class FreshGame : AssemblyLoadContext
+        {
+            public FreshGame() : base(true) { }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                return name.Name == "Game" || name.Name == "UnityEngine" ? LoadFromAssemblyPath(Path.Combine(System.AppContext.BaseDirectory, name.Name + ".dll")) : null;
+            }
+        }
+
+        [Fact]
+        public void DeviceTimeFirstAskedAfterTheStartIsTheClocksTime()
+        {
+            FreshGame fresh = new FreshGame();
+            Assembly game = fresh.LoadFromAssemblyName(new AssemblyName("Game"));
+            Assembly engine = fresh.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
+            engine.GetType("UnityEngine.EngineLoop").GetMethod("Advance").Invoke(null, new object[] { 100f });
+            long unix_time = (long)game.GetType("TimerManager").GetMethod("UnixTime").Invoke(null, null);
+            Assert.InRange(unix_time, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            fresh.Unload();
         }
     }
 }
