@@ -32,7 +32,7 @@ namespace UnityEngine
         }
 
         /// <summary>Lets a component give its copy fresh state that must not be shared.</summary>
-        protected virtual void OnCloned() { }
+        internal virtual void OnCloned() { }
     }
 
     public class Behaviour : Component

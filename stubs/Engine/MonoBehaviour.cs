@@ -67,7 +67,7 @@ namespace UnityEngine
             EngineLoop.Unregister(this);
         }
 
-        protected override void OnCloned() { m_awoken = false; m_started = false; }
+        internal override void OnCloned() { m_awoken = false; m_started = false; }
 
         // ---- coroutines ----
 

@@ -38,7 +38,7 @@ public class UIInput : MonoBehaviour
     /// <summary>The player touches the field: it takes the focus.</summary>
     public void OnClick() { isSelected = true; }
 
-    protected override void OnCloned() { base.OnCloned(); onChange = new List<EventDelegate>(); }
+    internal override void OnCloned() { base.OnCloned(); onChange = new List<EventDelegate>(); }
 }
 
 /// <summary>Replacement for NGUI's EventDelegate: a callback kept in a widget's list.</summary>

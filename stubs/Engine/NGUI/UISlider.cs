@@ -32,5 +32,5 @@ public class UISlider : MonoBehaviour
         }
     }
 
-    protected override void OnCloned() { base.OnCloned(); onChange = new List<EventDelegate>(); }
+    internal override void OnCloned() { base.OnCloned(); onChange = new List<EventDelegate>(); }
 }

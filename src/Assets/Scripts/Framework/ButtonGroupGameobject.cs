@@ -45,9 +45,9 @@ public class ButtonGroupGameobject : MonoBehaviour
         return null;
     }
 
-    protected override void OnCloned()
+    // a copy starts with a group of its own
+    private void Awake()
     {
-        base.OnCloned();
         m_group = new ButtonGroup();
     }
 }
