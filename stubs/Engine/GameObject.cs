@@ -42,8 +42,6 @@ namespace UnityEngine
             return go;
         }
 
-        public bool isPlaceholder { get { return m_placeholder; } }
-
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
 

@@ -169,9 +169,9 @@ public class DynamicScrollObjList
                 break;
             }
         }
-        if (template == null && m_root.gameObject.isPlaceholder)
-            template = m_root.Find(name);
         if (template == null)
+            template = m_root.Find(name);
+        if (template == null || m_copy_set.Contains(template))
             return null;
         List<Transform> template_list = new List<Transform>();
         template_list.Add(template);
