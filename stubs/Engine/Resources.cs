@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources and the assets it loads. Text assets are read from the
 // game's Resources folder copied beside the build output (any extension). A path with no file
-// is missing art: a prefab gives a blank placeholder GameObject, a sound a blank AudioClip.
+// is missing art: a prefab gives a blank placeholder GameObject, a sound a blank AudioClip, a
+// texture a blank Texture.
 using System;
 using System.IO;
 
@@ -16,6 +17,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
+        protected Texture() { }
+
         public int width;
         public int height;
     }
@@ -73,9 +76,11 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            // sounds are not read: a clip is a blank one named as its file
+            // sounds and textures are not read: a clip or texture is a blank one named as its file
             if (type == typeof(AudioClip))
                 return new AudioClip { name = Path.GetFileName(path) };
+            if (type == typeof(Texture))
+                return new Texture2D(0, 0) { name = Path.GetFileName(path) };
             Object o = Load(path);
             if (type.IsInstanceOfType(o)) return o;
             if (o is GameObject) ((GameObject)o).DestroySelf();

@@ -11,9 +11,7 @@ public class IconCtrl
         UITexture[] texture_list = trans.GetComponents<UITexture>();
         if (texture_list.Length > 0)
         {
-            Texture texture = new Texture();
-            texture.name = icon_name ?? string.Empty;
-            texture_list[0].mainTexture = texture;
+            texture_list[0].mainTexture = Resources.Load(icon_name ?? string.Empty, typeof(Texture)) as Texture;
             return;
         }
         UISprite sprite = trans.GetComponent<UISprite>();
