@@ -5,6 +5,10 @@ public class MdNetParam : NetParam
 {
     public int m_timeout;
     public bool m_show_loading;
+    public bool m_retry;
+    public bool m_encrypt;
+    public bool m_need_token;
+    public bool m_is_background;
     // the tables as they were before the request's change was applied at once (AsyncRequest
     // puts them back when the server refuses it)
     public Dictionary<string, JSONObject> m_backup_tables = new Dictionary<string, JSONObject>();
@@ -20,5 +24,9 @@ public class MdNetParam : NetParam
         m_command = command;
         m_timeout = timeout;
         m_show_loading = show_loading;
+        m_retry = retry;
+        m_encrypt = encrypt;
+        m_need_token = need_token;
+        m_is_background = is_background;
     }
 }
