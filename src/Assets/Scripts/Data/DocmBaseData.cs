@@ -89,6 +89,7 @@ public class DocmBaseData {
         json.AddField("doc_decoration_series", BaseDataUtil.ToJson(doc_decoration_series));
         json.AddField("doc_dragon_monster_skill", BaseDataUtil.ToJson(doc_dragon_monster_skill));
         json.AddField("doc_dragon_skill", BaseDataUtil.ToJson(doc_dragon_skill));
+        json.AddField("doc_dragon", BaseDataUtil.ToJson(doc_dragon));
         json.AddField("doc_equipment_crystal", BaseDataUtil.ToJson(doc_equipment_crystal));
         json.AddField("doc_equipment_material", BaseDataUtil.ToJson(doc_equipment_material));
         json.AddField("doc_equipment_parts", BaseDataUtil.ToJson(doc_equipment_parts));
@@ -100,8 +101,10 @@ public class DocmBaseData {
         json.AddField("doc_err_info", BaseDataUtil.ToJson(doc_err_info));
         json.AddField("doc_event", BaseDataUtil.ToJson(doc_event));
         json.AddField("doc_fort", BaseDataUtil.ToJson(doc_fort));
+        json.AddField("doc_guardian", BaseDataUtil.ToJson(doc_guardian));
         json.AddField("doc_guide", BaseDataUtil.ToJson(doc_guide));
         json.AddField("doc_guider", BaseDataUtil.ToJson(doc_guider));
+        json.AddField("doc_help", BaseDataUtil.ToJson(doc_help));
         json.AddField("doc_item", BaseDataUtil.ToJson(doc_item));
         json.AddField("doc_knight", BaseDataUtil.ToJson(doc_knight));
         json.AddField("doc_knight_position", BaseDataUtil.ToJson(doc_knight_position));
@@ -109,11 +112,14 @@ public class DocmBaseData {
         json.AddField("doc_gem_factory", BaseDataUtil.ToJson(doc_gem_factory));
         json.AddField("doc_lang", BaseDataUtil.ToJson(doc_lang));
         json.AddField("doc_language", BaseDataUtil.ToJson(doc_language));
+        json.AddField("doc_lord_skill", BaseDataUtil.ToJson(doc_lord_skill));
         json.AddField("doc_mail", BaseDataUtil.ToJson(doc_mail));
         json.AddField("doc_march_status", BaseDataUtil.ToJson(doc_march_status));
         json.AddField("doc_march_type", BaseDataUtil.ToJson(doc_march_type));
         json.AddField("doc_more", BaseDataUtil.ToJson(doc_more));
         json.AddField("doc_news", BaseDataUtil.ToJson(doc_news));
+        json.AddField("doc_notification_type", BaseDataUtil.ToJson(doc_notification_type));
+        json.AddField("doc_player_info", BaseDataUtil.ToJson(doc_player_info));
         json.AddField("doc_province", BaseDataUtil.ToJson(doc_province));
         json.AddField("doc_quest", BaseDataUtil.ToJson(doc_quest));
         json.AddField("doc_rank", BaseDataUtil.ToJson(doc_rank));
