@@ -120,7 +120,7 @@ public class MoreModel {
 
 	//! 获取博客最后发布时间
 	public static long GetLastBlogTime(){
-		long last_time = GetBlogLastReadTime ();
+		long last_time = 0;
 		JSONObject lst_json = UserData.GetBlogTimeJson ();
 		if (JSONObject.IsValid (lst_json) && lst_json.HasField ("timestamp")) {
 			for(int i = 0; i < lst_json["timestamp"].list_count; i++){
