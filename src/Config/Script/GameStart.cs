@@ -60,14 +60,14 @@ public class GameStart : MonoBehaviour
         Debuger.s_logerror_close = Const.LOG_CLOSE;
         Debuger.s_logwarning_close = Const.LOG_CLOSE;
 
+        if (Application.platform == RuntimePlatform.WindowsEditor)
+            Const.WITH_ENCRYPT = false;
+
         SetHost();
 
         DataManager.WRITE_PROTOCOL = Const.WRITE_PROTOCOL;
         if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor)
             Const.WITH_GAME_CENTER = false;
-
-        if (Application.platform == RuntimePlatform.WindowsEditor)
-            Const.WITH_ENCRYPT = false;
         
         GamePlugin.PluginRegister();
 
@@ -126,7 +126,7 @@ public class GameStart : MonoBehaviour
                     Const.m_rank_url = "http://test.example:14500?";
                     Const.s_static_url = "http://test.example:9090/op.example/gt_test_op_sys/pro_sys/index_android_en.php?";
                     Const.s_iap_url = "http://test.example:1818/gt_iap_check?";
-                    Const.s_chat_url = "http://test.example:9090/op.example/account_sys/account/index_en.php?";
+                    Const.s_account_url = "http://test.example:9090/op.example/account_sys/account/index_en.php?";
                 }
             }
             else
