@@ -23,6 +23,16 @@ namespace Game.Tests
                 + ",\"src_name\":\"\",\"src_coord\":[0,0],\"src_aid\":0,\"can_help\":0,\"param\":{\"game_id\":2001}}"));
         }
 
+        // each quality of the equipment has count buffs
+        private static Action<JSONObject> Buffs(string equip_id, int count)
+        {
+            string[] buffs = new string[count];
+            for (int i = 0; i < count; i++)
+                buffs[i] = "\"" + (9101 + i) + "\": [0, 10, 20, 0]";
+            string quality = "{" + string.Join(", ", buffs) + "}";
+            return t => t[equip_id].SetField("buff", new JSONObject("[" + string.Join(", ", new[] { quality, quality, quality, quality, quality, quality }) + "]"));
+        }
+
         private void CloseAll()
         {
             m_game.Close("ForgeForgingDetails", "ForgeScrollsDetail", "ForgeScrollsDesign", "ForgeScrollsForge", "Forge", "PromptInfo", "Error");
@@ -381,6 +391,46 @@ namespace Game.Tests
             m_game.Run("click ForgeForgingDetails [4301]fragment_item");
             Assert.Contains("Every slot is taken.", m_game.Run("show Error"));
             CloseAll();
+        }
+
+        [Fact]
+        public void TheBuffListCollapsesBackToTheMaterialsAndExpandsWithTheShownItemsBuffs()
+        {
+            WithTable("game_equipment", Buffs("2001", 10), () =>
+            {
+                OpenDetails();
+                m_game.Run("click ForgeForgingDetails show_buff_desc_btn");
+                Assert.True(Active("ForgeForgingDetails", "forging_details_page/forge_detail_tab_group/expand_buff_status"));
+                Assert.False(Active("ForgeForgingDetails", "forging_details_page/materials_btn_group"));
+                m_game.Run("click ForgeForgingDetails hide_buff_desc_btn");
+                Assert.True(Active("ForgeForgingDetails", "forging_details_page/materials_btn_group"));
+                CloseAll();
+            });
+            // a scroll with fewer buffs shows its own in the short list, not the long list of the one before
+            WithTable("game_equipment", Buffs("2001", 4), () =>
+            {
+                OpenDetails();
+                m_game.Run("click ForgeForgingDetails show_buff_desc_btn");
+                Assert.False(Active("ForgeForgingDetails", "forging_details_page/forge_detail_tab_group/expand_buff_status"));
+                Assert.True(Active("ForgeForgingDetails", "forging_details_page/buff_expanded_root/expanded_buff_static_list"));
+                CloseAll();
+            });
+        }
+
+        [Fact]
+        public void TheSoulBuffListCollapsesBackToTheFragmentTabs()
+        {
+            WithTable("game_equipment", Buffs("2101", 4), () =>
+            {
+                OpenDetails(SOUL_ITEM, 1);
+                m_game.Run("click ForgeForgingDetails show_soul_buff_desc_btn");
+                Assert.False(Active("ForgeForgingDetails", "soul_forging_details_page/fragment_btn_group"));
+                m_game.Run("click ForgeForgingDetails hide_soul_buff_desc_btn");
+                Assert.True(Active("ForgeForgingDetails", "soul_forging_details_page/fragment_btn_group"));
+                m_game.Run("click ForgeForgingDetails ground_tab_btn");   // its tabs work again
+                Assert.DoesNotContain("[4201]fragment_item", m_game.Run("show ForgeForgingDetails"));
+                CloseAll();
+            });
         }
     }
 }

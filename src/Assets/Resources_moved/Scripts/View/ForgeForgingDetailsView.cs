@@ -327,6 +327,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 
             if (equip_buff_list.Count < 10)
             {
+                m_expand_buff_list = equip_buff_list;
+                m_ui_container["forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 List<ObjInstantian.Item> item_list = new List<ObjInstantian.Item>();
                 item_list.Add(new ObjInstantian.Item { m_name = "buff_item", m_height = 28, m_line_num = 1 });
                 ObjInstantian gop_ins = new ObjInstantian();
@@ -364,6 +366,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
         m_ui_container["forging_details_page"]["buff_info_root_bg"].active = true;
         m_ui_container["forging_details_page"]["buff_expanded_root"].active = false;
+        m_ui_container["forging_details_page"]["materials_btn_group"].active = true;
 
         for (int i = 0; i < m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; i++)
         {
@@ -912,6 +915,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 
             if (equip_buff_list.Count < 10)
             {
+                m_expand_buff_list = equip_buff_list;
+                m_ui_container["soul_forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 List<ObjInstantian.Item> item_list = new List<ObjInstantian.Item>();
                 item_list.Add(new ObjInstantian.Item { m_name = "buff_item", m_height = 28, m_line_num = 1 });
                 ObjInstantian gop_ins = new ObjInstantian();
@@ -956,6 +961,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
         m_ui_container["soul_forging_details_page"]["buff_info_root_bg"].active = true;
         m_ui_container["soul_forging_details_page"]["buff_expanded_root"].active = false;
+        m_ui_container["soul_forging_details_page"]["fragment_btn_group"].active = true;
 
         for (int i = 0; i < m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; i++)
         {
