@@ -409,6 +409,7 @@ public class ForgePackView : WindowBaseView {
                 HeroSvrEquipment svr_equipment = m_svr_equip_list[index];
                 m_ui_container[trans].transform.name = Util.AddParam(svr_equipment.m_svr_equip_id) + "equip_pack_item";
                 m_ui_container[trans]["no_equip_status"].active = false;
+                m_ui_container[trans]["has_equip_status"].active = true;
 
                 Transform has_equip_status_trans = m_ui_container[trans]["has_equip_status"].transform;
 
@@ -427,6 +428,7 @@ public class ForgePackView : WindowBaseView {
                     }
                     else
                     {
+                        m_ui_container[has_equip_status_trans][Util.AddParam(i) + "slot_crystal_info"].active = true;
                         m_ui_container[has_equip_status_trans][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = matter.m_icon_name;
 
                     }
@@ -476,6 +478,7 @@ public class ForgePackView : WindowBaseView {
             {
                 m_ui_container[trans].transform.name = Util.AddParam(-1) + "equip_pack_item";
                 m_ui_container[trans]["has_equip_status"].active = false;
+                m_ui_container[trans]["no_equip_status"].active = true;
             }
             last_item_trans = trans;
         }
