@@ -491,6 +491,7 @@ public class ForgePackView : WindowBaseView {
                 if (own > 0)
                 {
                     m_ui_container[trans]["itme_spend_tab_root"]["itme_spend_tab"].active = false;
+                    m_ui_container[trans]["itme_spend_tab_root"]["itme_no_spend_tab"].active = true;
                     m_ui_container[trans]["itme_spend_tab_root"]["itme_no_spend_tab"]["own_desc"].text = own.ToString();
                 }
                 else
@@ -498,6 +499,7 @@ public class ForgePackView : WindowBaseView {
                     int total_grid_cost = EquipmentModel.GetUnlockGridCostGem();
                     m_ui_container[trans]["itme_spend_tab_root"]["itme_spend_tab"]["gem_num"].text = Util.LongValueToCommaString(total_grid_cost);
                     m_ui_container[trans]["itme_spend_tab_root"]["itme_no_spend_tab"].active = false;
+                    m_ui_container[trans]["itme_spend_tab_root"]["itme_spend_tab"].active = true;
                 }
 
                 if (last_item_trans != null)

@@ -1058,7 +1058,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         {
             MusicManager.Play(Enum_Music.Start_to_Forge.ToString());
 
-            for (int i = 0; i < m_select_fragment_dic.Count; i++)
+            foreach (int i in m_select_fragment_dic.Keys)
             {
                 string index = Util.AddParam(i) + "forge_fragment_btn";
                 Transform forging_effect_root = m_ui_container["soul_forging_details_page"]["base_info_root"]["fragment_info_root"][index]["effect_root"].transform;
@@ -1078,7 +1078,7 @@ public class ForgeForgingDetailsView : WindowBaseView
             string[] items = soul_forging_ani_name_path.Split(new char[] { '/' });
             string ani_name = items[items.Length - 1];
 
-            for (int i = 0; i < m_select_fragment_dic.Count; i++)
+            foreach (int i in m_select_fragment_dic.Keys)
             {
                 string index = Util.AddParam(i) + "forge_fragment_btn";
                 Transform forging_effect_root = m_ui_container["soul_forging_details_page"]["base_info_root"]["fragment_info_root"][index]["effect_root"].transform;

@@ -175,7 +175,7 @@ public class MatterModel
 				int sd_id;
 				int.TryParse(id_str, out sd_id);
 				Matter mw = GetMatterById(matter_type, sd_id);
-				if(mw.m_series_id == series_id){
+				if(mw.m_id != -1 && mw.m_series_id == series_id){
 					mw_list.Add(mw);
 				}
 			}

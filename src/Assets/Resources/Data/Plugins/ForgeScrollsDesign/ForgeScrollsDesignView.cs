@@ -97,6 +97,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		Vector3 vector3_3 = this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition;
 		if (m_is_filter == true)
 		{
+			this.m_ui_container["set_filter_root"].active = true;
 			vector3_3 = new Vector3(vector3_3.x, local_origin.y, vector3_3.z);
 		}
 		else

@@ -202,6 +202,7 @@ public class ForgeComposeView : WindowBaseView
 		{
 			this.m_ui_container[compose_mat_info_root]["compose_info"]["source_mat_desc"].text = DocmData.GetLabel(49241);
 			this.m_ui_container[compose_mat_info_root]["compose_info"]["target_mat_desc"].text = DocmData.GetLabel(49242);
+			this.m_ui_container[compose_mat_info_root]["compose_info"]["target_mat_desc"].active = true;
 		}
 		this.m_ui_container["compose_mat_info_root"]["target_mat_info_root"]["compose_anim_root"].active = false;
 	}
@@ -397,11 +398,13 @@ public class ForgeComposeView : WindowBaseView
 			if (matter.m_num >= 4 && matter.m_level < 6)
 			{
 				this.m_ui_container[trans]["cannot_compose_status"].active = false;
+				this.m_ui_container[trans]["can_compose_status"].active = true;
 				IconCtrl.LoadIcon(this.m_ui_container[trans]["can_compose_status"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 22), false);
 			}
 			else
 			{
 				this.m_ui_container[trans]["can_compose_status"].active = false;
+				this.m_ui_container[trans]["cannot_compose_status"].active = true;
 			}
 		}
 		else

@@ -137,6 +137,10 @@ public class ForgeMatterView : WindowBaseView
         {
             m_ui_container["soul_status"]["no_soul_status"].active = false;
         }
+        else
+        {
+            m_ui_container["soul_status"]["no_soul_status"].active = true;
+        }
     }
 
     void view_parts_tab(Hashtable hash_param)
@@ -163,6 +167,10 @@ public class ForgeMatterView : WindowBaseView
         if (m_soul_parts_mat_list.Count > 0)
         {
             m_ui_container["parts_status"]["no_parts_status"].active = false;
+        }
+        else
+        {
+            m_ui_container["parts_status"]["no_parts_status"].active = true;
         }
 
     }
@@ -391,6 +399,10 @@ public class ForgeMatterView : WindowBaseView
         if (m_crystal_material_mat_list.Count > 0)
         {
             m_ui_container["material_tab_status"]["no_material_status"].active = false;
+        }
+        else
+        {
+            m_ui_container["material_tab_status"]["no_material_status"].active = true;
         }
     }
 
