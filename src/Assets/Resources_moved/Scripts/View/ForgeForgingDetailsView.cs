@@ -327,6 +327,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 
             if (equip_buff_list.Count < 10)
             {
+                m_expand_buff_list = equip_buff_list;
+                m_ui_container["forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 List<ObjInstantian.Item> item_list = new List<ObjInstantian.Item>();
                 item_list.Add(new ObjInstantian.Item { m_name = "buff_item", m_height = 28, m_line_num = 1 });
                 ObjInstantian gop_ins = new ObjInstantian();
@@ -364,6 +366,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
         m_ui_container["forging_details_page"]["buff_info_root_bg"].active = true;
         m_ui_container["forging_details_page"]["buff_expanded_root"].active = false;
+        m_ui_container["forging_details_page"]["materials_btn_group"].active = true;
 
         for (int i = 0; i < m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; i++)
         {
@@ -912,6 +915,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 
             if (equip_buff_list.Count < 10)
             {
+                m_expand_buff_list = equip_buff_list;
+                m_ui_container["soul_forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 List<ObjInstantian.Item> item_list = new List<ObjInstantian.Item>();
                 item_list.Add(new ObjInstantian.Item { m_name = "buff_item", m_height = 28, m_line_num = 1 });
                 ObjInstantian gop_ins = new ObjInstantian();
@@ -956,6 +961,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
         m_ui_container["soul_forging_details_page"]["buff_info_root_bg"].active = true;
         m_ui_container["soul_forging_details_page"]["buff_expanded_root"].active = false;
+        m_ui_container["soul_forging_details_page"]["fragment_btn_group"].active = true;
 
         for (int i = 0; i < m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; i++)
         {
@@ -1052,7 +1058,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         {
             MusicManager.Play(Enum_Music.Start_to_Forge.ToString());
 
-            for (int i = 0; i < m_select_fragment_dic.Count; i++)
+            foreach (int i in m_select_fragment_dic.Keys)
             {
                 string index = Util.AddParam(i) + "forge_fragment_btn";
                 Transform forging_effect_root = m_ui_container["soul_forging_details_page"]["base_info_root"]["fragment_info_root"][index]["effect_root"].transform;
@@ -1072,7 +1078,7 @@ public class ForgeForgingDetailsView : WindowBaseView
             string[] items = soul_forging_ani_name_path.Split(new char[] { '/' });
             string ani_name = items[items.Length - 1];
 
-            for (int i = 0; i < m_select_fragment_dic.Count; i++)
+            foreach (int i in m_select_fragment_dic.Keys)
             {
                 string index = Util.AddParam(i) + "forge_fragment_btn";
                 Transform forging_effect_root = m_ui_container["soul_forging_details_page"]["base_info_root"]["fragment_info_root"][index]["effect_root"].transform;
