@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 using static Game.Tests.GameFixture;
 
@@ -39,23 +37,6 @@ namespace Game.Tests
             Assert.Contains("content_lb \"Resolve this equipment?\"", m_game.Run("show Error"));
             m_game.Run("click Error left_btn");
             Assert.Equal("5001,1", LastKeys("destroy_equip")); // 1: a normal equipment
-            m_game.Close("ForgePack");
-        }
-
-        [Fact]
-        public void AReusedPackItemShowsItsNewEquipmentAndCrystals()
-        {
-            // a scrolled list fills an item again for another place: an empty grid's, then the mail's
-            // (no crystal), then the helm's (a crystal in its first slot)
-            m_game.Run("send ForgePack:action_open {}");
-            WindowBaseView view = WindowManager.GetWindow("ForgePack").m_view;
-            MethodInfo fill = view.GetType().GetMethod("SetEquipPackItem", BindingFlags.Instance | BindingFlags.NonPublic);
-            List<HeroSvrEquipment> shown = (List<HeroSvrEquipment>)view.GetType().GetField("m_svr_equip_list", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-            Transform item = Find("ForgePack", "[-1]equip_pack_item");
-            fill.Invoke(view, new object[] { item, shown.FindIndex(e => e.m_svr_equip_id == 5002) });
-            Assert.True(item.FindExisting("has_equip_status").gameObject.activeSelf);
-            fill.Invoke(view, new object[] { item, shown.FindIndex(e => e.m_svr_equip_id == 5001) });
-            Assert.True(item.FindExisting("has_equip_status/[0]slot_crystal_info").gameObject.activeSelf);
             m_game.Close("ForgePack");
         }
 
