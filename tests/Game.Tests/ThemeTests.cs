@@ -113,6 +113,7 @@ namespace Game.Tests
                 Assert.Contains("tips_desc \"No alliance is ranked yet.\"", shown);
                 Assert.DoesNotContain("rank_list_item", shown);
             });
+            Assert.Contains("name_desc \"[WLF]Wolves\"", OpenAlliance(2));   // ranked again: the list shows again
             m_game.Close("AllianceThemeEvent");
         }
 

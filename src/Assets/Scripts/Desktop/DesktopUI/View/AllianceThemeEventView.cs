@@ -977,6 +977,7 @@ public class AllianceThemeEventView : WindowBaseView
 				m_ui_container["ongoing_rank_list_root"]["no_rank_status"]["tips_desc"].text = DocmData.GetEscLabel(65113, alliance_result.m_rank.ToString());
 				SetLvUpOrDownIcon(m_ui_container["ongoing_rank_list_root"]["no_rank_status"]["level_status_icon"].transform, alliance_result.m_level_change);
 			}
+			m_ui_container["ongoing_rank_list_root"]["rank_list_root"].active = true;
 			SetRankItem();
 		}
 		else
