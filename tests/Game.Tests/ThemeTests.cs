@@ -64,6 +64,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GoalsAnimationFromAScoreBeforeTheFirstGoalEndsInSeconds()
+        {
+            ThemeEventModel.m_alliance_theme_event_last_goal_point = 0;   // last seen 0, now 1,200: past goal 1 (1,000)
+            m_game.Run("wait 0.02");                                     // frames of a 50 fps device
+            OpenAlliance(1);
+            for (int i = 0; i < 150; i++)                                // three seconds
+            {
+                EngineLoop.Advance(0.02f);
+                EngineLoop.Step();
+            }
+            Assert.Contains("goal_point_desc \"1,200/5,000\"", m_game.Run("show AllianceThemeEvent"));
+            m_game.Close("AllianceThemeEvent");
+        }
+
+        [Fact]
         public void RankPageShowsTheOwnRankAndTheListAndRefreshesWhileGoing()
         {
             OpenAlliance(0);

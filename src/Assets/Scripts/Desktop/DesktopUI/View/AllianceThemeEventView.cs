@@ -747,6 +747,7 @@ public class AllianceThemeEventView : WindowBaseView
 		{
 			m_cur_goal_points = ThemeEventModel.m_alliance_theme_event_last_goal_point;
 			m_cur_goal_index = GetGoalRewardIndex(ThemeEventModel.m_alliance_theme_event_last_goal_point);
+			point_setp = Mathf.CeilToInt(m_theme_detail.m_alliance_goal_reward[m_cur_goal_index].m_to/2 * Time.deltaTime);
 			m_need_play_anim = true;
 		}
 	}
