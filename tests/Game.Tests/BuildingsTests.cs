@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -44,7 +45,7 @@ namespace Game.Tests
                 Assert.Contains("own_lb \"Own: 1\"", shown);                  // the farm
                 Assert.DoesNotContain("civil_title_lb", shown);                 // every civil kind built
                 Assert.DoesNotContain("building_warning_root", shown);
-                Assert.Contains("[5]special_list_item\n      building_icon [building_5]\n      building_name_desc \"Forge\"\n      building_info_desc \"Forge equipment.\"\n      requirements_not_meet_tab", shown.Replace("\r", ""));
+                Assert.Contains("[5]building_list_item\n      building_icon [building_5]\n      building_name_desc \"Forge\"\n      building_info_desc \"Forge equipment.\"\n      requirements_not_meet_tab", shown.Replace("\r", ""));
 
                 m_game.Run("click CreateBuilding [11]building_list_item");
                 Hashtable detail = Assert.Single(opened);
@@ -56,6 +57,26 @@ namespace Game.Tests
                 m_game.Run("click CreateBuilding back_btn");
                 Assert.False(WindowManager.GetAtive("CreateBuilding"));
             });
+        }
+
+        [Fact]
+        public void CreateBuildingItemsOfEachCategoryAreNamedByIdAndOpenTheirDetail()
+        {
+            // slot 3 holds a farm: the civil kind 32 is left to build
+            GameFixture.WithTable("svr_building", t => t.SetField("3", new JSONObject("{\"type\":21,\"level\":1}")), () =>
+            GameFixture.Listen("BuildingDetail:action_open", opened =>
+            {
+                m_game.Run("send CreateBuilding:action_open {\"building_pos\":12}");
+                string shown = m_game.Run("show CreateBuilding");
+                foreach (int id in new[] { 5, 21, 32 })   // special, economic, civil
+                    Assert.Contains("[" + id + "]building_list_item\n", shown.Replace("\r", ""));
+
+                UICamera.Click(GameFixture.Find("CreateBuilding", "civil_list_item_root").GetChild(1).gameObject);
+                EngineLoop.RunUntilIdle();
+                Assert.Equal(32, Assert.Single(opened)["id"]);
+                m_game.Run("click CreateBuilding back_btn");
+            }));
+            WindowManager.RemoveWindow("CreateBuilding");   // the blank window keeps the civil title it made
         }
 
         [Fact]

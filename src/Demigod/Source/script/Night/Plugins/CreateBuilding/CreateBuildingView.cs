@@ -49,7 +49,7 @@ public class CreateBuildingView : WindowBaseView
 	private void SetSpecialBuildingItemValue(Transform tran, int idx)
 	{
 		BuildingBrief brief = m_special_list[idx];
-		tran.name = Util.AddParam(brief.m_id) + tran.name;
+		tran.name = Util.AddParam(brief.m_id) + BUILD_ITEM_NAME;
 		m_ui_container[tran]["building_icon"].icon = brief.m_icon_name;
 		m_ui_container[tran]["building_name_desc"].text = brief.m_name;
 		m_ui_container[tran]["building_info_desc"].text = brief.m_short_desc;
@@ -62,7 +62,7 @@ public class CreateBuildingView : WindowBaseView
 	private void SetEconomicBuildingItemValue(Transform tran, int idx)
 	{
 		BuildingBrief brief = m_economic_list[idx];
-		tran.name = Util.AddParam(brief.m_id) + tran.name;
+		tran.name = Util.AddParam(brief.m_id) + BUILD_ITEM_NAME;
 		m_ui_container[tran]["building_icon"].icon = brief.m_icon_name;
 		m_ui_container[tran]["building_name_desc"].text = brief.m_name;
 		m_ui_container[tran]["building_info_desc"].text = brief.m_short_desc;
@@ -75,7 +75,7 @@ public class CreateBuildingView : WindowBaseView
 	private void SetCivilBuildingItemValue(Transform tran, int idx)
 	{
 		BuildingBrief brief = m_civil_list[idx];
-		tran.name = Util.AddParam(brief.m_id) + tran.name;
+		tran.name = Util.AddParam(brief.m_id) + BUILD_ITEM_NAME;
 		m_ui_container[tran]["building_icon"].icon = brief.m_icon_name;
 		m_ui_container[tran]["building_name_desc"].text = brief.m_name;
 		m_ui_container[tran]["building_info_desc"].text = brief.m_short_desc;
