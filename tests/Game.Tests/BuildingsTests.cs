@@ -228,6 +228,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ResearchDetailShowsItsSectionsAgainAfterATopLevelOrAnUpgradingOne()
+        {
+            foreach (int before in new[] { 204, 102 })   // at the top level; upgrading
+            {
+                m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":" + before + "}");
+                m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":101}");
+                string shown = m_game.Run("show Research");
+                Assert.Contains("require_info_root", shown);
+                Assert.Contains("reward_info_root", shown);
+                Assert.Contains("cur_desc \"Current: 5%\"", shown);
+            }
+            m_game.Run("click Research back_btn");
+        }
+
+        [Fact]
         public void RunningResearchIsFreeWithinTheFreeTimeElseHelpedInAnAllianceAndItsEndRefreshesTheList()
         {
             GameFixture.WithTable("svr_p_action_list", ResearchEndsIn(3), () =>

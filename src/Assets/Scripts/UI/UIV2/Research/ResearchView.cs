@@ -336,6 +336,7 @@ public class ResearchView : BuildingBaseView
 
         if (detail.m_need_show_level_buff)
         {
+            m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"].active = true;
             string cur_desc = detail.m_cur_level_bonus_type != 0 ? DocmData.GetEscLabel(5, detail.m_cur_level_buff_value.ToString()) 
                 : detail.m_cur_level_buff_value.ToString();
             string next_desc = detail.m_next_level_bonus_type != 0 ? DocmData.GetEscLabel(5, detail.m_next_level_buff_value.ToString())
@@ -394,6 +395,8 @@ public class ResearchView : BuildingBaseView
         }
         else
         {
+            research_detail_page["reward_info_root"].active = true;
+
             switch (detail.m_research_status)
             {
                 case (int)RESEARCH_STATUS.RESEARCH_CAN_UPGRADE:
@@ -464,6 +467,8 @@ public class ResearchView : BuildingBaseView
             }
             else
             {
+                research_detail_page["require_info_root"].active = true;
+
                 UiUtil.SetWidgetUpDown(research_detail_page["detail_tech_info_root"].transform,
                     research_detail_page["require_info_root"].transform, 10, true);
                 UiUtil.SetWidgetUpDown(research_detail_page["require_info_root"].transform,
