@@ -176,6 +176,7 @@ namespace Game.Tests
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_LACK_OF_RESOURCES, Status(203));
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CAN_UPGRADE, Status(101));
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CAN_UPGRADE, Status(102));
+                Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CANNOT_UPGRADE, Status(204));   // at its top level
             });
 
             // a research needed comes before a building needed

@@ -245,15 +245,15 @@ public class ResearchModel
         return true;
     }
 
-    // the first that holds: this one running, not a normal node, a research needed, a building
-    // needed, another one running (with too few resources as well), too few resources, else it
-    // can be upgraded
+    // the first that holds: this one running, not a normal node or at its top level, a research
+    // needed, a building needed, another one running (with too few resources as well), too few
+    // resources, else it can be upgraded
     private static int GetResearchStatus(int id, GameBaseData.Research research, List<Requirement> require_list, ActionDetail researching)
     {
         bool has_researching = researching.m_action_id != ActionDetail.INVALID_ACTION_ID;
         if (has_researching && ((ActionParamResearch)researching.m_param).m_id == id)
             return (int)RESEARCH_STATUS.RESEARCH_UPGRADING;
-        if (research.node != (int)RESEARCH_NODE_STATUS.RESEARCH_NODE_STATUS_NORMAL)
+        if (research.node != (int)RESEARCH_NODE_STATUS.RESEARCH_NODE_STATUS_NORMAL || GetLevel(id) >= research.levels.Count)
             return (int)RESEARCH_STATUS.RESEARCH_CANNOT_UPGRADE;
         if (!IsMeeted(require_list, REQUIRE_RESEARCH))
             return (int)RESEARCH_STATUS.RESEARCH_2_HIGH_LEVEL_TECH_NEED;
