@@ -493,7 +493,7 @@ public static class ThemeEventModel
                     m_history_brief_list.Add(history_event_brief);
                 }
 
-                if (i > 9)
+                if (i >= 9)
                 {
                     break;
                 }
@@ -1205,7 +1205,7 @@ public static class ThemeEventModel
                     result_list.Add(kvk_history);
                 }
 
-                if (i > 9)
+                if (i >= 9)
                 {
                     break;
                 }

@@ -108,9 +108,9 @@ public class ThemeEventScoreDonateView : WindowBaseView
         current_num = UnityEngine.Mathf.Clamp(current_num, 0, max);
 
         float current_persent = 0;
-        if (max > 1)
+        if (max > 0)
         {
-            current_persent = (float)(current_num - 1) / ((float)max - 1);
+            current_persent = (float)current_num / (float)max;
         }
         parent["info_root"]["slider_bar"].sliderValue = current_persent;
         parent["info_root"]["short_input"].input.value = Util.LongValueToCommaString(current_num);
