@@ -218,6 +218,7 @@ public class ResearchView : BuildingBaseView
             string item_path = category_path + "research_list_item";
 
             ResourceManager.LoadAnimation(select_frame, "animation/CamlanThrone-ef01");
+            m_ui_container[select_frame].active = true;
 
             m_ui_container[select_frame].parent = m_ui_container[item_path]["anim_root"].transform;
 
@@ -417,10 +418,12 @@ public class ResearchView : BuildingBaseView
                     if (detail.m_research_status == (int)RESEARCH_STATUS.RESEARCH_NO_NOT_ENOUGH_RESOURCE_AND_GEM)
                     {
                         research_detail_page["researching_other_status"]["normal_status"].active = false;
+                        research_detail_page["researching_other_status"]["lack_res_status"].active = true;
                     }
                     else
                     {
                         research_detail_page["researching_other_status"]["lack_res_status"].active = false;
+                        research_detail_page["researching_other_status"]["normal_status"].active = true;
                         research_detail_page["researching_other_status"]["normal_status"]["gem_info"].text = Util.LongValueToCommaString(detail.m_gem_cost);
                         DataUtil.SetBtnInnerInfo(research_detail_page["researching_other_status"]["normal_status"]["gem_info"].transform);
                     }
@@ -544,6 +547,7 @@ public class ResearchView : BuildingBaseView
         if(!m_ui_container["research_detail_page"]["research_upgrading_status_root"].active)
         {
             CancelInvoke("UpdateResearchUpgradingTime");
+            return;
         }
             
 
@@ -719,6 +723,7 @@ public class ResearchView : BuildingBaseView
         Hashtable table = new Hashtable();
         table.Add("item_root", item_root);
         table.Add("list", list);
+        StopCoroutine("InitTechTreeItem");
         StartCoroutine("InitTechTreeItem", table);
         
         for (int i = 0; i < list.Count; i++)
@@ -785,6 +790,7 @@ public class ResearchView : BuildingBaseView
         if (m_last_oprate_tech_dic.ContainsKey(research_category))
         {
             ResearchBrief last_oprate_research = ResearchModel.GetResearchBrief(m_last_oprate_tech_dic[research_category]);
+            m_ui_container[item_root]["last_operate_research_status"].active = true;
             m_ui_container[item_root]["last_operate_research_status"]["last_operate_research_desc"].text = 
                 DocmData.GetEscLabel(STRING_DEF._18043_LATEST_UPDATE, last_oprate_research.m_name);
         }
