@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -44,7 +45,7 @@ namespace Game.Tests
                 Assert.Contains("own_lb \"Own: 1\"", shown);                  // the farm
                 Assert.DoesNotContain("civil_title_lb", shown);                 // every civil kind built
                 Assert.DoesNotContain("building_warning_root", shown);
-                Assert.Contains("[5]special_list_item\n      building_icon [building_5]\n      building_name_desc \"Forge\"\n      building_info_desc \"Forge equipment.\"\n      requirements_not_meet_tab", shown.Replace("\r", ""));
+                Assert.Contains("[5]building_list_item\n      building_icon [building_5]\n      building_name_desc \"Forge\"\n      building_info_desc \"Forge equipment.\"\n      requirements_not_meet_tab", shown.Replace("\r", ""));
 
                 m_game.Run("click CreateBuilding [11]building_list_item");
                 Hashtable detail = Assert.Single(opened);
@@ -56,6 +57,26 @@ namespace Game.Tests
                 m_game.Run("click CreateBuilding back_btn");
                 Assert.False(WindowManager.GetAtive("CreateBuilding"));
             });
+        }
+
+        [Fact]
+        public void CreateBuildingItemsOfEachCategoryAreNamedByIdAndOpenTheirDetail()
+        {
+            // slot 3 holds a farm: the civil kind 32 is left to build
+            GameFixture.WithTable("svr_building", t => t.SetField("3", new JSONObject("{\"type\":21,\"level\":1}")), () =>
+            GameFixture.Listen("BuildingDetail:action_open", opened =>
+            {
+                m_game.Run("send CreateBuilding:action_open {\"building_pos\":12}");
+                string shown = m_game.Run("show CreateBuilding");
+                foreach (int id in new[] { 5, 21, 32 })   // special, economic, civil
+                    Assert.Contains("[" + id + "]building_list_item\n", shown.Replace("\r", ""));
+
+                UICamera.Click(GameFixture.Find("CreateBuilding", "civil_list_item_root").GetChild(1).gameObject);
+                EngineLoop.RunUntilIdle();
+                Assert.Equal(32, Assert.Single(opened)["id"]);
+                m_game.Run("click CreateBuilding back_btn");
+            }));
+            WindowManager.RemoveWindow("CreateBuilding");   // the blank window keeps the civil title it made
         }
 
         [Fact]
@@ -155,6 +176,7 @@ namespace Game.Tests
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_LACK_OF_RESOURCES, Status(203));
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CAN_UPGRADE, Status(101));
                 Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CAN_UPGRADE, Status(102));
+                Assert.Equal((int)RESEARCH_STATUS.RESEARCH_CANNOT_UPGRADE, Status(204));   // at its top level
             });
 
             // a research needed comes before a building needed
@@ -204,6 +226,21 @@ namespace Game.Tests
                 Assert.Contains("lack_resources_status", m_game.Run("show Research"));
                 m_game.Run("click Research back_btn");
             });
+        }
+
+        [Fact]
+        public void ResearchDetailShowsItsSectionsAgainAfterATopLevelOrAnUpgradingOne()
+        {
+            foreach (int before in new[] { 204, 102 })   // at the top level; upgrading
+            {
+                m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":" + before + "}");
+                m_game.Run("send Research:action_open {\"page_status\":2,\"tech_id\":101}");
+                string shown = m_game.Run("show Research");
+                Assert.Contains("require_info_root", shown);
+                Assert.Contains("reward_info_root", shown);
+                Assert.Contains("cur_desc \"Current: 5%\"", shown);
+            }
+            m_game.Run("click Research back_btn");
         }
 
         [Fact]

@@ -747,6 +747,7 @@ public class AllianceThemeEventView : WindowBaseView
 		{
 			m_cur_goal_points = ThemeEventModel.m_alliance_theme_event_last_goal_point;
 			m_cur_goal_index = GetGoalRewardIndex(ThemeEventModel.m_alliance_theme_event_last_goal_point);
+			point_setp = Mathf.CeilToInt(m_theme_detail.m_alliance_goal_reward[m_cur_goal_index].m_to/2 * Time.deltaTime);
 			m_need_play_anim = true;
 		}
 	}
@@ -977,6 +978,7 @@ public class AllianceThemeEventView : WindowBaseView
 				m_ui_container["ongoing_rank_list_root"]["no_rank_status"]["tips_desc"].text = DocmData.GetEscLabel(65113, alliance_result.m_rank.ToString());
 				SetLvUpOrDownIcon(m_ui_container["ongoing_rank_list_root"]["no_rank_status"]["level_status_icon"].transform, alliance_result.m_level_change);
 			}
+			m_ui_container["ongoing_rank_list_root"]["rank_list_root"].active = true;
 			SetRankItem();
 		}
 		else
