@@ -1,9 +1,7 @@
 using UnityEngine;
-using Excel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
-using UnityEngine.UI;
 
 
 public struct Requirement

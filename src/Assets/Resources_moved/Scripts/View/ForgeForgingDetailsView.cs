@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SPack;
-using MarchingBytes;
 
 public class ForgeForgingDetailsView : WindowBaseView
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Protocol;
 using System;
 using UnityEngine;
 using System.Collections;

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJson;
-using KBN;
 
 //改变英雄的名字控制数据类
 public class HeroChangeNameCtl : WindowBaseCtl

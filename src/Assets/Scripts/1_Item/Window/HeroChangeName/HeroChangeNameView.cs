@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJson;
-using KBN;
 
 //改变英雄名字数据展示类
 public class HeroChangeNameView : WindowBaseView

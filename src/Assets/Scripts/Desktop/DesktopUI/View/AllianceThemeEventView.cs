@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-using DataCenter;
 
 public class AllianceThemeEventView : WindowBaseView
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DefineProtocol;
-using Model;
 using UnityEngine;
-using Language;
 
 public class HeroSkillAddCtl : WindowBaseCtl
 {

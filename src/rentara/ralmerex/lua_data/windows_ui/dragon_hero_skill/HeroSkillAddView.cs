@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DefineProtocol;
-using Model;
 using UnityEngine;
 
 public class HeroSkillAddView : WindowBaseView

@@ -1,9 +1,5 @@
 using UnityEngine;
-using Engine.Utility;
-using Engine;
-using Engine.Drawing;
 using System.Collections;
-using Engine.Console;
 using System;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;

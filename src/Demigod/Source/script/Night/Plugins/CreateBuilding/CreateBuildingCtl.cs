@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mellario;
-using Mellario.UILoader;
 
 /**
  * @brief 创建金身界面

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Mellario;
-using Mellario.UILoader;
 
 public class CreateBuildingView : WindowBaseView
 {

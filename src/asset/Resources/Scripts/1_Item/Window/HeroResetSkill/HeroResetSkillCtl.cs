@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJson;
-using KBN;
 
 //重置英雄职业类
 public class HeroResetSkillCtl : WindowBaseCtl

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJson;
-using KBN;
 
 //重置英雄职业数据展示类
 public class HeroResetSkillView : WindowBaseView

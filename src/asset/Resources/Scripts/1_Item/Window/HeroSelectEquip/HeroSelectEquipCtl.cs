@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using KBN;
 
 //选择装备数据控制类
 public class HeroSelectEquipCtl : WindowBaseCtl

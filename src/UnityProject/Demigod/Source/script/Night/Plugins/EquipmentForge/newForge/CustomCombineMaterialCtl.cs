@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mellario;
-using Mellario.UILoader;
 
 public class CustomCombineMaterialCtl : WindowBaseCtl
 {
