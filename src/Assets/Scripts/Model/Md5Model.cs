@@ -45,7 +45,7 @@ public class Md5Model {
 			md5_detail.m_need_reload = detail_json[1].l == 1 ? true : false;
 			md5_list.Add(md5_detail);
 		}
-		return md5_list;;
+		return md5_list;
 	}
 
 	//! 用于打开app时对模块进行初始化和登陆后变更处理
