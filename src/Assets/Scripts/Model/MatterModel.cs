@@ -24,16 +24,16 @@ public class MatterModel
 		List<Matter> mw_list = new List<Matter> ();
 		Dictionary<int, EquipData.Matter> dict = null;
 		switch (matter_type) {
-		case (int)MatterType.Matter:
+		case MatterType.Matter:
 			dict = EquipData.GetMaterialDict();
 			break;
-		case (int)MatterType.Crystal:
+		case MatterType.Crystal:
 			dict = EquipData.GetCrystalDict();
 			break;
-		case (int)MatterType.Soul:
+		case MatterType.Soul:
 			dict = EquipData.GetSoulDict();
 			break;
-		case (int)MatterType.Parts:
+		case MatterType.Parts:
 			dict = EquipData.GetPartsDict();
 			break;
 		}
@@ -113,7 +113,7 @@ public class MatterModel
 
 	public static List<Matter> GetCrystalListByType(int crystal_type){
 		List<Matter> mw_list = new List<Matter> ();
-		List<Matter> sl_list = GetMatterList ((int)MatterType.Crystal);
+		List<Matter> sl_list = GetMatterList (MatterType.Crystal);
 		for (int i = 0; i < sl_list.Count; i++) {
 			if(sl_list[i].m_crystal_type == crystal_type){
 				mw_list.Add(sl_list[i]);
@@ -187,7 +187,7 @@ public class MatterModel
 	//! 根据碎片道具的InfoBuffId 获取同系列碎片道具列表
 	public static List<Matter> GetPartsMatterListByBuff(int buff_equip_id){
 		List<Matter> mw_list = new List<Matter>();
-		JSONObject pts_user_json = GetMatterUserJson ((int)MatterType.Parts);
+		JSONObject pts_user_json = GetMatterUserJson (MatterType.Parts);
 		Dictionary<int, EquipData.Matter>  pts_game_dict = EquipData.GetPartsDict ();
 		if (JSONObject.IsValid (pts_user_json) && pts_game_dict.Count > 0) {
 			BetterList<string> key_list = pts_user_json.keys;
@@ -201,7 +201,7 @@ public class MatterModel
 				Dictionary<int, GameBaseData.Buff> dict = pg.buff.dict;
 				foreach (KeyValuePair<int, GameBaseData.Buff> kvp in pts_game_dict[parts_id].buff.dict) {
 					if(BuffInfoModel.GetBuffEquipAttributeById(kvp.Key) == buff_equip_id || buff_equip_id == 0){
-						Matter mw = GetMatterById((int)MatterType.Parts, parts_id);
+						Matter mw = GetMatterById(MatterType.Parts, parts_id);
 						if(mw.m_id != -1){
 							mw_list.Add(mw);
 						}
@@ -286,7 +286,7 @@ public class MatterModel
 	static bool GetMatterGameJson(int matter_type, int id, ref EquipData.Matter data){
 		bool ret = false;
 		switch (matter_type) {
-		case (int)MatterType.Matter:{
+		case MatterType.Matter:{
 			EquipData.Matter sm = new EquipData.Matter();
 				if(EquipData.TryMaterialById(id, ref sm)){
 					data = sm;
@@ -294,7 +294,7 @@ public class MatterModel
 				}
 			}
 			break;
-		case (int)MatterType.Crystal:{
+		case MatterType.Crystal:{
 				EquipData.Matter sm = new EquipData.Matter();
 				if(EquipData.TryCrystalById(id, ref sm)){
 					data = sm;
@@ -302,7 +302,7 @@ public class MatterModel
 				}
 			}
 			break;
-		case (int)MatterType.Soul:{
+		case MatterType.Soul:{
 				EquipData.Matter sm = new EquipData.Matter();
 				if(EquipData.TrySoulById(id, ref sm)){
 					data = sm;
@@ -310,7 +310,7 @@ public class MatterModel
 				}
 			}				
 			break;
-		case (int)MatterType.Parts:{
+		case MatterType.Parts:{
 				EquipData.Matter sm = new EquipData.Matter();
 				if(EquipData.TryPartsById(id, ref sm)){
 					data = sm;
@@ -327,16 +327,16 @@ public class MatterModel
 	static JSONObject GetMatterUserJson(int matter_type){
 		JSONObject mu_json;
 		switch (matter_type) {
-		case (int)MatterType.Matter:
+		case MatterType.Matter:
 			mu_json = UserData.GetMaterialJson ();
 			break;
-		case (int)MatterType.Crystal:
+		case MatterType.Crystal:
 			mu_json = UserData.GetCrystalJson ();
 			break;
-		case (int)MatterType.Soul:
+		case MatterType.Soul:
 			mu_json = UserData.GetSoulJson ();
 			break;
-		case (int)MatterType.Parts:
+		case MatterType.Parts:
 			mu_json = UserData.GetFragmentJson ();
 			break;
 		default:
@@ -367,15 +367,15 @@ public class MatterModel
 			equip.m_display_order = data.b[3];
 			equip.m_upgrade_id = data.b [4];
 			equip.m_crystal_type = 0;
-			if (equip.m_matter_type == (int)MatterType.Crystal && data.b.Count > 5) {
+			if (equip.m_matter_type == MatterType.Crystal && data.b.Count > 5) {
 				equip.m_crystal_type = data.b [5];
 			}
-			if(equip.m_matter_type == (int)MatterType.Soul || equip.m_matter_type == (int) MatterType.Parts){
+			if(equip.m_matter_type == MatterType.Soul || equip.m_matter_type == MatterType.Parts){
 				if(data.b.Count > 5){
 					equip.m_series_id = data.b[5];
 				}
 			}
-			if(equip.m_matter_type == (int)MatterType.Soul && data.b.Count > 6){
+			if(equip.m_matter_type == MatterType.Soul && data.b.Count > 6){
 				equip.m_pos = data.b[6];
 			}
 		}
@@ -405,16 +405,16 @@ public class MatterModel
 	public static string GetMatterName(int mat_type, int type){
 		string name_str = string.Empty;
 		switch (mat_type) {
-		case (int)MatterType.Matter:
+		case MatterType.Matter:
 			name_str = GetMaterialName(type);
 			break;
-		case (int)MatterType.Crystal:
+		case MatterType.Crystal:
 			name_str = GetCrystalName(type);
 			break;
-		case (int)MatterType.Parts:
+		case MatterType.Parts:
 			name_str = GetFragmentName(type);
 			break;
-		case (int)MatterType.Soul:
+		case MatterType.Soul:
 			name_str = GetSoulName(type);
 			break;
 		default:
@@ -427,16 +427,16 @@ public class MatterModel
 	public static string GetMatterDesc(int mat_type, int type){
 		string desc_str = string.Empty;
 		switch (mat_type) {
-		case (int)MatterType.Matter:
+		case MatterType.Matter:
 			desc_str = GetMaterialDesc(type);
 			break;
-		case (int)MatterType.Crystal:
+		case MatterType.Crystal:
 			desc_str = GetCrystalDesc(type);
 			break;
-		case (int)MatterType.Parts:
+		case MatterType.Parts:
 			desc_str = GetFragmentDesc(type);
 			break;
-		case (int)MatterType.Soul:
+		case MatterType.Soul:
 			desc_str = GetSoulDesc(type);
 			break;
 		default:
@@ -521,16 +521,16 @@ public class MatterModel
 	public static string GetMatterIcon(int mat_type, int type, int level = 0){
 		string icon_name;
 		switch (mat_type) {
-		case (int)MatterType.Matter:
+		case MatterType.Matter:
 			icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_MATERIAL, type);
 			break;
-		case (int)MatterType.Crystal:
+		case MatterType.Crystal:
 			icon_name = DataUtil.GetCrystalIconName((int)EquipType.Accessories, type, level);
 			break;
-		case (int)MatterType.Soul:
+		case MatterType.Soul:
 			icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_SOUL, type);
 			break;
-		case (int)MatterType.Parts:
+		case MatterType.Parts:
 			icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_PARTS, type);
 			break;
 		default:
