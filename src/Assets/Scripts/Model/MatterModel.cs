@@ -141,14 +141,14 @@ public class MatterModel
 
 	public static List<Matter> GetSoulMatterListByPos(int pos){
 		List<Matter> mw_list = new List<Matter>();
-		JSONObject mw_json = GetMatterUserJson (1);
+		JSONObject mw_json = GetMatterUserJson (MatterType.Soul);
 		if (JSONObject.IsValid (mw_json)) {
 			BetterList<string> key_list = mw_json.keys;
 			for (int i = 0; i < mw_json.keys_count; i++) {
 				string id_str = key_list[i];
 				int soul_id;
 				int.TryParse(id_str, out soul_id);
-				Matter mw = GetMatterById(1, soul_id);
+				Matter mw = GetMatterById(MatterType.Soul, soul_id);
 				if(mw.m_pos == pos || pos == 0){
 					if(mw.m_id != -1){
 						mw_list.Add(mw);
