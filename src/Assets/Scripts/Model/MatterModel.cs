@@ -197,8 +197,6 @@ public class MatterModel
 				if(!pts_game_dict.ContainsKey(parts_id)){
 					continue;
 				}
-				EquipData.Matter pg = pts_game_dict[parts_id];
-				Dictionary<int, GameBaseData.Buff> dict = pg.buff.dict;
 				foreach (KeyValuePair<int, GameBaseData.Buff> kvp in pts_game_dict[parts_id].buff.dict) {
 					if(BuffInfoModel.GetBuffEquipAttributeById(kvp.Key) == buff_equip_id || buff_equip_id == 0){
 						Matter mw = GetMatterById(MatterType.Parts, parts_id);
