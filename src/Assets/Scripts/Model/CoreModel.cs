@@ -19,7 +19,7 @@ public struct Requirement
     public bool m_is_the_limit;
     public float m_reduce_resource;
 
-    public Requirement(bool m_is_limit = false)
+    public Requirement(bool is_limit = false)
     {
         m_type = -1;
         m_name = string.Empty;
@@ -28,7 +28,7 @@ public struct Requirement
         m_own = -1;
         m_icon_name = string.Empty;
         m_meeted = false;
-        m_is_the_limit = m_is_limit;
+        m_is_the_limit = is_limit;
         m_desc = string.Empty;
         m_throne_research_resource_require = -1;
         m_reduce_resource = 0;
