@@ -95,7 +95,7 @@ public class DragonModel
         {
             DragonEquip equip = new DragonEquip();
             equip.m_equip_pos = CombatModeModel.GetHeroEquipPosInfo(equip_json, pos);
-            if (equip.m_equip_pos.m_status == 0)
+            if (equip.m_equip_pos.m_status == (int)DOC_EQUIP_STATUS_TYPE.HAVE)
             {
                 JSONObject equip_data = UserData.GetEquipJson(equip.m_equip_pos.m_svr_equip_id);
                 equip.m_svr_equip = ParseDragonSvrEquipment(equip_data, equip.m_equip_pos.m_svr_equip_id);
