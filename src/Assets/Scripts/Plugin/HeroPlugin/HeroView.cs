@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System;
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
 public class HeroView : WindowBaseView
 {
