@@ -166,13 +166,13 @@ public class HeroCtl : WindowBaseCtl
 			yield break;
 		}
 		
-		if(m_dragon_detail.m_status == 4 ||
-                m_dragon_detail.m_status == 5 ||
-                m_dragon_detail.m_status == 2 ||
-                m_dragon_detail.m_status == 3)
+		if(m_dragon_detail.m_status == (int)HERO_STATUS.CAPTURED ||
+                m_dragon_detail.m_status == (int)HERO_STATUS.WAIT_FOR_RELEASE ||
+                m_dragon_detail.m_status == (int)HERO_STATUS.DEAD ||
+                m_dragon_detail.m_status == (int)HERO_STATUS.SUICIDE)
         {
 			
-			if (m_dragon_detail.m_status == 2)
+			if (m_dragon_detail.m_status == (int)HERO_STATUS.DEAD)
             {
                 SetErrorWindow(DocmData.GetErrorDesc(10204));
              }
@@ -183,9 +183,9 @@ public class HeroCtl : WindowBaseCtl
 			yield break;			
 		}
 		//是否需要显示
-		if(BuildingModel.GetMaxLevelByFunction(8) <= 0){
+		if(BuildingModel.GetMaxLevelByFunction((int)FUNCTION_BUILDING.WORKSHOP) <= 0){
 			
-			SetErrorWindow(DocmData.GetErrorDesc(10145));
+			SetErrorWindow(DocmData.GetErrorDesc((int)ERROR_ID.BUILDING_CAN_NOT_USE));
 			
 			yield break;
 		}
@@ -193,20 +193,20 @@ public class HeroCtl : WindowBaseCtl
 		DragonEquip he = m_dragon_equip_list[pos - 1];
 		switch (he.m_equip_pos.m_status)
         {
-            case 2:
+            case (int)DOC_EQUIP_STATUS_TYPE.LOCK:
             {
 				Hashtable info_param = new Hashtable();
 				info_param.Add("button_num", GlobalConst.NUM_1);
                 info_param.Add("title", DocmData.GetLabel(49291));
-				info_param.Add("content", DocmData.GetErrorDesc(10125));
+				info_param.Add("content", DocmData.GetErrorDesc((int)ERROR_ID.EQUIP_POS_LOCK));
 				info_param.Add("center_btn_lb", DocmData.GetLabel(16));
 				info_param.Add("ok_callback", MsgHelper.Action(m_cur_plugin, "action_open")); 
                 MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), info_param);
                 
                 yield break;
             }
-            case 0:
-            case 1:
+            case (int)DOC_EQUIP_STATUS_TYPE.HAVE:
+            case (int)DOC_EQUIP_STATUS_TYPE.EMPTY:
                 List<HeroSvrEquipment> m_svr_equip_list = EquipmentModel.GetEquipPackageList(pos);
                 // 没有对应的装备
                 if(m_svr_equip_list.Count <= 0){
@@ -233,7 +233,7 @@ public class HeroCtl : WindowBaseCtl
     private IEnumerator action_ok_forge(Hashtable hash_param)
     {
 		Hashtable hash_table = new Hashtable();
-		hash_table.Add("quest_guide_type", 147);
+		hash_table.Add("quest_guide_type", (int)QUEST_GUIDE_TYPE.CAMP);
 		MsgManager.Broadcast(MsgHelper.Action("QuestGuide", "action_open"), hash_table);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 
@@ -635,7 +635,7 @@ public class HeroCtl : WindowBaseCtl
     private IEnumerator action_question_btn(Hashtable hash_param)
     {
 		Hashtable hash_table = new Hashtable();
-		hash_table.Add("src_type", 44);
+		hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.HERO_DESC);
 		MsgManager.Broadcast(MsgHelper.Action("HelpInfo","action_open"), hash_table);
         yield break;
     }
@@ -643,7 +643,7 @@ public class HeroCtl : WindowBaseCtl
     private IEnumerator action_help_btn(Hashtable hash_param)
     {
 		Hashtable hash_table = new Hashtable();
-		hash_table.Add("src_type", 11);
+		hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.HERO_SKILLS);
 		MsgManager.Broadcast(MsgHelper.Action("HelpInfo","action_open"), hash_table);
         yield break;
     }
@@ -675,7 +675,7 @@ public class HeroCtl : WindowBaseCtl
 	// 行军目标描述按钮
 	public IEnumerator action_march_target_desc(Hashtable hash_param){
 		
-		if(m_dragon_detail.m_status == 1)
+		if(m_dragon_detail.m_status == (int)HERO_STATUS.MARCHING)
 		{
     		Coord coord = CityModel.IdToCoord(m_dragon_detail.m_target_pos_id);
 			
@@ -691,9 +691,9 @@ public class HeroCtl : WindowBaseCtl
 	// 被捕获位置描述按钮	
 	public IEnumerator action_captured_by_position_desc(Hashtable hash_param){
 			
-		if(m_dragon_detail.m_status == 3
-            || m_dragon_detail.m_status == 4
-            || m_dragon_detail.m_status == 5)
+		if(m_dragon_detail.m_status == (int)HERO_STATUS.SUICIDE
+            || m_dragon_detail.m_status == (int)HERO_STATUS.CAPTURED
+            || m_dragon_detail.m_status == (int)HERO_STATUS.WAIT_FOR_RELEASE)
 		{
 			Coord coord = CityModel.IdToCoord(m_dragon_detail.m_hero_captor_brief.m_pos_id);
 
