@@ -524,7 +524,7 @@ public class HeroCtl : WindowBaseCtl
     }
 	
 	
-    public IEnumerator action_hero_btn(Hashtable has_param)
+    public IEnumerator action_hero_btn(Hashtable hash_param)
     {
         MsgManager.Broadcast(MsgHelper.Action("HeroBuff", "action_open"), 
             null);
@@ -765,12 +765,12 @@ public class HeroCtl : WindowBaseCtl
 	/**
 	* 显示装备盒子
 	*/
-	public IEnumerator action_display_equip_btn(Hashtable has_param){
+	public IEnumerator action_display_equip_btn(Hashtable hash_param){
 		
 		MusicManager.Play(Enum_Music.dragon_equip_dakai.ToString(), false, 
             GlobalConst.ONE_VALUE);
 
-		RenderView(has_param);
+		RenderView(hash_param);
 
 		yield break;		
 	}
@@ -778,11 +778,11 @@ public class HeroCtl : WindowBaseCtl
 	/**
 	* 折叠装备盒子
 	*/
-	public IEnumerator action_hide_equip_btn(Hashtable has_param){
+	public IEnumerator action_hide_equip_btn(Hashtable hash_param){
 		MusicManager.Play
             (Enum_Music.dragon_equip_dakai.ToString(), false, GlobalConst.ONE_VALUE);
 
-		RenderView(has_param);
+		RenderView(hash_param);
 		
 		yield break;		
 	}
@@ -884,7 +884,7 @@ public class HeroCtl : WindowBaseCtl
     }
 
 	//抓获者自杀回复DNA的道具列表
-	public IEnumerator action_can_suicide_potion_btn(Hashtable has_param)
+	public IEnumerator action_can_suicide_potion_btn(Hashtable hash_param)
     {
         MsgManager.Broadcast(MsgHelper.Action("DragonSuicidePotionList", "action_open"),
             new Hashtable());
