@@ -106,7 +106,7 @@ public class DragonSkillView : WindowBaseView {
             m_skill_tree_tab_status = (int)hash_param["tab_status"];
         }
 
-        if (m_skill_tree_tab_status == 2)
+        if (m_skill_tree_tab_status == (int)HeroSkillModel.SkillType.DRAGON)
         {
             SetSkillTab(hash_param);
         }
@@ -144,13 +144,13 @@ public class DragonSkillView : WindowBaseView {
         ButtonGroupGameobject btn_skill_group = m_ui_container["hero_skill_tab_group"].transform.GetComponent<ButtonGroupGameobject>();
         m_hero_tree_tab.SetTab(m_ui_container["hero_skill_tree_tab"].transform);
         btn_skill_group.ClickOnObject(m_ui_container["skill_tab_btn"].transform);
-        m_skill_tree_tab_status = 2;
+        m_skill_tree_tab_status = (int)HeroSkillModel.SkillType.DRAGON;
 
-        bool re_post = true;
+        bool re_pos = true;
 
         if (hash_param.ContainsKey("re_pos"))
         {
-            re_post = (bool)hash_param["re_pos"];
+            re_pos = (bool)hash_param["re_pos"];
         }
 
         if (!hash_param.ContainsKey("hero_skill_brief"))
@@ -199,7 +199,7 @@ public class DragonSkillView : WindowBaseView {
         {
             m_ui_container[skill_tree_item_root]["reset_skill_btn"].active = true;
         }
-        m_skill_tree_camera_view.UpdateView(re_post, false, true);
+        m_skill_tree_camera_view.UpdateView(re_pos, false, true);
     }
 
     private void SetMonsterSkillTab(Hashtable hash_param)
@@ -207,13 +207,13 @@ public class DragonSkillView : WindowBaseView {
         ButtonGroupGameobject btn_skill_group = m_ui_container["hero_skill_tab_group"].transform.GetComponent<ButtonGroupGameobject>();
         m_hero_tree_tab.SetTab(m_ui_container["hero_monster_skill_tree_tab"].transform);
         btn_skill_group.ClickOnObject(m_ui_container["monster_skill_tab_btn"].transform);
-        m_skill_tree_tab_status = 1;
+        m_skill_tree_tab_status = (int)HeroSkillModel.SkillType.MONSTER;
 
-        bool re_post = true;
+        bool re_pos = true;
 
         if (hash_param.ContainsKey("re_pos"))
         {
-            re_post = (bool)hash_param["re_pos"];
+            re_pos = (bool)hash_param["re_pos"];
         }
 
         if (!hash_param.ContainsKey("hero_skill_brief"))
@@ -268,7 +268,7 @@ public class DragonSkillView : WindowBaseView {
         {
             m_ui_container[monster_skill_tree_item_root]["reset_skill_btn"].active = true;
         }
-        m_monster_skill_tree_camera_view.UpdateView(re_post, false, true);
+        m_monster_skill_tree_camera_view.UpdateView(re_pos, false, true);
     }
 
     public void view_close_btn(Hashtable hash_param)
@@ -295,7 +295,7 @@ public class DragonSkillView : WindowBaseView {
 
         Transform item_root;
 
-        if (m_skill_tree_tab_status == 2)
+        if (m_skill_tree_tab_status == (int)HeroSkillModel.SkillType.DRAGON)
         {           
             int consume_point;
             if (m_plan_id == 0)
@@ -356,11 +356,11 @@ public class DragonSkillView : WindowBaseView {
         }
 
         int point = 0;
-        if (type == 2)
+        if (type == (int)HeroSkillModel.SkillType.DRAGON)
         {
             point = dragon_point;
         }
-        else if (type == 1)
+        else if (type == (int)HeroSkillModel.SkillType.MONSTER)
         {
             point = monster_point;
         }
@@ -476,11 +476,11 @@ public class DragonSkillView : WindowBaseView {
         Transform trans = m_ui_container[item_root][temp_str].transform;
 
         bool is_unlock = true;
-        if (skill_brief.m_status == 2)
+        if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.FULL_LEVEL)
         {
 
         }
-        else if (skill_brief.m_status == 0)
+        else if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.AVAILABLE)
         {
         }
         else
@@ -555,14 +555,14 @@ public class DragonSkillView : WindowBaseView {
 
             m_ui_container[trans]["researching_status"].active = false;
             bool is_unlock = true;
-            if (skill_brief.m_status == 2)
+            if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.FULL_LEVEL)
             {
                 m_ui_container[trans]["full_level_status"].active = true;
                 m_ui_container[trans]["can_upgrade_status"].active = false;
                 m_ui_container[trans]["lock_status"].active = false;
                 IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 51), false);
             }
-            else if (skill_brief.m_status == 0)
+            else if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.AVAILABLE)
             {
                 m_ui_container[trans]["can_upgrade_status"].active = true;
                 m_ui_container[trans]["full_level_status"].active = false;
@@ -628,14 +628,14 @@ public class DragonSkillView : WindowBaseView {
 
         m_ui_container[trans]["researching_status"].active = false;
         bool is_unlock = true;
-        if (skill_brief.m_status == 2)
+        if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.FULL_LEVEL)
         {
             m_ui_container[trans]["full_level_status"].active = true;
             m_ui_container[trans]["can_upgrade_status"].active = false;
             m_ui_container[trans]["lock_status"].active = false;
             IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 51), false);
         }
-        else if (skill_brief.m_status == 0)
+        else if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.AVAILABLE)
         {
             m_ui_container[trans]["can_upgrade_status"].active = true;
             m_ui_container[trans]["full_level_status"].active = false;
