@@ -28,7 +28,7 @@ public class HeroResetSkillCtl : WindowBaseCtl
         {
             m_item              = ItemModel.GetItemById(350);
         }
-        else if (m_skill_type == 2)
+        else if (m_skill_type == (int)HeroSkillModel.SkillType.DRAGON)
         {
             m_item = ItemModel.GetItemById(213);
         }
@@ -75,7 +75,7 @@ public class HeroResetSkillCtl : WindowBaseCtl
         {
             mdnp = HeroModel.RequestResetSkill(1, ItemModel.GetItemNowPrice(m_item.m_id), m_item.m_id);
         }
-        else if (m_skill_type == 2)
+        else if (m_skill_type == (int)HeroSkillModel.SkillType.DRAGON)
         {
             if (m_plan_id == 0)
             {
@@ -115,7 +115,7 @@ public class HeroResetSkillCtl : WindowBaseCtl
         {
             mdnp = HeroModel.RequestResetSkill(0, ItemModel.GetItemNowPrice(m_item.m_id), m_item.m_id);
         }
-        else if (m_skill_type == 2)
+        else if (m_skill_type == (int)HeroSkillModel.SkillType.DRAGON)
         {
             if (m_plan_id == 0)
             {

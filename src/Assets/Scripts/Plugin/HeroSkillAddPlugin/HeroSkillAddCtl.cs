@@ -122,7 +122,7 @@ public class HeroSkillAddCtl : WindowBaseCtl
 			last_skill_list = HeroSkillModel.GetHeroSkillBriefList();
 			mdnp = HeroSkillModel.RequestSkillUpgrade(m_skill_detail.m_brief.m_id, 1, m_skill_detail.m_brief.m_cur_point, last_skill_list);
 		}
-		else if (1 == m_skill_type)
+		else if ((int)HeroSkillModel.SkillType.MONSTER == m_skill_type)
 		{
 			if(m_plan_id == 0)
 			{
@@ -156,7 +156,7 @@ public class HeroSkillAddCtl : WindowBaseCtl
 			cur_skill_list = HeroSkillModel.GetHeroSkillBriefList();
 			skill_detail = HeroSkillModel.GetHeroSkillDetail(m_skill_detail.m_brief.m_show_id);
 		}
-		else if (1 == m_skill_type)
+		else if ((int)HeroSkillModel.SkillType.MONSTER == m_skill_type)
 		{
 			if(m_plan_id == 0)
 			{
@@ -209,15 +209,15 @@ public class HeroSkillAddCtl : WindowBaseCtl
 		Hashtable hash_table = new Hashtable();
 		if (0 == m_skill_type)
 		{
-			hash_table.Add("src_type", 1002);
+			hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.SKILL);
 		}
-		else if (2 == m_skill_type)
+		else if ((int)HeroSkillModel.SkillType.DRAGON == m_skill_type)
 		{
-			hash_table.Add("src_type", 1007);
+			hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.DRAGON_SKILL);
 		}
 		else
 		{
-			hash_table.Add("src_type", 1006);
+			hash_table.Add("src_type", (int)HELP_INFO_SRC_TYPE.MONSTER_SKILL);
 		}
 		hash_table.Add("id", (long)m_skill_detail.m_brief.m_id);
 		hash_table.Add("lv", m_skill_detail.m_brief.m_cur_point);

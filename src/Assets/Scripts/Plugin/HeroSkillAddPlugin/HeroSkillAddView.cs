@@ -181,7 +181,7 @@ public class HeroSkillAddView : WindowBaseView
 				this.m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][ui_key].active = false;
 			}
 		}
-		else if (2 == m_skill_detail.m_brief.m_status)
+		else if ((int)DRAGON_SKILL_STATUS.FULL_LEVEL == m_skill_detail.m_brief.m_status)
 		{
 			// 已学满
 			m_ui_container["skill_status_root"]["full_status"].SetTab();
