@@ -77,7 +77,6 @@ public class HeroSkillAddCtl : WindowBaseCtl
 
 	private IEnumerator action_point_subtract(Hashtable hash_param)
 	{
-		Hashtable map = new Hashtable();
 		m_add_point--;
 		if (m_add_point < 0)
 		{
@@ -91,7 +90,6 @@ public class HeroSkillAddCtl : WindowBaseCtl
 
 	private IEnumerator action_point_add(Hashtable hash_param)
 	{
-		Hashtable map = new Hashtable();
 		m_add_point++;
 		if (m_add_point > m_skill_detail.m_brief.m_top_point)
 		{
