@@ -33,7 +33,7 @@ public class CombatModeModel
             bool is_satisfy = DataUtil.IsPlanRequireMeeted(skill_data.m_require, brief.m_cur_point, 0, plan_id);
             if (is_satisfy)
             {
-                brief.m_status = 0; //可升级
+                brief.m_status = (int)DRAGON_SKILL_STATUS.AVAILABLE; //可升级
             }
             else
             {
@@ -42,7 +42,7 @@ public class CombatModeModel
         }
         else
         {
-            brief.m_status = 2;
+            brief.m_status = (int)DRAGON_SKILL_STATUS.FULL_LEVEL;
         }
 
         if (remain_point == -1) //情况一 从方案获取
@@ -130,7 +130,7 @@ public class CombatModeModel
             bool is_satisfy = DataUtil.IsPlanRequireMeeted(skill_data.m_require, brief.m_cur_point, 0, plan_id);
             if (is_satisfy)
             {
-                brief.m_status = 0; //可升级
+                brief.m_status = (int)DRAGON_SKILL_STATUS.AVAILABLE; //可升级
             }
             else
             {
@@ -139,7 +139,7 @@ public class CombatModeModel
         }
         else
         {
-            brief.m_status = 2;
+            brief.m_status = (int)DRAGON_SKILL_STATUS.FULL_LEVEL;
         }
 
         if (remain_point == -1) //情况一 从方案获取
@@ -205,7 +205,7 @@ public class CombatModeModel
 
     public static HeroSkillBrief GetPlanSkillBrief(int plan_id, int skill_id, int show_id, int type, int remain_point = -1)
     {
-        if (type == 2)
+        if (type == (int)HeroSkillModel.SkillType.DRAGON)
         {
             return GetPlanDragonSkillBrief(plan_id, skill_id, show_id, remain_point);
         }
@@ -375,7 +375,7 @@ public class CombatModeModel
         { //读取方案中的装备
             DragonEquip equip = new DragonEquip();
             equip.m_equip_pos = GetHeroEquipPosInfo(equip_json, i);
-            if (equip.m_equip_pos.m_status == 0)
+            if (equip.m_equip_pos.m_status == (int)DOC_EQUIP_STATUS_TYPE.HAVE)
             {
                 JSONObject equip_data = UserData.GetEquipJson(equip.m_equip_pos.m_svr_equip_id);
                 equip.m_svr_equip = DragonModel.ParseDragonSvrEquipment(equip_data, equip.m_equip_pos.m_svr_equip_id);
@@ -405,17 +405,17 @@ public class CombatModeModel
         equip_pos.m_pos = pos;
         if (!EquipmentModel.IsEquipPosUnlock(pos - 1)) //位置没有解锁
         {
-            equip_pos.m_status = 2;
+            equip_pos.m_status = (int)DOC_EQUIP_STATUS_TYPE.LOCK;
             equip_pos.m_svr_equip_id = -1;
         }
         else if (JSONObject.IsValid(equip_json) && equip_json.HasField(pos.ToString()))
         {
-            equip_pos.m_status = 0;
+            equip_pos.m_status = (int)DOC_EQUIP_STATUS_TYPE.HAVE;
             equip_pos.m_svr_equip_id = equip_json[pos.ToString()].l; //装备id
         }
         else
         {
-            equip_pos.m_status = 1;
+            equip_pos.m_status = (int)DOC_EQUIP_STATUS_TYPE.EMPTY;
             equip_pos.m_svr_equip_id = -1;
         }
         return equip_pos;
@@ -646,7 +646,7 @@ public class CombatModeModel
         for (int i = 0, j = equip_list.Count; i < j; i++)
         {
             DragonEquip equip = equip_list[i];
-            if (equip.m_svr_equip.m_ge.m_category == 1 && equip.m_svr_equip.m_end_time <= 0)
+            if (equip.m_svr_equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL && equip.m_svr_equip.m_end_time <= 0)
             {
                 return true;
             }
