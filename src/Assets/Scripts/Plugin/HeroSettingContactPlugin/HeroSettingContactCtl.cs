@@ -37,14 +37,9 @@ public class HeroSettingContactCtl : WindowBaseCtl
     //发送邮件内部页面
     public IEnumerator action_email_btn(Hashtable map)
     {
-        DateTime startTime = new DateTime(1970, 1, 1);
-        startTime = startTime.AddSeconds(TimerManager.GameTime());
-        string mail_addr = MailModel.GetSupportMailAddress(UserData.GetServerId());
         string val = string.Empty;
-        BaseBasic city_base = UserData.GetBaseBasic();
         Debug.Log("val = " + val);
         Hashtable hash_table = new Hashtable();
-        List<string> addr_list = new List<string>();
         hash_table.Add("type", (int)DIRECT_MAIL_TYPE.DIRECT_MAIL_TYPE_SYS_CONTACT_SUPPORT);
         hash_table.Add("uid", 1);
         hash_table.Add("content", val);
