@@ -450,7 +450,7 @@ public class HeroView : WindowBaseView
     void SetHeroMarchingStatus()
     {
         int sid = UserData.GetServerId();
-        m_ui_container["show_marching_status"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 32);
+        m_ui_container["show_marching_status"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.BG_BIG_FRAME);
         Coord target_coord = CityModel.IdToCoord(m_dragon_detail.m_target_pos_id);
         m_ui_container["show_marching_status"]["march_target_desc"].text = DocmData.GetEscLabel(86, m_dragon_detail.m_target_sid + "&" + target_coord.m_x + "&" + target_coord.m_y);
     }

@@ -38,8 +38,8 @@ public class HeroUpgradeView : WindowBaseView
 		int remain_point = (int)map["remain_point"];
 		int force = (int)map["force"];
 
-		m_ui_container["window_bg_root"]["background_rob"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 35);
-		m_ui_container["window_bg_root"]["background"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 32);
+		m_ui_container["window_bg_root"]["background_rob"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.BG_RIBBON_SIMPLE);
+		m_ui_container["window_bg_root"]["background"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.BG_BIG_FRAME);
 		m_ui_container["rate_desc"].text = Util.LongValueToCommaString(level);
 		m_ui_container["rate_shadow_desc"].text = Util.LongValueToCommaString(level);
 
