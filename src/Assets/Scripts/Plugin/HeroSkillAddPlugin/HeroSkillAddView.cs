@@ -157,9 +157,9 @@ public class HeroSkillAddView : WindowBaseView
 						{
 							language_id = 47104;
 						}
-						if (need_list[tmp_i].m_type == 46
+						if (need_list[tmp_i].m_type == (int)REQUIRE_TYPE.DRAGON_SKILL
 						    || need_list[tmp_i].m_type == 48
-						    || need_list[tmp_i].m_type == 47)
+						    || need_list[tmp_i].m_type == (int)REQUIRE_TYPE.MONSTER_SKILL)
 						{
 							language_id = 64030;
 							if (need_count > 1)
