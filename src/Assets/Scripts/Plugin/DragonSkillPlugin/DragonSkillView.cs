@@ -560,7 +560,7 @@ public class DragonSkillView : WindowBaseView {
                 m_ui_container[trans]["full_level_status"].active = true;
                 m_ui_container[trans]["can_upgrade_status"].active = false;
                 m_ui_container[trans]["lock_status"].active = false;
-                IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 51), false);
+                IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.RESEARCH_LEVEL_MAX), false);
             }
             else if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.AVAILABLE)
             {
@@ -576,7 +576,7 @@ public class DragonSkillView : WindowBaseView {
                 m_ui_container[trans]["can_upgrade_status"].active = false;
             }
             m_ui_container[trans]["anim_root"].active = false;
-            IconCtrl.LoadIcon(m_ui_container[trans]["bg_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 52), false);
+            IconCtrl.LoadIcon(m_ui_container[trans]["bg_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.RESEARCH_INFO_BG), false);
 
             if (m_ui_container[trans]["lock_status"].selfActive == true)
             {
@@ -633,7 +633,7 @@ public class DragonSkillView : WindowBaseView {
             m_ui_container[trans]["full_level_status"].active = true;
             m_ui_container[trans]["can_upgrade_status"].active = false;
             m_ui_container[trans]["lock_status"].active = false;
-            IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 51), false);
+            IconCtrl.LoadIcon(m_ui_container[trans]["full_level_status"]["full_level_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.RESEARCH_LEVEL_MAX), false);
         }
         else if (skill_brief.m_status == (int)DRAGON_SKILL_STATUS.AVAILABLE)
         {
@@ -649,7 +649,7 @@ public class DragonSkillView : WindowBaseView {
             m_ui_container[trans]["can_upgrade_status"].active = false;
         }
         m_ui_container[trans]["research_status_root"]["anim_root"].active = false;
-        IconCtrl.LoadIcon(m_ui_container[trans]["bg_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 52), false);
+        IconCtrl.LoadIcon(m_ui_container[trans]["bg_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.RESEARCH_INFO_BG), false);
 
         if (m_ui_container[trans]["lock_status"].selfActive == true)
         {

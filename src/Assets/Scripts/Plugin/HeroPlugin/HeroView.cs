@@ -375,7 +375,7 @@ public class HeroView : WindowBaseView
 
     void SetHeroEnergy()
     {
-        m_ui_container["hero_page"]["energy_progress_info"]["energy_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 77);
+        m_ui_container["hero_page"]["energy_progress_info"]["energy_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.HERO_ENERGY);
         int max_energy = UserData.GetHeroMaxEnergy();
         int energy = UserData.GetHeroEnergy();
         energy = energy <= max_energy ? energy : max_energy;
@@ -551,7 +551,7 @@ public class HeroView : WindowBaseView
             else
             {
                 m_ui_container[root]["cannot_suicide_status"].SetTab();
-                m_ui_container[root]["cannot_suicide_status"]["can_suicide_potion_btn"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 200);
+                m_ui_container[root]["cannot_suicide_status"]["can_suicide_potion_btn"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.DRAGON_SUICIDE_POSTION);
                 m_ui_container[root]["cannot_suicide_status"]["progress_bar"].sliderValue = (suicide_action.m_time_cost - time_left) * 1.0f / (suicide_action.m_time_cost);
                 m_ui_container[root]["cannot_suicide_status"]["progress_bar"].text = Util.SecToDHMS(time_left);
             }
@@ -560,7 +560,7 @@ public class HeroView : WindowBaseView
         {
             // normal
             m_ui_container[root]["can_suicide_status"].SetTab();
-            m_ui_container[root]["can_suicide_status"]["can_suicide_potion_btn"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 200);
+            m_ui_container[root]["can_suicide_status"]["can_suicide_potion_btn"]["bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.DRAGON_SUICIDE_POSTION);
         }
     }
 
@@ -622,14 +622,14 @@ public class HeroView : WindowBaseView
 
     void SetHeroBasicInfo()
     {
-        m_ui_container["hero_info_root"]["info_root"]["hero_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 129);
+        m_ui_container["hero_info_root"]["info_root"]["hero_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.DRAGON_SCENE_AVATAR);
         m_ui_container["hero_info_root"]["info_root"]["name_desc"].text = m_dragon_detail.m_name;
         m_ui_container["hero_info_root"]["info_root"]["lv_desc"].text = m_dragon_detail.m_level.ToString();
 
-        IconCtrl.LoadIcon(m_ui_container["dragon_exp_root"]["bg_down_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 49));
-        IconCtrl.LoadIcon(m_ui_container["window_top_root"]["title_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 50));
-        IconCtrl.LoadIcon(m_ui_container["window_top_root"]["title_b_left"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 50));
-        IconCtrl.LoadIcon(m_ui_container["dragon_exp_root"]["bg_top"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 53));
+        IconCtrl.LoadIcon(m_ui_container["dragon_exp_root"]["bg_down_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.DRAGON_SCENE_BG));
+        IconCtrl.LoadIcon(m_ui_container["window_top_root"]["title_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.DRAGON_SCENE_TOP));
+        IconCtrl.LoadIcon(m_ui_container["window_top_root"]["title_b_left"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.DRAGON_SCENE_TOP));
+        IconCtrl.LoadIcon(m_ui_container["dragon_exp_root"]["bg_top"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.DRAGON_SCENE_PROGRESS));
 
         if (m_dragon_detail.m_level >= m_dragon_detail.m_top_level)
         {

@@ -123,8 +123,8 @@ public class HeroSelectEquipView : WindowBaseView
     {
         CancelInvoke("UpdateHeroSelectEquipPage");
 
-        IconCtrl.LoadIcon(m_ui_container["footer_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 65), false);
-        IconCtrl.LoadIcon(m_ui_container["filter_root"]["filter_btn"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 20), false);
+        IconCtrl.LoadIcon(m_ui_container["footer_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.BG_TOPBAR_NORMAL_UP), false);
+        IconCtrl.LoadIcon(m_ui_container["filter_root"]["filter_btn"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.FILTER), false);
 
         m_hero_select_equip_tab_group.SetTab("hero_select_equip_page");
 
