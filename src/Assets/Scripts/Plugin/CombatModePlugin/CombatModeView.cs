@@ -249,8 +249,8 @@ public class CombatModeView : WindowBaseView
 
         foreach (Transform trans in m_weared_soul_equips.Keys)
         {
-            HeroSvrEquipment seqip = m_weared_soul_equips[trans];
-            long time_diff = seqip.m_end_time - TimerManager.GameTime();
+            HeroSvrEquipment svr_equip = m_weared_soul_equips[trans];
+            long time_diff = svr_equip.m_end_time - TimerManager.GameTime();
             if(time_diff<=0)
             {
                 CancelInvoke("UpdateSelfEquipment");

@@ -97,10 +97,10 @@ public class HeroSelectEquipView : WindowBaseView
 
     public override IEnumerator view_close(Hashtable hash_param)
     {
-        var white = UiUtil.SetClickable(transform, false);
-        if (white != null)
+        var max_box_collider = UiUtil.SetClickable(transform, false);
+        if (max_box_collider != null)
         {
-            white.enabled = true;
+            max_box_collider.enabled = true;
         }
         if (m_play_tween != null)
         {
@@ -307,15 +307,15 @@ public class HeroSelectEquipView : WindowBaseView
 
             for (int i = 0; i < equip.m_crystal_list.Count && i < 4; i++)
             {
-                Matter co = equip.m_crystal_list[i];
-                if (co.m_id == -1)
+                Matter crystal = equip.m_crystal_list[i];
+                if (crystal.m_id == -1)
                 {
                     m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"].active = false;
                 }
                 else
                 {
                     m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"].active = true;
-                    m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = co.m_icon_name;
+                    m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = crystal.m_icon_name;
                 }
 
                 //特殊装备槽
