@@ -157,9 +157,9 @@ public class HeroSkillAddView : WindowBaseView
 						{
 							language_id = 47104;
 						}
-						if (need_list[tmp_i].m_type == 46
+						if (need_list[tmp_i].m_type == (int)REQUIRE_TYPE.DRAGON_SKILL
 						    || need_list[tmp_i].m_type == 48
-						    || need_list[tmp_i].m_type == 47)
+						    || need_list[tmp_i].m_type == (int)REQUIRE_TYPE.MONSTER_SKILL)
 						{
 							language_id = 64030;
 							if (need_count > 1)
@@ -181,7 +181,7 @@ public class HeroSkillAddView : WindowBaseView
 				this.m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][ui_key].active = false;
 			}
 		}
-		else if (2 == m_skill_detail.m_brief.m_status)
+		else if ((int)DRAGON_SKILL_STATUS.FULL_LEVEL == m_skill_detail.m_brief.m_status)
 		{
 			// 已学满
 			m_ui_container["skill_status_root"]["full_status"].SetTab();
