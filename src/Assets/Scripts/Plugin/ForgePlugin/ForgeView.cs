@@ -97,15 +97,15 @@ public class ForgeView : BuildingBaseView
 	void SetForgeBaseInfoScrollView(Hashtable hash_param)
 	{
 		//forge scroll
-		m_ui_container ["base_grid"] ["forge_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,83);
+		m_ui_container ["base_grid"] ["forge_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_NORMAL_EQUIP);
 		//store
-		m_ui_container ["base_grid"] ["store_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,109);
-		m_ui_container ["base_grid"] ["compose_matter_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,84);
-		m_ui_container ["inventory_grid"] ["equipment_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,126);
-		m_ui_container ["inventory_grid"] ["material_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,127);
-		m_ui_container ["inventory_grid"] ["crystals_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,128);
-		m_ui_container ["inventory_grid"] ["soul_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,88);
-		m_ui_container ["inventory_grid"] ["fragment_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,86);
+		m_ui_container ["base_grid"] ["store_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_SCROLL_STORE);
+		m_ui_container ["base_grid"] ["compose_matter_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_COMBINE);
+		m_ui_container ["inventory_grid"] ["equipment_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_INVENTORY);
+		m_ui_container ["inventory_grid"] ["material_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_MATERIAL);
+		m_ui_container ["inventory_grid"] ["crystals_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_CRYSTAL);
+		m_ui_container ["inventory_grid"] ["soul_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_SOUL);
+		m_ui_container ["inventory_grid"] ["fragment_info_root"]["icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING,(int)ICON_MISSING_ID.FORGE_FRAGMENT);
 		// init forging widget
 		m_is_forging = (bool)hash_param ["is_forging"];
 		if (m_is_forging) {
@@ -124,10 +124,10 @@ public class ForgeView : BuildingBaseView
 		int scrolls_num = (int)hash_param ["scrolls_num"];
 		m_ui_container ["base_grid"] ["scroll_num_desc"].text = scrolls_num.ToString();
 		m_ui_container ["base_grid"] ["scroll_num_desc"].active = (scrolls_num > 0 && ConfigUtil.GetBoolField(ConfigType.FORGE_SCROLL_NUM))?true:false;
-		float x_scale = m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size.y;
-		m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size = new Vector2 (5f, x_scale);
+		float bg_height = m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size.y;
+		m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size = new Vector2 (5f, bg_height);
 		Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds (m_ui_container ["base_grid"] ["scroll_num_desc"].transform);
-		m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size = new Vector2 (bounds.size.x + 5f, x_scale);
+		m_ui_container ["base_grid"] ["scroll_num_desc"] ["bg"].tex_size = new Vector2 (bounds.size.x + 5f, bg_height);
 	}
 
 	void SetForgingInfoRoot()
@@ -146,8 +146,8 @@ public class ForgeView : BuildingBaseView
 			time_left = 0;
 		}
 
-        int freeForgeTime = DataUtil.GetFreeInstantTime();
-        if (freeForgeTime >= time_left)
+        int free_forge_time = DataUtil.GetFreeInstantTime();
+        if (free_forge_time >= time_left)
 		{
 			m_ui_container ["forging_equip_info_root"] ["speed_up_status"].active = false;
 			m_ui_container ["forging_equip_info_root"] ["free_status"].active = true;
@@ -173,9 +173,9 @@ public class ForgeView : BuildingBaseView
 		m_ui_container["forging_equip_info_root"]["forging_progress_bar"]["desc"].text = Util.SecToDHMS (time_left);
 		ActionParamEquip equip_param = (ActionParamEquip)m_forging_action.m_param;
 		string equip_name = string.Empty;
-		DocmBaseData.Equipment eqiupment;
-		if (DocmData.TryEquipmentById (equip_param.m_game_id, out eqiupment)) {
-			equip_name = eqiupment.name;
+		DocmBaseData.Equipment equipment;
+		if (DocmData.TryEquipmentById (equip_param.m_game_id, out equipment)) {
+			equip_name = equipment.name;
 		} else {
 			equip_name = "equip name : " + equip_param.m_game_id + " not exist";
 		}
