@@ -25,7 +25,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		"pos_sentry_widget"
 	};
 
-	public override void view_init(System.Collections.Hashtable hash_param)
+	public override void view_init(Hashtable hash_param)
 	{
 		base.view_init(hash_param);
 		m_ui_container.Prepare(needAddWidgetObj);
@@ -41,7 +41,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		}
 	}
 
-	public override IEnumerator view_open(System.Collections.Hashtable hash_param)
+	public override IEnumerator view_open(Hashtable hash_param)
 	{
 		UiUtil.SetClickable(this.m_trans, true);
 		m_ui_container[m_trans].active = true;
@@ -60,7 +60,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		yield break;
 	}
 
-	public override System.Collections.IEnumerator view_close(System.Collections.Hashtable hash_param)
+	public override IEnumerator view_close(Hashtable hash_param)
 	{
 		BoxCollider max_box_collider = UiUtil.SetClickable(this.transform, false);
 		if (max_box_collider != null)
@@ -94,19 +94,19 @@ public class ForgeScrollsDesignView : WindowBaseView
 		}
 		Vector3 local_origin = UiUtil.GetLocalPostionByCommonRoot(m_ui_container["pos_sentry_widget"].transform,
 			this.m_ui_container["scrolls_equip_list_root"].transform, this.m_ui_container["scrolls_design_page"].transform);
-		Vector3 vector3_3 = this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition;
+		Vector3 bottom_right_pos = this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition;
 		if (m_is_filter == true)
 		{
 			this.m_ui_container["set_filter_root"].active = true;
-			vector3_3 = new Vector3(vector3_3.x, local_origin.y, vector3_3.z);
+			bottom_right_pos = new Vector3(bottom_right_pos.x, local_origin.y, bottom_right_pos.z);
 		}
 		else
 		{
 			this.m_ui_container["set_filter_root"].active = false;
-			vector3_3 = new Vector3(vector3_3.x, local_origin.y - 115f, vector3_3.z);
+			bottom_right_pos = new Vector3(bottom_right_pos.x, local_origin.y - 115f, bottom_right_pos.z);
 		}
-		this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition = vector3_3;
-		this.m_ui_container["window_top_root"]["title"].text = (string)this.m_title_desc;
+		this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition = bottom_right_pos;
+		this.m_ui_container["window_top_root"]["title"].text = this.m_title_desc;
 		this.m_scrolls_equip_list = (List<ScrollsEquipBrief>)hash_param["scrolls_equip_list"];
 		this.m_select_quality_dic = (Dictionary<int, int>)hash_param["select_quality_dic"];
 		this.m_require_display_dic = (Dictionary<int, bool>)hash_param["require_display_dic"];
@@ -146,28 +146,28 @@ public class ForgeScrollsDesignView : WindowBaseView
 		this.m_ui_container["footer"]["scroll_num_desc"]["bg"].tex_size = new Vector2(adjust_size.size.x + 5f, 34f);
 	}
 
-	private void SetScrollsEquipItem(UnityEngine.Transform trans, int index)
+	private void SetScrollsEquipItem(Transform trans, int index)
 	{
 		if (trans.name == "scrolls_equip_item")
 		{
-			ScrollsEquipBrief srolls_brief = m_scrolls_equip_list[index];
-			m_ui_container[trans].transform.name = Util.AddParam(srolls_brief.m_sb.m_id)+"scrolls_equip_item";
+			ScrollsEquipBrief scrolls_brief = m_scrolls_equip_list[index];
+			m_ui_container[trans].transform.name = Util.AddParam(scrolls_brief.m_sb.m_id)+"scrolls_equip_item";
 			Transform base_root_trans = this.m_ui_container[trans]["equip_base_root"].transform;
-			this.SetEquipBaseRoot(base_root_trans, srolls_brief.m_sb, srolls_brief.m_ge);
-			List<EquipBuffBrief> buff_list = srolls_brief.m_ge.m_buff_list[m_select_quality_dic[srolls_brief.m_sb.m_id] - 1];
+			this.SetEquipBaseRoot(base_root_trans, scrolls_brief.m_sb, scrolls_brief.m_ge);
+			List<EquipBuffBrief> buff_list = scrolls_brief.m_ge.m_buff_list[m_select_quality_dic[scrolls_brief.m_sb.m_id] - 1];
 			Transform buff_root_trans = this.m_ui_container[trans]["equip_buff_root"].transform;
-			int max_quality_idx = srolls_brief.m_ge.m_is_meeted == true ? srolls_brief.m_max_chance_index : 0;
+			int max_quality_idx = scrolls_brief.m_ge.m_is_meeted == true ? scrolls_brief.m_max_chance_index : 0;
 			this.SetEquipBuffRoot(buff_root_trans, buff_list, max_quality_idx);
 			Transform quality_root_trans = this.m_ui_container[trans]["equip_quality_root"].transform;
-			this.SetEquipQualityRoot(quality_root_trans, m_select_quality_dic[srolls_brief.m_sb.m_id], srolls_brief.m_forge_chance_list, true);
+			this.SetEquipQualityRoot(quality_root_trans, m_select_quality_dic[scrolls_brief.m_sb.m_id], scrolls_brief.m_forge_chance_list, true);
 			Transform forge_root_trans = this.m_ui_container[trans]["equip_forge_root"].transform;
-			this.SetEquipForgeRoot(forge_root_trans, srolls_brief.m_ge.m_is_meeted, m_require_display_dic[srolls_brief.m_sb.m_id]);
+			this.SetEquipForgeRoot(forge_root_trans, scrolls_brief.m_ge.m_is_meeted, m_require_display_dic[scrolls_brief.m_sb.m_id]);
 			Transform require_status_trans = this.m_ui_container[trans]["equip_require_status_root"].transform;
-			this.SetEquipRequireStatusRoot(require_status_trans, srolls_brief);
+			this.SetEquipRequireStatusRoot(require_status_trans, scrolls_brief);
 			Transform require_root_trans = this.m_ui_container[trans]["equip_require_root"].transform;
-			if (m_require_display_dic[srolls_brief.m_sb.m_id] == true)
+			if (m_require_display_dic[scrolls_brief.m_sb.m_id] == true)
 			{
-				this.SetNormalRequireRoot(require_root_trans, srolls_brief.m_ge.m_require_list, srolls_brief.m_mat_list);
+				this.SetNormalRequireRoot(require_root_trans, scrolls_brief.m_ge.m_require_list, scrolls_brief.m_mat_list);
 			}
 			else
 			{
@@ -200,17 +200,17 @@ public class ForgeScrollsDesignView : WindowBaseView
 		this.m_ui_container[equip_base_root]["forge_lv_desc"].text = DocmData.GetEscLabel(49356, ge.m_forge_level.ToString());
 	}
 
-	private void SetEquipForgeRoot(UnityEngine.Transform equip_forge_root, bool can_forge, bool show_display)
+	private void SetEquipForgeRoot(Transform equip_forge_root, bool can_forge, bool show_display)
 	{
 		this.m_ui_container[equip_forge_root].active = false;
 	}
 
-	private void SetEquipQualityRoot(UnityEngine.Transform quality_root, int select_quality_index, List<float> forge_chance_list, bool set_size = true)
+	private void SetEquipQualityRoot(Transform quality_root, int select_quality_index, List<float> forge_chance_list, bool set_size = true)
 	{
 		this.m_ui_container[quality_root].active = false;
 	}
 
-	private void SetEquipBuffRoot(UnityEngine.Transform buff_root, List<EquipBuffBrief> equip_buff_list, int max_quality_idx)
+	private void SetEquipBuffRoot(Transform buff_root, List<EquipBuffBrief> equip_buff_list, int max_quality_idx)
 	{
 		Transform title_item_trans = this.m_ui_container[buff_root]["buff_title_item"].transform;
 		this.m_ui_container[title_item_trans]["num_lb"].text = DocmData.GetLabel(49354);
@@ -229,7 +229,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 			this.m_ui_container[buff_trans]["name_desc"].text = buff_brief.m_name;
 			if (buff_brief.m_min_num != buff_brief.m_max_num)
 			{
-				this.m_ui_container[buff_trans]["num_desc"].text = DocmData.GetEscLabel(143, DataUtil.GetBuffNumDesc(buff_brief.m_id, buff_brief.m_type, buff_brief.m_min_num) + "&" + DataUtil.GetBuffNumDesc(buff_brief.m_id, buff_brief.m_type, buff_brief.m_max_num));
+				this.m_ui_container[buff_trans]["num_desc"].text = DocmData.GetEscLabel(EscFormat.ENUM_ShowNumDesc, DataUtil.GetBuffNumDesc(buff_brief.m_id, buff_brief.m_type, buff_brief.m_min_num) + "&" + DataUtil.GetBuffNumDesc(buff_brief.m_id, buff_brief.m_type, buff_brief.m_max_num));
 
 			}
 			else
@@ -294,7 +294,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		}
 	}
 
-	private void SetNormalRequireRoot(UnityEngine.Transform require_root, List< Requirement> require_list, List<Matter> mat_list)
+	private void SetNormalRequireRoot(Transform require_root, List< Requirement> require_list, List<Matter> mat_list)
 	{
 		this.m_ui_container[require_root].active = false;
 	}
@@ -343,7 +343,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		}
 	}
 
-	private void SetBuffItem(UnityEngine.Transform trans, int index)
+	private void SetBuffItem(Transform trans, int index)
 	{
 		this.m_ui_container[trans]["name_desc"].text = "name_desc";
 		this.m_ui_container[trans]["num_desc"].text = "num_desc";
@@ -352,13 +352,13 @@ public class ForgeScrollsDesignView : WindowBaseView
 	public void view__d_equip_item_quality_btn(Hashtable hash_param)
 	{
 		m_select_quality_dic = (Dictionary<int, int>)hash_param["select_quality_dic"];
-		ScrollsEquipBrief srolls_brief = (ScrollsEquipBrief)hash_param["scrolls_equip_brief"];
+		ScrollsEquipBrief scrolls_brief = (ScrollsEquipBrief)hash_param["scrolls_equip_brief"];
 		Transform trans = (Transform)hash_param["trans"];
-		List<EquipBuffBrief> buff_list = srolls_brief.m_ge.m_buff_list[m_select_quality_dic[srolls_brief.m_sb.m_id] - 1];
+		List<EquipBuffBrief> buff_list = scrolls_brief.m_ge.m_buff_list[m_select_quality_dic[scrolls_brief.m_sb.m_id] - 1];
 		Transform buff_root_trans = this.m_ui_container[trans]["equip_buff_root"].transform;
-		this.SetEquipBuffRoot(buff_root_trans, buff_list, m_select_quality_dic[srolls_brief.m_sb.m_id]);
+		this.SetEquipBuffRoot(buff_root_trans, buff_list, m_select_quality_dic[scrolls_brief.m_sb.m_id]);
 		Transform quality_root_trans = this.m_ui_container[trans]["equip_quality_root"].transform;
-		this.SetEquipQualityRoot(quality_root_trans, m_select_quality_dic[srolls_brief.m_sb.m_id], srolls_brief.m_forge_chance_list, false);
+		this.SetEquipQualityRoot(quality_root_trans, m_select_quality_dic[scrolls_brief.m_sb.m_id], scrolls_brief.m_forge_chance_list, false);
 	}
 
 	public void view_display_btn(Hashtable hash_param)
@@ -368,7 +368,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		this.m_scrolls_equip_list_panel_inst.SetItemListByMaxIdx(this.m_tran_name_list, re_pos, false, null, true);
 	}
 
-	private void SetRequireItem(UnityEngine.Transform trans, int index)
+	private void SetRequireItem(Transform trans, int index)
 	{
 		this.m_ui_container[trans]["icon"].icon = string.Empty;
 		this.m_ui_container[trans]["name_desc"].text = "name_desc";

@@ -5,7 +5,7 @@ using UnityEngine;
 public class ForgeScrollsDetailCtl : WindowBaseCtl
 {
 	private string m_callback = string.Empty;
-	private ScrollsEquipBrief m_srolls_brief;
+	private ScrollsEquipBrief m_scrolls_brief;
 
 	private IEnumerator action_init(Hashtable hash_param)
 	{
@@ -15,9 +15,9 @@ public class ForgeScrollsDetailCtl : WindowBaseCtl
 	public override IEnumerator action_open(Hashtable hash_param)
 	{
 		yield return this.StartCoroutine(base.action_open(hash_param));
-		m_srolls_brief = (ScrollsEquipBrief)hash_param["srolls_brief"];
-		EquipmentModel.ProcessSoulRequirementByLv(ref m_srolls_brief, m_srolls_brief.m_max_chance_index);
-		this.AddParam(hash_param, "srolls_brief", m_srolls_brief);
+		m_scrolls_brief = (ScrollsEquipBrief)hash_param["srolls_brief"];
+		EquipmentModel.ProcessSoulRequirementByLv(ref m_scrolls_brief, m_scrolls_brief.m_max_chance_index);
+		this.AddParam(hash_param, "srolls_brief", m_scrolls_brief);
 		this.RenderView(hash_param);
 	}
 
@@ -49,8 +49,8 @@ public class ForgeScrollsDetailCtl : WindowBaseCtl
 			Debug.LogError("param error");
 			yield break;
 		}
-		EquipmentModel.ProcessSoulRequirementByLv(ref m_srolls_brief, select_quality_index);
-		this.AddParam(hash_param, "srolls_brief", m_srolls_brief);
+		EquipmentModel.ProcessSoulRequirementByLv(ref m_scrolls_brief, select_quality_index);
+		this.AddParam(hash_param, "srolls_brief", m_scrolls_brief);
 		this.AddParam(hash_param, "select_quality_index", select_quality_index);
 		this.RenderView(hash_param);
 	}

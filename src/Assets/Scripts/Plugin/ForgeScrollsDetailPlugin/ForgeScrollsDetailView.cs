@@ -37,7 +37,7 @@ public class ForgeScrollsDetailView : WindowBaseView
         m_buff_inst.SetDynamic(SetBuffItem);
     }
 
-    public override System.Collections.IEnumerator view_open(Hashtable hash_param)
+    public override IEnumerator view_open(Hashtable hash_param)
     {
         UiUtil.SetClickable(m_trans, true);
         m_ui_container[m_trans].active = true;
@@ -49,7 +49,7 @@ public class ForgeScrollsDetailView : WindowBaseView
         yield break;
     }
 
-    public override System.Collections.IEnumerator view_close(Hashtable hash_param)
+    public override IEnumerator view_close(Hashtable hash_param)
     {
         BoxCollider max_box_collider = UiUtil.SetClickable(transform, false);
         if (max_box_collider != null)
@@ -99,7 +99,7 @@ public class ForgeScrollsDetailView : WindowBaseView
         m_ui_container[trans]["name_desc"].text = ebb.m_name;
         if (ebb.m_min_num != ebb.m_max_num)
         {
-            m_ui_container[trans]["num_desc"].text = DocmData.GetEscLabel(143, DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_min_num) + "&" + DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_max_num));
+            m_ui_container[trans]["num_desc"].text = DocmData.GetEscLabel(EscFormat.ENUM_ShowNumDesc, DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_min_num) + "&" + DataUtil.GetBuffNumDesc(ebb.m_id, ebb.m_type, ebb.m_max_num));
         }
         else
         {
@@ -153,7 +153,7 @@ public class ForgeScrollsDetailView : WindowBaseView
             Transform quality_item = m_ui_container[quality_root][Util.AddParam(count) + "equip_item_quality_btn"].transform;
             if (equip_category == 0)
             {
-                m_ui_container[quality_item]["desc"].text = DocmData.GetEscLabel(5, forge_chance_list[count].ToString());
+                m_ui_container[quality_item]["desc"].text = DocmData.GetEscLabel(EscFormat.FORGE_EQUIP_QUALITY, forge_chance_list[count].ToString());
             }
             else
             {
@@ -201,16 +201,14 @@ public class ForgeScrollsDetailView : WindowBaseView
     private void SetNormalRequireRoot(Transform require_root, List<Requirement> require_list, List<Matter> mat_list, int select_quality_index)
     {
         ObjInstantian require_inst = new ObjInstantian();
-
-        require_inst = new ObjInstantian();
         require_inst.Init(m_ui_container[require_root].transform, 61, 0, 1);
-        List<Transform> outList = new List<Transform>();
-        require_inst.Instantiate(require_list.Count, ref outList, true);
+        List<Transform> out_list = new List<Transform>();
+        require_inst.Instantiate(require_list.Count, ref out_list, true);
         int mat_icon_small_count = 0;
         for (int i = 0; i < require_list.Count; ++i)
         {
-            outList[i].localScale = Vector3.one;
-            Transform require = outList[i];
+            out_list[i].localScale = Vector3.one;
+            Transform require = out_list[i];
             var require_item = require_list[i];
             require.name = Util.AddParam(require_item.m_type) + Util.AddParam(require_item.m_id) + "require_item";
             m_ui_container[require]["icon"].icon = require_item.m_icon_name;

@@ -185,7 +185,7 @@ public class ForgeScrollsForgeView : WindowBaseView {
             m_ui_container[ equip_base_root ][ "pos_desc" ].text = "parts name : " + ge.m_pos + " not exist";
         }
         m_ui_container[equip_base_root]["forge_lv_desc"].text = DocmData.GetEscLabel(49356, ge.m_forge_level.ToString());
-        if (ge.m_category == 1) {
+        if (ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL) {
             if (can_forge && m_select_quality_dic.ContainsKey(sb.m_id)) {
                 int quality_idx = m_select_quality_dic[sb.m_id];
                 int num = MatterModel.GetMatterNumById(MatterType.Soul, EquipmentModel.LevelTypelToId(ge.m_soul_type, quality_idx));
@@ -220,7 +220,7 @@ public class ForgeScrollsForgeView : WindowBaseView {
         for (int i = 1; i <= 6; i++) {
             Transform btn = m_ui_container[quality_root][Util.AddParam(i) + "equip_item_quality_btn"].transform;
             if (equip_category == 0) {
-                m_ui_container[btn]["desc"].text = DocmData.GetEscLabel(5, forge_chance_list[i].ToString());
+                m_ui_container[btn]["desc"].text = DocmData.GetEscLabel(EscFormat.FORGE_EQUIP_QUALITY, forge_chance_list[i].ToString());
             }
             else {
                 m_ui_container[btn]["desc"].text = DocmData.GetEscLabel(6, i.ToString());
@@ -264,14 +264,14 @@ public class ForgeScrollsForgeView : WindowBaseView {
             EquipBuffBrief equip_buff = equip_buff_list[i];
             m_ui_container[ buff_item ][ "name_desc" ].text = equip_buff.m_name;
             if (equip_buff.m_min_num != equip_buff.m_max_num) {
-                m_ui_container[ buff_item ][ "num_desc" ].text = DocmData.GetEscLabel(143, DataUtil.GetBuffNumDesc(equip_buff.m_id, equip_buff.m_type, equip_buff.m_min_num) + "&" + DataUtil.GetBuffNumDesc(equip_buff.m_id, equip_buff.m_type, equip_buff.m_max_num));
+                m_ui_container[ buff_item ][ "num_desc" ].text = DocmData.GetEscLabel(EscFormat.ENUM_ShowNumDesc, DataUtil.GetBuffNumDesc(equip_buff.m_id, equip_buff.m_type, equip_buff.m_min_num) + "&" + DataUtil.GetBuffNumDesc(equip_buff.m_id, equip_buff.m_type, equip_buff.m_max_num));
             }
             else {
                 m_ui_container[ buff_item ][ "num_desc" ].text = DataUtil.GetBuffNumDesc(equip_buff.m_id, equip_buff.m_type, equip_buff.m_min_num);
             }
-            bool b = ((i + 1) % 2) == 0;
-            m_ui_container[ buff_item ][ "even_bg"].active = b;
-            m_ui_container[ buff_item ][ "odd_bg"].active = !b;
+            bool is_even = ((i + 1) % 2) == 0;
+            m_ui_container[ buff_item ][ "even_bg"].active = is_even;
+            m_ui_container[ buff_item ][ "odd_bg"].active = !is_even;
         }
         UiUtil.SetBackgroundHeight(m_ui_container[ buff_root ][ "item_list_root" ].transform, m_ui_container[ buff_root ][ "item_root" ][ "item_bg" ].transform, 6, 0);
         UiUtil.SetWidgetUpDown(m_ui_container[ buff_root ][ "buff_title_item" ].transform, m_ui_container[ buff_root ][ "item_root" ].transform, 0);
