@@ -62,7 +62,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		yield return StartCoroutine(base.action_open(hash_param));
 		ScrollsEquipBrief scrolls_equip_brief = (ScrollsEquipBrief)hash_param["scrolls_equip_brief"];
 		AddParam(hash_param, "scrolls_equip_brief", scrolls_equip_brief);
-		if (scrolls_equip_brief.m_ge.m_category == 1)
+		if (scrolls_equip_brief.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL)
 		{
 			m_soul_id = (int)hash_param["soul_id"];
 			ResetSoulEquipVariables();
@@ -226,7 +226,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			UnityEngine.Debug.Log("select same matter");
 			yield break;
 		}
-		Matter cur_select_matter = MatterModel.GetMatterById(0, selected_matter_id);
+		Matter cur_select_matter = MatterModel.GetMatterById(MatterType.Matter, selected_matter_id);
 		int select_num = 0;
 		for (int i = 0; i < m_select_mats_list.Count; i++)
 		{
@@ -290,7 +290,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 	public IEnumerator action_forging_details_help_btn(Hashtable hash_param)
 	{
 		Hashtable hashtable = new Hashtable();
-		hashtable.Add("src_type", 35);
+		hashtable.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_FORGING);
 		MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hashtable);
 		RenderView(hash_param);
 		yield break;
@@ -394,8 +394,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			MsgManager.Broadcast(MsgHelper.Action("ForgeUnlockEquipGride", "action_open"), new Hashtable());
 			return false;
 		}
-		long totalResourceById = ResourceModel.GetTotalResourceById(0);
-		if (!is_instant && totalResourceById < m_equip_cost.m_cost_gold)
+		long total_gold = ResourceModel.GetTotalResourceById((int)ResourceType.GOLD);
+		if (!is_instant && total_gold < m_equip_cost.m_cost_gold)
 		{
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("button_num", 2);
@@ -446,15 +446,14 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		hashtable.Add("left_btn_lb", DocmData.GetLabel(31));
 		hashtable.Add("right_btn_lb", DocmData.GetLabel(30));
 		hashtable.Add("button_num", 2);
-		Hashtable hashtable2 = hashtable;
-		MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable2);
+		MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable);
 		RenderView(hash_param);
 		yield break;
 	}
 
 	public IEnumerator action_ok_cancel(Hashtable hash_param)
 	{
-		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, 4);
+		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, (int)Const.ACTION_ENUM.EQUIP_FORGE);
 		if (ad.m_action_id != ActionDetail.INVALID_ACTION_ID)
 		{
 			MdNetParam mdnp = ActionModel.RequestCancel(m_action_detail.m_action_id);
@@ -472,8 +471,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("status", 0);
 			hashtable.Add("content", DocmData.GetErrorDesc(10195));
-			Hashtable hashtable2 = hashtable;
-			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable2);
+			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable);
 		}
 		RenderView(hash_param);
 	}
@@ -487,7 +485,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		{
 			yield break;
 		}
-		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, 4);
+		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, (int)Const.ACTION_ENUM.EQUIP_FORGE);
 		if (ad.m_action_id != ActionDetail.INVALID_ACTION_ID)
 		{
 			Hashtable hashtable = new Hashtable();
@@ -523,7 +521,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_speed_up_callback(Hashtable hash_param)
 	{
-		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, 4);
+		ActionDetail ad = ActionModel.GetActionDetail(m_action_detail.m_action_id, (int)Const.ACTION_ENUM.EQUIP_FORGE);
 		if (ad.m_action_id != ActionDetail.INVALID_ACTION_ID)
 		{
 			Hashtable hashtable = new Hashtable();
@@ -564,8 +562,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_all_tab_btn(Hashtable hash_param)
 	{
-		m_own_mat_list = MatterModel.FilterMatterList(2, new List<int> { 0 });
-		m_frag_btn_group_status = 0;
+		m_own_mat_list = MatterModel.FilterMatterList(MatterType.Parts, new List<int> { 0 });
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.ALL;
 		Hashtable param = new Hashtable();
 		param.Add("re_pos", true);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_soul_forging_details_page"), param);
@@ -574,8 +572,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_ground_tab_btn(Hashtable hash_param)
 	{
-		m_own_mat_list = MatterModel.FilterMatterList(2, new List<int> { 10 });
-		m_frag_btn_group_status = 1;
+		m_own_mat_list = MatterModel.FilterMatterList(MatterType.Parts, new List<int> { 10 });
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.GROUND;
 		Hashtable param = new Hashtable();
 		param.Add("re_pos", true);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_soul_forging_details_page"), param);
@@ -584,8 +582,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_mounted_tab_btn(Hashtable hash_param)
 	{
-		m_own_mat_list = MatterModel.FilterMatterList(2, new List<int> { 11 });
-		m_frag_btn_group_status = 2;
+		m_own_mat_list = MatterModel.FilterMatterList(MatterType.Parts, new List<int> { 11 });
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.MOUNTED;
 		Hashtable param = new Hashtable();
 		param.Add("re_pos", true);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_soul_forging_details_page"), param);
@@ -594,8 +592,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_range_tab_btn(Hashtable hash_param)
 	{
-		m_own_mat_list = MatterModel.FilterMatterList(2, new List<int> { 12 });
-		m_frag_btn_group_status = 3;
+		m_own_mat_list = MatterModel.FilterMatterList(MatterType.Parts, new List<int> { 12 });
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.RANGE;
 		Hashtable param = new Hashtable();
 		param.Add("re_pos", true);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_soul_forging_details_page"), param);
@@ -604,9 +602,9 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_recommend_tab_btn(Hashtable hash_param)
 	{
-		Matter soul = MatterModel.GetMatterById(1, m_soul_id);
-		m_own_mat_list = MatterModel.GetMatterListBySeries(2, soul.m_series_id);
-		m_frag_btn_group_status = 4;
+		Matter soul = MatterModel.GetMatterById(MatterType.Soul, m_soul_id);
+		m_own_mat_list = MatterModel.GetMatterListBySeries(MatterType.Parts, soul.m_series_id);
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.RECOMMEND;
 		Hashtable param = new Hashtable();
 		param.Add("re_pos", true);
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_soul_forging_details_page"), param);
@@ -636,7 +634,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			yield break;
 		}
 		m_select_fragment_id = selected_matter_id;
-		Matter cur_select_matter = MatterModel.GetMatterById(2, selected_matter_id);
+		Matter cur_select_matter = MatterModel.GetMatterById(MatterType.Parts, selected_matter_id);
 		foreach (KeyValuePair<int, Matter> kp in m_select_fragment_dic)
 		{
 			if (kp.Value.m_id == cur_select_matter.m_id)
@@ -711,8 +709,8 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	private void ResetSoulEquipVariables()
 	{
-		m_frag_btn_group_status = 0;
-		m_own_mat_list = MatterModel.FilterMatterList(2, new List<int> { 0 });
+		m_frag_btn_group_status = (int)FRAG_BUTTON_GROUP_STATUS.ALL;
+		m_own_mat_list = MatterModel.FilterMatterList(MatterType.Parts, new List<int> { 0 });
 		m_select_fragment_id = 0;
 		m_select_slot_idx = -1;
 		m_select_fragment_dic = new Dictionary<int, Matter>();

@@ -34,8 +34,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 	private int m_select_mats_idx;									// 选中材料index
     private List<Matter> m_select_mats_list;							// 选中材料列表
     private int m_select_fragment_id;								// 选中碎片id
-	private string forging_ani_name_path = "animation/forge/forging_effect01";                     // 锻造动画路径
-    private string soul_forging_ani_name_path = "animation/forge/soul_forging_effect01";                     // 军魂锻造动画路径
+	private string m_forging_ani_name_path = "animation/forge/forging_effect01";                     // 锻造动画路径
+    private string m_soul_forging_ani_name_path = "animation/forge/soul_forging_effect01";                     // 军魂锻造动画路径
 
     #endregion
 
@@ -112,7 +112,7 @@ public class ForgeForgingDetailsView : WindowBaseView
     // 释放资源
     public override IEnumerator view_close(Hashtable hash_param)
 	{
-		UnityEngine.BoxCollider max_box_collider = UiUtil.SetClickable(transform, false);
+		BoxCollider max_box_collider = UiUtil.SetClickable(transform, false);
 		if (max_box_collider != null)  max_box_collider.enabled = true;
 
 		m_ui_container[m_trans].active = false;
@@ -198,7 +198,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         {
             MusicManager.Play(Enum_Music.Start_to_Forge.ToString());
 
-            ResourceManager.LoadAnimation(forging_effect_root, forging_ani_name_path);
+            ResourceManager.LoadAnimation(forging_effect_root, m_forging_ani_name_path);
 
             TweenPosition tween_pos = forging_effect_root.GetComponent<TweenPosition>();
             if (tween_pos != null)
@@ -209,7 +209,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         }
         else
         {
-            string[] items = forging_ani_name_path.Split(new char[] { '/' });
+            string[] items = m_forging_ani_name_path.Split(new char[] { '/' });
             string ani_name = items[items.Length - 1];
             Transform ani_tran = Util.GetTrans(forging_effect_root, ani_name);
             if (ani_tran != null)
@@ -552,8 +552,8 @@ public class ForgeForgingDetailsView : WindowBaseView
     {
         m_ui_container[trans].active = true;
         m_ui_container[trans]["name_desc"].text = m_expand_buff_list[index].m_name;
-        EquipBuffBrief elf = m_expand_buff_list[index];
-        if (elf.m_min_num != m_expand_buff_list[index].m_max_num)
+        EquipBuffBrief buff = m_expand_buff_list[index];
+        if (buff.m_min_num != m_expand_buff_list[index].m_max_num)
         {
             m_ui_container[trans]["num_desc"].text = DocmData.GetEscLabel(
                 EscFormat.ENUM_ShowNumDesc, DataUtil.GetBuffNumDesc(m_expand_buff_list[index].m_id, m_expand_buff_list[index].m_type, m_expand_buff_list[index].m_min_num)
@@ -1061,7 +1061,7 @@ public class ForgeForgingDetailsView : WindowBaseView
                 string index = Util.AddParam(i) + "forge_fragment_btn";
                 Transform forging_effect_root = m_ui_container["soul_forging_details_page"]["base_info_root"]["fragment_info_root"][index]["effect_root"].transform;
 
-                ResourceManager.LoadAnimation(forging_effect_root, soul_forging_ani_name_path);
+                ResourceManager.LoadAnimation(forging_effect_root, m_soul_forging_ani_name_path);
 
                 TweenPosition tween_pos = forging_effect_root.GetComponent<TweenPosition>();
                 if (tween_pos != null)
@@ -1073,7 +1073,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         }
         else
         {
-            string[] items = soul_forging_ani_name_path.Split(new char[] { '/' });
+            string[] items = m_soul_forging_ani_name_path.Split(new char[] { '/' });
             string ani_name = items[items.Length - 1];
 
             foreach (int i in m_select_fragment_dic.Keys)
