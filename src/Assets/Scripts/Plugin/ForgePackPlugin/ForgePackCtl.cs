@@ -8,8 +8,8 @@ public class ForgePackCtl : WindowBaseCtl
 	private int m_page_status;
 	private string m_callback;
 	private int m_cur_equip_pos;
-	private int m_equip_gride_limit;
-	private int m_equip_gride_cost;
+	private int m_equip_grid_limit;
+	private int m_equip_grid_cost;
 	private int m_slot_index;
 
 	private List<HeroSvrEquipment> m_svr_equip_list = new List<HeroSvrEquipment>();
@@ -86,13 +86,13 @@ public class ForgePackCtl : WindowBaseCtl
 		}
 		m_svr_equip_list = EquipmentModel.GetEquipPackageList(m_cur_equip_pos);
 		m_svr_equip_list = EquipmentModel.FilterSvrEquipBriefList(m_svr_equip_list, m_fc_list);
-		m_equip_gride_limit = EquipmentModel.GetPlayerGridLimit();
-		m_equip_gride_cost = EquipmentModel.GetPlayerCostGrid();
+		m_equip_grid_limit = EquipmentModel.GetPlayerGridLimit();
+		m_equip_grid_cost = EquipmentModel.GetPlayerCostGrid();
 		AddParam(hash_param, "is_filter_on", IsFilterOn());
 		AddParam(hash_param, "svr_equip_list", m_svr_equip_list);
 		AddParam(hash_param, "cur_equip_pos", m_cur_equip_pos);
-		AddParam(hash_param, "equip_gride_limit", m_equip_gride_limit);
-		AddParam(hash_param, "equip_gride_cost", m_equip_gride_cost);
+		AddParam(hash_param, "equip_gride_limit", m_equip_grid_limit);
+		AddParam(hash_param, "equip_gride_cost", m_equip_grid_cost);
 		AddParam(hash_param, "cur_select_svr_equip_id", m_cur_select_svr_equip_id);
 		AddParam(hash_param, "re_pos", re_pos);
 		RenderView(hash_param);

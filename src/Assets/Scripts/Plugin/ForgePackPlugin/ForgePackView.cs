@@ -22,12 +22,12 @@ public class ForgePackView : WindowBaseView {
     int m_page_status;
     int m_cur_equip_pos;
 
-    int m_equip_gride_limit;
+    int m_equip_grid_limit;
     int m_equip_empty_limit;
-    int m_equip_gride_cost;
+    int m_equip_grid_cost;
 
 
-    Transform last_item_trans;
+    Transform m_last_item_trans;
 
     HeroSvrEquipment m_svr_equip;
     List<EquipBuffBrief> m_svr_equip_buff_list = new List<EquipBuffBrief>();
@@ -50,12 +50,12 @@ public class ForgePackView : WindowBaseView {
             m_ui_container["equip_pack_list_root"].transform, null, 236, 184, 4, InstantianObjList.ScrollDirection.Vertical, false);
         m_equip_pack_list_panel_inst.SetDynamic(SetEquipPackItem);
 
-        List<InstantianObjList.Item> InitItemList = new List<InstantianObjList.Item>();
-		InitItemList.Add(new InstantianObjList.Item { m_name="equip_buff_title_item", m_line_num=1 } );
-		InitItemList.Add(new InstantianObjList.Item { m_name="equip_buff_list_item", m_line_num=1 } );
+        List<InstantianObjList.Item> init_item_list = new List<InstantianObjList.Item>();
+		init_item_list.Add(new InstantianObjList.Item { m_name="equip_buff_title_item", m_line_num=1 } );
+		init_item_list.Add(new InstantianObjList.Item { m_name="equip_buff_list_item", m_line_num=1 } );
 
 		m_equip_buff_list_panel_inst.Init(m_ui_container["equip_buff_list_panel"].transform, 
-            m_ui_container["equip_buff_list_root"].transform, InitItemList, InstantianObjList.ScrollDirection.Vertical, false, 1);
+            m_ui_container["equip_buff_list_root"].transform, init_item_list, InstantianObjList.ScrollDirection.Vertical, false, 1);
 
         m_equip_buff_list_top_left_pos = m_ui_container["equip_buff_list_panel"]["top_left"].transform.localPosition;
 
@@ -74,8 +74,8 @@ public class ForgePackView : WindowBaseView {
         m_ui_container[m_trans].active = true;
         m_play_tween.Play(true);
 
-        int m_page_status = (int)hash_param["page_status"];
-        switch(m_page_status)
+        int page_status = (int)hash_param["page_status"];
+        switch(page_status)
         {
             case (int)ViewFlags.ForgePack.PageStatus.ForgePackPage:
                 MsgManager.Broadcast(MsgHelper.Action("ForgePack", "action_forge_pack_page"), hash_param);
@@ -124,8 +124,8 @@ public class ForgePackView : WindowBaseView {
         m_svr_equip_list = (List<HeroSvrEquipment>)hash_param["svr_equip_list"];
         m_cur_equip_pos = (int)hash_param["cur_equip_pos"];
 
-        m_equip_gride_limit = (int)hash_param["equip_gride_limit"];
-        m_equip_gride_cost = (int)hash_param["equip_gride_cost"];
+        m_equip_grid_limit = (int)hash_param["equip_gride_limit"];
+        m_equip_grid_cost = (int)hash_param["equip_gride_cost"];
 
         bool re_pos = true;
         if (hash_param.Contains("re_pos"))
@@ -275,7 +275,7 @@ public class ForgePackView : WindowBaseView {
 
                 if (m_equip_type_btn_group.LastClickObj() == m_ui_container["forge_pack_page"]["all_tab_btn"].transform)
                 {
-                    m_equip_pack_list_panel_inst.SetLayerMaxIdx(m_equip_gride_limit, re_pos);
+                    m_equip_pack_list_panel_inst.SetLayerMaxIdx(m_equip_grid_limit, re_pos);
                 }
                 else
                 {
@@ -389,7 +389,7 @@ public class ForgePackView : WindowBaseView {
 
         if (m_equip_type_btn_group.LastClickObj() == m_ui_container["forge_pack_page"]["all_tab_btn"].transform)
         {
-            if (index >= m_equip_gride_limit)
+            if (index >= m_equip_grid_limit)
             {
                 is_enough_grid = false;
             }
@@ -447,21 +447,21 @@ public class ForgePackView : WindowBaseView {
                     }
                 }
 
-                bool is_EWING = svr_equipment.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
-                bool is_soul = svr_equipment.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
+                bool is_wearing = svr_equipment.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+                bool is_soul = svr_equipment.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;
 
                 m_ui_container[has_equip_status_trans]["normal_status"].active = (!is_soul);
                 m_ui_container[has_equip_status_trans]["soul_status"].active = is_soul;
-                m_ui_container[has_equip_status_trans]["wear_status"].active = is_EWING;
-                m_ui_container[has_equip_status_trans]["unwear_status"].active = !is_EWING;
+                m_ui_container[has_equip_status_trans]["wear_status"].active = is_wearing;
+                m_ui_container[has_equip_status_trans]["unwear_status"].active = !is_wearing;
 
                 if (is_soul)
                 {
-                    long left_time = (!is_EWING && svr_equipment.m_end_time <= 0) ? svr_equipment.m_up_effect_time : svr_equipment.m_end_time - TimerManager.GameTime();
+                    long left_time = (!is_wearing && svr_equipment.m_end_time <= 0) ? svr_equipment.m_up_effect_time : svr_equipment.m_end_time - TimerManager.GameTime();
                     m_ui_container[has_equip_status_trans]["soul_status"]["time_left_desc"].text = Util.SecToHMS((int)left_time);
                 }
 
-                if (is_EWING && is_soul || (is_soul && svr_equipment.m_end_time > 0))
+                if (is_wearing && is_soul || (is_soul && svr_equipment.m_end_time > 0))
                 {
                     //已装备魂器或者未装备魂器但是有时间
                     if (m_weared_soul_equips.ContainsKey(trans))
@@ -480,7 +480,7 @@ public class ForgePackView : WindowBaseView {
                 m_ui_container[trans]["has_equip_status"].active = false;
                 m_ui_container[trans]["no_equip_status"].active = true;
             }
-            last_item_trans = trans;
+            m_last_item_trans = trans;
         }
         else
         {
@@ -502,9 +502,9 @@ public class ForgePackView : WindowBaseView {
                     m_ui_container[trans]["itme_spend_tab_root"]["itme_spend_tab"].active = true;
                 }
 
-                if (last_item_trans != null)
+                if (m_last_item_trans != null)
                 {
-                    UiUtil.SetWidgetUpDown(last_item_trans, trans, 0, true);
+                    UiUtil.SetWidgetUpDown(m_last_item_trans, trans, 0, true);
                 }
             }
             else
@@ -891,10 +891,10 @@ public class ForgePackView : WindowBaseView {
             return;
         }
 
-        bool is_EWING = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
-        bool is_soul = m_svr_equip.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
+        bool is_wearing = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+        bool is_soul = m_svr_equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;
 
-        if (is_soul && is_EWING == true || (is_soul && m_svr_equip.m_end_time > 0))
+        if (is_soul && is_wearing == true || (is_soul && m_svr_equip.m_end_time > 0))
         {
             long left_time = m_svr_equip.m_end_time - TimerManager.GameTime();
             if (left_time <= 0)
@@ -925,15 +925,15 @@ public class ForgePackView : WindowBaseView {
 
         m_ui_container[equip_info_root]["info_desc"].text = m_svr_equip.m_baisc.m_desc;
 
-        bool is_EWING = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
-        bool is_soul = m_svr_equip.m_ge.m_category == (int)EquipmentModel.EQUIP_CATEGORY.SOUL;
+        bool is_wearing = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+        bool is_soul = m_svr_equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;
 
         m_ui_container[equip_info_root]["normal_status"].active = (!is_soul);
         m_ui_container[equip_info_root]["soul_status"].active = is_soul;
 
         if (is_soul)
         {
-            long left_time = (!is_EWING && m_svr_equip.m_end_time <= 0) ? m_svr_equip.m_up_effect_time : m_svr_equip.m_end_time - TimerManager.GameTime();
+            long left_time = (!is_wearing && m_svr_equip.m_end_time <= 0) ? m_svr_equip.m_up_effect_time : m_svr_equip.m_end_time - TimerManager.GameTime();
             m_ui_container[equip_info_root]["soul_status"]["time_left_desc"].text = Util.SecToHMS((int)left_time);
         }
 
@@ -988,7 +988,7 @@ public class ForgePackView : WindowBaseView {
                 m_ui_container[slot_crystal_info_trans]["inlay_status"].SetTab();
                 m_ui_container[slot_crystal_info_trans]["inlay_status"]["inlay_crystal_btn"].active = is_captured;
                 m_ui_container[slot_crystal_info_trans]["inlay_status"]["cant_remove_btn"].active = !is_captured;
-                m_ui_container[slot_crystal_info_trans]["inlay_status"]["quality_icon"].icon = DataUtil.GetIconName(75, 1);
+                m_ui_container[slot_crystal_info_trans]["inlay_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, 1);
             }
             else
             {
@@ -997,7 +997,7 @@ public class ForgePackView : WindowBaseView {
                 m_ui_container[slot_crystal_info_trans]["move_status"]["move_crystal_btn"].active = is_captured;
                 m_ui_container[slot_crystal_info_trans]["move_status"]["cant_remove_btn"].active = !is_captured;
                 m_ui_container[slot_crystal_info_trans]["move_status"]["icon"].icon = matter.m_icon_name;
-                m_ui_container[slot_crystal_info_trans]["move_status"]["quality_icon"].icon = DataUtil.GetIconName(75, matter.m_level);
+                m_ui_container[slot_crystal_info_trans]["move_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level);
             }
         }
     }
