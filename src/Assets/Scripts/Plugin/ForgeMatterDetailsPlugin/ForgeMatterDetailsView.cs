@@ -108,34 +108,34 @@ public class ForgeMatterDetailsView : WindowBaseView
 
     string GetMatterTypeName(Matter mat)
     {
-        string matTypeName = string.Empty;
+        string mat_type_name = string.Empty;
         switch (mat.m_matter_type)
         {
             case MatterType.Matter:
-                matTypeName = DocmData.GetLabel(49202);
+                mat_type_name = DocmData.GetLabel(49202);
                 break;
             case MatterType.Crystal:
                 if (mat.m_crystal_type == CrystalType.COMMON)
                 {
-                    matTypeName = DocmData.GetLabel(49200);
+                    mat_type_name = DocmData.GetLabel(49200);
                 }
                 else
                 {
-                    matTypeName = DocmData.GetLabel(49201);
+                    mat_type_name = DocmData.GetLabel(49201);
                 }
                 break;
             case MatterType.Parts:
-                matTypeName = DocmData.GetLabel(49199);
+                mat_type_name = DocmData.GetLabel(49199);
                 break;
             case MatterType.Soul:
-                matTypeName = DocmData.GetLabel(49198);
+                mat_type_name = DocmData.GetLabel(49198);
                 break;
             default:
-                matTypeName = string.Empty;
+                mat_type_name = string.Empty;
                 break;
         }
 
-        return matTypeName;
+        return mat_type_name;
     }
 
     //设置晶体和灵魂详情页

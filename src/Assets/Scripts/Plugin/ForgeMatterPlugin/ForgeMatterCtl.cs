@@ -11,7 +11,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     // 分身
     int m_soul_pos_type;
-    int m_soul_parts_mat_type = (int)MatterType.Soul;
+    int m_soul_parts_mat_type = MatterType.Soul;
     List<Matter> m_soul_parts_mat_list = new List<Matter>();
 
     // 词条
@@ -43,7 +43,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             m_show_status = (int)hash_param["status"];
         }
 
-        if (m_show_status == 3)
+        if (m_show_status == PageState.FORGE_CRYSTAL_PAGE)
         {
             if (MatterModel.need_reset_crystal_pack_filter || m_fc_list.Count == 0)
             {
@@ -51,10 +51,10 @@ public class ForgeMatterCtl : WindowBaseCtl
                 MatterModel.need_reset_crystal_pack_filter = false;
             }
 
-            m_crystal_type = 0;
+            m_crystal_type = CrystalType.COMMON;
         }
 
-        if (m_show_status == 1)
+        if (m_show_status == PageState.FORGE_PARTS_PAGE)
         {
             m_fc_list = BuffInfoModel.GetAllFilterItemList();
         }
@@ -81,7 +81,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     // 灵魂主页
     public IEnumerator action_soul_page(Hashtable hash_param)
     {
-        m_soul_pos_type = 0;
+        m_soul_pos_type = SoulPos.NULL_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
@@ -97,7 +97,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     // 灵魂标签
     public IEnumerator action_soul_tab(Hashtable hash_param)
     {
-        m_soul_parts_mat_type = (int)MatterType.Soul;
+        m_soul_parts_mat_type = MatterType.Soul;
         m_soul_parts_mat_list = MatterModel.GetSoulMatterListByPos(m_soul_pos_type);
 
         AddParam(hash_param, "soul_pos_type", m_soul_pos_type);
@@ -129,7 +129,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             is_filter_on = false;
         }
 
-        m_soul_parts_mat_type = (int)MatterType.Parts;
+        m_soul_parts_mat_type = MatterType.Parts;
         m_soul_parts_mat_list = MatterModel.GetMatterList(m_soul_parts_mat_type);
         m_soul_parts_mat_list = MatterModel.FilterMatterList(m_soul_parts_mat_list, m_fc_list);
         AddParam(hash_param, "soul_parts_mat_list", m_soul_parts_mat_list);
@@ -140,42 +140,42 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_all_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 0;
+        m_soul_pos_type = SoulPos.NULL_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_head_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 1;
+        m_soul_pos_type = SoulPos.HEAD_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_chest_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 2;
+        m_soul_pos_type = SoulPos.CHEST_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_leg_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 3;
+        m_soul_pos_type = SoulPos.LEG_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_tail_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 5;
+        m_soul_pos_type = SoulPos.TAIL_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_widget_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = 4;
+        m_soul_pos_type = SoulPos.WEAPON_POS;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
@@ -205,7 +205,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_crystal_material_page(Hashtable hash_param)
     {
-        m_crystal_material_mat_type = (int)MatterType.Matter;
+        m_crystal_material_mat_type = MatterType.Matter;
         m_crystal_material_mat_list = MatterModel.GetMatterList(m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_type", m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_list", m_crystal_material_mat_list);
@@ -242,7 +242,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             is_filter_on = false;
         }
 
-        m_crystal_material_mat_type = (int)MatterType.Crystal;
+        m_crystal_material_mat_type = MatterType.Crystal;
         m_crystal_material_mat_list = MatterModel.GetCrystalListByType(m_crystal_type);
         m_crystal_material_mat_list = MatterModel.FilterMatterList(m_crystal_material_mat_list, m_fc_list);
 
@@ -260,12 +260,12 @@ public class ForgeMatterCtl : WindowBaseCtl
         param.Add("fi_list", m_fc_list);
 
         // 晶石分解页面
-        if (m_show_status == 3)
+        if (m_show_status == PageState.FORGE_CRYSTAL_PAGE)
         {
             param.Add("call_back_action", MsgHelper.Action(m_cur_plugin, "action_crystal_tab_btn"));
         }
         // 词条合成页面
-        else if (m_show_status == 1)
+        else if (m_show_status == PageState.FORGE_PARTS_PAGE)
         {
             param.Add("call_back_action", MsgHelper.Action(m_cur_plugin, "action_parts_tab"));
         }
@@ -294,7 +294,7 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_material_tab_btn(Hashtable hash_param)
     {
-        m_crystal_material_mat_type = (int)MatterType.Matter;
+        m_crystal_material_mat_type = MatterType.Matter;
         m_crystal_material_mat_list = MatterModel.GetMatterList(m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_type", m_crystal_material_mat_type);
         AddParam(hash_param, "crystal_material_mat_list", m_crystal_material_mat_list);
@@ -314,7 +314,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterType.Crystal, mat_id);
+        Matter matter = MatterModel.GetMatterById(MatterType.Crystal, mat_id);
         AddParam(hash_param, "select_id", mat_id);
         RenderView(hash_param);
 
@@ -337,7 +337,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterType.Crystal, mat_id);
+        Matter matter = MatterModel.GetMatterById(MatterType.Crystal, mat_id);
 
         Hashtable param = new Hashtable();
         param.Add("matter", matter);
@@ -358,7 +358,7 @@ public class ForgeMatterCtl : WindowBaseCtl
             yield break;
         }
 
-        Matter matter = MatterModel.GetMatterById((int)MatterType.Matter, mat_id);
+        Matter matter = MatterModel.GetMatterById(MatterType.Matter, mat_id);
 
         AddParam(hash_param, "select_id", mat_id);
         RenderView(hash_param);
@@ -372,9 +372,9 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_crystal_group_btn(Hashtable hash_param)
     {
-        if (m_crystal_type != 0)
+        if (m_crystal_type != CrystalType.COMMON)
         {
-            m_crystal_type = 0;
+            m_crystal_type = CrystalType.COMMON;
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_crystal_tab_btn"), new Hashtable());
         }
         yield break;

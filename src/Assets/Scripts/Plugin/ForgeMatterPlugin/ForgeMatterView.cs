@@ -9,7 +9,7 @@ public class ForgeMatterView : WindowBaseView
 
     //灵魂碎片页
     TabGroup m_forge_matter_tab_group = new TabGroup();
-    TabGroup m_caystal_material_tab_group = new TabGroup();
+    TabGroup m_crystal_material_tab_group = new TabGroup();
 
     //晶体材料页
     InstantianObjList m_crystal_mat_list_panel_inst = new InstantianObjList();
@@ -47,8 +47,8 @@ public class ForgeMatterView : WindowBaseView
         m_forge_matter_tab_group.AddTab(m_ui_container["soul_parts_page"].transform);
 
         //分属性页
-        m_caystal_material_tab_group.AddTab(m_ui_container["caystal_material_tab_group"]["crystal_tab_status"].transform);
-        m_caystal_material_tab_group.AddTab(m_ui_container["caystal_material_tab_group"]["material_tab_status"].transform);
+        m_crystal_material_tab_group.AddTab(m_ui_container["caystal_material_tab_group"]["crystal_tab_status"].transform);
+        m_crystal_material_tab_group.AddTab(m_ui_container["caystal_material_tab_group"]["material_tab_status"].transform);
 
         m_crystal_mat_list_panel_inst.Init(m_ui_container["crystal_mat_list_panel"].transform, m_ui_container["crystal_mat_list_root"].transform,
 	         null, 184f, 188f, 4, InstantianObjList.ScrollDirection.Vertical, true);
@@ -150,8 +150,8 @@ public class ForgeMatterView : WindowBaseView
         m_ui_container["soul_parts_group"]["parts_status"].SetTab();
         m_ui_container["soul_parts_page"]["window_top_root"]["title"].text = DocmData.GetLabel(49412);
 
-        bool isFilterOn = (bool)hash_param["is_filter_on"];
-        if (isFilterOn)
+        bool is_filter_on = (bool)hash_param["is_filter_on"];
+        if (is_filter_on)
         {
             m_ui_container["soul_parts_page"]["scroll_filter_root"]["filter_status_desc"].text = DocmData.GetLabel(49377);
             m_ui_container["soul_parts_page"]["scroll_filter_root"]["filter_status_desc"].labelStyle = LabelStyle.Green24N;
@@ -302,10 +302,10 @@ public class ForgeMatterView : WindowBaseView
     //设置晶体tab状态
     void SetCrystalTabStatus(Hashtable hash_param)
     {
-        m_caystal_material_tab_group.SetTab("crystal_tab_status");
+        m_crystal_material_tab_group.SetTab("crystal_tab_status");
 
-        bool isFilterOn = (bool)hash_param["is_filter_on"];
-        if (isFilterOn)
+        bool is_filter_on = (bool)hash_param["is_filter_on"];
+        if (is_filter_on)
         {
             m_ui_container["crystal_material_page"]["scroll_filter_root"]["filter_status_desc"].text = DocmData.GetLabel(49377);
             m_ui_container["crystal_material_page"]["scroll_filter_root"]["filter_status_desc"].labelStyle = LabelStyle.Green24N;
@@ -374,7 +374,7 @@ public class ForgeMatterView : WindowBaseView
             m_ui_container[trans].transform.name = Util.AddParam(matter.m_id) + "crystal_mat_item";
             m_ui_container[trans]["icon"].icon = matter.m_icon_name;
             m_ui_container[trans]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level);
-            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(14, matter.m_level.ToString());
+            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(EscFormat.MATTER_LEVEL, matter.m_level.ToString());
 
             m_ui_container[trans]["name_desc"].text = matter.m_name;
             m_ui_container[trans]["num_desc"].text = Util.LongValueToCommaString(matter.m_num);
@@ -390,7 +390,7 @@ public class ForgeMatterView : WindowBaseView
 
     void SetMaterialTabStatus(Hashtable hash_param)
     {
-        m_caystal_material_tab_group.SetTab("material_tab_status");
+        m_crystal_material_tab_group.SetTab("material_tab_status");
 
         m_crystal_material_mat_list = (List<Matter>)hash_param["crystal_material_mat_list"];
 
@@ -421,7 +421,7 @@ public class ForgeMatterView : WindowBaseView
             m_ui_container[trans].transform.name = Util.AddParam(matter.m_id) + "material_mat_item";
             m_ui_container[trans]["icon"].icon = matter.m_icon_name;
             m_ui_container[trans]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level);
-            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(14, matter.m_level.ToString());
+            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(EscFormat.MATTER_LEVEL, matter.m_level.ToString());
 
             m_ui_container[trans]["name_desc"].text = matter.m_name;
             m_ui_container[trans]["num_desc"].text = Util.LongValueToCommaString(matter.m_num);
@@ -444,7 +444,7 @@ public class ForgeMatterView : WindowBaseView
             m_ui_container[trans].transform.name = Util.AddParam(matter.m_id) + "soul_part_mat_item";
             m_ui_container[trans]["icon"].icon = matter.m_icon_name;
             m_ui_container[trans]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level);
-            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(14, matter.m_level.ToString());
+            m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(EscFormat.MATTER_LEVEL, matter.m_level.ToString());
             m_ui_container[trans]["name_desc"].text = matter.m_name;
             m_ui_container[trans]["num_desc"].text = Util.LongValueToCommaString(matter.m_num);
             m_ui_container[trans]["tab_selected_bg"].active = matter.m_id == m_cur_select_mat_id;
