@@ -26,9 +26,9 @@ public class CustomCombineMaterialCtl : WindowBaseCtl
 
 		m_material_id = (int)hash_param["material_id"];
 		int material_type = EquipmentModel.IdToLevelType(m_material_id).m_type;
-		List<Matter> matter_list = MatterModel.GetMatterListByType((int)MatterType.Matter, material_type, false);
+		List<Matter> matter_list = MatterModel.GetMatterListByType(MatterType.Matter, material_type, false);
 		matter_list.RemoveAt(0);
-		m_can_compose_num_dic = MatterModel.GetCanCombineMatterListByType((int)MatterType.Matter, material_type);
+		m_can_compose_num_dic = MatterModel.GetCanCombineMatterListByType(MatterType.Matter, material_type);
 		AddParam(hash_param, "can_compose_num_dic", m_can_compose_num_dic);
 		AddParam(hash_param, "matter_list", matter_list);
 		RenderView(hash_param);

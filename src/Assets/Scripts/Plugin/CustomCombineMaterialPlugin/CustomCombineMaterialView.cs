@@ -87,7 +87,7 @@ public class CustomCombineMaterialView : WindowBaseView
 		trans.name = Util.AddParam(matter.m_level) + "combine_item";
 		m_ui_container[trans]["mat_root"]["icon"].icon = matter.m_icon_name;
 		m_ui_container[trans]["mat_root"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level);
-		m_ui_container[trans]["mat_root"]["level_desc"].text = DocmData.GetEscLabel(14, matter.m_level.ToString());
+		m_ui_container[trans]["mat_root"]["level_desc"].text = DocmData.GetEscLabel(EscFormat.MATTER_LEVEL, matter.m_level.ToString());
 		m_ui_container[trans]["mat_root"]["num_desc"].text = Util.LongValueToCommaString(matter.m_num);
 		m_ui_container[trans]["mat_root"]["name_desc"].text = matter.m_name;
 		int can_compose_num = 0;

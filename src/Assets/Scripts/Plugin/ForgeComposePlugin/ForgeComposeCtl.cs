@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 public class ForgeComposeCtl : WindowBaseCtl
 {
-	int m_cur_matter_type = (int)MatterType.Matter;
+	int m_cur_matter_type = MatterType.Matter;
 	int m_soul_pos_type = 0;
 	int m_parts_buff_type = 0;
 	bool m_is_compose_all;
@@ -60,7 +60,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		m_cur_target_matter = new Matter ();
 		m_cur_target_matter.m_id = -1;
 		
-		m_cur_matter_type = (int)MatterType.Matter;
+		m_cur_matter_type = MatterType.Matter;
 		m_soul_pos_type = 0;
 		m_parts_buff_type = 0;
 		
@@ -71,9 +71,9 @@ public class ForgeComposeCtl : WindowBaseCtl
 			m_cur_matter_type = m_cur_selected_matter.m_matter_type;
 		}
 		
-		if (m_cur_matter_type == (int)MatterType.Soul) {
+		if (m_cur_matter_type == MatterType.Soul) {
 			m_own_mat_list = MatterModel.GetSoulMatterListByPos (m_soul_pos_type);
-		} else if (m_cur_matter_type == (int)MatterType.Parts) {
+		} else if (m_cur_matter_type == MatterType.Parts) {
 			m_own_mat_list = MatterModel.GetPartsMatterListByBuff (m_parts_buff_type);
 		} else {
 			m_own_mat_list = MatterModel.GetMatterList (m_cur_matter_type);
@@ -158,7 +158,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	public IEnumerator action_help_info_btn (Hashtable hash_param)
 	{
 		Hashtable param = new Hashtable ();
-		param.Add ("src_type", 15);
+		param.Add ("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_COMPOSE);
 		MsgManager.Broadcast (MsgHelper.Action ("HelpInfo", "action_open"), param);
 		RenderView (hash_param);
 		yield break;
@@ -167,7 +167,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//结晶标签
 	public IEnumerator action_crystal_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)MatterType.Crystal;
+		m_cur_matter_type = MatterType.Crystal;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -184,7 +184,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//材料标签
 	public IEnumerator action_material_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)MatterType.Matter;
+		m_cur_matter_type = MatterType.Matter;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -201,7 +201,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//血魂标签
 	public IEnumerator action_soul_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)MatterType.Soul;
+		m_cur_matter_type = MatterType.Soul;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -217,7 +217,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	//碎片标签
 	public IEnumerator action_fragment_mat_tab_btn (Hashtable hash_param)
 	{
-		m_cur_matter_type = (int)MatterType.Parts;
+		m_cur_matter_type = MatterType.Parts;
 		
 		if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type) {
 			m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -413,7 +413,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		
 		RenderView (hash_param);
 		
-		MusicManager.Play (Enum_Music.ronghe.ToString (), true, (float)1, false);
+		MusicManager.Play (Enum_Music.ronghe.ToString (), true, 1f, false);
 		
 		yield return new WaitForSeconds (1.2f);
 		
@@ -434,7 +434,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		param.Add ("chest_type_status", 1);
 		
 		List<int> chest_type_list = new List<int> ();
-		chest_type_list.Add (7);
+		chest_type_list.Add ((int)ChestDetail.ChestType.CHEST_TYPE_MALL);
 		chest_type_list.Add (5);
 		
 		param.Add ("chest_type_list", chest_type_list);
@@ -452,7 +452,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		param.Add ("chest_type_status", 1);
 		
 		List<int> chest_type_list = new List<int> ();
-		chest_type_list.Add (7);
+		chest_type_list.Add ((int)ChestDetail.ChestType.CHEST_TYPE_MALL);
 		chest_type_list.Add (6);
 		
 		param.Add ("chest_type_list", chest_type_list);
@@ -467,7 +467,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	public IEnumerator action_get_crystal_btn (Hashtable hash_param)
 	{
 		Hashtable param = new Hashtable ();
-		param.Add ("chest_type", 3);
+		param.Add ("chest_type", (int)ChestDetail.ChestType.CrystalChest);
 		param.Add ("callback", MsgHelper.Action (m_cur_plugin, "action_refresh"));
 		MsgManager.Broadcast (MsgHelper.Action ("Get", "action_open"), param);
 		
@@ -481,8 +481,8 @@ public class ForgeComposeCtl : WindowBaseCtl
 		param.Add ("chest_type_status", 1);
 		
 		List<int> chest_type_list = new List<int> ();
-		chest_type_list.Add (7);
-		chest_type_list.Add (2);
+		chest_type_list.Add ((int)ChestDetail.ChestType.CHEST_TYPE_MALL);
+		chest_type_list.Add ((int)ChestDetail.ChestType.CHEST_TYPE_WORLD_MAP);
 		
 		param.Add ("chest_type_list", chest_type_list);
 		param.Add ("window_title", DocmData.GetLabel (61003));
@@ -496,7 +496,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	public IEnumerator action_get_special_crystal_btn (Hashtable hash_param)
 	{
 		Hashtable param = new Hashtable ();
-		param.Add ("chest_type", 3);
+		param.Add ("chest_type", (int)ChestDetail.ChestType.CrystalChest);
 		param.Add ("callback", MsgHelper.Action (m_cur_plugin, "action_refresh"));
 		MsgManager.Broadcast (MsgHelper.Action ("Get", "action_open"), param);
 		
@@ -518,7 +518,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 		
 		AddParam (hash_param, "target_matter", target_matter);
 		AddParam (hash_param, "source_matter", source_matter);
-		MusicManager.Play (Enum_Music.ronghe.ToString (), true, (float)1, false);
+		MusicManager.Play (Enum_Music.ronghe.ToString (), true, 1f, false);
 		
 		Hashtable mask_param = new Hashtable ();
 		mask_param.Add ("status", 1);

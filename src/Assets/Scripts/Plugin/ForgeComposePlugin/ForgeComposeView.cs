@@ -135,26 +135,26 @@ public class ForgeComposeView : WindowBaseView
 		Transform tran = this.m_ui_container[compose_mat_info_root]["select_mats_info_root"].transform;
 		for (int i = 0; i < 4; i++)
 		{
-			Transform tran2 = this.m_ui_container[tran][Util.AddParam(i) + "mats_info"].transform;
+			Transform mats_info_tran = this.m_ui_container[tran][Util.AddParam(i) + "mats_info"].transform;
 			if (this.m_cur_selected_matter.m_id == -1)
 			{
-				this.m_ui_container[tran2]["selected_status"].active = false;
-				this.m_ui_container[tran2]["unselect_status"].active = true;
-				this.m_ui_container[tran2]["lack_status"].active = false;
+				this.m_ui_container[mats_info_tran]["selected_status"].active = false;
+				this.m_ui_container[mats_info_tran]["unselect_status"].active = true;
+				this.m_ui_container[mats_info_tran]["lack_status"].active = false;
 			}
 			else if (this.m_cur_selected_matter.m_num > i)
 			{
-				this.m_ui_container[tran2]["selected_status"].active = true;
-				this.m_ui_container[tran2]["unselect_status"].active = false;
-				this.m_ui_container[tran2]["lack_status"].active = false;
-				this.m_ui_container[tran2]["selected_status"]["icon"].icon = this.m_cur_selected_matter.m_icon_name;
-				this.m_ui_container[tran2]["selected_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, this.m_cur_selected_matter.m_level, true);
+				this.m_ui_container[mats_info_tran]["selected_status"].active = true;
+				this.m_ui_container[mats_info_tran]["unselect_status"].active = false;
+				this.m_ui_container[mats_info_tran]["lack_status"].active = false;
+				this.m_ui_container[mats_info_tran]["selected_status"]["icon"].icon = this.m_cur_selected_matter.m_icon_name;
+				this.m_ui_container[mats_info_tran]["selected_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, this.m_cur_selected_matter.m_level, true);
 			}
 			else
 			{
-				this.m_ui_container[tran2]["selected_status"].active = false;
-				this.m_ui_container[tran2]["unselect_status"].active = false;
-				this.m_ui_container[tran2]["lack_status"].active = true;
+				this.m_ui_container[mats_info_tran]["selected_status"].active = false;
+				this.m_ui_container[mats_info_tran]["unselect_status"].active = false;
+				this.m_ui_container[mats_info_tran]["lack_status"].active = true;
 			}
 		}
 		if (this.m_cur_target_matter.m_id == -1 || this.m_cur_selected_matter.m_num < 4)
@@ -258,13 +258,13 @@ public class ForgeComposeView : WindowBaseView
 
 	private void SetTabBtn(int matter_type)
 	{
-		if (matter_type != 1)
+		if (matter_type != MatterType.Soul)
 		{
-			if (matter_type != 2)
+			if (matter_type != MatterType.Parts)
 			{
-				if (matter_type != 0)
+				if (matter_type != MatterType.Matter)
 				{
-					if (matter_type == 3)
+					if (matter_type == MatterType.Crystal)
 					{
 						this.m_mats_btn_group.ClickOnObject("crystal_mat_tab_btn");
 					}
@@ -287,51 +287,50 @@ public class ForgeComposeView : WindowBaseView
 
 	private void SetNoMatText(int matter_type)
 	{
-		string noMatText = string.Empty;
-		if (matter_type != 1)
+		string no_mat_text = string.Empty;
+		if (matter_type != MatterType.Soul)
 		{
-			if (matter_type != 2)
+			if (matter_type != MatterType.Parts)
 			{
-				if (matter_type != 0)
+				if (matter_type != MatterType.Matter)
 				{
-					if (matter_type == 3)
+					if (matter_type == MatterType.Crystal)
 					{
-						noMatText = DocmData.GetLabel(49270);
+						no_mat_text = DocmData.GetLabel(49270);
 					}
 				}
 				else
 				{
-					noMatText = DocmData.GetLabel(49272);
+					no_mat_text = DocmData.GetLabel(49272);
 				}
 			}
 			else
 			{
-				noMatText = DocmData.GetLabel(49447);
+				no_mat_text = DocmData.GetLabel(49447);
 			}
 		}
 		else
 		{
-			noMatText = DocmData.GetLabel(49446);
+			no_mat_text = DocmData.GetLabel(49446);
 		}
-		this.m_ui_container["crystal_mat_tab_group"]["no_material_status"]["no_material_desc"].text = noMatText;
+		this.m_ui_container["crystal_mat_tab_group"]["no_material_status"]["no_material_desc"].text = no_mat_text;
 	}
 
 	private void SetListItem(InstantianObjList instan, int count, bool re_pos = true)
 	{
-		int rankItemCountMax = 0;
+		int max = 0;
 		if (count > 0)
 		{
 			if (count <= 28)
 			{
-				rankItemCountMax = 28;
+				max = 28;
 			}
 			else
 			{
-				rankItemCountMax = (count + 3) / 4 * 4;
+				max = (count + 3) / 4 * 4;
 			}
 		}
-		bool needPreview = false;
-		instan.SetLayerMaxIdx(rankItemCountMax, re_pos, needPreview);
+		instan.SetLayerMaxIdx(max, re_pos, false);
 	}
 
 	public void SetFontAnim(Transform item_tran)
@@ -340,11 +339,11 @@ public class ForgeComposeView : WindowBaseView
 		{
 			return;
 		}
-		UILabel nummber_label = this.m_ui_container[item_tran]["num_desc"].transform.GetComponent<UILabel>();
-		MyFontAnimation mfa = nummber_label.gameObject.GetComponent<MyFontAnimation>();
+		UILabel number_label = this.m_ui_container[item_tran]["num_desc"].transform.GetComponent<UILabel>();
+		MyFontAnimation mfa = number_label.gameObject.GetComponent<MyFontAnimation>();
 		if (mfa == null)
 		{
-			mfa = nummber_label.gameObject.AddComponent<MyFontAnimation>();
+			mfa = number_label.gameObject.AddComponent<MyFontAnimation>();
 		}
 		List<string> value_list = new List<string>();
 		for (int i = this.m_target_num_before_compose; i <= this.m_cur_target_matter.m_num; i++)
@@ -356,7 +355,7 @@ public class ForgeComposeView : WindowBaseView
 		{
 			this.m_ui_container[item_tran]["num_desc"].text = value_list[0];
 		}
-		mfa.Init(nummber_label, nummber_label.fontSize, 36, 0.2f, value_list, 0.6f, false, -1, null);
+		mfa.Init(number_label, number_label.fontSize, 36, 0.2f, value_list, 0.6f, false, -1, null);
 		mfa.Play();
 	}
 
@@ -385,16 +384,16 @@ public class ForgeComposeView : WindowBaseView
 			this.m_ui_container[trans].transform.name = Util.AddParam(matter.m_matter_type) + Util.AddParam(matter.m_id) + "crystal_mat_item";
 			this.m_ui_container[trans]["icon"].icon = matter.m_icon_name;
 			this.m_ui_container[trans]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, matter.m_level, true);
-			this.m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(14, matter.m_level.ToString());
+			this.m_ui_container[trans]["level_desc"].text = DocmData.GetEscLabel(EscFormat.MATTER_LEVEL, matter.m_level.ToString());
 			this.m_ui_container[trans]["name_desc"].text = matter.m_name;
 			this.m_ui_container[trans]["num_desc"].text = Util.LongValueToCommaString(matter.m_num);
-			bool isSelected = false;
+			bool is_selected = false;
 			if (this.m_cur_selected_matter.m_id != -1 && this.m_cur_selected_matter.m_matter_type == matter.m_matter_type && this.m_cur_selected_matter.m_id == matter.m_id)
 			{
-				isSelected = true;
+				is_selected = true;
 			}
-			this.m_ui_container[trans]["tab_selected_bg"].active = isSelected;
-			this.m_ui_container[trans]["tab_unselect_bg"].active = !isSelected;
+			this.m_ui_container[trans]["tab_selected_bg"].active = is_selected;
+			this.m_ui_container[trans]["tab_unselect_bg"].active = !is_selected;
 			if (matter.m_num >= 4 && matter.m_level < 6)
 			{
 				this.m_ui_container[trans]["cannot_compose_status"].active = false;
@@ -418,7 +417,7 @@ public class ForgeComposeView : WindowBaseView
 		bool can_compose = this.m_cur_selected_matter.m_id != -1 && this.m_cur_selected_matter.m_num >= 4 && this.m_cur_selected_matter.m_level < 6;
 		int custom_compose_buff = BuffModel.GetTotalBuff(267, true);
 		Transform anim_transform;
-		if (custom_compose_buff > 0 && this.m_cur_matter_type == 0)
+		if (custom_compose_buff > 0 && this.m_cur_matter_type == MatterType.Matter)
 		{
 			anim_transform = this.m_ui_container["can_custom_combine_tab_status"].transform;
 			this.m_ui_container[anim_transform].SetTab(null);
@@ -462,12 +461,12 @@ public class ForgeComposeView : WindowBaseView
 		this.m_ui_container[tran]["target_mat_info_root"]["selected_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, target_matter.m_level, true);
 		for (int i = 0; i < 4; i++)
 		{
-			Transform tran2 = this.m_ui_container[tran]["select_mats_info_root"][Util.AddParam(i) + "mats_info"].transform;
-			this.m_ui_container[tran2]["selected_status"].active = true;
-			this.m_ui_container[tran2]["unselect_status"].active = false;
-			this.m_ui_container[tran2]["lack_status"].active = false;
-			this.m_ui_container[tran2]["selected_status"]["icon"].icon = source_matter.m_icon_name;
-			this.m_ui_container[tran2]["selected_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, source_matter.m_level, true);
+			Transform mats_info_tran = this.m_ui_container[tran]["select_mats_info_root"][Util.AddParam(i) + "mats_info"].transform;
+			this.m_ui_container[mats_info_tran]["selected_status"].active = true;
+			this.m_ui_container[mats_info_tran]["unselect_status"].active = false;
+			this.m_ui_container[mats_info_tran]["lack_status"].active = false;
+			this.m_ui_container[mats_info_tran]["selected_status"]["icon"].icon = source_matter.m_icon_name;
+			this.m_ui_container[mats_info_tran]["selected_status"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, source_matter.m_level, true);
 		}
 		UITransform item_tran = this.m_ui_container["crystal_mat_list_root"][Util.AddParam(target_matter.m_matter_type) + Util.AddParam(target_matter.m_id) + "crystal_mat_item"];
 		if (item_tran != null)

@@ -19,9 +19,8 @@ public class ForgeFilterCtl : WindowBaseCtl
 	public override IEnumerator action_open(Hashtable hash_param)
 	{
 		yield return base.StartCoroutine(base.action_open(hash_param));
-		List<FilterItem> tmp_list = (List<FilterItem>)hash_param["fi_list"];
 		this.m_fc_list.Clear();
-		this.m_fc_list.AddRange(tmp_list);
+		this.m_fc_list.AddRange((List<FilterItem>)hash_param["fi_list"]);
 		this.AddParam(hash_param, "fi_list", this.m_fc_list);
 		this.m_callback_func = (string)hash_param["call_back_action"];
 		this.m_is_select_all = true;
