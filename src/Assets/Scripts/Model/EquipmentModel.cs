@@ -286,7 +286,7 @@ public class EquipmentModel
     private const int REQUIRE_TYPE_SOUL = 56;
 
     // the number of scrolls the player owns
-    public static int GetForgeSrollsNum()
+    public static int GetForgeScrollsNum()
     {
         int num = 0;
         JSONObject scroll_json = UserData.GetScrollJson();
@@ -606,14 +606,14 @@ public class EquipmentModel
     }
 
     // opens one more grid of the pack (with the item, else with gems)
-    public static MdNetParam RequestAddRquipGrid()
+    public static MdNetParam RequestAddEquipGrid()
     {
         MdNetParam mdnp = new MdNetParam(Const.s_server_url, "add_equip_grid");
         return mdnp;
     }
 
     // resolves a piece of equipment; is_normal: not a soul equipment
-    public static MdNetParam RequestDestoryEquip(long svr_equip_id, bool is_normal)
+    public static MdNetParam RequestDestroyEquip(long svr_equip_id, bool is_normal)
     {
         MdNetParam mdnp = new MdNetParam(Const.s_server_url, "destroy_equip");
         mdnp.AddParam("key0", svr_equip_id);

@@ -204,7 +204,7 @@ public class ForgePackCtl : WindowBaseCtl
 
 	private IEnumerator action_use_item_unlock_btn(Hashtable map)
 	{
-		MdNetParam net_param = EquipmentModel.RequestAddRquipGrid();
+		MdNetParam net_param = EquipmentModel.RequestAddEquipGrid();
 		yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
 		int err = NetProtocol.GetErrCode(net_param, true);
 		if (err != 0)
@@ -224,7 +224,7 @@ public class ForgePackCtl : WindowBaseCtl
 
 	private IEnumerator action_use_gem_unlock_btn_callback(Hashtable map)
 	{
-		MdNetParam net_param = EquipmentModel.RequestAddRquipGrid();
+		MdNetParam net_param = EquipmentModel.RequestAddEquipGrid();
 		yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
 		int err = NetProtocol.GetErrCode(net_param, true);
 		if (err != 0)
@@ -453,11 +453,11 @@ public class ForgePackCtl : WindowBaseCtl
 		MdNetParam mdnp;
 		if (m_svr_equip.m_ge.m_category == 0)
 		{
-			mdnp = EquipmentModel.RequestDestoryEquip(m_svr_equip.m_svr_equip_id, true);
+			mdnp = EquipmentModel.RequestDestroyEquip(m_svr_equip.m_svr_equip_id, true);
 		}
 		else
 		{
-			mdnp = EquipmentModel.RequestDestoryEquip(m_svr_equip.m_svr_equip_id, false);
+			mdnp = EquipmentModel.RequestDestroyEquip(m_svr_equip.m_svr_equip_id, false);
 		}
 		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 		int err_code = NetProtocol.GetErrCode(mdnp, true);

@@ -117,6 +117,6 @@ public class ForgeCtl : BuildingBaseCtl
         List<ActionDetail> forging_list = ActionModel.GetActionDetailList((int)Const.ACTION_ENUM.EQUIP_FORGE, 0);
         AddParam(hash_param, "is_forging", forging_list.Count > 0);
         AddParam(hash_param, "forging_action", forging_list.Count > 0 ? forging_list[0] : new ActionDetail());
-        AddParam(hash_param, "scrolls_num", EquipmentModel.GetForgeSrollsNum());
+        AddParam(hash_param, "scrolls_num", EquipmentModel.GetForgeScrollsNum());
     }
 }

@@ -61,7 +61,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
         AddParam(hash_param, "select_quality_dic", m_select_quality_dic);
         AddParam(hash_param, "require_display_dic", m_require_display_dic);
         AddParam(hash_param, "scroll_type", m_cur_scroll_type);
-        int scrolls_num = EquipmentModel.GetForgeSrollsNum();
+        int scrolls_num = EquipmentModel.GetForgeScrollsNum();
         AddParam(hash_param, "scrolls_num", scrolls_num);
 
         bool re_pos = hash_param.ContainsKey("re_pos") ? (bool)hash_param["re_pos"] : true;
