@@ -58,7 +58,6 @@ public class ConsulateCtl : BuildingBaseCtl
 
 		if (pos < 0)
 		{
-			string content = string.Empty;
 			this.SetErrorWindow(DocmData.GetErrorDesc(20217), 0);
 			MsgManager.Broadcast(MsgHelper.Action("Consulate", "action_close"), null);
 			yield break;
@@ -336,8 +335,8 @@ public class ConsulateCtl : BuildingBaseCtl
 	IEnumerator action_item_sent_location(Hashtable map)
 	{
 		Transform button = (Transform)map["button"];
-		Transform m_item_root = button.parent.parent;
-		List<string> param = Util.GetParamList(m_item_root.name);		
+		Transform item_root = button.parent.parent;
+		List<string> param = Util.GetParamList(item_root.name);		
 		int index = int.Parse(param[0]);
 		Coord coord = m_reinforce_list[index].m_source_crood;
 
@@ -390,7 +389,7 @@ public class ConsulateCtl : BuildingBaseCtl
 
     public IEnumerator action_all_troop_btn(Hashtable hash_param)
     {
-        List<TroopSize> m_troop_list = new List<TroopSize>();
+        List<TroopSize> troop_list = new List<TroopSize>();
         int troop_num = 0;
         for(int i = 0; i < m_reinforce_list.Count; i++)
         {
@@ -399,26 +398,26 @@ public class ConsulateCtl : BuildingBaseCtl
             for (int j = 0; j < param.m_troop_list.Count; j++)
             {
                 bool need_add = true;
-                for(int m = 0; m < m_troop_list.Count; m++)
+                for(int m = 0; m < troop_list.Count; m++)
                 {
-                    if (m_troop_list[m].m_id == param.m_troop_list[j].m_id)
+                    if (troop_list[m].m_id == param.m_troop_list[j].m_id)
                     {
                         need_add = false;
-                        TroopSize temp = m_troop_list[m];
-                        m_troop_list.RemoveAt(m);
+                        TroopSize temp = troop_list[m];
+                        troop_list.RemoveAt(m);
                         temp.m_num += param.m_troop_list[j].m_num;
-                        m_troop_list.Insert(m, temp);
+                        troop_list.Insert(m, temp);
                         break;
                     }
                 }
                 if (need_add)
                 {
-                    m_troop_list.Add(param.m_troop_list[j]);
+                    troop_list.Add(param.m_troop_list[j]);
                 }
             }
         }
         Hashtable map = new Hashtable();
-        map.Add("troop_brief_list", m_troop_list);
+        map.Add("troop_brief_list", troop_list);
         map.Add("troop_num", troop_num);
         MsgManager.Broadcast(MsgHelper.Action("TotalTroop", "action_open"), map);
         yield break;
