@@ -2,10 +2,6 @@ using System.Collections;
 
 public class IapCardCtl : WindowBaseCtl
 {
-    public IapCardCtl()
-    {
-    }
-
     private IEnumerator action_init(Hashtable hash_param)
     {
         yield return StartCoroutine(base.action_init(hash_param));

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class IapDelayPurchaseCtl : WindowBaseCtl
 {
-    public IapDelayPurchaseCtl()
-    {
-    }
-
     public static void Init()
     {
     }

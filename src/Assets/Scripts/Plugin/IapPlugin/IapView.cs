@@ -22,13 +22,10 @@ public class IapView : WindowBaseView
     private List<IapBrief> m_iap_brief;
     private Dictionary<int, IapPromoteDetail> m_ipd_dict;
     private int m_theme_iap_gem_num = 0;
-    public IapView()
-    {
-    }
     public override void view_init(Hashtable map)
     {
         m_init = false;
-        m_ui_container.Prepare(new string[4] { "iap_list_panel", "iap_list_root", "iap_promote_reward_root", "text_root" });
+        m_ui_container.Prepare(new string[] { "iap_list_panel", "iap_list_root", "iap_promote_reward_root", "text_root" });
         m_play_tween = m_trans.GetComponent<UIPlayTween>();
         m_iap_obj_list = new DynamicScrollObjList();
         m_iap_obj_list.Init(m_ui_container["iap_list_panel"].transform, m_ui_container["iap_list_panel"]["iap_list_root"].transform,
@@ -51,7 +48,7 @@ public class IapView : WindowBaseView
         }
 
     }
-    public override System.Collections.IEnumerator view_open(Hashtable map)
+    public override IEnumerator view_open(Hashtable map)
     {
         m_ui_container[m_trans].active = true;
         m_play_tween.Play(true);
@@ -61,7 +58,7 @@ public class IapView : WindowBaseView
         yield break;
     }
 
-    public override System.Collections.IEnumerator view_close(Hashtable hash_param)
+    public override IEnumerator view_close(Hashtable hash_param)
     {
         m_play_tween.Play(false);
 
@@ -130,8 +127,8 @@ public class IapView : WindowBaseView
         {
             if (!m_init)
             {
-                Transform trans1 = ResourceManager.LoadInstantiate("prefab/ui/ui_use_item/" + c_default_promote_item_name + "default" + device_end + "_theme_item").transform;
-                Transform trans2 = ResourceManager.LoadInstantiate("prefab/ui/ui_use_item/" + "new" + "default" + device_end + "_theme_item").transform;
+                Transform trans1 = ResourceManager.LoadInstantiate(c_item_root_path + c_default_promote_item_name + "default" + device_end + "_theme_item").transform;
+                Transform trans2 = ResourceManager.LoadInstantiate(c_item_root_path + "new" + "default" + device_end + "_theme_item").transform;
                 m_theme_promote_list.Add(trans1);
                 m_theme_promote_list.Add(trans2);
             }
@@ -143,16 +140,16 @@ public class IapView : WindowBaseView
                     m_theme_iap_gem_num = ipd.m_ipb_list[i].m_get_gems;
                 }
                 string trans_name = ipd.m_ipb_list[i].m_ui_style + ipd.m_ipb_list[i].m_ui_theme + device_end + "_theme_item";
-                Transform temp_trasn = GetItemByTheme(trans_name, ipd.m_ipb_list[i]);
-                if (temp_trasn == null)
+                Transform theme_trans = GetItemByTheme(trans_name, ipd.m_ipb_list[i]);
+                if (theme_trans == null)
                 {
                     name_list.Add(ipd.m_ipb_list[i].m_ui_style + c_default_promote_item_name + device_end + "_theme_item");
 
                 }
                 else
                 {
-                    m_theme_promote_list.Add(temp_trasn);
-                    name_list.Add(temp_trasn.name);
+                    m_theme_promote_list.Add(theme_trans);
+                    name_list.Add(theme_trans.name);
                 }
                 m_data_list.Add(ipd.m_ipb_list[i]);
             }
@@ -216,10 +213,7 @@ public class IapView : WindowBaseView
     {
         if (go.name.Contains(c_theme_promote_item_name))
         {
-            Hashtable map = new Hashtable();
-            map.Add("go", go);
-            map.Add("data", m_data_list[index]);
-            IapPromoteBrief top_iap_pormote = IapPromoteModel.GetTopIapPromote();
+            IapPromoteBrief top_iap_promote = IapPromoteModel.GetTopIapPromote();
             SetIapThemePromoteItemValue(go, index);
         }
         else if (go.name.Contains(c_normal_promote_item_name))
@@ -478,7 +472,7 @@ public class IapView : WindowBaseView
         }
     }
 
-    private System.Collections.IEnumerator CheckPromoteItemDownload(string name)
+    private IEnumerator CheckPromoteItemDownload(string name)
     {
         if (m_download_list.Contains(name))
         {
@@ -510,15 +504,15 @@ public class IapView : WindowBaseView
             {
                 IapPromoteBrief ipb = ipd.m_ipb_list[i];
                 string trans_name = ipb.m_ui_style + ipd.m_ipb_list[i].m_ui_theme + device_end + "_theme_item";
-                Transform temp_trasn = GetItemByTheme(trans_name, ipd.m_ipb_list[i]);
-                if (temp_trasn == null)
+                Transform theme_trans = GetItemByTheme(trans_name, ipd.m_ipb_list[i]);
+                if (theme_trans == null)
                 {
                     str_list.Add(ipd.m_ipb_list[i].m_ui_style + c_default_promote_item_name + device_end + "_theme_item");
                 }
                 else
                 {
-                    m_theme_promote_list.Add(temp_trasn);
-                    str_list.Add(temp_trasn.name);
+                    m_theme_promote_list.Add(theme_trans);
+                    str_list.Add(theme_trans.name);
                 }
                 m_data_list.Add(ipd.m_ipb_list[i]);
 
