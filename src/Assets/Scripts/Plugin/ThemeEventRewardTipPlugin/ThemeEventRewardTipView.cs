@@ -65,10 +65,10 @@ public class ThemeEventRewardTipView : WindowBaseView
     private void SetEventRewardPage(Hashtable hash_param)
     {
         m_event_reward_tip_tab_group.SetTab("event_reward_page");
-        m_ui_container["pop_window_center"]["decorate_icon"].icon = DataUtil.GetIconName(1001, 38);
+        m_ui_container["pop_window_center"]["decorate_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 38);
         EventRewardTipDetail td = (EventRewardTipDetail)hash_param["tip_detail"];
         m_ui_container["pop_window_center"]["window_title_lb"].text = ThemeEventModel.GetEventTypeTitle(td.m_event_type);
-        m_ui_container["pop_window_center"]["event_ui_icon"].icon = DataUtil.GetIconName(30, (int)td.m_event_ui);
+        m_ui_container["pop_window_center"]["event_ui_icon"].icon = DataUtil.GetIconName(ICON_TYPE.REPORT_ILLUST, (int)td.m_event_ui);
         if(td.m_reward_type == 0)
         {
             m_ui_container["reward_type_root"]["reach_desc"].text = DocmData.GetEscLabel(14153, td.m_reached_goal.ToString());
@@ -92,7 +92,7 @@ public class ThemeEventRewardTipView : WindowBaseView
     IEnumerator SetGoalProgressBarAnim(Transform progress_tran, float begin, float end)
     {
         float val = 0.0f;
-        float total_lalue = end - begin;
+        float total_value = end - begin;
         val = Mathf.Max(0.01f, val);
         float begin_time = Time.realtimeSinceStartup;
         m_ui_container[progress_tran].sliderValue = begin;
@@ -100,7 +100,7 @@ public class ThemeEventRewardTipView : WindowBaseView
         {
             float temp = Mathf.Min(1.0f, Time.realtimeSinceStartup - begin_time);
             val = Mathf.Sin(Mathf.PI * 0.5f * temp);
-            m_ui_container[progress_tran].sliderValue = begin + (val * total_lalue);
+            m_ui_container[progress_tran].sliderValue = begin + (val * total_value);
             yield return new WaitForEndOfFrame();
         }
     }

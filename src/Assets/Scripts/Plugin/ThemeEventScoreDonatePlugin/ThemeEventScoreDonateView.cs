@@ -107,12 +107,12 @@ public class ThemeEventScoreDonateView : WindowBaseView
         int.TryParse(value_str, out current_num);
         current_num = UnityEngine.Mathf.Clamp(current_num, 0, max);
 
-        float current_persent = 0;
+        float current_percent = 0;
         if (max > 0)
         {
-            current_persent = (float)current_num / (float)max;
+            current_percent = (float)current_num / max;
         }
-        parent["info_root"]["slider_bar"].sliderValue = current_persent;
+        parent["info_root"]["slider_bar"].sliderValue = current_percent;
         parent["info_root"]["short_input"].input.value = Util.LongValueToCommaString(current_num);
         m_event_score_donate = current_num;
         if(m_event_score_donate > 0)
