@@ -14,7 +14,7 @@ public class ResearchCtl : BuildingBaseCtl
     List<ResearchBrief> m_tech_list = new List<ResearchBrief>();
 
     // category -> the research last opened there
-    Dictionary<int, int> m_last_oprate_tech_dic = new Dictionary<int, int>();
+    Dictionary<int, int> m_last_operate_tech_dic = new Dictionary<int, int>();
 
     public override IEnumerator action_open(Hashtable hash_param)
     {
@@ -75,14 +75,14 @@ public class ResearchCtl : BuildingBaseCtl
         AddParam(hash_param, "type_brief", m_type_brief);
         AddParam(hash_param, "tech_list", m_tech_list);
         AddParam(hash_param, "re_pos", re_pos);
-        AddParam(hash_param, "last_oprate_tech_dic", m_last_oprate_tech_dic);
+        AddParam(hash_param, "last_operate_tech_dic", m_last_operate_tech_dic);
     }
 
     IEnumerator action__d_tech_item(Hashtable hash_param)
     {
         Transform tran = (Transform)hash_param["button"];
         int idx = int.Parse(Util.GetParamList(tran.name)[0]);
-        m_last_oprate_tech_dic[m_type_brief.m_category] = m_tech_list[idx].m_id;
+        m_last_operate_tech_dic[m_type_brief.m_category] = m_tech_list[idx].m_id;
         Hashtable table = new Hashtable();
         table.Add("tech_id", m_tech_list[idx].m_id);
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_open_research_detail"), table);

@@ -19,13 +19,13 @@ public class ResearchView : BuildingBaseView
 
     CameraView m_troop_camera_view;
 
-    CameraView m_concent_camera_view;
+    CameraView m_content_camera_view;
 
     CameraView m_tech_tree_camera_view;
 
 	string m_tech_prefab_path = "prefab/ui/ui_research_tree/";
 
-    public InstantianObjList m_tect_type_ui_list = new InstantianObjList();
+    public InstantianObjList m_tech_type_ui_list = new InstantianObjList();
 
     TabGroup m_page_tabs = new TabGroup();
 
@@ -105,7 +105,7 @@ public class ResearchView : BuildingBaseView
             m_line_num = 1,
         });
 
-        m_tect_type_ui_list.Init(m_ui_container["research_list_panel"].transform,
+        m_tech_type_ui_list.Init(m_ui_container["research_list_panel"].transform,
             m_ui_container["research_list_panel"]["research_list_root"].transform,
             item_list, InstantianObjList.ScrollDirection.Vertical, false, 1);
 
@@ -131,8 +131,8 @@ public class ResearchView : BuildingBaseView
         m_reward_list = new ObjInstantian();
         m_reward_list.Init(m_ui_container["reward_list_root"].transform, 68, 0, 1, false);
 
-        m_concent_camera_view = new CameraView();
-        m_concent_camera_view.Init(m_ui_container["concent_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
+        m_content_camera_view = new CameraView();
+        m_content_camera_view.Init(m_ui_container["concent_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
 
         m_tech_tree_camera_view = new CameraView();
         m_tech_tree_camera_view.Init(m_ui_container["research_tree_page"]["tech_tree_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
@@ -197,9 +197,9 @@ public class ResearchView : BuildingBaseView
 
         m_tech_type_list = (List<ResearchCategoryBrief>)(map["tech_type_list"]);
         List<Transform> tech_type_item_tran_list = new List<Transform>();
-        m_tect_type_ui_list.GopInstantiate(1, ref tech_type_item_tran_list, 0, true, true, false, null);
+        m_tech_type_ui_list.GopInstantiate(1, ref tech_type_item_tran_list, 0, true, true, false, null);
         tech_type_item_tran_list.Clear();
-        m_tect_type_ui_list.GopInstantiate(m_tech_type_list.Count, ref tech_type_item_tran_list, 1, false, true, false, null);
+        m_tech_type_ui_list.GopInstantiate(m_tech_type_list.Count, ref tech_type_item_tran_list, 1, false, true, false, null);
         for (int i = 0; i < tech_type_item_tran_list.Count; i++)
         {
             SetTechTypeItem(tech_type_item_tran_list[i], i);
@@ -484,7 +484,7 @@ public class ResearchView : BuildingBaseView
         }
 
         bool repos = (bool)map["re_pos"];
-        m_concent_camera_view.UpdateView(repos);
+        m_content_camera_view.UpdateView(repos);
     }
 
     void SetUpgradingValue(ResearchDetail detail)
@@ -613,7 +613,7 @@ public class ResearchView : BuildingBaseView
         SetResearchTreeDetail(hash_param);
     }
 
-    Dictionary<int, int> m_last_oprate_tech_dic = new Dictionary<int, int>();
+    Dictionary<int, int> m_last_operate_tech_dic = new Dictionary<int, int>();
 
     void SetResearchTreeDetail(Hashtable hash_param)
     {
@@ -628,7 +628,7 @@ public class ResearchView : BuildingBaseView
 
         m_tech_list = (List<ResearchBrief>)hash_param["tech_list"];
 
-        m_last_oprate_tech_dic = (Dictionary<int, int>)hash_param["last_oprate_tech_dic"];
+        m_last_operate_tech_dic = (Dictionary<int, int>)hash_param["last_operate_tech_dic"];
 
 		if (m_last_tree_frame_tran == null) {
 			m_last_tree_frame_tran = LoadTechTreeRoot ((int)type_brief.m_category);
@@ -787,12 +787,12 @@ public class ResearchView : BuildingBaseView
         }
             
         // 上次操作科技
-        if (m_last_oprate_tech_dic.ContainsKey(research_category))
+        if (m_last_operate_tech_dic.ContainsKey(research_category))
         {
-            ResearchBrief last_oprate_research = ResearchModel.GetResearchBrief(m_last_oprate_tech_dic[research_category]);
+            ResearchBrief last_operate_research = ResearchModel.GetResearchBrief(m_last_operate_tech_dic[research_category]);
             m_ui_container[item_root]["last_operate_research_status"].active = true;
             m_ui_container[item_root]["last_operate_research_status"]["last_operate_research_desc"].text = 
-                DocmData.GetEscLabel(STRING_DEF._18043_LATEST_UPDATE, last_oprate_research.m_name);
+                DocmData.GetEscLabel(STRING_DEF._18043_LATEST_UPDATE, last_operate_research.m_name);
         }
         else
         {
@@ -861,12 +861,12 @@ public class ResearchView : BuildingBaseView
     {
         int tech_type_idx = ResearchModel.GetResearchCategory(item_id);
 
-        Transform tech_rood = m_ui_container["tech_tree_scroll_view"].transform;
+        Transform tech_root = m_ui_container["tech_tree_scroll_view"].transform;
 
         CameraView look_camera_view = m_tech_tree_camera_view;
 
         int item_idx = ResearchModel.GetIndexInResearchBriefListByID(item_id);
-        Transform tech_item = m_ui_container[tech_rood][Util.AddParam(item_idx) + "tech_item"].transform;
+        Transform tech_item = m_ui_container[tech_root][Util.AddParam(item_idx) + "tech_item"].transform;
 
         look_camera_view.LookAtVertical(tech_item);
     }
