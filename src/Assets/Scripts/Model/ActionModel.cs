@@ -23,7 +23,7 @@ public class ActionModel
         detail.m_time_end = json["end"].l;
         detail.m_time_cost = json["cost"].l;
         detail.m_source_user_name = json["src_name"].str;
-        detail.m_source_crood = new Coord(json["src_coord"][0].i, json["src_coord"][1].i);
+        detail.m_source_coord = new Coord(json["src_coord"][0].i, json["src_coord"][1].i);
         detail.m_source_alliance_id = json["src_aid"].l;
         detail.m_total_can_help = json["can_help"].i;
         JSONObject param = json["param"];

@@ -338,7 +338,7 @@ public class ConsulateCtl : BuildingBaseCtl
 		Transform item_root = button.parent.parent;
 		List<string> param = Util.GetParamList(item_root.name);		
 		int index = int.Parse(param[0]);
-		Coord coord = m_reinforce_list[index].m_source_crood;
+		Coord coord = m_reinforce_list[index].m_source_coord;
 
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		SwitchToWorldMap(coord);
@@ -348,7 +348,7 @@ public class ConsulateCtl : BuildingBaseCtl
 
 	IEnumerator action_troop_derail_sent_location(Hashtable map)
 	{
-		Coord coord = m_reinforce_list[m_cur_select_index].m_source_crood;		
+		Coord coord = m_reinforce_list[m_cur_select_index].m_source_coord;		
 		SwitchToWorldMap(coord);
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
 		yield break;

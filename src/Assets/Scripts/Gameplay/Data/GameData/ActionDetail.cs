@@ -16,7 +16,7 @@ public struct ActionDetail
     public long m_time_end;
     public long m_time_cost;
     public string m_source_user_name;
-    public Coord m_source_crood;
+    public Coord m_source_coord;
     public long m_source_alliance_id;
     public int m_total_can_help;
     public object m_param; // ActionParamMarch for a march, ActionParamEquip for a forge
