@@ -19,13 +19,13 @@ public class AllianceThemeEventView : WindowBaseView
 	private ThemeEventDetail m_theme_detail = new ThemeEventDetail();
 
 	private bool m_theme_btn_gray;
-	private bool m_is_kvk_evnet;
+	private bool m_is_kvk_event;
 
 	public override void view_init(Hashtable hash_param)
 	{
 		base.view_init(hash_param);
 		m_ui_container.Prepare(needAddWidgetObj);
-		m_play_tween = m_trans.GetComponent<UIPlayTween>() as UIPlayTween;
+		m_play_tween = m_trans.GetComponent<UIPlayTween>();
 		m_play_tween.tweenTarget = m_trans.gameObject;
 
 		m_event_scroll_view.Init(m_ui_container["event_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
@@ -45,8 +45,8 @@ public class AllianceThemeEventView : WindowBaseView
 		m_theme_detail = (ThemeEventDetail)hash_param["theme_detail"];
 
 		m_page_state = (int)hash_param["theme_detail_page"];
-		m_is_kvk_evnet  = (bool)hash_param["is_kvk_event"];
-		if(m_is_kvk_evnet)
+		m_is_kvk_event  = (bool)hash_param["is_kvk_event"];
+		if(m_is_kvk_event)
 		{
 			m_ui_container["button_tab_group_status"]["kvk_theme_event_tab_group"].SetTab();
 			m_ui_container["window_top_root"]["window_title_lb"].text = DocmData.GetLabel(65139);
@@ -140,7 +140,7 @@ public class AllianceThemeEventView : WindowBaseView
 		m_ui_container["event_info_root"]["name_desc"].text = basic_info.m_title;
 		m_ui_container["event_info_root"]["theme_event_item_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.REPORT_ILLUST, basic_info.m_ui_name);
 
-		if (m_is_kvk_evnet)
+		if (m_is_kvk_event)
 		{
 			m_ui_container["event_info_root"]["point_root"]["point_desc"].text = m_theme_detail.m_self_result.m_score + string.Empty;
 			m_ui_container["event_info_root"]["point_root"]["point_lb"].text = DocmData.GetLabel(14009);
@@ -154,7 +154,7 @@ public class AllianceThemeEventView : WindowBaseView
 		UiUtil.SetBackgroundWidth(m_ui_container["event_info_root"]["point_root"]["point_desc"].transform, m_ui_container["event_info_root"]["point_root"]["desc_bg"].transform, 20, 0);
 		UiUtil.SetBackgroundWidth(m_ui_container["event_info_root"]["point_root"]["point_lb"].transform, m_ui_container["event_info_root"]["point_root"]["label_bg"].transform, 40, 0);
 
-		if (m_is_kvk_evnet)
+		if (m_is_kvk_event)
 		{
 			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["name_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 75));
 			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 74));
@@ -180,7 +180,7 @@ public class AllianceThemeEventView : WindowBaseView
 		}
 
 		long interval = 0;
-		if (basic_info.m_theme_status == 0)
+		if (basic_info.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 		{
 			m_ui_container["event_info_root"]["time_root"]["preview_status"].SetTab();
 
@@ -194,7 +194,7 @@ public class AllianceThemeEventView : WindowBaseView
 							   m_ui_container["event_info_root"]["time_root"]["preview_status"]["label_bg"].transform, 40, 0);
 
 		}
-		else if (basic_info.m_theme_status == 1)
+		else if (basic_info.m_theme_status == (int)ThemeEventStatus.GOING)
 		{
 			m_ui_container["event_info_root"]["time_root"]["ongoing_status"].SetTab();
 
@@ -236,7 +236,7 @@ public class AllianceThemeEventView : WindowBaseView
 		m_theme_detail = (ThemeEventDetail)hash_param["theme_detail"];
 		ThemeEventBrief basic_info = m_theme_detail.m_basic;
 
-		if (basic_info.m_id != -1)
+		if (basic_info.m_id != ThemeEventBrief.INVALID_ID)
 		{
 			SetEventInfoRoot(hash_param);
 
@@ -291,17 +291,17 @@ public class AllianceThemeEventView : WindowBaseView
 			SetEventInfoRoot(hash_param);
 
 			ThemeEventBrief basic_info = m_theme_detail.m_basic;
-			if (basic_info.m_theme_status == 0)
+			if (basic_info.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 			{
 				SetRankTabRewardInfo();
 			}
-			else if (basic_info.m_theme_status == 1)
+			else if (basic_info.m_theme_status == (int)ThemeEventStatus.GOING)
 			{
 				SetRankTabRankInfo();
 				float interval_time = basic_info.m_auto_refresh_interval * 1.0f;
 				InvokeRepeating("UpdateThemeRankPage", interval_time, interval_time);
 			}
-			else if (basic_info.m_theme_status == 2)
+			else if (basic_info.m_theme_status == (int)ThemeEventStatus.END)
 			{
 				SetRankTabRankInfo();
 			}
@@ -369,7 +369,7 @@ public class AllianceThemeEventView : WindowBaseView
 		m_theme_detail = (ThemeEventDetail)hash_param["theme_detail"];
 		ThemeEventBrief basic_info = m_theme_detail.m_basic;
 
-		if (basic_info.m_id != -1)
+		if (basic_info.m_id != ThemeEventBrief.INVALID_ID)
 		{
 			SetEventInfoRoot(hash_param);
 			m_ui_container["kvk_event_root"]["event_desc_root"]["event_info_desc"].text = basic_info.m_content;
@@ -535,7 +535,7 @@ public class AllianceThemeEventView : WindowBaseView
 		if (m_theme_detail.m_basic.m_is_reach_requirement)
 		{
 			m_ui_container[parent]["guide_info_root"]["require_tab_group"]["require_meet_status"].SetTab();
-			if (m_theme_detail.m_basic.m_theme_status == 1 && m_theme_detail.m_basic.m_alliance_task_refresh_time != -1)
+			if (m_theme_detail.m_basic.m_theme_status == (int)ThemeEventStatus.GOING && m_theme_detail.m_basic.m_alliance_task_refresh_time != -1)
 			{
 
 				m_ui_container[parent]["guide_info_root"]["title_root"]["title_time_lb"].active = true;
@@ -573,7 +573,7 @@ public class AllianceThemeEventView : WindowBaseView
 					m_ui_container[cur_tran]["point_desc"].text = DocmData.GetEscLabel(14072, rule.m_reward_points.ToString("n0"));
 				}
 
-				m_ui_container[cur_tran]["progress_bar"].sliderValue = (float)rule.m_cur_complete_num / (float)rule.m_target_num;
+				m_ui_container[cur_tran]["progress_bar"].sliderValue = (float)rule.m_cur_complete_num / rule.m_target_num;
 				m_ui_container[cur_tran]["progress_bar"]["desc"].text = DocmData.GetEscLabel(55018, rule.m_cur_complete_num.ToString() + "&" + rule.m_target_num.ToString());
 
 				if(i > 0)
@@ -643,7 +643,7 @@ public class AllianceThemeEventView : WindowBaseView
 		ThemeEventBrief basic_info = m_theme_detail.m_basic;
 		long interval = 0;
 
-		if (basic_info.m_theme_status == 1)
+		if (basic_info.m_theme_status == (int)ThemeEventStatus.GOING)
 		{
 			interval = basic_info.m_end_time - TimerManager.GameTime();
 			if (interval >= 0)
@@ -659,7 +659,7 @@ public class AllianceThemeEventView : WindowBaseView
 				MsgManager.Broadcast(MsgHelper.Action("AllianceThemeEvent", "action_refresh_window"), null);
 			}
 		}
-		else if (basic_info.m_theme_status == 0)
+		else if (basic_info.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 		{
 			interval = basic_info.m_begin_time - TimerManager.GameTime();
 			if (interval >= 0)
@@ -675,7 +675,7 @@ public class AllianceThemeEventView : WindowBaseView
 				MsgManager.Broadcast(MsgHelper.Action("AllianceThemeEvent", "action_refresh_window"), null);
 			}
 		}
-		else if (basic_info.m_theme_status == 2)
+		else if (basic_info.m_theme_status == (int)ThemeEventStatus.END)
 		{
 			interval = basic_info.m_lable_end - TimerManager.GameTime();
 			if (interval < 0 && !m_theme_btn_gray)
@@ -688,7 +688,7 @@ public class AllianceThemeEventView : WindowBaseView
 	private void UpdateThemeRankPage()
 	{
 		if (!m_ui_container["theme_tab_root"]["rank_root"].active ||
-			 m_theme_detail.m_basic.m_theme_status != 1)
+			 m_theme_detail.m_basic.m_theme_status != (int)ThemeEventStatus.GOING)
 		{
 			CancelInvoke("UpdateThemeRankPage");
 			return;
@@ -708,7 +708,7 @@ public class AllianceThemeEventView : WindowBaseView
 			return;
 
 		}
-		if (m_theme_detail.m_basic.m_theme_status == 1)
+		if (m_theme_detail.m_basic.m_theme_status == (int)ThemeEventStatus.GOING)
 		{
 			long interval = m_theme_detail.m_basic.m_alliance_task_refresh_time - TimerManager.GameTime();
 			if (interval >= 0)
@@ -746,7 +746,7 @@ public class AllianceThemeEventView : WindowBaseView
 		{
 			m_cur_goal_points = ThemeEventModel.m_alliance_theme_event_last_goal_point;
 			m_cur_goal_index = GetGoalRewardIndex(ThemeEventModel.m_alliance_theme_event_last_goal_point);
-			point_setp = Mathf.CeilToInt(m_theme_detail.m_alliance_goal_reward[m_cur_goal_index].m_to/2 * Time.deltaTime);
+			m_point_step = Mathf.CeilToInt(m_theme_detail.m_alliance_goal_reward[m_cur_goal_index].m_to/2 * Time.deltaTime);
 			m_need_play_anim = true;
 		}
 	}
@@ -1023,7 +1023,7 @@ public class AllianceThemeEventView : WindowBaseView
 
 			if (rank.m_rank >= 1 && rank.m_rank <= 3)
 			{
-				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(92, rank.m_rank - 1);
+				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(ICON_TYPE.RANK_ICON, rank.m_rank - 1);
 				m_ui_container[cur_tran]["rank_desc"].active = false;
 			}
 			else
@@ -1084,7 +1084,7 @@ public class AllianceThemeEventView : WindowBaseView
 	{
 		ThemeEventBrief basic_info = m_theme_detail.m_basic;
 
-		if (basic_info.m_theme_status == 0)
+		if (basic_info.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 		{
 			m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_desc_root"]["kingdom_info_lb"].text = DocmData.GetLabel(65146);
 			m_ui_container["theme_tab_root"]["kvk_rank_root"]["rank_info_root"]["title_lb"].text = DocmData.GetLabel(65136);
@@ -1132,7 +1132,7 @@ public class AllianceThemeEventView : WindowBaseView
 			int rank = i + 1;
 			if (rank >= 1 && rank <= 3)
 			{
-				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(92, rank - 1);
+				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(ICON_TYPE.RANK_ICON, rank - 1);
 				m_ui_container[cur_tran]["rank_desc"].active = false;
 			}
 			else
@@ -1189,7 +1189,7 @@ public class AllianceThemeEventView : WindowBaseView
 			int rank = i + 1;
 			if (rank >= 1 && rank <= 3)
 			{
-				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(92, rank - 1);
+				m_ui_container[cur_tran]["rank_icon"].icon = DataUtil.GetIconName(ICON_TYPE.RANK_ICON, rank - 1);
 				m_ui_container[cur_tran]["rank_desc"].active = false;
 			}
 			else
@@ -1289,23 +1289,23 @@ public class AllianceThemeEventView : WindowBaseView
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["frame_bg"].icon
 				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 70);
 
-		Transform thumb_Tran = m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["thumb_bg"].transform;
+		Transform thumb_tran = m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["thumb_bg"].transform;
 
-		if (thumb_Tran.childCount == 0)
+		if (thumb_tran.childCount == 0)
 		{
 			GameObject o = ResourceManager.LoadInstantiate("animation/kvk_vs_effect");
 			if (o != null)
 			{
-				o.transform.parent = thumb_Tran;
+				o.transform.parent = thumb_tran;
 				o.transform.localPosition = Vector3.zero;
 
-				m_ui_container[o].layer = thumb_Tran.gameObject.layer;
+				m_ui_container[o].layer = thumb_tran.gameObject.layer;
 
 				o.transform.localScale = Vector3.one;
 			}
 		}
 
-		if (basic_info.m_theme_status == 0)
+		if (basic_info.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 		{
 			m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["win_icon_group_status"].active = false;
 			m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["self_point_desc"].active = false;
@@ -1328,7 +1328,7 @@ public class AllianceThemeEventView : WindowBaseView
 			}
 			else
 			{
-				float self_progress = (float)self_side.m_score / (float)(self_side.m_score + enemy_side.m_score);
+				float self_progress = (float)self_side.m_score / (self_side.m_score + enemy_side.m_score);
 				float enemy_progress = 1.0f - self_progress;
 
 				m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"].sliderValue = self_progress;
@@ -1340,7 +1340,7 @@ public class AllianceThemeEventView : WindowBaseView
 					DocmData.GetEscLabel(69, (enemy_progress * 100.0f).ToString("f2"));
 			}
 
-			if (basic_info.m_theme_status == 2)
+			if (basic_info.m_theme_status == (int)ThemeEventStatus.END)
 			{
 				m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["win_icon_group_status"].active = true;
 				if (self_side.m_rank == 1)
@@ -1381,7 +1381,7 @@ public class AllianceThemeEventView : WindowBaseView
 
 			Transform cur_tran = desc_list[i];
 
-			if (m_theme_detail.m_basic.m_theme_status == 0)
+			if (m_theme_detail.m_basic.m_theme_status == (int)ThemeEventStatus.PREVIEW)
 			{
 				m_ui_container[cur_tran]["preview_status_root"].SetTab();
 
@@ -1399,7 +1399,7 @@ public class AllianceThemeEventView : WindowBaseView
 				int rank = kindom.m_rank;
 				if (rank >= 1 && rank <= 3)
 				{
-					m_ui_container[cur_tran]["ongoing_status_root"]["rank_sp"].icon = DataUtil.GetIconName(97, rank - 1);
+					m_ui_container[cur_tran]["ongoing_status_root"]["rank_sp"].icon = DataUtil.GetIconName(ICON_TYPE.KVK_RANK_ICON, rank - 1);
 					m_ui_container[cur_tran]["ongoing_status_root"]["rank_desc"].active = false;
 				}
 				else
@@ -1431,15 +1431,15 @@ public class AllianceThemeEventView : WindowBaseView
 	private void SetPictureGray(Transform trans)
 	{
 		//header_bg
-		UITexture header_bg = m_ui_container[trans]["theme_event_item_bg_icon"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture header_bg = m_ui_container[trans]["theme_event_item_bg_icon"].gameObject.GetComponent<UITexture>();
 		header_bg.color = new Color(140.0f / 255.0f, 140.0f / 255.0f, 140.0f / 255.0f);
 
 		//cornermark_bg
-		UITexture cornermark_bg = m_ui_container[trans]["cornermark_sp"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture cornermark_bg = m_ui_container[trans]["cornermark_sp"].gameObject.GetComponent<UITexture>();
 		cornermark_bg.color = new Color(140.0f / 255.0f, 140.0f / 255.0f, 140.0f / 255.0f);
 
 		//name_bg
-		UITexture name_bg = m_ui_container[trans]["name_bg"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture name_bg = m_ui_container[trans]["name_bg"].gameObject.GetComponent<UITexture>();
 		name_bg.color = new Color(140.0f / 255.0f, 140.0f / 255.0f, 140.0f / 255.0f);
 
 		UISprite kingdom_bg = m_ui_container[trans]["kingdom_bg"].gameObject.GetComponent<UISprite>();
@@ -1452,15 +1452,15 @@ public class AllianceThemeEventView : WindowBaseView
 	private void SetPictureNormalColor(Transform trans)
 	{
 		//header_bg
-		UITexture header_bg = m_ui_container[trans]["theme_event_item_bg_icon"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture header_bg = m_ui_container[trans]["theme_event_item_bg_icon"].gameObject.GetComponent<UITexture>();
 		header_bg.color = new Color(255.0f, 255.0f, 255.0f);
 
 		//cornermark_bg
-		UITexture cornermark_bg = m_ui_container[trans]["cornermark_sp"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture cornermark_bg = m_ui_container[trans]["cornermark_sp"].gameObject.GetComponent<UITexture>();
 		cornermark_bg.color = new Color(255.0f, 255.0f, 255.0f);
 
 		//name_bg
-		UITexture name_bg = m_ui_container[trans]["name_bg"].gameObject.GetComponent<UITexture>() as UITexture;
+		UITexture name_bg = m_ui_container[trans]["name_bg"].gameObject.GetComponent<UITexture>();
 		name_bg.color = new Color(255.0f, 255.0f, 255.0f);
 
 		UISprite kingdom_bg = m_ui_container[trans]["kingdom_bg"].gameObject.GetComponent<UISprite>();
@@ -1491,23 +1491,23 @@ public class AllianceThemeEventView : WindowBaseView
 
 	private bool m_need_play_anim;
 
-	int point_setp = 1;
+	int m_point_step = 1;
 	private void SetGoalProgressBar(long score)
 	{
-		List<ThemeEventReward> goas_list = m_theme_detail.m_alliance_goal_reward;
-		int goal_list_count = goas_list.Count;
-		ThemeEventReward cur_goal = goas_list[m_cur_goal_index];
+		List<ThemeEventReward> goals_list = m_theme_detail.m_alliance_goal_reward;
+		int goal_list_count = goals_list.Count;
+		ThemeEventReward cur_goal = goals_list[m_cur_goal_index];
 		long temp_score = (long)Mathf.Min(score, m_theme_detail.m_alliance_result.m_score);
-		Transform progress_Tran = m_ui_container["theme_tab_root"]["goals_root"]["progress_info_root"].transform;
-		m_ui_container[progress_Tran]["goal_point_desc"].text = DocmData.GetEscLabel(8, Util.LongValueToCommaString(temp_score) + "&" + Util.LongValueToCommaString(cur_goal.m_to));
-		m_ui_container[progress_Tran]["goal_level_desc"].text = (m_cur_goal_index + 1).ToString();
-		m_ui_container[progress_Tran]["point_progress_bar"].sliderValue = (float)temp_score / (float)cur_goal.m_to;
-		m_ui_container[progress_Tran]["goal_complete_desc"].text = DocmData.GetEscLabel(65161, (cur_goal.m_has_get == false ? m_cur_goal_index : m_cur_goal_index + 1) + "&" + goal_list_count);
+		Transform progress_tran = m_ui_container["theme_tab_root"]["goals_root"]["progress_info_root"].transform;
+		m_ui_container[progress_tran]["goal_point_desc"].text = DocmData.GetEscLabel(8, Util.LongValueToCommaString(temp_score) + "&" + Util.LongValueToCommaString(cur_goal.m_to));
+		m_ui_container[progress_tran]["goal_level_desc"].text = (m_cur_goal_index + 1).ToString();
+		m_ui_container[progress_tran]["point_progress_bar"].sliderValue = (float)temp_score / cur_goal.m_to;
+		m_ui_container[progress_tran]["goal_complete_desc"].text = DocmData.GetEscLabel(65161, (cur_goal.m_has_get == false ? m_cur_goal_index : m_cur_goal_index + 1) + "&" + goal_list_count);
 		if (temp_score >= cur_goal.m_to && m_cur_goal_index + 1 < goal_list_count)
 		{
 			m_cur_goal_index += 1;
-			cur_goal = goas_list[m_cur_goal_index];
-			point_setp = Mathf.CeilToInt(cur_goal.m_to/2 * Time.deltaTime);
+			cur_goal = goals_list[m_cur_goal_index];
+			m_point_step = Mathf.CeilToInt(cur_goal.m_to/2 * Time.deltaTime);
 			m_cur_goal_points = 0;
 		}
 	}
@@ -1517,7 +1517,7 @@ public class AllianceThemeEventView : WindowBaseView
         if (m_need_play_anim)
         {
 			
-            m_cur_goal_points = point_setp + m_cur_goal_points;
+            m_cur_goal_points = m_point_step + m_cur_goal_points;
 
             SetGoalProgressBar(m_cur_goal_points);
 
@@ -1532,12 +1532,12 @@ public class AllianceThemeEventView : WindowBaseView
 
     private int GetGoalRewardIndex(long point)
 	{
-		List<ThemeEventReward> goas_list = m_theme_detail.m_alliance_goal_reward;
-		int goal_list_count = goas_list.Count;
+		List<ThemeEventReward> goals_list = m_theme_detail.m_alliance_goal_reward;
+		int goal_list_count = goals_list.Count;
 		int result_index = Mathf.Max(goal_list_count - 1, 0);
 		for (int i = 0; i < goal_list_count; i++)
 		{
-			ThemeEventReward cur_goal = goas_list[i];
+			ThemeEventReward cur_goal = goals_list[i];
 			if (point < cur_goal.m_to)
 			{
 				result_index = i;
