@@ -310,7 +310,7 @@ public static class ThemeEventModel
             {
                 kindom_result.m_score = kindomResult["score"].l;
             }
-            kindom_result.m_icon_name = string.Format("{0}-{1}", 90, ServerModel.GetSerManorResId(kindom_result.m_sid));
+            kindom_result.m_icon_name = string.Format("{0}-{1}", (int)ICON_TYPE.MAP_THRONE_ICON, ServerModel.GetSerManorResId(kindom_result.m_sid));
         }
         return kindom_result;
     }
@@ -1225,8 +1225,6 @@ public static class ThemeEventModel
             return result_list;
         }
 
-        PlayerDetail playerDetail = PlayerModel.GetSelfPlayerDetail();
-        int myKindomId = playerDetail.m_kindom_id;
         if (JSONObject.IsValid(data_table.m_data))
         {
             JSONObject kvkDetail = data_table.m_data;
@@ -1271,15 +1269,15 @@ public static class ThemeEventModel
     }
 
     public static bool IsEnemiesCity(int server_id) {
-        List<int> kvk_kindomi_id_list = GetKvkKindomIdList();
+        List<int> kvk_kindom_id_list = GetKvkKindomIdList();
         int my_kindom_id = UserData.GetKindomId();
         if (server_id == my_kindom_id) {
             return false;
         }
 
-        int max = kvk_kindomi_id_list.Count;
+        int max = kvk_kindom_id_list.Count;
         for (int i = 0; i < max; i++) {
-            if (kvk_kindomi_id_list[i] == server_id) {
+            if (kvk_kindom_id_list[i] == server_id) {
                 return true;
             }
         }
@@ -1304,7 +1302,7 @@ public static class ThemeEventModel
 
     public static bool HasKvkEvent()
     {
-        return m_has_kvk_status == 0 || m_has_kvk_status == 1;
+        return m_has_kvk_status == (int)ThemeEventStatus.PREVIEW || m_has_kvk_status == (int)ThemeEventStatus.GOING;
     }
 
     public static string GetEventLvString(int level) {

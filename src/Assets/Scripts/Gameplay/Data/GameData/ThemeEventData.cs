@@ -86,7 +86,7 @@ public class ThemeEventBrief
 	public long m_alliance_task_refresh_time;
     public ThemeEventBrief()
 	{
-        m_id = INVALID_ID; ;
+        m_id = INVALID_ID;
 		m_show_rank_score = false;
 		m_show_contribution_score = false;
     }
