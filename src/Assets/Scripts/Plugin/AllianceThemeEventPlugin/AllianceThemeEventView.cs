@@ -156,14 +156,14 @@ public class AllianceThemeEventView : WindowBaseView
 
 		if (m_is_kvk_event)
 		{
-			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["name_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 75));
-			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 74));
+			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["name_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_EVENT_BANNER));
+			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.BG_CORNER_PURPLE));
 			m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_lb"].text = DocmData.GetLabel(65119);
 		}
 		else
 		{
-			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["name_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 76));
-			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 47));
+			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["name_bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.THEMEEVENT_BANNER));
+			IconCtrl.LoadIcon(m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_sp"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.BG_CORNER_BLUE));
 			m_ui_container["event_info_root"]["cornermark_status_root"]["show_status"]["cornermark_lb"].text = DocmData.GetLabel(65060);
 		}
 
@@ -1269,12 +1269,12 @@ public class AllianceThemeEventView : WindowBaseView
 		}
 
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["win_icon_group_status"]["enemy_win_icon"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 72);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_WINNER_ICON);
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["win_icon_group_status"]["win_icon"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 72);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_WINNER_ICON);
 
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["vs_icon"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 71);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_VS_ICON);
 
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["self_side_info_root"]["flag_icon"].icon = self_side.m_icon_name;
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["self_side_info_root"]["kindom_desc"].text = "K" + self_side.m_sid + " " + self_side.m_name;
@@ -1283,11 +1283,11 @@ public class AllianceThemeEventView : WindowBaseView
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["enemy_side_info_root"]["kindom_desc"].text = "K" + enemy_side.m_sid + " " + enemy_side.m_name;
 
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["foreground_bg"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 68);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_PROGRESS_BAR_BLUE);
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["background_bg"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 69);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_PROGRESS_BAR_RED);
 		m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["frame_bg"].icon
-				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 70);
+				= DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.KVK_PROGRESS_BAR_BG);
 
 		Transform thumb_tran = m_ui_container["theme_tab_root"]["kvk_rank_root"]["kingdom_contest_root"]["progress_bar"]["thumb_bg"].transform;
 

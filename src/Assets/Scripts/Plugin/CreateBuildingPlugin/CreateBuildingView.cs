@@ -91,7 +91,7 @@ public class CreateBuildingView : WindowBaseView
 		
 		// set edit button background.
 		IconCtrl.LoadIcon(m_ui_container["edit_btn"]["Background"].transform, 
-			DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 15), false);
+			DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.MOVE), false);
 		m_ui_container["title_desc"].text = DocmData.GetLabel(16001);
 		m_ui_container["gems_num_desc"].text = string.Empty + (int)map["gems_num"];
 

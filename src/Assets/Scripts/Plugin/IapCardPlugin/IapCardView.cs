@@ -86,7 +86,7 @@ public class IapCardView : WindowBaseView
 
         SetTitleInfoRoot(hash_param);
         SetRewardStatusRoot(hash_param);
-        m_ui_container["info_root"]["reward_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 43);
+        m_ui_container["info_root"]["reward_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.IAP_CARD_WINDOW_BG);
         m_ui_container["bottom_root"]["remain_day_desc"].text = DocmData.GetEscLabel(37032,
                                                                             (Util.SecToDayTime(m_card_info.m_end_time - TimerManager.GameTime()) + 1).ToString());
         InvokeRepeating("UpdateCombinePage", 1f, 1f);
@@ -105,7 +105,7 @@ public class IapCardView : WindowBaseView
     {
         m_ui_container["title_info_root"]["info_desc"].text = DocmData.GetEscLabel(37031,
             m_card_info.m_type == 1 ? 7.ToString() : 30.ToString());
-        m_ui_container["title_info_root"]["line_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 42);
+        m_ui_container["title_info_root"]["line_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.IAP_CARD_RIBBON);
     }
 
     private void SetRewardStatusRoot(Hashtable hash_param)

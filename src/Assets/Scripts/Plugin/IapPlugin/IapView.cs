@@ -52,7 +52,7 @@ public class IapView : WindowBaseView
     {
         m_ui_container[m_trans].active = true;
         m_play_tween.Play(true);
-        IconCtrl.LoadIcon(m_ui_container["text_root"]["bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 12));
+        IconCtrl.LoadIcon(m_ui_container["text_root"]["bg"].transform, DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, (int)ICON_SMALL_TEXTURE_ID.PROMOTION));
         SetIapDetail(map);
 
         yield break;

@@ -65,7 +65,7 @@ public class ThemeEventRewardTipView : WindowBaseView
     private void SetEventRewardPage(Hashtable hash_param)
     {
         m_event_reward_tip_tab_group.SetTab("event_reward_page");
-        m_ui_container["pop_window_center"]["decorate_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, 38);
+        m_ui_container["pop_window_center"]["decorate_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.BG_RIBBON_AXIS);
         EventRewardTipDetail td = (EventRewardTipDetail)hash_param["tip_detail"];
         m_ui_container["pop_window_center"]["window_title_lb"].text = ThemeEventModel.GetEventTypeTitle(td.m_event_type);
         m_ui_container["pop_window_center"]["event_ui_icon"].icon = DataUtil.GetIconName(ICON_TYPE.REPORT_ILLUST, (int)td.m_event_ui);
