@@ -36,14 +36,14 @@ public static class ThemeEventModel
     //kvk
     private static List<int> m_kvk_kindomid_list = new List<int>();
 
-    private static int m_has_kvk_status = -1;
+    private static int m_kvk_status = (int)ThemeEventStatus.INVAILD;
 
     public static void Init()
     {
         m_alliance_theme_event_id = 0;
         m_theme_event_id = 0;
         m_kvk_event_id = 0;
-        m_has_kvk_status = -1;
+        m_kvk_status = (int)ThemeEventStatus.INVAILD;
         m_alliance_theme_event_last_goal_point = -1; //联盟积分
     }
 
@@ -1287,22 +1287,22 @@ public static class ThemeEventModel
     public static void SetKvkStatus(Hashtable map)
     {
         DataTable kvk_event_dt = DataManager.GetTable("svr_kvk_event_list");
-        m_has_kvk_status = -1;
+        m_kvk_status = (int)ThemeEventStatus.INVAILD;
         if (kvk_event_dt != null && JSONObject.IsValid(kvk_event_dt.m_data)) {
             JSONObject jsonObject = kvk_event_dt.m_data;
             if (jsonObject.HasField("basic")) {
-                m_has_kvk_status = (int)GetEventStatusByTime(jsonObject["basic"]);
+                m_kvk_status = (int)GetEventStatusByTime(jsonObject["basic"]);
             }
         }
     }
 
     public static int GetKvkStatus() {
-        return m_has_kvk_status;
+        return m_kvk_status;
     }
 
     public static bool HasKvkEvent()
     {
-        return m_has_kvk_status == (int)ThemeEventStatus.PREVIEW || m_has_kvk_status == (int)ThemeEventStatus.GOING;
+        return m_kvk_status == (int)ThemeEventStatus.PREVIEW || m_kvk_status == (int)ThemeEventStatus.GOING;
     }
 
     public static string GetEventLvString(int level) {
