@@ -29,7 +29,7 @@ namespace Game.Tests
             return ResearchModel.GetResearchBrief(id).m_research_status;
         }
 
-        // ---- jobs ----
+        // ---- the windows ----
 
         [Fact]
         public void CreateBuildingListsTheKindsLeftAndAnItemOpensItsDetail()
