@@ -745,14 +745,11 @@ public class ResearchView : BuildingBaseView
                 }
             }
 
-            bool is_comm_line = false;
-
             string line_id = Util.AddParam(i);
             foreach (var key in comm_trans_dic.Keys)
             {
                 if (key.Contains(line_id))
                 {
-                    is_comm_line = true;
                     if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.RESEARCH_NODE_STATUS_INVALID)
                     {
                         if (CanCommonLineHide(list, key))
@@ -876,7 +873,6 @@ public class ResearchView : BuildingBaseView
 		m_tech_tree_item_inst.ReturnAllItem();
 		Transform item_root = (Transform)hash_param["item_root"];
 		List<ResearchBrief> list = (List<ResearchBrief>)hash_param["list"];
-        int instant_num = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
 			ResearchBrief rb = list[i];
