@@ -449,11 +449,9 @@ public class IapView : WindowBaseView
         }
         for (int i = 0; i < m_theme_promote_list.Count; i++)
         {
-            List<string> name_param = Util.GetParamList(m_theme_promote_list[i].name);
             if (m_theme_promote_list[i].name.Contains(ipb.m_ui_style + ipb.m_ui_theme + device_end))
             {
-                Transform trans = m_theme_promote_list[i];
-                return trans;
+                return m_theme_promote_list[i];
             }
         }
 
