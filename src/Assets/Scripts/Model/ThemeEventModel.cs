@@ -790,8 +790,7 @@ public static class ThemeEventModel
             JSONObject memberJson = contributionList[i];
             if (memberJson["score"].l > 0)
             {
-                ThemeAlMember detail;
-                detail = new ThemeAlMember();
+                ThemeAlMember detail = new ThemeAlMember();
                 detail.m_id = memberJson["uid"].l;
                 detail.m_name = memberJson["uname"].str;
                 detail.m_score = memberJson["score"].l;

@@ -244,8 +244,7 @@ public class ConsulateCtl : BuildingBaseCtl
         List<ActionDetail> detail_list = ConsulateModel.GetReinforceList();
 
 		ActionDetail cur_troop = ActionModel.GetActionDetail(detail_list[idx].m_action_id, 1);
-		string owner_name = string.Empty;
-		owner_name = cur_troop.m_source_user_name;
+		string owner_name = cur_troop.m_source_user_name;
 		
 		List<string> player_list = new List<string>();
 		player_list.Add(owner_name);
@@ -286,8 +285,7 @@ public class ConsulateCtl : BuildingBaseCtl
 	IEnumerator action_troop_detail_mail_btn(Hashtable map)
 	{
 		ActionDetail cur_troop = m_reinforce_list[m_cur_select_index];
-		string owner_name = string.Empty;
-		owner_name = cur_troop.m_source_user_name;
+		string owner_name = cur_troop.m_source_user_name;
 		
 		List<string> player_list = new List<string>();
 		player_list.Add(owner_name);
