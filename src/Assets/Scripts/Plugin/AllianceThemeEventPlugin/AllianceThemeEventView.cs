@@ -1475,12 +1475,12 @@ public class AllianceThemeEventView : WindowBaseView
 		{
 			case 1:
 				m_ui_container[tran].active = true;
-				m_ui_container[tran].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 201);
+				m_ui_container[tran].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.ALLIANCE_EVNET_LV_CHANGE_UP);
 				break;
 
 			case -1:
 				m_ui_container[tran].active = true;
-				m_ui_container[tran].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 202);
+				m_ui_container[tran].icon = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, (int)ICON_MISSING_ID.ALLIANCE_EVNET_LV_CHANGE_DOWN);
 				break;
 			default:
 				m_ui_container[tran].active = false;
