@@ -1,7 +1,6 @@
 // The example host: does Unity's part and no more. It starts the game server stand-in, points
 // the game at it through the player's config (the developer menu's setting), creates a
 // GameObject with GameStart, runs the frame loop, and carries out the player's commands.
-using System;
 using System.Collections;
 using System.Text;
 using System.Text.Json;

@@ -3,7 +3,6 @@
 // coroutines and Invoke timers, all run by EngineLoop on the virtual clock.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Object: the base of every engine object. A destroyed object
 // compares equal to null, as in Unity.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Object

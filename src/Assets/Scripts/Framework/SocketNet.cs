@@ -1,8 +1,6 @@
-using System;
 using System.Collections;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using UnityEngine;
 
 // The game socket: Init keeps the address (the developer menu's, where it is set); Connect
 // opens a TCP connection to it.
