@@ -198,9 +198,7 @@ namespace UnityEngine
                 copy.m_components.Add(cc);
             }
             foreach (Transform child in m_transform.m_children)
-            {
-                GameObject child_copy = child.gameObject.Clone(copy.m_transform);
-            }
+                child.gameObject.Clone(copy.m_transform);
             if (parent != null) copy.m_transform.SetParent(parent, false);
             foreach (Component c in copy.m_components.ToArray())
             {

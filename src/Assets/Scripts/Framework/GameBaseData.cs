@@ -87,7 +87,7 @@ public class GameBaseData
         public int node;
         public int buff_id;
         public int percent;
-        public System.Collections.Generic.List<ResearchLevel> levels;
+        public List<ResearchLevel> levels;
 
         public bool TryParse(JSONObject json)
         {
@@ -108,7 +108,7 @@ public class GameBaseData
         public int time;
         public int gem;
         public int buff;
-        public System.Collections.Generic.List<Require> require;
+        public List<Require> require;
         public JSONObject reward;
 
         public bool TryParse(JSONObject json)
@@ -184,11 +184,11 @@ public class GameBaseData
     // a buff's numbers: [_, min, max, display type]
     public struct Buff : BaseData
     {
-        public System.Collections.Generic.List<int> list;
+        public List<int> list;
 
         public bool TryParse(JSONObject json)
         {
-            list = new System.Collections.Generic.List<int>();
+            list = new List<int>();
             if (json == null || json.type != JSONObject.Type.ARRAY)
                 return false;
             for (int i = 0; i < json.list_count; i++)
@@ -200,7 +200,7 @@ public class GameBaseData
     // buffs by id: {buff_id: [_, min, max, display type], ...}
     public struct BuffDict : BaseData
     {
-        public System.Collections.Generic.Dictionary<int, Buff> dict;
+        public Dictionary<int, Buff> dict;
 
         public bool TryParse(JSONObject json)
         {

@@ -14,7 +14,7 @@ public class ResourceManager
         GameObject prefab = Load(path) as GameObject;
         if (prefab == null)
             return null;
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         go.name = prefab.name;
         return go;
     }
