@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        private const BindingFlags k_flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private const BindingFlags METHOD_FLAGS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal bool m_awoken;
         internal bool m_started;
@@ -21,7 +21,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                foreach (MethodInfo m in t.GetMethods(k_flags))
+                foreach (MethodInfo m in t.GetMethods(METHOD_FLAGS))
                     if (m.Name == name && m.GetParameters().Length == arg_count) return m;
             }
             return null;

@@ -9,7 +9,7 @@ using UnityEngine;
 public class AssetUpdateManager : MonoBehaviour
 {
     // seconds before the queue goes on after a failed download
-    private const float c_retry_wait = 1f;
+    private const float RETRY_WAIT = 1f;
 
     private static AssetUpdateManager s_instance;
     private static List<KeyValuePair<AssetInfo, int>> s_queue = new List<KeyValuePair<AssetInfo, int>>();
@@ -92,7 +92,7 @@ public class AssetUpdateManager : MonoBehaviour
                 Debug.LogError("[AssetUpdateManager] " + s_loading.m_pkg_name + "/" + s_loading.m_asset_name + " failed: " + www.error);
                 Enqueue(s_loading, next.Value);
                 s_loading = null;
-                yield return new WaitForSeconds(c_retry_wait);
+                yield return new WaitForSeconds(RETRY_WAIT);
                 continue;
             }
             string path = GetAssetPath(s_loading.m_pkg_name, s_loading.m_asset_name);

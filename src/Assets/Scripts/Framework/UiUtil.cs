@@ -17,9 +17,9 @@ public class UiUtil
     private static readonly string[] s_enum_color_list = new string[] { "#4B340E", "#127807", "#B50D00", "#FFFFFF" };
 
     // the prefabs loaded into a window's slots; without art, each is a blank placeholder
-    private const string c_equip_item_prefab_path = "prefab/ui/ui_use_item/equip_item";
-    private const string c_iap_card_item_prefab_path = "prefab/ui/ui_use_item/iap_card_item";
-    private const string c_wait_load_prefab_path = "prefab/ui/ui_use_item/wait_load";
+    private const string EQUIP_ITEM_PREFAB_PATH = "prefab/ui/ui_use_item/equip_item";
+    private const string IAP_CARD_ITEM_PREFAB_PATH = "prefab/ui/ui_use_item/iap_card_item";
+    private const string WAIT_LOAD_PREFAB_PATH = "prefab/ui/ui_use_item/wait_load";
 
     #region layout
 
@@ -190,20 +190,20 @@ public class UiUtil
     // the equipment item of a slot, loaded into it once
     public static void LoadEquipItemPrefab(Transform slot)
     {
-        LoadItemOnce(slot, c_equip_item_prefab_path);
+        LoadItemOnce(slot, EQUIP_ITEM_PREFAB_PATH);
     }
 
     // the reward item of an IAP card's slot, loaded into it once
     public static void LoadIapCardItemPrefab(Transform slot)
     {
-        LoadItemOnce(slot, c_iap_card_item_prefab_path);
+        LoadItemOnce(slot, IAP_CARD_ITEM_PREFAB_PATH);
     }
 
     // the waiting animation shown in place of a button while its request runs: under parent, at
     // the button's position and of its size (bounds relative to the button)
     public static GameObject LoadWeadLoad(Transform parent, Vector3 local_pos, Bounds boundary)
     {
-        Transform item = LoadItem(parent, c_wait_load_prefab_path);
+        Transform item = LoadItem(parent, WAIT_LOAD_PREFAB_PATH);
         if (item == null)
             return null;
         item.localPosition = local_pos + boundary.center;

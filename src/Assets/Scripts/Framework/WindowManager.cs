@@ -8,7 +8,7 @@ using UnityEngine;
 // message, with its Ctl and View on it, and kept until it is removed.
 public class WindowManager
 {
-    private const BindingFlags k_flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    private const BindingFlags ACTION_FLAGS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     // what a copy of a window's prefab carries after its name until it is renamed
     public const string WINDOW_END = "(Clone)";
@@ -93,7 +93,7 @@ public class WindowManager
     {
         for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
         {
-            MethodInfo m = t.GetMethod(action, k_flags, null, new Type[] { typeof(Hashtable) }, null);
+            MethodInfo m = t.GetMethod(action, ACTION_FLAGS, null, new Type[] { typeof(Hashtable) }, null);
             if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
                 return m;
         }
