@@ -66,7 +66,7 @@ public class NetProtocol : MonoBehaviour
         if (result.HasField("svr_time"))
             TimerManager.s_svr_time_diff = result["svr_time"].l - TimerManager.UnixTime();
         JSONObject data = result["data"];
-        if (mdnp.m_err_code == 0 && data != null)
+        if (mdnp.m_err_code == NET_OK && data != null)
         {
             for (int i = 0; i < data.keys.Count; i++)
                 DataManager.SetTable(data.keys[i], data[data.keys[i]], null, null);
@@ -76,7 +76,7 @@ public class NetProtocol : MonoBehaviour
     // the request's error code (0: success); shows the error's description when asked
     public static int GetErrCode(MdNetParam mdnp, bool show_err = true)
     {
-        if (mdnp.m_err_code != 0 && show_err)
+        if (mdnp.m_err_code != NET_OK && show_err)
         {
             Hashtable param = new Hashtable();
             param.Add("status", 0);

@@ -64,13 +64,13 @@ public class LoginCtl : WindowBaseCtl
         {
             MdNetParam get_data = Md5Model.RequestGetData(module);
             yield return StartCoroutine(NetProtocol.SyncRequest(get_data));
-            if (NetProtocol.GetErrCode(get_data, false) != 0)
+            if (NetProtocol.GetErrCode(get_data, false) != NetProtocol.NET_OK)
                 Debug.LogError("[Login] the module " + module + " failed");
         }
 
         MdNetParam login = new MdNetParam(Const.s_server_url, "login");
         yield return StartCoroutine(NetProtocol.SyncRequest(login));
-        if (NetProtocol.GetErrCode(login) != 0)
+        if (NetProtocol.GetErrCode(login) != NetProtocol.NET_OK)
             yield break;
 
         DataManager.LoginOver = true;
