@@ -257,24 +257,24 @@ public class CloudView : WindowBaseView
             }
 
             int throne_id = ServerModel.GetSerManorResId(MapModel.GetMapSvrId());
-            string m_asset_path = "prefab/scene/WorldMap/Prefab/";
+            string asset_path = "prefab/scene/WorldMap/Prefab/";
             string rst = "" + (int)RESOURCE_MAIN_TYPE.THRONE + "-" + (int)ICON_TYPE.BUILDING + "-" + throne_id;
-            if (AssetUpdateManager.IsAssetDownloaded("asset_bundle", m_asset_path + rst) == false)
+            if (AssetUpdateManager.IsAssetDownloaded("asset_bundle", asset_path + rst) == false)
             {
                 PreAsset pa = new PreAsset();
                 pa.m_pkg_name = "asset_bundle";
-                pa.m_asset_name = m_asset_path + rst;
+                pa.m_asset_name = asset_path + rst;
                 pa.m_ai = AssetUpdateManager.GetAssetInfo(pa.m_pkg_name, pa.m_asset_name);
                 if (pa.m_ai != null)
                     resource_list.Add(pa);
             }
             string rst_anim = "" + (int)RESOURCE_MAIN_TYPE.THRONE + "-" + (int)ICON_TYPE.BUILDING + "-" + throne_id + "a1";
 
-            if (AssetUpdateManager.IsAssetDownloaded("asset_bundle", m_asset_path + rst_anim) == false)
+            if (AssetUpdateManager.IsAssetDownloaded("asset_bundle", asset_path + rst_anim) == false)
             {
                 PreAsset pa = new PreAsset();
                 pa.m_pkg_name = "asset_bundle";
-                pa.m_asset_name = m_asset_path + rst_anim;
+                pa.m_asset_name = asset_path + rst_anim;
                 pa.m_ai = AssetUpdateManager.GetAssetInfo(pa.m_pkg_name, pa.m_asset_name);
                 if (pa.m_ai != null)
                     resource_list.Add(pa);
