@@ -305,7 +305,6 @@ public class GameStart : MonoBehaviour
         if (m_font_texture_str == null)
         {
             string loading_text_path = "loading_";
-            string lan = string.Empty;
             if (ConfigUtil.HasConfigFile())
             {
                 loading_text_path += LoginModel.GetCurLanguageString();
