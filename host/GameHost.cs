@@ -82,8 +82,8 @@ namespace Host
         }
 
         // "Plugin path/to/object": the object under the window, by path (whose first name may be
-        // anywhere in the window); a
-        // placeholder window (missing art) has every object that is asked for
+        // anywhere in the window); a placeholder window (missing art) has every object that is
+        // asked for
         private static GameObject FindObject(string spec)
         {
             string[] args = spec.Split(new[] { ' ' }, 2);
