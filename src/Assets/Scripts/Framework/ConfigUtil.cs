@@ -30,7 +30,7 @@ public class ConfigUtil
     public static int GetIntField(ConfigType type)
     {
         JSONObject field = GetField(type);
-        return field == null ? 0 : (int)field.i;
+        return field == null ? 0 : field.i;
     }
 
     public static bool GetBoolField(ConfigType type)
