@@ -1,7 +1,6 @@
 // The example host: does Unity's part and no more. It starts the game server stand-in, points
 // the game at it through the player's config (the developer menu's setting), creates a
 // GameObject with GameStart, runs the frame loop, and carries out the player's commands.
-using System;
 using System.Collections;
 using System.Text;
 using System.Text.Json;
@@ -83,8 +82,8 @@ namespace Host
         }
 
         // "Plugin path/to/object": the object under the window, by path (whose first name may be
-        // anywhere in the window); a
-        // placeholder window (missing art) has every object that is asked for
+        // anywhere in the window); a placeholder window (missing art) has every object that is
+        // asked for
         private static GameObject FindObject(string spec)
         {
             string[] args = spec.Split(new[] { ' ' }, 2);
