@@ -169,12 +169,6 @@ public class JSONObject
         get { return (int)l; }
     }
 
-    // The number as an int (ThemeEventModel's name for it).
-    public int n1
-    {
-        get { return (int)l; }
-    }
-
     public int AsInt()
     {
         if (m_type == Type.STRING)

@@ -161,20 +161,20 @@ public static class ThemeEventModel
             theme_event_brief.m_lable_end = basic["lable_end"].l;
             if (basic.HasField("user_goal_get"))
             {
-                theme_event_brief.m_user_goal_get = basic["user_goal_get"].n1; //当前最高领取积分
+                theme_event_brief.m_user_goal_get = basic["user_goal_get"].i; //当前最高领取积分
             }
             if (basic.HasField("al_goal_get"))
             {
-                theme_event_brief.m_al_goal_get = basic["al_goal_get"].n1; //联盟当前积分
+                theme_event_brief.m_al_goal_get = basic["al_goal_get"].i; //联盟当前积分
             }            theme_event_brief.m_id = basic["id"].l;
             theme_event_brief.m_last_update_time = basic["last_update_time"].l;
             if (basic.HasField("is_kingdom"))
             {
-                theme_event_brief.m_is_kingdom = basic["is_kingdom"].n1;
+                theme_event_brief.m_is_kingdom = basic["is_kingdom"].i;
             }
-            theme_event_brief.m_ui_name = basic["event_ui"].n1;
+            theme_event_brief.m_ui_name = basic["event_ui"].i;
             theme_event_brief.m_theme_status = (int)GetEventStatusByTime(basic);
-            theme_event_brief.m_auto_refresh_interval = basic["auto_refresh_interval"].n1; //自动刷新
+            theme_event_brief.m_auto_refresh_interval = basic["auto_refresh_interval"].i; //自动刷新
             
             theme_event_brief.m_title = local["title"].str;
             theme_event_brief.m_content = local["content"].str;
@@ -189,7 +189,7 @@ public static class ThemeEventModel
             }
             if (basic.HasField("share_mode"))
             {
-                theme_event_brief.m_share_mode = basic["share_mode"].n1;
+                theme_event_brief.m_share_mode = basic["share_mode"].i;
             }
             if (basic.HasField("sid_list"))
             {
@@ -197,20 +197,20 @@ public static class ThemeEventModel
             }
             if (basic.HasField("show_rank_score"))
             {
-                theme_event_brief.m_show_rank_score = basic["show_rank_score"].n1 == 1 ? true : false;
+                theme_event_brief.m_show_rank_score = basic["show_rank_score"].i == 1 ? true : false;
             }
             if (basic.HasField("show_contribution_score"))
             {
-                theme_event_brief.m_show_contribution_score = basic["show_contribution_score"].n1 == 1 ? true : false;
+                theme_event_brief.m_show_contribution_score = basic["show_contribution_score"].i == 1 ? true : false;
             }
             //联盟活动
             if (basic.HasField("event_lv"))
             {
-                theme_event_brief.m_alliance_event_level = basic["event_lv"].n1;
+                theme_event_brief.m_alliance_event_level = basic["event_lv"].i;
             }
             if (basic.HasField("is_reach_requirement"))
             {
-                theme_event_brief.m_is_reach_requirement = basic["is_reach_requirement"].n1 == 1 ? true : false;
+                theme_event_brief.m_is_reach_requirement = basic["is_reach_requirement"].i == 1 ? true : false;
             }
             if (basic.HasField("request_content"))
             {
@@ -233,7 +233,7 @@ public static class ThemeEventModel
         {
             if (resultJson.HasField("uid"))
             {
-                user_result.m_uid = resultJson["uid"].n1;
+                user_result.m_uid = resultJson["uid"].i;
             }
             if (resultJson.HasField("uname"))
             {
@@ -241,11 +241,11 @@ public static class ThemeEventModel
             }
             if (resultJson.HasField("rank"))
             {
-                user_result.m_rank = resultJson["rank"].n1;
+                user_result.m_rank = resultJson["rank"].i;
             }
             if (resultJson.HasField("is_accurate"))
             {
-                user_result.m_is_accurate = resultJson["is_accurate"].n1;
+                user_result.m_is_accurate = resultJson["is_accurate"].i;
             }
             if (resultJson.HasField("score"))
             {
@@ -253,7 +253,7 @@ public static class ThemeEventModel
             }
             if (resultJson.HasField("sid"))
             {
-                user_result.m_sid = resultJson["sid"].n1;
+                user_result.m_sid = resultJson["sid"].i;
             }
             //kvk
             if (resultJson.HasField("al_short_name"))
@@ -274,17 +274,17 @@ public static class ThemeEventModel
             if (isAllianceEvent)
             {
                 alliance_result.m_al_short_name = resultJson["al_short_name"].str;
-                alliance_result.m_aid = resultJson["aid"].n1;
+                alliance_result.m_aid = resultJson["aid"].i;
                 alliance_result.m_al_name = resultJson["alname"].str;
-                alliance_result.m_rank = resultJson["rank"].n1;
+                alliance_result.m_rank = resultJson["rank"].i;
                 if (resultJson.keys.Contains("is_accurate"))
                 {
-                    alliance_result.m_is_accurate = resultJson["is_accurate"].n1;
+                    alliance_result.m_is_accurate = resultJson["is_accurate"].i;
                 }
-                alliance_result.m_sid = resultJson["sid"].n1;
+                alliance_result.m_sid = resultJson["sid"].i;
                 if (resultJson.keys.Contains("lv_change"))
                 {
-                    alliance_result.m_level_change = resultJson["lv_change"].n1; //联盟等级
+                    alliance_result.m_level_change = resultJson["lv_change"].i; //联盟等级
                 }
             }
         }
@@ -297,14 +297,14 @@ public static class ThemeEventModel
 
         if (JSONObject.IsValid(kindomResult))
         {
-            kindom_result.m_sid = kindomResult["sid"].n1;
+            kindom_result.m_sid = kindomResult["sid"].i;
             if (kindomResult.keys.Contains("name"))
             {
                 kindom_result.m_name = kindomResult["name"].str;
             }
             if (kindomResult.keys.Contains("rank"))
             {
-                kindom_result.m_rank = kindomResult["rank"].n1;
+                kindom_result.m_rank = kindomResult["rank"].i;
             }
             if (kindomResult.keys.Contains("score"))
             {
@@ -350,8 +350,8 @@ public static class ThemeEventModel
     {
         AllianceThemeEventScoreRule score_rule = new AllianceThemeEventScoreRule();
         score_rule.m_doc = ParseLocalization(scoreRuleJson["doc"]).str;
-        score_rule.m_cur_complete_num = scoreRuleJson["cnt_num"].n1;
-        score_rule.m_target_num = scoreRuleJson["target_num"].n1;
+        score_rule.m_cur_complete_num = scoreRuleJson["cnt_num"].i;
+        score_rule.m_target_num = scoreRuleJson["target_num"].i;
         score_rule.m_reward_points = scoreRuleJson["points"].l;
 
         return score_rule;
@@ -400,8 +400,8 @@ public static class ThemeEventModel
                 JSONObject reward = reward_list[i];
                 ThemeEventReward reward_detail = new ThemeEventReward();
                 reward_detail.m_reward_list = DataUtil.ParseRewardList(reward["reward"]);
-                reward_detail.m_from = reward["from"].n1;
-                reward_detail.m_to = reward["to"].n1;
+                reward_detail.m_from = reward["from"].i;
+                reward_detail.m_to = reward["to"].i;
 
                 reward_detail_list.Add(reward_detail);
 
@@ -417,7 +417,7 @@ public static class ThemeEventModel
     private static KindomReward ParseKindomReward(JSONObject kindom_reward) {
         KindomReward reward = new KindomReward();
         if (JSONObject.IsValid(kindom_reward)) {
-            reward.m_wild_id = kindom_reward["wild_id"].n1;
+            reward.m_wild_id = kindom_reward["wild_id"].i;
             reward.m_icon_name = DataUtil.GetIconName(ICON_TYPE.WILD, reward.m_wild_id);
         }
         return reward;
@@ -642,7 +642,7 @@ public static class ThemeEventModel
                     {
                         JSONObject user_result = event_detail["result"]["user_result"];
                         HistoryThemeEventPlayerInfo player_info = ParseThemeEventPlayerInfo(user_result);
-                        player_info.m_is_accurate = Convert.ToBoolean(user_result["is_accurate"].n1);
+                        player_info.m_is_accurate = Convert.ToBoolean(user_result["is_accurate"].i);
                         player_list.Add(player_info);
                     }
                     else //没上榜
@@ -714,7 +714,7 @@ public static class ThemeEventModel
                     {
                         JSONObject user_result = event_detail["result"]["alliance_result"];
                         HistoryThemeEventPlayerInfo player_info = ParseThemeEventAllianceInfo(user_result);
-                        player_info.m_is_accurate = Convert.ToBoolean(user_result["is_accurate"].n1);
+                        player_info.m_is_accurate = Convert.ToBoolean(user_result["is_accurate"].i);
                         player_list.Add(player_info);
                     }
                     else //没上榜
@@ -806,9 +806,9 @@ public static class ThemeEventModel
         for (int i = 0; i < contributionList.list_count; ++i) {
             JSONObject memberJson = contributionList[i];
             UserResult detail = new UserResult();
-            detail.m_uid = memberJson["uid"].n1;
+            detail.m_uid = memberJson["uid"].i;
             detail.m_uname = memberJson["uname"].str;
-            detail.m_aid = memberJson["alid"].n1;
+            detail.m_aid = memberJson["alid"].i;
             detail.m_al_short_name = memberJson["alnick"].str;
             detail.m_score = memberJson["score"].l;
             member_list.Add(detail);
@@ -1048,7 +1048,7 @@ public static class ThemeEventModel
             history_event_detail.m_end_time = basic["end"].l;
             if (basic.HasField("is_kingdom"))
             {
-                int is_kingdom = basic["is_kingdom"].n1;
+                int is_kingdom = basic["is_kingdom"].i;
                 if (is_kingdom == 1)
                 {
                     history_event_detail.m_has_multi_kindom = true;
@@ -1069,7 +1069,7 @@ public static class ThemeEventModel
             }
             if (basic.HasField("show_rank_score"))
             {
-                history_event_detail.m_show_rank_score = basic["show_rank_score"].n1 == 1 ? true : false;
+                history_event_detail.m_show_rank_score = basic["show_rank_score"].i == 1 ? true : false;
             }
         }
 
@@ -1091,7 +1091,7 @@ public static class ThemeEventModel
             basic_detail.m_status = GetEventStatusByTime(basic);
             basic_detail.m_button_end = basic["main_button_end"].l;
 
-            int is_kingdom = basic["is_kingdom"].n1;
+            int is_kingdom = basic["is_kingdom"].i;
             if (is_kingdom == 1)
             {
                 basic_detail.m_has_multi_kindom = true;
@@ -1118,8 +1118,8 @@ public static class ThemeEventModel
             {
                 JSONObject reward = reward_list[i];
                 ThemeEventReward reward_detail = new ThemeEventReward();
-                int begin = reward["from"].n1;
-                int end = reward["to"].n1;
+                int begin = reward["from"].i;
+                int end = reward["to"].i;
                 reward_detail.m_reward_list = DataUtil.ParseRewardList(reward["reward"]);
                 reward_detail.m_from = begin;
                 reward_detail.m_to = end;
