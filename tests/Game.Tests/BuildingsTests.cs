@@ -55,7 +55,7 @@ namespace Game.Tests
                 Assert.Equal(false, detail["is_building_area_max"]);
 
                 m_game.Run("click CreateBuilding back_btn");
-                Assert.False(WindowManager.GetAtive("CreateBuilding"));
+                Assert.False(WindowManager.GetActive("CreateBuilding"));
             });
         }
 
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.Contains("tech_type_not_meet_name_desc \"Castle Lv 10 required\"", shown);
             Assert.Contains("researching_info_root\n      icon [research_102]\n      speed_up_status", shown.Replace("\r", ""));
             m_game.Run("click Research back_btn");
-            Assert.False(WindowManager.GetAtive("Research"));
+            Assert.False(WindowManager.GetActive("Research"));
         }
 
         [Fact]
@@ -149,7 +149,7 @@ namespace Game.Tests
                 Assert.Contains("building_name_lb \"Academy\"", m_game.Run("show Research"));
 
                 m_game.Run("click Research back_btn");
-                Assert.False(WindowManager.GetAtive("Research"));
+                Assert.False(WindowManager.GetActive("Research"));
                 Assert.Single(seen);
 
                 m_game.Run("send Research:action_open {\"building_pos\":8}");   // the callback was sent once
@@ -288,8 +288,8 @@ namespace Game.Tests
             }, () =>
             {
                 Assert.True(BuildingModel.IsBuildingMaxInArea(2));
-                Assert.True(BuildingModel.NeedShowWaringTitle((int)BUILDING_TYPE.ECONOMIC));
-                Assert.False(BuildingModel.NeedShowWaringTitle((int)BUILDING_TYPE.CIVIL));
+                Assert.True(BuildingModel.NeedShowWarningTitle((int)BUILDING_TYPE.ECONOMIC));
+                Assert.False(BuildingModel.NeedShowWarningTitle((int)BUILDING_TYPE.CIVIL));
                 Assert.Equal(3, BuildingModel.GetBuildingBriefList((int)BUILDING_TYPE.ECONOMIC, true)[0].m_own);
 
                 m_game.Run("send CreateBuilding:action_open {\"building_pos\":12}");

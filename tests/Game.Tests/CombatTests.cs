@@ -65,7 +65,7 @@ namespace Game.Tests
                 m_game.Run("input CombatModeChangeName change_name_input Raiders");
                 m_game.Run("click CombatModeChangeName change_name_btn");
                 Assert.Equal("1,Raiders", LastKeys("set_dragon_plan_name"));
-                Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
+                Assert.False(WindowManager.GetActive("CombatModeChangeName"));
                 Assert.Single(refreshed);
             });
             m_game.Close("CombatMode");
@@ -93,7 +93,7 @@ namespace Game.Tests
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click CombatModeChangeName change_name_btn");
             Assert.Equal("2,Raiders", LastKeys("set_dragon_plan_name"));
-            Assert.True(WindowManager.GetAtive("CombatModeChangeName"));
+            Assert.True(WindowManager.GetActive("CombatModeChangeName"));
             m_game.Close("Error", "CombatModeChangeName", "CombatMode");
         }
 
@@ -121,7 +121,7 @@ namespace Game.Tests
             Assert.Contains("name_desc \"Troop Attack\"", shown);
             Assert.Contains("sel_desc \"+10\"", shown);
             m_game.Run("click CombatModeTotalBuff topright_button");
-            Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
+            Assert.False(WindowManager.GetActive("CombatModeTotalBuff"));
             m_game.Close("CombatMode");
         }
 
@@ -151,13 +151,13 @@ namespace Game.Tests
             m_game.Run(SlotClick(1, 7));
             Assert.Contains("content_lb \"This slot is locked.\"", m_game.Run("show Error"));
             m_game.Run("click Error ok_btn");
-            Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+            Assert.False(WindowManager.GetActive("HeroSelectEquip"));
 
             // nothing for slot 3: the prompt's forge button leaves the plans
             m_game.Run(SlotClick(2, 3));
             Assert.Contains("content_lb \"You have no equipment for this slot. Forge some?\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo right_btn");
-            Assert.False(WindowManager.GetAtive("CombatMode"));
+            Assert.False(WindowManager.GetActive("CombatMode"));
         }
 
         [Fact]
@@ -184,7 +184,7 @@ namespace Game.Tests
                 m_game.Run("click HeroSelectEquip [5002]equip_item");
                 m_game.Run("click HeroSelectEquip wear_btn");
                 Assert.Equal("1,5002,2,0", LastKeys("set_dragon_plan_equip"));
-                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                Assert.False(WindowManager.GetActive("HeroSelectEquip"));
                 Assert.Single(refreshed);
             });
         }
@@ -199,7 +199,7 @@ namespace Game.Tests
                 m_game.Run("click HeroSelectEquip unload_btn");
                 Assert.Equal("1,5001,1,1", LastKeys("set_dragon_plan_equip"));
                 Assert.Single(refreshed);
-                Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+                Assert.True(WindowManager.GetActive("HeroSelectEquip"));
 
                 // a server error: no refresh
                 Host.GameHost.Server.SetNextError(20001);
@@ -225,7 +225,7 @@ namespace Game.Tests
                 Assert.Equal(before, Count("command=set_dragon_plan_equip"));
                 m_game.Run("click Error left_btn");
                 Assert.Equal("1,5003,5,0", LastKeys("set_dragon_plan_equip"));
-                Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                Assert.False(WindowManager.GetActive("HeroSelectEquip"));
             })));
 
             m_game.Run("send HeroSelectEquip:action_open {\"pos\":2,\"plan_id\":0}");
@@ -271,12 +271,12 @@ namespace Game.Tests
                 GameFixture.WithTable("svr_dragon", t => t.SetField("status", new JSONObject((int)HERO_STATUS.DEAD)), () =>
                 {
                     m_game.Run("send data:action_svr_player_update {}");
-                    Assert.False(WindowManager.GetAtive("CombatMode"));
-                    Assert.False(WindowManager.GetAtive("CombatModeChangeName"));
-                    Assert.False(WindowManager.GetAtive("CombatModeTotalBuff"));
-                    Assert.True(WindowManager.GetAtive("HeroSelectEquip"));
+                    Assert.False(WindowManager.GetActive("CombatMode"));
+                    Assert.False(WindowManager.GetActive("CombatModeChangeName"));
+                    Assert.False(WindowManager.GetActive("CombatModeTotalBuff"));
+                    Assert.True(WindowManager.GetActive("HeroSelectEquip"));
                     m_game.Run("wait 1");
-                    Assert.False(WindowManager.GetAtive("HeroSelectEquip"));
+                    Assert.False(WindowManager.GetActive("HeroSelectEquip"));
                 });
                 Assert.Empty(refreshed);
             });

@@ -37,7 +37,7 @@ namespace Game.Tests
             m_game.Run("click Consulate [1]troop_item/location_root/item_sent_location");
             Assert.Equal(30, CoordJumpModel.m_kindom_x);
             Assert.Equal(40, CoordJumpModel.m_kindom_y);
-            Assert.False(WindowManager.GetAtive("Consulate"));
+            Assert.False(WindowManager.GetActive("Consulate"));
         }
 
         [Fact]
@@ -50,7 +50,7 @@ namespace Game.Tests
 
             m_game.Run("click PromptInfo right_btn");
             Assert.NotEqual(0, Count("command=sendback_all_reinforce"));
-            Assert.True(WindowManager.GetAtive("Consulate"));
+            Assert.True(WindowManager.GetActive("Consulate"));
             m_game.Run("click Consulate back_btn");
         }
     }

@@ -48,7 +48,7 @@ namespace Game.Tests
             m_game.Run("click HeroChangeName use_btn");
 
             Assert.NotEqual(0, Count("command=change_dragon_name", "key0=Smaug", "key3=208"));
-            Assert.False(WindowManager.GetAtive("HeroChangeName"));
+            Assert.False(WindowManager.GetActive("HeroChangeName"));
         }
 
         [Theory]
@@ -62,8 +62,8 @@ namespace Game.Tests
             m_game.Run("click HeroChangeName use_btn");
 
             Assert.Equal(before, Count("command=change_dragon_name"));
-            Assert.True(WindowManager.GetAtive("Error"));
-            Assert.True(WindowManager.GetAtive("HeroChangeName"));
+            Assert.True(WindowManager.GetActive("Error"));
+            Assert.True(WindowManager.GetActive("HeroChangeName"));
             m_game.Run("click Error ok_btn");
             m_game.Run("click HeroChangeName topright_button");
         }
@@ -77,7 +77,7 @@ namespace Game.Tests
             m_game.Run("click HeroChangeName use_btn");
 
             Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
-            Assert.True(WindowManager.GetAtive("HeroChangeName")); // stays open after the error
+            Assert.True(WindowManager.GetActive("HeroChangeName")); // stays open after the error
             m_game.Run("click Error ok_btn");
             m_game.Run("click HeroChangeName topright_button");
         }
@@ -94,7 +94,7 @@ namespace Game.Tests
             int before = Count("command=collect_iap_card");
             m_game.Run("click IapCard collect_btn");
             Assert.Equal(before + 1, Count("command=collect_iap_card"));
-            Assert.False(WindowManager.GetAtive("IapCard"));
+            Assert.False(WindowManager.GetActive("IapCard"));
         }
 
         [Fact]
@@ -144,8 +144,8 @@ namespace Game.Tests
                 m_game.Run("send Cloud:action_open {\"action_param\":{\"action_list\":[\"IapCard:action_open\"],"
                     + "\"action_close_list\":[\"Iap:action_close\"],\"new_scene\":\"WorldMap\"}}");
                 m_game.Run("wait 1");
-                Assert.True(WindowManager.GetAtive("IapCard"));
-                Assert.False(WindowManager.GetAtive("Cloud"));
+                Assert.True(WindowManager.GetActive("IapCard"));
+                Assert.False(WindowManager.GetActive("Cloud"));
             });
             Application.logMessageReceived -= catcher;
             Assert.Empty(exceptions);

@@ -66,7 +66,7 @@ namespace Game.Tests
             m_game.Run("click ForgePack use_gem_unlock_btn");
             m_game.Run("click ForgePack use_item_unlock_btn");
             Assert.Equal(before + 2, Count("command=add_equip_grid"));
-            Assert.True(WindowManager.GetAtive("ForgePack"));
+            Assert.True(WindowManager.GetActive("ForgePack"));
             m_game.Close("ForgePack");
         }
 
@@ -81,7 +81,7 @@ namespace Game.Tests
             Assert.Contains("quality_desc \"Common\"", shown);
             Assert.Contains("num_desc \"0.3%\"", shown);
             m_game.Run("click ForgeMatterDetails close_btn");
-            Assert.False(WindowManager.GetAtive("ForgeMatterDetails"));
+            Assert.False(WindowManager.GetActive("ForgeMatterDetails"));
             m_game.Close("ForgePack");
         }
 
@@ -94,7 +94,7 @@ namespace Game.Tests
             m_game.Run("click ForgePack unlock_slot_btn");
             Assert.Contains("content_lb \"Research to open this slot.\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo right_btn"); // the academy stands: its research opens
-            Assert.True(WindowManager.GetAtive("Research"));
+            Assert.True(WindowManager.GetActive("Research"));
             m_game.Close("Research", "ForgePack");
 
             // the mail's opens with research 103, only a facade in its tree
@@ -141,7 +141,7 @@ namespace Game.Tests
             m_game.Run("click ForgeFilter select_all_btn");
             m_game.Run("click ForgeFilter [0]filter_list_item");
             m_game.Run("click ForgeFilter filter_btn");
-            Assert.False(WindowManager.GetAtive("ForgeFilter"));
+            Assert.False(WindowManager.GetActive("ForgeFilter"));
             shown = m_game.Run("show ForgePack");
             Assert.Contains("filter_status_desc \"Filter on\"", shown);
             Assert.Contains("[5001]equip_pack_item", shown);
@@ -219,7 +219,7 @@ namespace Game.Tests
             m_game.Run("click ForgeCompose [0][101]crystal_mat_item");
             m_game.Run("click ForgeCompose compose_btn");
             Assert.Equal("0,101,0", LastKeys("compose_matter"));
-            Assert.True(WindowManager.GetAtive("ForgeCompose"));
+            Assert.True(WindowManager.GetActive("ForgeCompose"));
 
             m_game.Run("click ForgeCompose compose_all_btn");
             Assert.Equal("0,101,1", LastKeys("compose_matter"));
@@ -227,7 +227,7 @@ namespace Game.Tests
             // an error closes the window
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click ForgeCompose compose_btn");
-            Assert.False(WindowManager.GetAtive("ForgeCompose"));
+            Assert.False(WindowManager.GetActive("ForgeCompose"));
             m_game.Close("Error");
         }
 
@@ -245,7 +245,7 @@ namespace Game.Tests
             // the button sits two below its item in the window's art
             m_game.Run("click CustomCombineMaterial [3]combine_item/btn_root/combine_btn");
             Assert.Equal("1,3,1", LastKeys("compose_material_to_level"));
-            Assert.False(WindowManager.GetAtive("CustomCombineMaterial"));
+            Assert.False(WindowManager.GetActive("CustomCombineMaterial"));
             m_game.Run("wait 3");
             shown = m_game.Run("show ForgeCompose");
             Assert.Contains("source_mat_desc \"Lv.2 102-Iron Ore-1\"", shown);
@@ -277,12 +277,12 @@ namespace Game.Tests
             Assert.Equal(-1, helm.m_crystal_list[3].m_id);
             Assert.Equal(new[] { 1, 2 }, helm.m_base_buff_list.ConvertAll(b => b.m_id).ToArray()); // quality 3
             Assert.Equal(120, helm.m_buff_list[0].m_min_num);
-            Assert.True(helm.m_can_reslove);
+            Assert.True(helm.m_can_resolve);
             Assert.Equal(102, EquipmentModel.GetSpecialSlotResearchIdByPos(helm.m_ge.m_pos, helm.m_ge.m_category));
 
             HeroSvrEquipment soul = EquipmentModel.GetSvrEquipment(5003);
             Assert.Equal(EquipmentModel.EQUIP_CATEGORY.SOUL, soul.m_ge.m_category);
-            Assert.False(soul.m_can_reslove);
+            Assert.False(soul.m_can_resolve);
 
             Assert.Equal(-1, EquipmentModel.GetSvrEquipment(42).m_svr_equip_id);
             Assert.False(EquipmentModel.CheckSvrEquipValid(42));
@@ -301,7 +301,7 @@ namespace Game.Tests
             Assert.Contains("equip_title_desc \"Dragon Helm\"", shown);
             Assert.Contains("quality_icon [equipment_quality_3]", shown);
             m_game.Run("click ForgeOthersEquipBrief close_btn");
-            Assert.False(WindowManager.GetAtive("ForgeOthersEquipBrief"));
+            Assert.False(WindowManager.GetActive("ForgeOthersEquipBrief"));
         }
     }
 }

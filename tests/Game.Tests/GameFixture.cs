@@ -34,7 +34,7 @@ namespace Game.Tests
         {
             foreach (string plugin in plugins)
             {
-                if (WindowManager.GetAtive(plugin))
+                if (WindowManager.GetActive(plugin))
                     Run("send " + plugin + ":action_close {}");
             }
         }

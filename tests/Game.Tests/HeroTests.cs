@@ -45,7 +45,7 @@ namespace Game.Tests
             Host.GameHost.Server.SetNextError(20001);
             m_game.Run("click HeroUpgrade ok_btn");
             m_game.Run("wait 2");
-            Assert.True(WindowManager.GetAtive("HeroUpgrade"));
+            Assert.True(WindowManager.GetActive("HeroUpgrade"));
             Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
             m_game.Run("click Error ok_btn");
             m_game.Run("send HeroUpgrade:action_close {}");
@@ -90,7 +90,7 @@ namespace Game.Tests
                     MsgManager.AddListener("data:action_svr_player_update", keep_exp);
                     m_game.Run("click HeroUpgrade ok_btn");
                     m_game.Run("wait 2");
-                    Assert.True(WindowManager.GetAtive("HeroUpgrade"));
+                    Assert.True(WindowManager.GetActive("HeroUpgrade"));
                     Assert.Contains("moretimes_status", m_game.Run("show HeroUpgrade"));
                 }
                 finally
@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.Contains("Missing gems", m_game.Run("show HelpInfo"));
             m_game.Run("send HelpInfo:action_close {}");
             m_game.Run("click HeroSettingContact close_btn");
-            Assert.False(WindowManager.GetAtive("HeroSettingContact"));
+            Assert.False(WindowManager.GetActive("HeroSettingContact"));
         }
 
         // ---- DragonSuicidePotionList ----
@@ -163,7 +163,7 @@ namespace Game.Tests
                 Assert.NotEmpty(refreshed);
             });
             Assert.Equal("1101,0", LastKeys("dragon_suicide"));
-            Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+            Assert.False(WindowManager.GetActive("DragonSuicidePotionList"));
         }
 
         [Fact]
@@ -174,7 +174,7 @@ namespace Game.Tests
             Assert.Contains("content_lb \"Your dragon will die and come home. Go on?\"", m_game.Run("show Error"));
             m_game.Run("click Error right_btn");
             Assert.Equal("1102,300", LastKeys("dragon_suicide"));
-            Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+            Assert.False(WindowManager.GetActive("DragonSuicidePotionList"));
         }
 
         [Fact]
@@ -188,7 +188,7 @@ namespace Game.Tests
                 m_game.Run("click Error right_btn");
                 Assert.Contains("content_lb \"Not enough gems.\"", m_game.Run("show Error"));
                 Assert.Empty(refreshed);
-                Assert.False(WindowManager.GetAtive("DragonSuicidePotionList"));
+                Assert.False(WindowManager.GetActive("DragonSuicidePotionList"));
                 m_game.Run("click Error ok_btn");
             });
         }
@@ -212,9 +212,9 @@ namespace Game.Tests
                 Assert.Equal(BUTTON_TYPE.DRAGON_SHARD_BUY, ((SeqType)Assert.Single(resets)["type"]).m_type);
             });
             Assert.False(NetParamCtlModel.IsWaitingForReq(BUTTON_TYPE.DRAGON_SHARD_BUY));
-            Assert.True(WindowManager.GetAtive("DragonShardBuy"));
+            Assert.True(WindowManager.GetActive("DragonShardBuy"));
             m_game.Run("click DragonShardBuy close_btn");
-            Assert.False(WindowManager.GetAtive("DragonShardBuy"));
+            Assert.False(WindowManager.GetActive("DragonShardBuy"));
         }
 
         [Fact]
@@ -296,7 +296,7 @@ namespace Game.Tests
             Assert.Contains("[1]plan_list_item\n              unselected_status\n                item_desc \"Vanguard\"", shown.Replace("\r", ""));
             Assert.Contains("[3]plan_list_item\n              locked_status\n                item_desc \"Plan 3\"", shown.Replace("\r", ""));
             m_game.Run("click Hero back_btn");
-            Assert.False(WindowManager.GetAtive("Hero"));
+            Assert.False(WindowManager.GetActive("Hero"));
         }
 
         [Fact]
@@ -401,7 +401,7 @@ namespace Game.Tests
                     m_game.Run("click PromptInfo right_btn");
                     Assert.Equal(147, Assert.Single(guides)["quest_guide_type"]);
                 });
-                Assert.False(WindowManager.GetAtive("Hero"));
+                Assert.False(WindowManager.GetActive("Hero"));
             });
         }
 
@@ -461,21 +461,21 @@ namespace Game.Tests
                     Assert.Equal(120, CoordJumpModel.m_kindom_x);
                     Assert.Equal(245, CoordJumpModel.m_kindom_y);
                     Assert.Equal("WorldMap", SceneManager.GetCurScene());
-                    Assert.False(WindowManager.GetAtive("Hero"));
+                    Assert.False(WindowManager.GetActive("Hero"));
 
                     OpenHero((int)HERO_STATUS.CAPTURED);
                     m_game.Run("click Hero rescue_btn");
                     Assert.Equal(4, CoordJumpModel.m_server_k);
                     Assert.Equal(30, CoordJumpModel.m_kindom_x);
                     Assert.Equal(40, CoordJumpModel.m_kindom_y);
-                    Assert.False(WindowManager.GetAtive("Hero"));
+                    Assert.False(WindowManager.GetActive("Hero"));
 
                     m_game.Run("send Hero:action_open {}");
                     m_game.Run("send DragonShardBuy:action_open {}");
                     m_game.Run("click Hero back_btn");   // back to the city, every window closed
                     Assert.Equal("FreeMap", SceneManager.GetCurScene());
-                    Assert.False(WindowManager.GetAtive("Hero"));
-                    Assert.False(WindowManager.GetAtive("DragonShardBuy"));
+                    Assert.False(WindowManager.GetActive("Hero"));
+                    Assert.False(WindowManager.GetActive("DragonShardBuy"));
                 }, "svr_dragon");
             }
             finally
@@ -492,7 +492,7 @@ namespace Game.Tests
             {
                 OpenHero((int)HERO_STATUS.CAPTURED);
                 m_game.Run("click Hero can_suicide_potion_btn");
-                Assert.True(WindowManager.GetAtive("DragonSuicidePotionList"));
+                Assert.True(WindowManager.GetActive("DragonSuicidePotionList"));
                 m_game.Run("click DragonSuicidePotionList back_btn");
 
                 m_game.Run("click Hero alliance_store_btn");   // not in an alliance

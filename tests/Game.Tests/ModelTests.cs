@@ -16,7 +16,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "WebPageBlog", "Setting" }, list.ConvertAll(m => m.m_plugin_name));
             Assert.Equal("Blog", list[0].m_desc);
             Assert.Equal(3, list[0].m_subscripts_num);
-            Assert.True(list[0].m_show_subscriptes);
+            Assert.True(list[0].m_show_subscripts);
             Assert.False(MoreModel.IsNeedShow(3));
 
             MoreModel.UpdateBlogLastReadTime();

@@ -61,7 +61,7 @@ namespace Game.Tests
                 Assert.Contains("desc \"00:16:4", shown);
                 Assert.Contains("speed_up_status", shown);
                 m_game.Run("click Forge back_btn");
-                Assert.False(WindowManager.GetAtive("Forge"));
+                Assert.False(WindowManager.GetActive("Forge"));
             });
         }
 
@@ -96,7 +96,7 @@ namespace Game.Tests
             m_game.Run("click Forge store_info_root");
             Assert.Contains("title \"Scroll Store\"", m_game.Run("show ForgeScrollsDesign"));
             m_game.Run("click Forge compose_matter_info_root");
-            Assert.True(WindowManager.GetAtive("ForgeCompose"));
+            Assert.True(WindowManager.GetActive("ForgeCompose"));
             m_game.Run("click Forge equipment_info_root");
             Assert.Contains("Dragon Helm", m_game.Run("show ForgePack"));
             m_game.Run("click Forge crystals_info_root");
@@ -177,7 +177,7 @@ namespace Game.Tests
                 m_game.Run("send Forge:action_open {\"building_pos\": 9}");
                 m_game.Run("send ForgeScrollsForge:action_open {}");
                 m_game.Run("click ForgeScrollsForge " + ITEM + "/equip_base_root/can_forge_status/normal_can_forge_btn");
-                Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+                Assert.False(WindowManager.GetActive("ForgeForgingDetails"));
                 Hashtable finish = Assert.Single(finishes);
                 Assert.Equal(17, (int)finish["gem_cost"]);
                 Broadcast((string)finish["action_callback"], new Hashtable());
@@ -195,7 +195,7 @@ namespace Game.Tests
         {
             // the best core owned is level 2, whose research is not done
             OpenDetails(SOUL_ITEM);
-            Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+            Assert.False(WindowManager.GetActive("ForgeForgingDetails"));
             Assert.Contains("content_lb \"Research this soul level first.\"", m_game.Run("show PromptInfo"));
             CloseAll();
         }
@@ -223,7 +223,7 @@ namespace Game.Tests
             Assert.Equal(sent + 1, Count("command=buy_scroll", "key0=1002", "key1=80"));
             Assert.Contains("Soul Blade", m_game.Run("show ForgeScrollsDesign"));
             m_game.Run("click ForgeScrollsDesign scrolls_design_page_back_btn");
-            Assert.False(WindowManager.GetAtive("ForgeScrollsDesign"));
+            Assert.False(WindowManager.GetActive("ForgeScrollsDesign"));
         }
 
         [Fact]
@@ -242,7 +242,7 @@ namespace Game.Tests
             Assert.Contains("num_lb \"Rare\"", shown);
 
             m_game.Run("click ForgeScrollsDetail close_btn");
-            Assert.False(WindowManager.GetAtive("ForgeScrollsDetail"));
+            Assert.False(WindowManager.GetActive("ForgeScrollsDetail"));
             CloseAll();
         }
 
@@ -289,7 +289,7 @@ namespace Game.Tests
                 m_game.Run("click ForgeForgingDetails forging_btn");
             });
             Assert.Equal(sent + 1, Count("command=compose_equip"));
-            Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
+            Assert.True(WindowManager.GetActive("ForgeForgingDetails"));
             CloseAll();
         }
 
@@ -303,8 +303,8 @@ namespace Game.Tests
             WithTable("svr_resource", t => t.SetField("0", new JSONObject(9000)), () => m_game.Run("click ForgeForgingDetails forging_btn"));
             Assert.Equal(sent + 1, Count(forging));
             TipModel.AddTips("Iron Helm is being forged", 58);
-            Assert.False(WindowManager.GetAtive("Tip"));
-            Assert.True(WindowManager.GetAtive("ForgeForgingDetails"));
+            Assert.False(WindowManager.GetActive("Tip"));
+            Assert.True(WindowManager.GetActive("ForgeForgingDetails"));
 
             m_game.Run("wait 2");
             Assert.Contains("closed", m_game.Run("show ForgeForgingDetails"));
@@ -328,7 +328,7 @@ namespace Game.Tests
             });
             Assert.Equal(sent + 1, Count("command=compose_equip", "key2=1", "key3=10"));
             m_game.Run("wait 2");
-            Assert.False(WindowManager.GetAtive("ForgeForgingDetails"));
+            Assert.False(WindowManager.GetActive("ForgeForgingDetails"));
             CloseAll();
         }
 

@@ -65,7 +65,7 @@ namespace Game.Tests
                 m_game.Run("click HelpInfo close_btn");
 
                 m_game.Run("click DragonSkill skill_tree_back_btn");
-                Assert.False(WindowManager.GetAtive("DragonSkill"));
+                Assert.False(WindowManager.GetActive("DragonSkill"));
             });
         }
 
@@ -159,7 +159,7 @@ namespace Game.Tests
 
                 m_game.Run("click HeroResetSkill use_btn");
                 Assert.NotEqual(0, Count("command=reset_dragon_skill", "key0=0", "key1=50", "key2=213"));
-                Assert.False(WindowManager.GetAtive("HeroResetSkill"));
+                Assert.False(WindowManager.GetActive("HeroResetSkill"));
                 // the server's answer holds the tree as its data has it: redrawn, nothing spent
                 Assert.Equal("0/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
                 Assert.False(Active("DragonSkill", "hero_skill_tree_scroll_view/reset_skill_btn"));
@@ -178,7 +178,7 @@ namespace Game.Tests
                 Assert.Equal("50", Text("HeroResetSkill", "gem_lb"));
                 m_game.Run("click HeroResetSkill buy_use_btn");
                 Assert.NotEqual(0, Count("command=reset_dragon_skill", "key0=1", "key1=50", "key2=213"));
-                Assert.False(WindowManager.GetAtive("PromptInfo"));
+                Assert.False(WindowManager.GetActive("PromptInfo"));
 
                 // the monsters' costs 200: the player confirms first
                 int sent = Count("command=reset_dragon_monster_skill");
@@ -188,7 +188,7 @@ namespace Game.Tests
                 Assert.Contains("Spend gems to buy and use this item?", m_game.Run("show PromptInfo"));
                 m_game.Run("click PromptInfo right_btn");
                 Assert.NotEqual(0, Count("command=reset_dragon_monster_skill", "key0=1", "key1=200", "key2=297"));
-                Assert.False(WindowManager.GetAtive("HeroResetSkill"));
+                Assert.False(WindowManager.GetActive("HeroResetSkill"));
             });
         }
 
@@ -201,8 +201,8 @@ namespace Game.Tests
                 Host.GameHost.Server.SetNextError(10001);
                 m_game.Run("click HeroResetSkill use_btn");
                 Assert.NotEqual(0, Count("command=reset_dragon_plan_skill", "key0=2", "key1=0", "key2=0", "key3=213"));
-                Assert.True(WindowManager.GetAtive("HeroResetSkill"));
-                Assert.True(WindowManager.GetAtive("Error"));
+                Assert.True(WindowManager.GetActive("HeroResetSkill"));
+                Assert.True(WindowManager.GetActive("Error"));
             });
         }
 
@@ -231,13 +231,13 @@ namespace Game.Tests
                 m_game.Run("click DragonSkill [0]tech_item");
                 Host.GameHost.Server.SetNextError(10001);
                 m_game.Run("click HeroSkillAdd add_skill_btn");
-                Assert.True(WindowManager.GetAtive("Error"));
+                Assert.True(WindowManager.GetActive("Error"));
                 Assert.Equal(0, HeroSkillModel.GetDragonConsumedSkillPoint());
                 Assert.Equal(3, UserData.GetDragonRemainPoint());
-                Assert.True(WindowManager.GetAtive("HeroSkillAdd"));
+                Assert.True(WindowManager.GetActive("HeroSkillAdd"));
 
                 m_game.Run("wait 1");
-                Assert.False(WindowManager.GetAtive("HeroSkillAdd"));
+                Assert.False(WindowManager.GetActive("HeroSkillAdd"));
                 Assert.Equal("0/5", Text("DragonSkill", "[0]tech_item/tech_level_desc"));
                 Assert.Equal("Skill points: 3", Text("DragonSkill", "skill_point_desc"));
                 Assert.False(Active("DragonSkill", "hero_skill_tree_scroll_view/reset_skill_btn"));
@@ -248,7 +248,7 @@ namespace Game.Tests
         public void HeroSkillAddWithNoSkillChosenStaysClosed()
         {
             m_game.Run("send HeroSkillAdd:action_open {}");
-            Assert.False(WindowManager.GetAtive("HeroSkillAdd"));
+            Assert.False(WindowManager.GetActive("HeroSkillAdd"));
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace Game.Tests
             Assert.Contains("iap_onsale_name_lb \"Rename Card\"", shown);          // a bonus
             Assert.Matches("time_left_desc \"Ends in \\d+", shown);
             m_game.Run("click Iap close_btn");
-            Assert.False(WindowManager.GetAtive("Iap"));
+            Assert.False(WindowManager.GetActive("Iap"));
         }
 
         [Fact]
@@ -84,7 +84,7 @@ namespace Game.Tests
 
             Assert.Equal(1, Count("command=purchase_check", "uid=10001", "key0=50gems", "key1=receipt-50"));
             Assert.Contains(ExportFunction.s_conversions, c => c.Contains("YOUR_LABEL_05|4.99"));  // BUY_50_GEMS
-            Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
+            Assert.False(WindowManager.GetActive("IapDelayPurchase"));
             m_game.Run("send Iap:action_close {}");
         }
 
@@ -168,14 +168,14 @@ namespace Game.Tests
             m_game.Run(c_to_world_map);
             m_game.Run("wait 1");
 
-            Assert.False(WindowManager.GetAtive("Iap"));                       // action_close_list
+            Assert.False(WindowManager.GetActive("Iap"));                       // action_close_list
             Assert.Equal(fetched + 1, Count(c_world_map_asset));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
             Assert.StartsWith("Loading 100%", Text("Cloud", "load_progress_root"));
             Assert.Equal(3, DataManager.GetTable("op_3_all_lake").m_data["lakes"].list_count);
-            Assert.True(WindowManager.GetAtive("IapCard"));                    // action_list, after the downloads
-            Assert.False(WindowManager.GetAtive("Cloud"));                     // after IapCard:action_open:end
+            Assert.True(WindowManager.GetActive("IapCard"));                    // action_list, after the downloads
+            Assert.False(WindowManager.GetActive("Cloud"));                     // after IapCard:action_open:end
             m_game.Run("send IapCard:action_close {}");
         }
 
@@ -183,12 +183,12 @@ namespace Game.Tests
         public void CloudWithoutItsListsClosesAtOnce()
         {
             m_game.Run("send Cloud:action_open {}");
-            Assert.False(WindowManager.GetAtive("Cloud"));
+            Assert.False(WindowManager.GetActive("Cloud"));
             m_game.Run("send Cloud:action_open {\"action_param\":{\"action_close_list\":[\"Iap:action_close\"],\"new_scene\":\"WorldMap\"}}");
-            Assert.False(WindowManager.GetAtive("Cloud"));
+            Assert.False(WindowManager.GetActive("Cloud"));
             m_game.Run("send Cloud:action_open {\"action_param\":{\"action_list\":[\"IapCard:action_open\"],\"new_scene\":\"WorldMap\"}}");
-            Assert.False(WindowManager.GetAtive("Cloud"));
-            Assert.False(WindowManager.GetAtive("IapCard"));
+            Assert.False(WindowManager.GetActive("Cloud"));
+            Assert.False(WindowManager.GetActive("IapCard"));
         }
 
         [Fact]
@@ -202,7 +202,7 @@ namespace Game.Tests
                 Assert.Contains(errors, e => e.Contains("PreAssetDownload Error:asset_bundle, prefab/scene/WorldMap/Prefab/WorldMap"));
                 Assert.Equal(fetched, Count(c_world_map_asset));
                 Assert.True(AssetUpdateManager.IsAssetDownloaded("static_files", "op_3_all_lake.bytes.txt"));
-                Assert.True(WindowManager.GetAtive("IapCard"));
+                Assert.True(WindowManager.GetActive("IapCard"));
             });
             m_game.Run("send IapCard:action_close {}");
         }
@@ -222,7 +222,7 @@ namespace Game.Tests
             Assert.Equal(fetched, Count(c_world_map_asset));
             Assert.Equal(lake_fetched + 1, Count(c_lake_asset));
             Assert.Equal("cached", File.ReadAllText(cached));
-            Assert.True(WindowManager.GetAtive("IapCard"));
+            Assert.True(WindowManager.GetActive("IapCard"));
             m_game.Run("send IapCard:action_close {}");
         }
 
@@ -237,7 +237,7 @@ namespace Game.Tests
             Assert.Contains(errors, e => e.Contains("[AssetUpdateManager] asset_bundle/prefab/scene/WorldMap/Prefab/WorldMap failed"));
             Assert.Equal(fetched + 2, Count(c_world_map_asset));
             Assert.True(AssetUpdateManager.IsAssetDownloaded("asset_bundle", "prefab/scene/WorldMap/Prefab/WorldMap"));
-            Assert.True(WindowManager.GetAtive("IapCard"));
+            Assert.True(WindowManager.GetActive("IapCard"));
             m_game.Run("send IapCard:action_close {}");
         }
 

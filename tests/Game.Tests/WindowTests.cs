@@ -17,11 +17,11 @@ namespace Game.Tests
         public void IapDelayPurchaseShowsItsGemsAndOkButtonClosesIt()
         {
             m_game.Run("send IapDelayPurchase:action_open {\"gem\":50}");
-            Assert.True(WindowManager.GetAtive("IapDelayPurchase"));
+            Assert.True(WindowManager.GetActive("IapDelayPurchase"));
             Assert.Equal("50", Text("IapDelayPurchase", "gem_lb"));
 
             m_game.Run("click IapDelayPurchase ok_btn");
-            Assert.False(WindowManager.GetAtive("IapDelayPurchase"));
+            Assert.False(WindowManager.GetActive("IapDelayPurchase"));
         }
 
         [Fact]
@@ -29,13 +29,13 @@ namespace Game.Tests
         {
             TipDetail tip = new TipDetail { m_content = "Building done", m_stay_time = 3f };
             Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
-            Assert.True(WindowManager.GetAtive("Tip"));
+            Assert.True(WindowManager.GetActive("Tip"));
             Assert.Equal("Building done", Text("Tip", "tip_lb"));
 
             m_game.Run("wait 2.9");
-            Assert.True(WindowManager.GetAtive("Tip"));
+            Assert.True(WindowManager.GetActive("Tip"));
             m_game.Run("wait 0.2");
-            Assert.False(WindowManager.GetAtive("Tip"));
+            Assert.False(WindowManager.GetActive("Tip"));
         }
 
         [Fact]
@@ -44,7 +44,7 @@ namespace Game.Tests
             TipDetail tip = new TipDetail { m_content = "x", m_stay_time = 30f };
             MsgManager.Broadcast("Tip:action_open", new Hashtable { { "tip_detail", tip } });
             m_game.Run("send Tip:action_background {}");
-            Assert.False(WindowManager.GetAtive("Tip"));
+            Assert.False(WindowManager.GetActive("Tip"));
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Game.Tests
             m_game.Run(open);
             Assert.Contains("content_lb \"Forge it\"", m_game.Run("show PromptInfo"));
             m_game.Run("click PromptInfo right_btn");
-            Assert.False(WindowManager.GetAtive("PromptInfo"));
+            Assert.False(WindowManager.GetActive("PromptInfo"));
             m_game.Run(open);
             m_game.Run("click PromptInfo left_btn");
 
@@ -103,7 +103,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Forge", shown);
 
             m_game.Run("click HelpInfo close_btn");
-            Assert.False(WindowManager.GetAtive("HelpInfo"));
+            Assert.False(WindowManager.GetActive("HelpInfo"));
         }
     }
 }

@@ -178,7 +178,7 @@ public class GameStart : MonoBehaviour
 
             BuglyAgent.PrintLog(LogSeverity.LogError, str);
 
-            if (DataManager.LoginOver && !GuideModel.IsGuideing())
+            if (DataManager.LoginOver && !GuideModel.IsGuiding())
             {
                 if (diff > Const.RELOAD_INTERVAL)
                 {
@@ -241,7 +241,7 @@ public class GameStart : MonoBehaviour
 
             if (MdUtil.CanPopIapWindow())
             {
-                if (!WindowManager.GetAtive("Iap") && !WindowManager.GetIapPromoteActive())
+                if (!WindowManager.GetActive("Iap") && !WindowManager.GetIapPromoteActive())
                 {
                     MsgManager.Broadcast(MsgHelper.Action("IapPromote", "action_close"), null);
                     MsgManager.Broadcast(MsgHelper.Action("IapPromote", "action_open"), null);

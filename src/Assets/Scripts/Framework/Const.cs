@@ -52,7 +52,7 @@ public class Const
     public static string s_socket_url = string.Empty;
     public static string s_blog_url = string.Empty;
 
-    public static bool IsRleaseOrEditor()
+    public static bool IsReleaseOrEditor()
     {
         return IS_RELEASE || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor;
     }

@@ -142,7 +142,7 @@ public class DynamicScrollObjList
     }
 
     // the items shown, in order
-    public List<Transform> GetTransfromList()
+    public List<Transform> GetTransformList()
     {
         List<Transform> trans_list = new List<Transform>();
         foreach (Transform trans in m_item_list)

@@ -8,7 +8,7 @@ public class MdUtil
     // the store's promotion may pop up once the player is in the game and not in the guide
     public static bool CanPopIapWindow()
     {
-        return DataManager.LoginOver && !GuideModel.IsGuideing();
+        return DataManager.LoginOver && !GuideModel.IsGuiding();
     }
 
     // asks the player to confirm a spending: the dialog's right button broadcasts callback with

@@ -85,7 +85,7 @@ public class UiUtil
     }
 
     // where target is in the coordinates of local_root, both reckoned from their common root
-    public static Vector3 GetLocalPostionByCommonRoot(Transform target, Transform local_root, Transform common_root)
+    public static Vector3 GetLocalPositionByCommonRoot(Transform target, Transform local_root, Transform common_root)
     {
         Vector3 target_scale;
         Vector3 root_scale;
@@ -201,7 +201,7 @@ public class UiUtil
 
     // the waiting animation shown in place of a button while its request runs: under parent, at
     // the button's position and of its size (bounds relative to the button)
-    public static GameObject LoadWeadLoad(Transform parent, Vector3 local_pos, Bounds boundary)
+    public static GameObject LoadWaitLoad(Transform parent, Vector3 local_pos, Bounds boundary)
     {
         Transform item = LoadItem(parent, WAIT_LOAD_PREFAB_PATH);
         if (item == null)

@@ -62,7 +62,7 @@ public class WindowManager
         return ctl;
     }
 
-    public static bool GetAtive(string name)
+    public static bool GetActive(string name)
     {
         WindowBaseCtl ctl = GetWindow(name);
         return ctl != null && ctl.gameObject.activeSelf;
@@ -70,7 +70,7 @@ public class WindowManager
 
     public static bool GetIapPromoteActive()
     {
-        return GetAtive("IapPromote");
+        return GetActive("IapPromote");
     }
 
     public static void RemoveWindow(string name)

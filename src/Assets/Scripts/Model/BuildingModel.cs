@@ -165,7 +165,7 @@ public class BuildingModel
     }
 
     // whether the area of the category's kinds is full (the window warns at its top)
-    public static bool NeedShowWaringTitle(int category)
+    public static bool NeedShowWarningTitle(int category)
     {
         Dictionary<int, GameBaseData.Building> building_dict = GameData.GetBuildingDict();
         List<int> checked_area = new List<int>();

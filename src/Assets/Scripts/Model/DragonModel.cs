@@ -32,7 +32,7 @@ public class DragonModel
         detail.m_name = string.Empty;
         detail.m_hero_captor_brief = new HeroCaptorBrief();
         detail.m_hero_captor_brief.m_alliance_nickname = string.Empty;
-        detail.m_hero_captor_brief.m_playr_name = string.Empty;
+        detail.m_hero_captor_brief.m_player_name = string.Empty;
 
         DataTable level_table = DataManager.GetTable("game_dragon_level");
         if (level_table != null && JSONObject.IsValid(level_table.m_data))
@@ -73,7 +73,7 @@ public class DragonModel
         HeroCaptorBrief captor = new HeroCaptorBrief();
         captor.m_uid = json["uid"].l;
         captor.m_alliance_nickname = json["alliance_nickname"].AsString();
-        captor.m_playr_name = json["name"].AsString();
+        captor.m_player_name = json["name"].AsString();
         captor.m_can_kill = json["can_kill"].i == 1;
         captor.m_join_time = json["join_time"].l;
         captor.m_can_kill_time = json["can_kill_time"].l;

@@ -23,14 +23,14 @@ public class EquipmentModel
     }
 
     // a matter's id from its type and level, and back
-    public static int LevelTypelToId(int type, int level)
+    public static int LevelTypeToId(int type, int level)
     {
         return type * 100 + level;
     }
 
-    public static int LevelTypelToId(LevelType level_type)
+    public static int LevelTypeToId(LevelType level_type)
     {
-        return LevelTypelToId(level_type.m_type, level_type.m_level);
+        return LevelTypeToId(level_type.m_type, level_type.m_level);
     }
 
     public static LevelType IdToLevelType(int id)
@@ -107,10 +107,10 @@ public class EquipmentModel
         GameEquipment ge = new GameEquipment();
         ge.m_id = -1;
         ge.m_buff_list = new List<List<EquipBuffBrief>>();
-        ge.m_baisc.m_name = string.Empty;
-        ge.m_baisc.m_desc = string.Empty;
-        ge.m_baisc.m_icon_name = string.Empty;
-        ge.m_baisc.m_quality_icon = string.Empty;
+        ge.m_basic.m_name = string.Empty;
+        ge.m_basic.m_desc = string.Empty;
+        ge.m_basic.m_icon_name = string.Empty;
+        ge.m_basic.m_quality_icon = string.Empty;
         EquipData.Equipment data = new EquipData.Equipment();
         if (!EquipData.TryEquipmentById(id, ref data))
             return ge;
@@ -129,10 +129,10 @@ public class EquipmentModel
         DocmBaseData.Equipment doc_equip;
         if (DocmData.TryEquipmentById(id, out doc_equip))
         {
-            ge.m_baisc.m_name = doc_equip.name;
-            ge.m_baisc.m_desc = doc_equip.desc;
+            ge.m_basic.m_name = doc_equip.name;
+            ge.m_basic.m_desc = doc_equip.desc;
         }
-        ge.m_baisc.m_icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT, id);
+        ge.m_basic.m_icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT, id);
         return ge;
     }
 
@@ -157,8 +157,8 @@ public class EquipmentModel
         svr_equip.m_up_effect_time = json["up_effect_time"].l;
         svr_equip.m_ge = GetGameEquipment(svr_equip.m_id);
         svr_equip.m_pos = svr_equip.m_ge.m_pos;
-        svr_equip.m_baisc = svr_equip.m_ge.m_baisc;
-        svr_equip.m_baisc.m_quality_icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, svr_equip.m_level);
+        svr_equip.m_basic = svr_equip.m_ge.m_basic;
+        svr_equip.m_basic.m_quality_icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, svr_equip.m_level);
         if (svr_equip.m_level >= 1 && svr_equip.m_level <= svr_equip.m_ge.m_buff_list.Count)
             svr_equip.m_base_buff_list = svr_equip.m_ge.m_buff_list[svr_equip.m_level - 1];
 
@@ -177,7 +177,7 @@ public class EquipmentModel
         svr_equip.m_buff_list = ParseSvrEquipBuffBriefList(json["buff"]);
         svr_equip.m_mystery_buff_list = ParseSvrEquipBuffBriefList(json["mystery_buff"]);
         // worn equipment cannot be resolved
-        svr_equip.m_can_reslove = svr_equip.m_status != (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
+        svr_equip.m_can_resolve = svr_equip.m_status != (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
         return svr_equip;
     }
 
@@ -346,7 +346,7 @@ public class EquipmentModel
         GameEquipment ge = seb.m_ge;
         ge.m_scroll_id = id;
         seb.m_sb.m_id = id;
-        seb.m_sb.m_name = ge.m_baisc.m_name;
+        seb.m_sb.m_name = ge.m_basic.m_name;
         seb.m_sb.m_icon_name = DataUtil.GetIconName(ICON_TYPE.SCROLL, id);
         JSONObject scroll_json = UserData.GetScrollJson();
         seb.m_sb.m_own_num = JSONObject.IsValid(scroll_json) && scroll_json.HasField(id.ToString()) ? scroll_json[id.ToString()].l : 0;
@@ -441,7 +441,7 @@ public class EquipmentModel
     {
         if (seb.m_ge.m_category != EQUIP_CATEGORY.SOUL)
             return;
-        Matter core = MatterModel.GetMatterById(MatterType.Soul, LevelTypelToId(seb.m_ge.m_soul_type, lv));
+        Matter core = MatterModel.GetMatterById(MatterType.Soul, LevelTypeToId(seb.m_ge.m_soul_type, lv));
         seb.m_mat_list = new List<Matter>();
         seb.m_mat_list.Add(core);
         seb.m_forge_chance_list = GetEquipForgeChance(seb.m_mat_list);

@@ -3,7 +3,7 @@ public class GuideModel
 {
     private static int s_cur_guide_step = -1;
 
-    public static bool IsGuideing()
+    public static bool IsGuiding()
     {
         return s_cur_guide_step != -1;
     }

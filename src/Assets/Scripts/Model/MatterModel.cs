@@ -232,7 +232,7 @@ public class MatterModel
 	public static int GetMatterNumByType(int matter_type, int type){
 		int num = 0;
 		for (int i = 1; i <= 6; i++) {
-			num += GetMatterNumById(matter_type, EquipmentModel.LevelTypelToId(type, i));
+			num += GetMatterNumById(matter_type, EquipmentModel.LevelTypeToId(type, i));
 		}
 		return num;
 	}
@@ -242,7 +242,7 @@ public class MatterModel
 		int extra_num = 0;
 		for (int i = 1; i <= 6; i++) {
 			int now_num = 0;
-			int mat_num = GetMatterNumById(matter_type, EquipmentModel.LevelTypelToId(type, i));
+			int mat_num = GetMatterNumById(matter_type, EquipmentModel.LevelTypeToId(type, i));
 			now_num = (mat_num + extra_num) / 4;
 			if(extra_num > 0){
 				cmb_dic.Add(i, extra_num);
@@ -255,7 +255,7 @@ public class MatterModel
 	public static int GetMatterMaxLevelByType(int matter_type, int type){
 		int max_level = 0;
 		for (int i = 1; i <= 6; i++) {
-			int mat_num = GetMatterNumById(matter_type, EquipmentModel.LevelTypelToId (type, i));
+			int mat_num = GetMatterNumById(matter_type, EquipmentModel.LevelTypeToId (type, i));
 			if(mat_num > 0){
 				max_level = i;
 			}
@@ -266,7 +266,7 @@ public class MatterModel
 	public static Matter GetMaxLevelMatterByType(int matter_type, int type){
 		int max_level_id = -1;
 		for (int i = 1; i <= 6; i++) {
-			int mat_id = EquipmentModel.LevelTypelToId(type, i);
+			int mat_id = EquipmentModel.LevelTypeToId(type, i);
 			int mat_num = GetMatterNumById(matter_type, mat_id);
 			if (mat_num > 0) {
 				max_level_id = mat_id;

@@ -25,10 +25,10 @@ public class MoreModel {
 			mb.m_sld_close = mi.c == 1;
 			if(mb.m_plugin_name == "WebPageBlog"){
 				mb.m_subscripts_num = GetBlogUnReadNum();
-				mb.m_show_subscriptes = mb.m_subscripts_num == 0 ? false : true;
+				mb.m_show_subscripts = mb.m_subscripts_num == 0 ? false : true;
 			}else{
 				mb.m_subscripts_num = 0;
-				mb.m_show_subscriptes = false;
+				mb.m_show_subscripts = false;
 			}
 			if(mb.m_show){
 				mb_list.Add(mb);
@@ -37,7 +37,7 @@ public class MoreModel {
 		mb_list.Sort (delegate(MoreBrief x, MoreBrief y) {
 			return x.m_display_order.CompareTo(y.m_display_order);
 		});
-		if (Const.IsRleaseOrEditor ()) {
+		if (Const.IsReleaseOrEditor ()) {
 			MoreBrief mb = new MoreBrief();
 			mb.m_id = mb_list.Count;
 			mb.m_icon_name = DataUtil.GetIconName(ICON_TYPE.ICON_MORE, 0);
@@ -46,7 +46,7 @@ public class MoreModel {
 			mb.m_sld_close = false;
 			mb.m_plugin_name = "Debug";
 			mb.m_desc = mb.m_plugin_name;
-			mb.m_show_subscriptes = false;
+			mb.m_show_subscripts = false;
 			mb.m_subscripts_num = 0;
 			mb_list.Add(mb);
 			mb = new MoreBrief();
@@ -57,7 +57,7 @@ public class MoreModel {
 			mb.m_sld_close = false;
 			mb.m_plugin_name = "AMeau";
 			mb.m_desc = mb.m_plugin_name;
-			mb.m_show_subscriptes = false;
+			mb.m_show_subscripts = false;
 			mb.m_subscripts_num = 0;
 			mb_list.Add(mb);
 		}

@@ -150,7 +150,7 @@ public class CombatModeView : WindowBaseView
                 ut["no_equipment_status"].active = false;
                 ut["lock_status"].active = false;
 
-                ut["equipment_status"]["item_icon"].icon = equip_info.m_baisc.m_icon_name;
+                ut["equipment_status"]["item_icon"].icon = equip_info.m_basic.m_icon_name;
                 ut["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, svr_equip.m_level);
 
                 for (int i = 0, imax = Mathf.Min(svr_equip.m_crystal_list.Count, 4); i < imax; i++)

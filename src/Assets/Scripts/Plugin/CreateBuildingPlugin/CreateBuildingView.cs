@@ -96,7 +96,7 @@ public class CreateBuildingView : WindowBaseView
 		m_ui_container["gems_num_desc"].text = string.Empty + (int)map["gems_num"];
 
 		Transform cur_trans = m_ui_container["up_down_root"].transform;
-		if (BuildingModel.NeedShowWaringTitle((int)BUILDING_TYPE.CIVIL) || BuildingModel.NeedShowWaringTitle((int)BUILDING_TYPE.ECONOMIC))
+		if (BuildingModel.NeedShowWarningTitle((int)BUILDING_TYPE.CIVIL) || BuildingModel.NeedShowWarningTitle((int)BUILDING_TYPE.ECONOMIC))
 		{
 			cur_trans = m_ui_container["building_warning_root"].transform;
 			m_ui_container["building_warning_root"].active = true;

@@ -173,7 +173,7 @@ public class DragonShardBuyView : WindowBaseView
         Bounds boundary = NGUIMath.CalculateRelativeWidgetBounds(btn);
         m_ui_container[btn].active = false;
 
-        GameObject obj = UiUtil.LoadWeadLoad(m_ui_container[btn].parent, btn.localPosition, boundary);
+        GameObject obj = UiUtil.LoadWaitLoad(m_ui_container[btn].parent, btn.localPosition, boundary);
 
         NetParamCtlModel.CleanLoadAnim(m_load_list, m_cur_btn_type);
         m_load_list.Add(m_cur_btn_type, obj);

@@ -40,7 +40,7 @@ public class ForgeComposeCtl : WindowBaseCtl
 	{
 		yield return StartCoroutine (base.action_close (hash_param));
 	
-		if (WindowManager.GetAtive ("Forge")) {
+		if (WindowManager.GetActive ("Forge")) {
 			MsgManager.Broadcast (MsgHelper.Action ("Forge", "action_forge_main_page"), new Hashtable ());
 		}
 
@@ -508,10 +508,10 @@ public class ForgeComposeCtl : WindowBaseCtl
 	{
 		int level = (int)hash_param ["target_level"];
 		Matter target_matter = MatterModel.GetMatterById (
-			m_cur_selected_matter.m_matter_type, EquipmentModel.LevelTypelToId (new LevelType (){ m_level = level, m_type = m_cur_selected_matter.m_type }));
+			m_cur_selected_matter.m_matter_type, EquipmentModel.LevelTypeToId (new LevelType (){ m_level = level, m_type = m_cur_selected_matter.m_type }));
 		
 		Matter source_matter = MatterModel.GetMatterById (
-			m_cur_selected_matter.m_matter_type, EquipmentModel.LevelTypelToId (new LevelType (){ m_level = level - 1, m_type = m_cur_selected_matter.m_type }));
+			m_cur_selected_matter.m_matter_type, EquipmentModel.LevelTypeToId (new LevelType (){ m_level = level - 1, m_type = m_cur_selected_matter.m_type }));
 		
 		m_cur_target_matter = MatterModel.GetMatterById (target_matter.m_matter_type, target_matter.m_id);
 		m_cur_selected_matter = MatterModel.GetMatterById (source_matter.m_matter_type, source_matter.m_id);

@@ -164,8 +164,8 @@ public class ForgeForgingDetailsView : WindowBaseView
 	{
         GameEquipment equip = (GameEquipment)hash_param["game_equip"];
 
-        m_ui_container["forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_baisc.m_name;
-        m_ui_container["forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_baisc.m_icon_name;
+        m_ui_container["forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_basic.m_name;
+        m_ui_container["forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_basic.m_icon_name;
         m_ui_container["forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.FORGE_NORMAL_DETAIL_TITLE);
         m_ui_container["forging_details_page"]["gold_require_root"]["gold_sp"].icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, (int)ResourceType.GOLD);
         m_ui_container["forging_details_page"]["gold_require_root"]["gold_num_desc"].text = Util.LongValueToCommaString(equip.m_cost_gold);
@@ -729,8 +729,8 @@ public class ForgeForgingDetailsView : WindowBaseView
     {
         GameEquipment equip = (GameEquipment)hash_param["game_equip"];
 
-        m_ui_container["soul_forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_baisc.m_name;
-        m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_baisc.m_icon_name;
+        m_ui_container["soul_forging_details_page"]["window_top_root"]["title_desc"].text = equip.m_basic.m_name;
+        m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_equip_icon"].icon = equip.m_basic.m_icon_name;
         m_ui_container["soul_forging_details_page"]["base_info_root"]["forge_normal_title_bg_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.FORGE_NORMAL_DETAIL_TITLE);
         m_ui_container["soul_forging_details_page"]["gold_require_root"]["gold_sp"].icon = DataUtil.GetIconName(ICON_TYPE.RESOURCE_MIN_ICON, (int)ResourceType.GOLD);
         m_ui_container["soul_forging_details_page"]["gold_require_root"]["gold_num_desc"].text = Util.LongValueToCommaString(equip.m_cost_gold);

@@ -68,7 +68,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     {
         yield return StartCoroutine(base.action_close(hash_param));
 
-        if (WindowManager.GetAtive("Forge"))
+        if (WindowManager.GetActive("Forge"))
         {
             MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
         }

@@ -89,15 +89,15 @@ public class ForgeOthersEquipBriefView : WindowBaseView
     void SetBaseInfoRoot(Hashtable hash_param)
     {
         HeroSvrEquipment hse = (HeroSvrEquipment)hash_param["dragon_svr_equip"];
-        m_ui_container["others_equip_brief_page"]["equip_title_desc"].text = hse.m_ge.m_baisc.m_name;
-        m_ui_container["base_info_root"]["desc"].text = hse.m_ge.m_baisc.m_desc;
+        m_ui_container["others_equip_brief_page"]["equip_title_desc"].text = hse.m_ge.m_basic.m_name;
+        m_ui_container["base_info_root"]["desc"].text = hse.m_ge.m_basic.m_desc;
 
         SetEquipInfoRoot(hse);
     }
 
     void SetEquipInfoRoot(HeroSvrEquipment hse)
     {
-        m_ui_container["equip_info_root"]["icon"].icon = hse.m_ge.m_baisc.m_icon_name;
+        m_ui_container["equip_info_root"]["icon"].icon = hse.m_ge.m_basic.m_icon_name;
         m_ui_container["equip_info_root"]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, hse.m_level);
     }
 }

@@ -65,7 +65,7 @@ public class ForgePackCtl : WindowBaseCtl
 			MsgManager.Broadcast(m_callback, new Hashtable());
 		}
 		m_callback = null;
-		if (m_page_status == 0 && WindowManager.GetAtive("Forge"))
+		if (m_page_status == 0 && WindowManager.GetActive("Forge"))
 		{
 			MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
 		}

@@ -413,10 +413,10 @@ public class ForgePackView : WindowBaseView {
 
                 Transform has_equip_status_trans = m_ui_container[trans]["has_equip_status"].transform;
 
-                m_ui_container[has_equip_status_trans]["icon"].icon = svr_equipment.m_baisc.m_icon_name;
-                m_ui_container[has_equip_status_trans]["quality_icon"].icon = svr_equipment.m_baisc.m_quality_icon;
+                m_ui_container[has_equip_status_trans]["icon"].icon = svr_equipment.m_basic.m_icon_name;
+                m_ui_container[has_equip_status_trans]["quality_icon"].icon = svr_equipment.m_basic.m_quality_icon;
 
-                m_ui_container[has_equip_status_trans]["name_desc"].text = svr_equipment.m_baisc.m_name;
+                m_ui_container[has_equip_status_trans]["name_desc"].text = svr_equipment.m_basic.m_name;
 
                 for (int i = 0; i < svr_equipment.m_crystal_list.Count && i < 4; i++)
                 {
@@ -526,7 +526,7 @@ public class ForgePackView : WindowBaseView {
         m_forge_pack_tab_group.SetTab("forge_equip_details_page");
 
         m_svr_equip = (HeroSvrEquipment)hash_param["svr_equip"];
-        m_ui_container["forge_equip_details_page"]["window_top_root"]["title"].text = m_svr_equip.m_ge.m_baisc.m_name;
+        m_ui_container["forge_equip_details_page"]["window_top_root"]["title"].text = m_svr_equip.m_ge.m_basic.m_name;
 
         m_ui_container["forge_equip_details_page"]["base_info_root"]["title_info"].active = false;
 
@@ -566,8 +566,8 @@ public class ForgePackView : WindowBaseView {
         SetCrystalInfoRoot(m_ui_container["forge_equip_details_page"]["crystal_info_root"].transform);
         SetEquipBuffList();
 
-        m_ui_container["forge_equip_details_page"]["can_resolve_status"].active = m_svr_equip.m_can_reslove;
-        m_ui_container["forge_equip_details_page"]["cannot_resolve_status"].active = !m_svr_equip.m_can_reslove;
+        m_ui_container["forge_equip_details_page"]["can_resolve_status"].active = m_svr_equip.m_can_resolve;
+        m_ui_container["forge_equip_details_page"]["cannot_resolve_status"].active = !m_svr_equip.m_can_resolve;
 
         InvokeRepeating("UpdateForgeEquipDetailsPage", 1f, 1f);
     }
@@ -919,11 +919,11 @@ public class ForgePackView : WindowBaseView {
 
     private void SetEquipInfoRoot(Transform equip_info_root)
     {
-        m_ui_container[equip_info_root]["equip_icon"].icon = m_svr_equip.m_baisc.m_icon_name;
-        m_ui_container[equip_info_root]["quality_icon"].icon = m_svr_equip.m_baisc.m_quality_icon;
+        m_ui_container[equip_info_root]["equip_icon"].icon = m_svr_equip.m_basic.m_icon_name;
+        m_ui_container[equip_info_root]["quality_icon"].icon = m_svr_equip.m_basic.m_quality_icon;
         m_ui_container[equip_info_root]["wear_level_desc"].text = DocmData.GetEscLabel(49229, m_svr_equip.m_ge.m_require_level.ToString());
 
-        m_ui_container[equip_info_root]["info_desc"].text = m_svr_equip.m_baisc.m_desc;
+        m_ui_container[equip_info_root]["info_desc"].text = m_svr_equip.m_basic.m_desc;
 
         bool is_wearing = m_svr_equip.m_status == (int)GAMEEQUIPMENT_STATUS.DRAGON_WEAR;
         bool is_soul = m_svr_equip.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL;

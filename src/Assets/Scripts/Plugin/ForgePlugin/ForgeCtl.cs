@@ -101,7 +101,7 @@ public class ForgeCtl : BuildingBaseCtl
         param.Add("status", 1);
         param.Add("callback", MsgHelper.Action(m_cur_plugin, "action_forge_main_page"));
         if (scrolls_equip_brief.m_ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL)
-            param.Add("soul_id", EquipmentModel.LevelTypelToId(scrolls_equip_brief.m_ge.m_soul_type, scrolls_equip_brief.m_max_chance_index));
+            param.Add("soul_id", EquipmentModel.LevelTypeToId(scrolls_equip_brief.m_ge.m_soul_type, scrolls_equip_brief.m_max_chance_index));
         MsgManager.Broadcast(MsgHelper.Action("ForgeForgingDetails", "action_open"), param);
     }
 

@@ -134,7 +134,7 @@ public class ForgeView : BuildingBaseView
 	{
 		ActionParamEquip equip_param = (ActionParamEquip)m_forging_action.m_param;
 		GameEquipment game_equipment = EquipmentModel.GetGameEquipment (equip_param.m_game_id);
-		m_ui_container ["forge_main_page"] ["forging_equip_info_root"]["equip_icon"].icon = game_equipment.m_baisc.m_icon_name;
+		m_ui_container ["forge_main_page"] ["forging_equip_info_root"]["equip_icon"].icon = game_equipment.m_basic.m_icon_name;
 		SetForgingProgressBar ();
 	}
 

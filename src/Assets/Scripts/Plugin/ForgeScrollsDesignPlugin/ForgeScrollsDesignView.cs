@@ -92,7 +92,7 @@ public class ForgeScrollsDesignView : WindowBaseView
 		{
 			this.m_is_filter = (bool)hash_param["is_filter"];
 		}
-		Vector3 local_origin = UiUtil.GetLocalPostionByCommonRoot(m_ui_container["pos_sentry_widget"].transform,
+		Vector3 local_origin = UiUtil.GetLocalPositionByCommonRoot(m_ui_container["pos_sentry_widget"].transform,
 			this.m_ui_container["scrolls_equip_list_root"].transform, this.m_ui_container["scrolls_design_page"].transform);
 		Vector3 bottom_right_pos = this.m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition;
 		if (m_is_filter == true)

@@ -162,7 +162,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
             }
 
 
-            param.Add("soul_id", EquipmentModel.LevelTypelToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
+            param.Add("soul_id", EquipmentModel.LevelTypeToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
         }
 
         if (EquipmentModel.GetPlayerGridLimit() <= EquipmentModel.GetPlayerCostGrid())
@@ -237,7 +237,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
             param.Add("callback", MsgHelper.Action(m_cur_plugin, "action_refresh"));
             MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
             int lv = m_select_quality_dic[m_scrolls_equip_brief.m_sb.m_id];
-            param.Add("soul_id", EquipmentModel.LevelTypelToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
+            param.Add("soul_id", EquipmentModel.LevelTypeToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
             MsgManager.Broadcast(MsgHelper.Action("ForgeForgingDetails", "action_open"), param);
         }
     }
@@ -254,7 +254,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
         param.Add("scrolls_equip_brief", m_scrolls_equip_brief);
         param.Add("callback", MsgHelper.Action(m_cur_plugin, "action_refresh"));
         int lv = m_select_quality_dic[m_scrolls_equip_brief.m_sb.m_id];
-        param.Add("soul_id", EquipmentModel.LevelTypelToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
+        param.Add("soul_id", EquipmentModel.LevelTypeToId(m_scrolls_equip_brief.m_ge.m_soul_type, lv));
         MsgManager.Broadcast(MsgHelper.Action("ForgeForgingDetails", "action_open"), param);
     }
 

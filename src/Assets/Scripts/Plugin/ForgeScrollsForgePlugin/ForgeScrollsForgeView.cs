@@ -188,7 +188,7 @@ public class ForgeScrollsForgeView : WindowBaseView {
         if (ge.m_category == EquipmentModel.EQUIP_CATEGORY.SOUL) {
             if (can_forge && m_select_quality_dic.ContainsKey(sb.m_id)) {
                 int quality_idx = m_select_quality_dic[sb.m_id];
-                int num = MatterModel.GetMatterNumById(MatterType.Soul, EquipmentModel.LevelTypelToId(ge.m_soul_type, quality_idx));
+                int num = MatterModel.GetMatterNumById(MatterType.Soul, EquipmentModel.LevelTypeToId(ge.m_soul_type, quality_idx));
                 if (num <= 0) {
                     m_ui_container[equip_base_root]["have_no_core_desc"].active = true;
                     m_ui_container[equip_base_root]["can_forge_status"].active = false;

@@ -711,7 +711,7 @@ public class HeroCtl : WindowBaseCtl
 			
 			// 邮件抓捕玩家名
 			List<string> address_list = new List<string>();
-			address_list.Add(m_dragon_detail.m_hero_captor_brief.m_playr_name);		
+			address_list.Add(m_dragon_detail.m_hero_captor_brief.m_player_name);		
 
 			Hashtable hash_table = new Hashtable();
 			hash_table.Add("can_addr_edit", false);

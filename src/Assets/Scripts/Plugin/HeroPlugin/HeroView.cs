@@ -223,7 +223,7 @@ public class HeroView : WindowBaseView
 
                 equipment["equipment_status"].SetTab();
 
-                equipment["equipment_status"]["item_icon"].icon = cfg_equip.m_baisc.m_icon_name;
+                equipment["equipment_status"]["item_icon"].icon = cfg_equip.m_basic.m_icon_name;
 
                 equipment["equipment_status"]["item_quality"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIP_QUALITY_SMALL, svr_equip.m_level);
 
@@ -462,13 +462,13 @@ public class HeroView : WindowBaseView
         string captured_by_user_name = string.Empty;
         if (string.IsNullOrEmpty(hero_captor_brief.m_alliance_nickname))
         {
-            captured_by_user_name = hero_captor_brief.m_playr_name;
+            captured_by_user_name = hero_captor_brief.m_player_name;
         }
         else
         {
-            captured_by_user_name = DocmData.GetEscLabel(46057, hero_captor_brief.m_alliance_nickname + "&" + hero_captor_brief.m_playr_name);
+            captured_by_user_name = DocmData.GetEscLabel(46057, hero_captor_brief.m_alliance_nickname + "&" + hero_captor_brief.m_player_name);
         }
-        captured_by_user_name = DataUtil.GetFullUserName(hero_captor_brief.m_playr_name, hero_captor_brief.m_ksid, hero_captor_brief.m_alliance_nickname, string.IsNullOrEmpty(hero_captor_brief.m_alliance_nickname) == false);
+        captured_by_user_name = DataUtil.GetFullUserName(hero_captor_brief.m_player_name, hero_captor_brief.m_ksid, hero_captor_brief.m_alliance_nickname, string.IsNullOrEmpty(hero_captor_brief.m_alliance_nickname) == false);
         m_ui_container["show_captured_status"]["captured_by_desc"].text = captured_by_user_name;
 
         m_ui_container["show_captured_status"]["status_icon"].icon = DataUtil.GetIconName(ICON_TYPE.REPORT_ILLUST, 26);

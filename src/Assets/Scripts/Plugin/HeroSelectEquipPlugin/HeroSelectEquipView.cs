@@ -222,7 +222,7 @@ public class HeroSelectEquipView : WindowBaseView
     {
         int self_dragon_lv = DragonModel.GetSelfDragonLevel();
 
-        m_ui_container["select_equip_info_root"]["equip_name_desc"].text = m_cur_select_equip.m_baisc.m_name;
+        m_ui_container["select_equip_info_root"]["equip_name_desc"].text = m_cur_select_equip.m_basic.m_name;
 
         m_ui_container["select_equip_info_root"]["equip_lv_desc"].text = DocmData.GetEscLabel(73, m_cur_select_equip.m_ge.m_require_level.ToString());
 
@@ -302,8 +302,8 @@ public class HeroSelectEquipView : WindowBaseView
             m_ui_container[trans]["mat_root"].SetTab();
             HeroSvrEquipment equip = m_svr_equip_list[index];
             trans.name = Util.AddParam(equip.m_svr_equip_id) + "equip_item";
-            m_ui_container[trans]["icon"].icon = equip.m_baisc.m_icon_name;
-            m_ui_container[trans]["quality_icon"].icon = equip.m_baisc.m_quality_icon;
+            m_ui_container[trans]["icon"].icon = equip.m_basic.m_icon_name;
+            m_ui_container[trans]["quality_icon"].icon = equip.m_basic.m_quality_icon;
 
             for (int i = 0; i < equip.m_crystal_list.Count && i < 4; i++)
             {
@@ -355,7 +355,7 @@ public class HeroSelectEquipView : WindowBaseView
             //状态四 此装备未被装备
             m_ui_container[trans]["unwear_status"].active = !is_planed;
 
-            m_ui_container[trans]["equip_name_desc"].text = equip.m_baisc.m_name;
+            m_ui_container[trans]["equip_name_desc"].text = equip.m_basic.m_name;
 
             m_ui_container[trans].clickable = is_planed ? equiped_here ? true : false : true;
 

@@ -95,7 +95,7 @@ public class IapView : WindowBaseView
                     break;
                 }
             }
-            List<Transform> trans_list = m_iap_obj_list.GetTransfromList();
+            List<Transform> trans_list = m_iap_obj_list.GetTransformList();
             for (int i = 0; i < trans_list.Count; i++)
             {
                 if (trans_list[i].name.Contains(c_theme_promote_item_name) && trans_list[i].name.Contains("1600gems"))
@@ -401,7 +401,7 @@ public class IapView : WindowBaseView
             this.CancelInvoke("RefreshTimeLeft");
             return;
         }
-        List<Transform> trans_list = m_iap_obj_list.GetTransfromList();
+        List<Transform> trans_list = m_iap_obj_list.GetTransformList();
         bool has_over_time = false;
         foreach (Transform trans in trans_list)
         {

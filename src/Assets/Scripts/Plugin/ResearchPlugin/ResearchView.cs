@@ -272,7 +272,7 @@ public class ResearchView : BuildingBaseView
 
         m_ui_container["researching_info_root"]["researching_progress_bar"].text = Util.SecToDHMS(left_time);
 
-        if (GuideModel.IsGuideing())
+        if (GuideModel.IsGuiding())
         {
            m_ui_container["researching_info_root"]["speed_up_status"].active = false;
            m_ui_container["researching_info_root"]["free_status"].active = false;

@@ -4,7 +4,7 @@ using System.Collections.Generic ;
 public struct GameEquipment
 {
 	public int m_id;                       //物品id
-	public EquipmentBasic m_baisc;			//装备详细静态数据
+	public EquipmentBasic m_basic;			//装备详细静态数据
 	public int m_category;               //以物品的分类
 	public int m_pos;                        //物品所在的格子位置
 	public int m_level; //等级

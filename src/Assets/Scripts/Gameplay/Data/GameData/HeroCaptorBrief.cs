@@ -7,7 +7,7 @@ public struct HeroCaptorBrief
     // 默认是玩家昵称，如果玩家加入联盟且被设置在联盟昵称，就会被替换为设置的昵称
     public string m_alliance_nickname;   
     // 玩家昵称
-    public string m_playr_name;
+    public string m_player_name;
     public bool m_can_kill; // 该玩家是否可以被击杀
     public long m_join_time;  // 进牢的时间
     public long m_can_kill_time; // 可以击杀的时间

@@ -11,10 +11,10 @@ public struct HeroSvrEquipment
 	public System.Collections.Generic.List< EquipBuffBrief > m_mystery_buff_list;
     public GameEquipment m_ge;
     public int m_level;//品质
-    public EquipmentBasic m_baisc;
+    public EquipmentBasic m_basic;
     public System.Collections.Generic.List< EquipBuffBrief > m_base_buff_list;
     public int m_status;
-    public bool m_can_reslove;
+    public bool m_can_resolve;
     public long m_up_effect_time;
     public int m_pos;
     public int m_plan_pos;

@@ -10,5 +10,5 @@ public struct HistoryDetail
 	public string m_start_str;
 	public string m_end_str;
 	public List<UserResult> m_result;
-	public List<ThemeEventReward> m_even_reward;
+	public List<ThemeEventReward> m_event_reward;
 }

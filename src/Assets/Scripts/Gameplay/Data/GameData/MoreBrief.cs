@@ -8,5 +8,5 @@ public struct MoreBrief
     public string m_plugin_name; // 点击打开的插件
     public bool m_sld_close; // 打开后是否关闭More页面
     public int m_subscripts_num; // 角标数字
-    public bool m_show_subscriptes;
+    public bool m_show_subscripts;
 }
