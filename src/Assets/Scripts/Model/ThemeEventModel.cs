@@ -158,7 +158,7 @@ public static class ThemeEventModel
             theme_event_brief.m_begin_time = basic["begin"].l;
             theme_event_brief.m_end_time = basic["end"].l;
             theme_event_brief.m_main_button_end = basic["main_button_end"].l;
-            theme_event_brief.m_lable_end = basic["lable_end"].l;
+            theme_event_brief.m_label_end = basic["lable_end"].l;
             if (basic.HasField("user_goal_get"))
             {
                 theme_event_brief.m_user_goal_get = basic["user_goal_get"].i; //当前最高领取积分

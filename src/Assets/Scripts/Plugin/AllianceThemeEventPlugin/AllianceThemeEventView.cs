@@ -214,7 +214,7 @@ public class AllianceThemeEventView : WindowBaseView
 			UiUtil.SetBackgroundWidth(m_ui_container["event_info_root"]["time_root"]["ended_status"]["ended_lb"].transform,
 							   m_ui_container["event_info_root"]["time_root"]["ended_status"]["label_bg"].transform, 40, 0);
 
-			interval = basic_info.m_lable_end - TimerManager.GameTime();
+			interval = basic_info.m_label_end - TimerManager.GameTime();
 			if (interval < 0)
 			{
 				SetPictureGray(m_ui_container["event_info_root"].transform);
@@ -677,7 +677,7 @@ public class AllianceThemeEventView : WindowBaseView
 		}
 		else if (basic_info.m_theme_status == (int)ThemeEventStatus.END)
 		{
-			interval = basic_info.m_lable_end - TimerManager.GameTime();
+			interval = basic_info.m_label_end - TimerManager.GameTime();
 			if (interval < 0 && !m_theme_btn_gray)
 			{
 				SetPictureGray(m_ui_container["event_info_root"].transform);

@@ -145,8 +145,8 @@ public class CreateBuildingView : WindowBaseView
 		m_dragon_list = (List<BuildingBrief>)map["dragon_list"];
 		int cur_num = (int)map["dragon_cur_num"];
 		int max_num = (int)map["dragon_max_num"];
-		bool can_create_multple = (bool)map["dragon_has_multple"];
-		if ((max_num == cur_num && !can_create_multple) || m_dragon_list.Count <= 0)
+		bool can_create_multiple = (bool)map["dragon_has_multple"];
+		if ((max_num == cur_num && !can_create_multiple) || m_dragon_list.Count <= 0)
 		{
 			m_ui_container["dragon_info_root"].active = false;
 			return false;
@@ -163,8 +163,8 @@ public class CreateBuildingView : WindowBaseView
 		m_special_list = (List<BuildingBrief>)map["special_list"];
 		int cur_num = (int)map["special_cur_num"];
 		int max_num = (int)map["special_max_num"];
-		bool can_create_multple = (bool)map["special_has_multple"];
-		if ((max_num == cur_num && !can_create_multple) || m_special_list.Count <= 0)
+		bool can_create_multiple = (bool)map["special_has_multple"];
+		if ((max_num == cur_num && !can_create_multiple) || m_special_list.Count <= 0)
 		{
 			m_ui_container["special_info_root"].active = false;
 			return false;
@@ -185,8 +185,8 @@ public class CreateBuildingView : WindowBaseView
 	{
 		int cur_num = (int)map["economic_cur_num"];
 		int max_num = (int)map["economic_max_num"];
-		bool can_create_multple = (bool)map["economic_has_multple"];
-		if (cur_num == max_num && !can_create_multple)
+		bool can_create_multiple = (bool)map["economic_has_multple"];
+		if (cur_num == max_num && !can_create_multiple)
 		{
 			m_ui_container["economic_info_root"].active = false;
 			return false;
@@ -210,8 +210,8 @@ public class CreateBuildingView : WindowBaseView
 	{
 		int cur_num = (int)map["civil_cur_num"];
 		int max_num = (int)map["civil_max_num"];
-		bool can_create_multple = (bool)map["civil_has_multple"];
-		if (cur_num == max_num && !can_create_multple)
+		bool can_create_multiple = (bool)map["civil_has_multple"];
+		if (cur_num == max_num && !can_create_multiple)
 		{
 			m_ui_container["civil_info_root"].active = false;
 			return false;

@@ -27,7 +27,7 @@ public struct GuideStep
     public string m_sub_click_object;
 
     //记录一下是否有点击期待的消息，例如点击屏幕的开始界面等
-    public string m_msg_recev_obj;
+    public string m_msg_receive_obj;
 
     // 是否闪现假按钮
     public int m_show_fake_click;

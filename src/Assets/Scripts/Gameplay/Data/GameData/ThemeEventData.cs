@@ -59,7 +59,7 @@ public class ThemeEventBrief
 	//the button show on main ui expire time.diff from activity end time.多数活动会持续一段时间，而城内按钮只持续一个固定的时间
 	public long m_main_button_end;
 	//the lable to indicate user to click on the main button in city.affect the sort priority of main button in city
-	public long m_lable_end;
+	public long m_label_end;
 	public int m_user_goal_get;
 	public int m_al_goal_get;
 	public long m_id;
