@@ -50,6 +50,13 @@ namespace Game.Tests
             int before = Seconds(left.text);
             m_game.Run("wait 1");
             Assert.Equal(before - 1, Seconds(left.text));
+
+            // a refresh fills the same rows anew
+            m_game.Run("send CombatMode:action_refresh {}");
+            shown = m_game.Run("show CombatMode");
+            Assert.Contains("mode_name_desc \"Vanguard\"", shown);
+            Assert.Contains("mode_name_desc \"Plan 2\"", shown);
+            Assert.Equal("equipment_11", Find("CombatMode", plan1 + "[1]equipment_item/equipment_status/item_icon").GetComponent<UISprite>().spriteName);
             m_game.Close("CombatMode");
         }
 

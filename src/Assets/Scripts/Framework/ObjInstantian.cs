@@ -49,11 +49,10 @@ public class ObjInstantian
     }
 
     // count items: new copies (of the last item when isCopyLastRecord, else of the template) in
-    // place of the root's children after the template
+    // place of the root's children after the template; trans_list gets just these copies
     public void Instantiate(int count, ref List<Transform> trans_list, bool isCopyLastRecord = false)
     {
-        if (trans_list == null)
-            trans_list = new List<Transform>();
+        trans_list = new List<Transform>();
         if (m_root == null)
             return;
         Transform template = FirstTemplate(m_root);
